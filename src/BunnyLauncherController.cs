@@ -1,0 +1,7 @@
+using Game.AI;
+using Game.Animal;
+using UnityEngine;
+
+public class BunnyLauncherController : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty AI player component with no fields or methods.
+/// </summary>
+public class DaltalorPlayer : MonoBehaviour
+{
+}

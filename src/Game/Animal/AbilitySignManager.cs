@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Game.Animal{
+public class AbilitySignManager : MonoBehaviour 
+{
+
+}
+}

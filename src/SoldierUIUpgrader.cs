@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A Button subtype with no added behaviour.
+/// </summary>
+public class SoldierUIUpgrader : Button
+{
+}

@@ -1,0 +1,15 @@
+using Game.Animation;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public partial class TrailerScaredPeasentsBunnyJump : MonoBehaviour
+{
+    /// <summary>
+    /// jumpVel is declared in another part of this partial class.
+    /// </summary>
+    public void Jump()
+    {
+        GetComponent<Rigidbody2D>().velocity = jumpVel;
+    }
+}
