@@ -34,7 +34,7 @@ public static class AiHelper
     /// (false) when nothing is found. On a looping level a search that runs off one edge continues
     /// from the opposite edge.
     /// </summary>
-    public static RaycastHit2D FindBunnyNearX(Vector2 botPos, float searchExtents,bool groundSearch ,float split=0){
+    public static RaycastHit2D FindBunnyNearX(Vector2 botPos, float searchExtents,bool groundSearch = true,float split=0){
         // Lifts the cast origin slightly above botPos.
         botPos.y += 0.001f;
 
@@ -253,7 +253,7 @@ public static class AiHelper
     }
 
 
-    public static List<DropScript> GetDropScriptsInArea(Bound1D bound, Game.Flags.FlagManager.FlagType flagType){
+    public static List<DropScript> GetDropScriptsInArea(Bound1D bound, FlagManager.FlagType flagType){
         Collider2D [] cols = bound.CheckForObjects(524288);
         List<DropScript> drops = new List<DropScript>();
         for(int i = 0; i < cols.Length; i++){
@@ -376,7 +376,7 @@ public static class AiHelper
         return toRet;
     }
 
-    static Vector2 movementBlockerSize = new Vector2(0.05f,2f);
+    public static Vector2 movementBlockerSize = new Vector2(0.05f,2f);
     /// <summary>
     /// Derived from movementBlockerSize, so it must be declared after it; it lifts the box so its
     /// bottom sits at the object's origin.

@@ -7,6 +7,7 @@ public partial class Arrow : MonoBehaviour
     public const float zPos = 0.7f;
 
     Rigidbody2D rigidBod;
+    Vector2 previousVel;
     [HideInInspector]
     public SpriteRenderer spriteRend;
 

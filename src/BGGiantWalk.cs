@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Game.Events;
 using Game.STATICS;
 using Game.Animation;
 

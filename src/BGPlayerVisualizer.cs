@@ -35,6 +35,7 @@ public partial class BGPlayerVisualizer : MonoBehaviour {
     public bool multiplayerRequired = true;
     private float BGPlayerGroundYPos;
     public static BGPlayerVisualizer instance;
+    public static Vector2 anchorPoint;
     public static GameObject newGround;
     public static float zPos;
     public static BridgeAnimateMovement[] bgBridges;

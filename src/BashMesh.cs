@@ -22,6 +22,8 @@ public partial class BashMesh : MonoBehaviour {
     public Vector3[] workingVerts;
     [HideInInspector]
     public int[] tris;
+    [HideInInspector]
+    public Vector2[] uvs;
     public float extents = .0625f;
     public float explosionRandomness = 4;
     public Vector3 grav = Vector3.down * 10;

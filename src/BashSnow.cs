@@ -18,6 +18,8 @@ public partial class BashSnow : MonoBehaviour {
     public Vector3[] workingVerts;
     [HideInInspector]
     public int[] tris;
+    [HideInInspector]
+    public Vector2[] uvs;
     public float extents = .1875f;
     public float explosionRandomness = 4;
     public Vector3 grav = Vector3.down * 10;

@@ -4,6 +4,8 @@ public abstract class BasicButton : MonoBehaviour, GUIButton {
 
 	[HideInInspector]
 	public Collider2D collider2D;
+	[HideInInspector]
+	public Vector2 clickOffset;
 
 	public virtual void Awake()
 	{

@@ -3,6 +3,7 @@ using UnityEngine;
 
 public partial class AreaScan
 {
+    public Line[] lines;
     public float totalLength;
     public Bound1D scanArea;
 
@@ -49,6 +50,7 @@ public partial class BirdStandingArea : MonoBehaviour
 
     [HideInInspector]
     public Bound1D areaBound;
+    [HideInInspector] public Vector3 leftPoint, rightPoint;
 
     /// <summary>
     /// Recalculates every perch's bounds on each call, so moved or rotated perches are always

@@ -13,6 +13,7 @@ public partial class Bomb : MonoBehaviour
     public float explosionForce = 10f;
     public float explosionRadius = 5f;
     float radius;
+    Vector2 lastVel;
 
     void Awake()
     {

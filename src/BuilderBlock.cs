@@ -8,6 +8,7 @@ using Game.AI.Upgrades;
 /// time, then destroyed after lifeTime seconds.
 /// </summary>
 public class BuilderBlock : Button {
+    [HideInInspector] public Vector3 previousMouseRegPos;
 
     public enum BuildType { AirWall, Bridge, VerticleWall }
 

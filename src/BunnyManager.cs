@@ -311,6 +311,63 @@ public class BunnyManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The count asked of the last SpawnRandomNumberOf; SpawnRandomNumberOfWait tops the population
+    /// back up to it.
+    /// </summary>
+    public static int randomSpawnCount;
+
+    /// <summary>
+    /// Spawns bunnies at random x across the level, at least safeDistance from centerX and outside
+    /// every avoidance area.
+    /// </summary>
+    public static void SpawnRandomNumberOf(int numberOfRabitToSpawn, float centerX, float safeDistance, BunnyAvoidanceArea[] bunnyAvoidanceAreas)
+    {
+        Intialise();
+        randomSpawnCount = numberOfRabitToSpawn;
+        for(int i = 0; i < numberOfRabitToSpawn; i++)
+        {
+            SetRandomRace();
+            SpawnNew(new Vector2(RandomSpawnX(centerX, safeDistance, bunnyAvoidanceAreas), -3.9223762f), GetRandomAge());
+        }
+    }
+
+    /// <summary>
+    /// After the wait, bunnies that died on landing are replaced, so the level starts with the
+    /// count that was asked for.
+    /// </summary>
+    public static System.Collections.IEnumerator SpawnRandomNumberOfWait(float wait, float centerX, float safeDistance, BunnyAvoidanceArea[] bunnyAvoidanceAreas)
+    {
+        yield return new WaitForSeconds(wait);
+        for(int i = numberOfBunnies; i < randomSpawnCount; i++)
+        {
+            SetRandomRace();
+            SpawnNew(new Vector2(RandomSpawnX(centerX, safeDistance, bunnyAvoidanceAreas), -3.9223762f), GetRandomAge());
+        }
+    }
+
+    /// <summary>
+    /// Gives up after 100 draws and keeps the last one, so a level with no free spot still spawns.
+    /// </summary>
+    static float RandomSpawnX(float centerX, float safeDistance, BunnyAvoidanceArea[] bunnyAvoidanceAreas)
+    {
+        float x = centerX;
+        for(int tries = 0; tries < 100; tries++)
+        {
+            x = Random.Range(CameraScript.minXPos, CameraScript.maxXPos);
+            bool blocked = Mathf.Abs(x - centerX) < safeDistance;
+            foreach(BunnyAvoidanceArea area in bunnyAvoidanceAreas)
+            {
+                blocked |= Mathf.Abs(x - area.Position().x) < area.Extents();
+            }
+            if(!blocked)
+            {
+                return x;
+            }
+        }
+        return x;
+    }
+
     public void OnSceneLoaded(Scene scene, LoadSceneMode loadMode)
     {
         //when loading a lvl killl all bunnies

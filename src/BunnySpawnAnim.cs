@@ -86,7 +86,7 @@ public class BunnySpawnAnim : MonoBehaviour
 
 
 
-            OneTimeAnimation anim = STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetBunnySpawnAnimation().GetComponent<OneTimeAnimation>();
+            OneTimeAnimation anim = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetBunnySpawnAnimation().GetComponent<OneTimeAnimation>();
             // Nudged toward the camera so the spawn effect draws in front of the bunny sprite.
             anim.transform.position = startPos + Vector3.back * .01f;
 

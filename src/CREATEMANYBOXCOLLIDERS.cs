@@ -4,6 +4,7 @@ public partial class CREATEMANYBOXCOLLIDERS : MonoBehaviour
 {
     public int x = 10;
     public int y = 10;
+    public Vector2 extents;
 
     /// <summary>
     /// Fills the area around this object with an x by y grid of child box colliders.

@@ -31,6 +31,7 @@ public class CameraScript : MonoBehaviour {
     public static Transform quadsParent;
     public static BoxCollider2D leftQuad;
     public static BoxCollider2D rightQuad;
+    public static float yMin { get { return instance.transform.position.y - instance.thisCamera.orthographicSize; } }
 
     public const float cameraSpeed = 25;
 

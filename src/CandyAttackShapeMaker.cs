@@ -135,6 +135,8 @@ public partial class CandyAttackShapeMaker : MonoBehaviour
     {
         private const float maxAcl = 10;
         public float personalMaxAcl;
+        public Vector2 personalTargetLocalPos;
+        Vector2 vel;
         UnityAction updateFunc;
 
         private void Awake()

@@ -10,6 +10,8 @@ public partial class CanvasPixelPerfect : MonoBehaviour
     public Image image;
     [HideInInspector]
     public int spriteWidth;
+    [HideInInspector]
+    public Vector2 anchoredPos;
 
     [HideInInspector]
     public CanvasScaler canvasScaler;

@@ -4,6 +4,7 @@ using System;
 public partial class Cart : MonoBehaviour {
     [Serializable]
     public partial class CartWaypoints {
+        public Vector2[] path;
 
     }
 
@@ -24,6 +25,8 @@ public partial class Cart : MonoBehaviour {
     public int currentWayPointPathIndex;
     [HideInInspector]
     float timeToRenable;
+    Vector3 startingPos;
+    Vector2 vel;
 
     // Use this for initialization
     void Start() {

@@ -141,7 +141,7 @@ public class CheatManager : MonoBehaviour {
 
         // spawn a hundred bunnies scattered out between both edges of the level
         for (int i = 0; i < numBunnies; i++) {
-            Race.SetRandomRace();
+            BunnyManager.SetRandomRace();
             BunnyManager.SpawnNew(new Vector2(minSpawnX + (spawnXdist * i), 35), BunnyManager.GetRandomAge());
         }
 

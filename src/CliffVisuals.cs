@@ -28,7 +28,9 @@ public class CliffVisuals : MonoBehaviour
         RightBridge,
         DoubleBridge,//i.e. regular
 
-        Dock
+        Dock,
+        Ship,
+        Gap
     }
 	[HideInInspector] public GapType gapType;
 

@@ -10,6 +10,8 @@ public partial class CustomCandyAttackShapeMaker : MonoBehaviour
         /// </summary>
         const float maxAcl = 10;
         public float personalMaxAcl;
+        public Vector2 personalTargetLocalPos;
+        Vector2 vel;
 
         /// <summary>
         /// Current per-frame behaviour; switched between seeking and dispersing states.

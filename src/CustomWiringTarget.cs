@@ -7,6 +7,7 @@ public partial class CustomWiringTarget : ElectricCustomWiring
     [Header("alternating-Up-Side-Up-Side-etc...")]
 
     public float[] wireOffsets;
+    public Vector2 startingOffset;
     [Header("The target output for this viusal")]
     public ElectricOutput targetOutput;
 

@@ -1,5 +1,4 @@
 using Game;
-using Game.RTSCamera;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Game.AI.Upgrades;
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
 using UnityEngine.Events;
 using System.Collections.Generic;
 
@@ -17,6 +16,8 @@ public class DropScript : Button
     public const float shadowButtonExtraSize = 2;
     [HideInInspector]
     public ButtonUpgrader buttonUpgrader;
+    [HideInInspector]
+    public Vector2 extents;
 
     public static List<DropScript> instances;
     public static UnityEvent<DropScript> dropEvent;

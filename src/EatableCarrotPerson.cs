@@ -28,6 +28,7 @@ public class EatableCarrotPerson : EatableObject
 
 	// Private variables
 	public float	currentHealth;
+	Vector3	startLocalPos;
 	public bool		noDeathAudio;
 	[HideInInspector]
 	public SpriteBlinker	spriteBlinker;

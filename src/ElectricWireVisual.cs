@@ -9,6 +9,7 @@ public partial class WirePoint
     /// array marks the end of a branch.
     /// </summary>
     public WirePoint[] nextPoints = new WirePoint[0];
+    public Vector2 pos;
 
     public WirePoint()
     {
@@ -67,6 +68,10 @@ public partial class ElectricWireVisual : MonoBehaviour
 
     public float framesPerSecond = 10;
     const float wireThickness = 0.375f;
+    public Vector2 cornerDimensions, lineDimensions;
+    [HideInInspector]
+    public List<Vector2> startPointOffsets, endPointOffsets;
+    Vector2 inputLastPos, outputLastPos;
 
     /// <summary>
     /// Corner and line sizes are set here because the other part of this partial class declares

@@ -33,6 +33,7 @@ public partial class ElectricWireVisualBU : MonoBehaviour
 
     int underGroundLane = -1;
     int overGroundLane = -1;
+    Vector2 outputLastPos, inputLastPos;
 
     /// <summary>
     /// Last positions start far off so the first LateUpdate always builds the wire.

@@ -40,6 +40,9 @@ public class EndGameCanvas : MonoBehaviour {
 	}
 	
 	public void NextRound () {
+		// The next round of a match keeps the crowns won so far.
+		if (NetworkingPlayer.localPlayer)
+			NetworkingPlayer.localPlayer.Restart (false);
 	}
 	
 	public void StartScreen () {

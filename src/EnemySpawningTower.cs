@@ -1,5 +1,4 @@
 using Game;
-using Game.RTSCamera;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -48,9 +47,9 @@ public class EnemySpawningTower : MonoBehaviour {
 				BunnyManager.SetRandomRace();
 				return BunnyManager.SpawnNew(Vector2.zero, BunnyManager.GetRandomAge()).rigidBod;
 				}else if(toSpawn == SpawnableCreature.QueenBunny) {
-				return STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetQueenBunny().GetComponent<Rigidbody2D>();
+				return Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetQueenBunny().GetComponent<Rigidbody2D>();
 				}else if(toSpawn == SpawnableCreature.BigQueenBunny) {
-				return STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishBigBossQueen().GetComponent<Rigidbody2D>();
+				return Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishBigBossQueen().GetComponent<Rigidbody2D>();
 				}
 
 			return null;

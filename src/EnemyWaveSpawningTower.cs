@@ -75,9 +75,9 @@ public class EnemyWaveSpawningTower : MonoBehaviour {
 				BunnyManager.SetRandomRace();
 				return BunnyManager.SpawnNew(Vector2.zero, BunnyManager.GetRandomAge()).rigidBod;
 				} else if (type == SpawnableCreature.QueenBunny) {
-				return STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetQueenBunny().GetComponent<Rigidbody2D>();
+				return Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetQueenBunny().GetComponent<Rigidbody2D>();
 				} else if (type == SpawnableCreature.BigQueenBunny) {
-				return STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishBigBossQueen().GetComponent<Rigidbody2D>();
+				return Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishBigBossQueen().GetComponent<Rigidbody2D>();
 				}
 
 			return null;

@@ -6,6 +6,7 @@ using UnityEngine.Events;
 public partial class EventOnAreaCleared : MonoBehaviour {
 
 	public Bound1D area;
+	Vector2 min, max;
 
     public float checkEvery = 0.25f;
 

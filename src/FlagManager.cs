@@ -2,7 +2,6 @@ using Game.AI;
 using Game.AI.Upgrades;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityStandardAssets.ImageEffects;
 /// <summary>
 /// This script is attached to units location prefab i.e Location->Builder 1->FlagManager
 /// </summary>

@@ -98,6 +98,7 @@ public partial class Furnace : MultiplayerCopyable
 		public Furnace belongingFurnace;
 		public SpriteRenderer spriteRend;
 		private float targetXVel;
+		public Vector2 vel;
 
 		public const float maxLocalTop = -0.025f;
 		public const float maxLocalBot = 0.779f;

@@ -159,6 +159,8 @@ public partial class GamePlayback : MonoBehaviour {
     [Header("Used to display stuff")] public Visual visuals;
 
     float[] cameraXPositions;
+    Vector2[][] bunnyPositions;
+    Vector2[] mousePositions;
     
     UnitPlayBack soldierPlayBack, archerPlayBack, farmerPlayBack, flagsPlayBack, carrotPlayBack, queenPlayBack, cowPlayBack;
 

@@ -265,7 +265,7 @@ public class GameRecording : MonoBehaviour
 
         public UnitPosition(Vector3 pos)
         {
-            normXPos = UInt16Normalize(pos.x, true);
+            normXPos = CaptureDevice.UInt16Normalize(pos.x, true);
         }
         public UnitPosition(List<byte> bytes)
         {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using Game.AI;
 using Game.Animation;
-using Game.LevelEditor;
 
 public class GenericWheatInstance : EatableObject
 {

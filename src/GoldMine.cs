@@ -92,7 +92,7 @@ public class GoldMine : MonoBehaviour {
 					break;
 					}
 
-				coins[coinIndex] = STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishMineCoin();
+				coins[coinIndex] = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishMineCoin();
 
 				coins[coinIndex].transform.parent = this.transform;
 

@@ -10,6 +10,7 @@ public partial class KingShake : MonoBehaviour
     [SerializeField] public float timeBetweenShakes = 0.5f;
     [SerializeField] public float oscillationSpeed = 0.15f;
     [SerializeField] public float releaseTorque;
+    [SerializeField] public Vector2 releaseVel;
 
     [HideInInspector] public Rigidbody2D rigidBod;
 

@@ -10,6 +10,7 @@ public partial class LampFly : MonoBehaviour {
     public float timeBetweenRotations = 1;
 
     private float timeTillNextRotation;
+    private Vector2 pos, backPos, vel, targetVel;
     
 	// Use this for initialization
 	void Start () {

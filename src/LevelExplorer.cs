@@ -77,7 +77,7 @@ public class LevelExplorer : MonoBehaviour {
             // Copied into a local so each listener keeps its own level rather than the loop
             // variable.
             Level level = levels[i];
-            newDisplay.GetComponent<Button>().onClick.AddListener(delegate
+            newDisplay.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(delegate
                 {
                     ListPlayThroughsByName(level);
                 });

@@ -39,7 +39,7 @@ public class LevelIndexChooser : MonoBehaviour {
 
                 // Local string so each button fetches its own index.
                 string index = i.ToString();
-                newDisplay.GetComponent<Button>().onClick.AddListener(delegate
+                newDisplay.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(delegate
                     {
                         StartCoroutine(GetLevelData(index));
                     });

@@ -1,4 +1,5 @@
 using Game.STATICS;
+using Game.Audio;
 using UnityEngine;
 using UnityEngine.UI;
 

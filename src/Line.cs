@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial struct Line
 {
+	public Vector2 left, right;
+
 	public Line(Vector2 left, Vector2 right)
 	{
 		this.left = left;

@@ -10,6 +10,7 @@ public partial class LineDestroyAnimation : MonoBehaviour {
 
     public const float destroyAnimLength = 1f;
     private float animationAlong;
+    private Vector2 originalScale, originalOffset;
 
     void Awake() {
         // Stays off until something enables it, so the line only starts collapsing on request.

@@ -15,6 +15,8 @@ public partial class LocalPortal : MultiplayerCopyable
 	[HideInInspector]
 	public ParticleSystem ps;
 	public const float maxVel = 25;
+	Vector3 currentPos, previousPos;
+	Vector2 portalVel;
 	private void Awake ()
 	{
 		waveControl = GetComponent <WaveControl>();

@@ -15,6 +15,8 @@ public partial class MapFollowCamera : MonoBehaviour
 
 	[HideInInspector]
 	public float distance;
+	[HideInInspector]
+	public Vector3 pos;
 
 	void Awake()
 	{

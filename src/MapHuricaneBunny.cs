@@ -3,6 +3,8 @@ using UnityEngine.SceneManagement;
 
 public partial class MapHuricaneBunny : MonoBehaviour
 {
+    [HideInInspector]
+    public Vector2 vel;
 
     // Update is called once per frame
     void Update()

@@ -6,6 +6,7 @@ public partial class MaskFinally : MonoBehaviour
 	Rigidbody2D rigidBod;
 
 	public float movementForce;
+	public Vector2 bunnyLocalPosOnReach;
 	public UnityAction currentlyUpdating;
 	public UnityEvent onFinally;
 	// Start is called before the first frame update

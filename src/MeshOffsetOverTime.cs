@@ -9,6 +9,9 @@ public partial class MeshOffsetOverTime : MonoBehaviour
 
     public bool offsetUsingScale;
 
+    public Vector2 offsetPerSecond, startingOffset;
+    Vector2 scale;
+
 	// Use this for initialization
 	void Start ()
     {

@@ -6,6 +6,10 @@ public partial class MeshPositionOffset : MonoBehaviour
 
     private Renderer rend;
 
+    public Vector2 scale;
+    private Vector2 previousPos;
+    private Vector3 sizeScale;
+
     public MeshPositionOffset()
     {
         this.scale = new Vector2(1f, 1f);

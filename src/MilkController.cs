@@ -7,6 +7,7 @@ public partial class MilkController : MonoBehaviour
     public partial class MilkDrops
     {
         public SpriteRenderer spriteRend;
+        public Vector2 vel;
 
         public MilkDrops(SpriteRenderer spriteRend, Vector2 vel)
         {
@@ -27,6 +28,7 @@ public partial class MilkController : MonoBehaviour
     public float velPerSprite = 1;
     
     public float shootSpeed = 10;
+    public Vector2 launchVector;
     
     public float waitTill = 1;
     

@@ -1,6 +1,5 @@
 using Game;
 using Game.Difficulty;
-using Game.Level;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -28,6 +27,7 @@ public partial class MiniMapCamera : MonoBehaviour {
     public static float snapZPos = 50f;
 
     static RenderTexture rendTex;
+    static Vector2 previousWindowExtents;
 
     /// <summary>
     /// Awake leaves the component disabled, so Update, which moves bgSnapShotRend, only runs after

@@ -123,6 +123,8 @@ public partial class MoneyAndBunnyMultiplierWithAnimation : ButtonWithEvent
 
     public partial class FlyingStickBehaviour : MonoBehaviour
     {
+        Vector2 acl, vel;
+
         public void Intialize(float timeTillDeath)
         {
             acl = Physics2D.gravity;

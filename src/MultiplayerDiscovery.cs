@@ -27,10 +27,39 @@ public class MultiplayerDiscovery : NetworkDiscovery
 
 
 
+    public const float timeToListenForLocalHost = 3f;
+
     /// <summary>
-    /// Empty; it does nothing.
+    /// Listens for a host broadcasting on the local network and joins the first one heard; when
+    /// none is heard in time, this player hosts and broadcasts instead.
     /// </summary>
     public void DoLocalConnection()
     {
+        if (running)
+            StopBroadcast();
+        Initialize();
+        StartAsClient();
+        Invoke("HostLocalConnection", timeToListenForLocalHost);
+    }
+
+    void HostLocalConnection()
+    {
+        if (!isClient || NetworkManager.singleton.isNetworkActive)
+            return;
+        StopBroadcast();
+        Initialize();
+        StartAsServer();
+        NetworkManager.singleton.StartHost();
+    }
+
+    public override void OnReceivedBroadcast(string fromAddress, string data)
+    {
+        // Only the first broadcast heard is joined.
+        if (!isClient)
+            return;
+        CancelInvoke("HostLocalConnection");
+        StopBroadcast();
+        NetworkManager.singleton.networkAddress = fromAddress;
+        NetworkManager.singleton.StartClient();
     }
 }

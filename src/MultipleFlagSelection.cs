@@ -13,6 +13,7 @@ using UnityEngine;
     [HideInInspector]
     public List<DropScript> dropScripts;
     public SpriteRenderer selectionRenderer;
+    Vector2 clickPos;
 
     /// <summary>
     /// Only loads the manager when no instance exists yet, so calling it from every level's Awake
@@ -24,7 +25,7 @@ using UnityEngine;
         {
             return;
         }
-        STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetMultipleFlagSelectionManger();
+        Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetMultipleFlagSelectionManger();
     }
 
     public static void SelectFlags(List<DropScript> dropScripts)

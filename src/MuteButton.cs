@@ -12,7 +12,7 @@ public class MuteButton : MonoBehaviour {
 	public Sprite muted, mutedHighlight, unMuted, unMutedHighlight;
 
 	Image image;
-	Button button;
+	UnityEngine.UI.Button button;
 	
 	public Vector3 nonMiniMapLocalPos, miniMapLocalPos;
 	
@@ -57,7 +57,7 @@ public class MuteButton : MonoBehaviour {
 		
 		DontDestroyOnLoad (topParent.gameObject);
 		image = GetComponent<Image> ();
-		button = GetComponent<Button> ();
+		button = GetComponent<UnityEngine.UI.Button> ();
 		
 		image.sprite = idealSprite;
 		OnToggleAction ();

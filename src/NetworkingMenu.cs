@@ -5,7 +5,6 @@ using UnityEngine.Networking;
 using UnityEngine.Networking.Match;
 using System.Collections.Generic;
 using Game.Audio;
-using Game.VFX;
 
 /// <summary>
 /// Drives the multiplayer lobby: login, random matchmaking, four-digit custom matches, level
@@ -498,9 +497,22 @@ public class NetworkingMenu : MonoBehaviour
         MultiplayerManager.KillMultiplayer(onPurpose);
     }
 
+    /// <summary>
+    /// Like StartSearch, but looks for a player on the local network instead of the match maker.
+    /// </summary>
     public void StartLocalGame()
     {
+        if (!loginMenu.lobbyField.interactable)
+            return;
 
+        loginMenu.lobbyField.interactable = false;
+        loginMenu.lobbyField.textComponent.color = new Color(1f, 1f, 1f, 0.5f);
+        loginMenu.customLobbyButton.SetIntractable(false);
+        loginMenu.loadingIndicator.SetSpeedMulti(2);
+
+        searching = true;
+
+        MultiplayerManager.networkDiscovery.DoLocalConnection();
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Game.Animation;
-using Game.Events;
 using Game.STATICS;
 
 /// <summary>

@@ -8,9 +8,11 @@ public partial class PanicHideableUnit : PanicableUnit
     {
         public Transform parent;
         public float distToJump;
+        public Vector3 localHidingPos;
     }
 
     private LoopedPartAnimation hidingAnimation;
+    private Vector3 hidingPos;
 
     public HidingLocation hidingLocation;
     

@@ -31,6 +31,7 @@ public partial class PanicableUnit : MonoBehaviour
     [HideInInspector] public bool panicked;
 
     [HideInInspector] public bool panickingToRight;
+    [HideInInspector] public Vector2 vel;
 
     public virtual void Awake()
     {

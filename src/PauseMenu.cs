@@ -1,5 +1,4 @@
 using Game.Difficulty;
-using Game.Level;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -152,6 +151,14 @@ public class PauseMenu : MonoBehaviour {
     }
 
     public void LoadLoginScreen() {
+        Game.Audio.OtherSFX.PlayUIButton();
+
+        PlayerScript.EndGame(PlayerScript.GameEndReason.Restart);
+        CircleTransitionScript.LoadLevel(() => {
+            PreGameScreen.SilentRelease();
+            SetPauseSilent(false);
+            LevelLoader.LoadLevel(LevelLoader.LevelName.LoginScreen);
+        }, true);
     }
 
     public void SetCredits(bool on) {

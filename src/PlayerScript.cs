@@ -129,9 +129,9 @@ public class PlayerScript : MonoBehaviour, TimerObject
                 switch (pictureType)
                 {
                     case ClockPictureType.Queen:
-                        return STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetQueenClockSprite();
+                        return Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetQueenClockSprite();
                     case ClockPictureType.Cow:
-                        return STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetCowClockSprite();
+                        return Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetCowClockSprite();
                 }
                 return null;
             }
@@ -239,7 +239,7 @@ public class PlayerScript : MonoBehaviour, TimerObject
         // Compared with string.Empty, so a null objective still shows the prefab.
         if (levelStuff.levelObjective!=string.Empty)
         {
-            var text=STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetLevelDescriptionPrefab().GetComponentInChildren<Text>();
+            var text=Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetLevelDescriptionPrefab().GetComponentInChildren<Text>();
             text.text = levelStuff.levelObjective;
             var alpha= text.gameObject.AddComponent<TextAlphaOverTime>();
             alpha.timeBeforeDestroy = 4;

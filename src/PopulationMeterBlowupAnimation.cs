@@ -6,6 +6,8 @@ public partial class PopulationMeterBlowupAnimation : MonoBehaviour {
 		
 	private Vector3 rotAxis;
 	private bool started;
+	private Vector3 startLocalPos;
+	private Vector2 vel;
 	Image image;
 	Camera populationMeterCamera;
 	private bool boomHappened = false;

@@ -151,10 +151,10 @@ public class PortalManager : MonoBehaviour
             center.transform.localPosition = new Vector3(0, pos, -2f);
             bck.transform.localPosition = new Vector3(0, pos, -2f);
 
-            left.sprite = STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalLeftSprite();
-            right.sprite = STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalRightSprite();
-            center.sprite = STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalCenterSprite();
-            bck.sprite = STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalBackSprite();
+            left.sprite = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalLeftSprite();
+            right.sprite = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalRightSprite();
+            center.sprite = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalCenterSprite();
+            bck.sprite = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalBackSprite();
 
             bck.SetLocalBound1D(Bound1D.PosWidth(0f, size - bck.sprite.Width() - (sideBorderThickness * 2)));
 
@@ -163,8 +163,8 @@ public class PortalManager : MonoBehaviour
             portalColl.offset = new Vector2(portalColl.offset.x, -.3f);
 
             //particle                                                 //now to pick materials
-            portal.material = STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalItselfMaterials()[(int)portalMaterialType];
-            portal.GetComponentInChildren<ParticleSystemRenderer>().trailMaterial = STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalTrailMaterials()[(int)portalMaterialType];
+            portal.material = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalItselfMaterials()[(int)portalMaterialType];
+            portal.GetComponentInChildren<ParticleSystemRenderer>().trailMaterial = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetPortalTrailMaterials()[(int)portalMaterialType];
 
             Rigidbody2D rod = portal.transform.parent.GetComponent<Rigidbody2D>();
             if (rod == null)

@@ -6,6 +6,7 @@ public partial class QueenBunnyPopOnDestroy : MonoBehaviour
 	public int bunniesToPopOnDeath;
 	public float deathBunniesSpeed;
 	public bool disablePop;
+	public Vector2 spawnOffset;
 
 	public QueenBunnyPopOnDestroy()
 	{

@@ -21,7 +21,7 @@ public class RabitIndicatorSlider : MonoBehaviour {
 	/// Blows up only on a successful end with the bunny count within one of the maximum.
 	/// </summary>
 	public static void OnEndGame () {
-		if (instance != null && PlayerScript.EndGameInformation.endReason == BunnyManager.PopulationMeterReason.Success && BunnyManager.numberOfBunnies >= PlayerScript.instance.maxNumberOfBunnies - 1) {
+		if (instance != null && PlayerScript.EndGameInformation.endReason == PlayerScript.GameEndReason.TooManyBunnies && BunnyManager.numberOfBunnies >= PlayerScript.instance.maxNumberOfBunnies - 1) {
 			instance.StartBlowupAnimation ();
 		}
 	}

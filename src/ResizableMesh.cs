@@ -52,6 +52,8 @@ public partial class ResizableMesh : MonoBehaviour
 	}
 
 	private Material mat;
+	public Vector2 scale;
+	private Vector2 textureDimensions;
 
 	// Use this for initialization
 	void Start () 

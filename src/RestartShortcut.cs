@@ -1,4 +1,3 @@
-using Game.Level;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

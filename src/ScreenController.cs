@@ -3,6 +3,7 @@ using UnityEngine.Events;
 
 public partial class ScreenController : MonoBehaviour {
     public static UnityEvent onScreenDimensionChange;
+    Vector2 previousScreenDimensions;
 
     /// <summary>
     /// A null event means no controller exists yet, so one persistent object is created whose Awake

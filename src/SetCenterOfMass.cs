@@ -1,6 +1,7 @@
 using UnityEngine;
 
 public partial class SetCenterOfMass : MonoBehaviour {
+    public Vector3 localCenter;
 
     public Vector2 worldCenter {
         get {

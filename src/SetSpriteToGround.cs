@@ -24,7 +24,7 @@ public class SetSpriteToGround : MonoBehaviour
         trans.transform.SetY(yPos + localPos - pixelsDown * pixelSize);
     }
 
-    public static void CallOnSprite(SpriteRenderer spriteRend, int pixelsDown)
+    public static void CallOnSprite(SpriteRenderer spriteRend, int pixelsDown = 0)
     {
         if (spriteRend == null)
         {

@@ -4,6 +4,7 @@ using UnityEngine;
 /// </summary>
 public partial class SetToMousePosition : MonoBehaviour
 {
+    public Vector2 offset;
     private void LateUpdate()
     {
         transform.SetXY(UnitControl.mousePos + offset);

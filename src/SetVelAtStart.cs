@@ -5,6 +5,7 @@ using UnityEngine.UI;
  
 public partial class SetVelAtStart : MonoBehaviour {  
     public  float                    roll;
+    public  Vector2                  vel;
     private Rigidbody2D              rigidBod;
   /// <summary>
   /// Sets the body's linear and angular velocity once at start.

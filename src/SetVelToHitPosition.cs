@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public partial class SetVelToHitPosition : MonoBehaviour {
     private Rigidbody2D rigidBod;
+    public Vector2 pos;
     void Start() {
         rigidBod = GetComponent<Rigidbody2D>();
         // Aims a ballistic shot at pos; the problem is solved with positive x and the result

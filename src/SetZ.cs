@@ -1,6 +1,4 @@
 using UnityEngine;
-using NaughtyAttributes;
-using Game.Events;
 using Game.STATICS;
 
 public class SetZ : MonoBehaviour {

@@ -37,6 +37,8 @@ public partial class ShamanBossAI : MonoBehaviour
 	/// The height for when the unit is spawning bunnies.
 	/// </summary>
 	public float attackingYPos = 8;
+	Vector2 movementTarget;
+	Vector3 delta;
 	/// <summary>
 	/// The number of bunnies spawned per attack.
 	/// </summary>

@@ -1,5 +1,4 @@
 using Game.Audio;
-using Game.UnitStorage;
 using UnityEngine;
 
 public class ShipButton : Button

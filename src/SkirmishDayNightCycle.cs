@@ -107,7 +107,7 @@ public class SkirmishDayNightCycle : MonoBehaviour {
 
 		hour = 0;
 
-		STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishSunMoon();
+		Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishSunMoon();
 		}
 
 	// Update is called once per frame

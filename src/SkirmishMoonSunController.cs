@@ -1,4 +1,3 @@
-using Game.RTSCamera;
 using UnityEngine;
 
 public class SkirmishMoonSunController : MonoBehaviour {

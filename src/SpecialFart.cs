@@ -8,6 +8,7 @@ public partial class SpecialFart : MonoBehaviour
     public List<Health> splitBunnies;
 
     public float lifeTime;
+    public Vector2 moveSpeed;
     // fart fades in:
 
     public AnimationCurve alphaCurve;

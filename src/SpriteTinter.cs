@@ -96,7 +96,7 @@ public class SpriteTinter : MonoBehaviour
         }
     }
 
-    public static void AddSprite(SpriteRenderer rend, Color color, Color targetColor, float time)
+    public static void AddSprite(SpriteRenderer rend, Color color, Color targetColor, float time = 1f)
     {
         if (instance == null)
             new GameObject("SpriteTinter").AddComponent<SpriteTinter>();

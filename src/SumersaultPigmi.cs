@@ -9,6 +9,7 @@ public partial class SumersaultPigmi : MonoBehaviour {
 	public List<SpriteFrame> crashingAnimation;
 
 	float landingTime;
+	Vector2 targetPos, vel;
 
 	LoopedAnimation loopedAnim;
 

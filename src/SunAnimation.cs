@@ -5,6 +5,8 @@ public partial class SunAnimation : MonoBehaviour {
     public AnimationCurve xCurve;
     public AnimationCurve yCurve;
     float startTime;
+    public Vector2 movement;
+    Vector2 startPos;
     public SunAnimation() {
         movement = new Vector2(0, 0);
         time = 10;

@@ -9,6 +9,7 @@ public partial class SwarmerBunny : MonoBehaviour
     [HideInInspector] public Sprite[] sprites;
     [HideInInspector] public float timeOfNextJump;
     [HideInInspector] public float jumpStartTime;
+    [HideInInspector] public Vector2 jumpStartPos, jumpEndPos;
     public float jumpDistance = 2;
     public float jumpLength = 1f;
     public float timeBetweenJumps = 5;

@@ -10,6 +10,8 @@ public partial class TextScaleWidth : MonoBehaviour {
     public float refrenceWidth;
     [SerializeField]
     public float scaleAtRefrenceWidth;
+    [SerializeField]
+    public Vector2 sizeDeltaAtRefrence;
 
     [HideInInspector]
     public RectTransform rectTrans;

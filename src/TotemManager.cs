@@ -6,6 +6,7 @@ public partial class TotemManager : MultiplayerCopyable {
 	public SpriteRenderer totem1;
 	public SpriteRenderer totem2;
 	public SpriteRenderer laserBeam;
+	public Vector3 laserPointOffset;
 
 	#region MANAGEMENT
 	private void Awake()

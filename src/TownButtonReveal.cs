@@ -6,6 +6,7 @@ public partial class TownButtonReveal : Button
 	public partial class ChildButton
 	{
 		public GameObject button;
+		public Vector3 localPos;
 
 		public float showAlong
 		{

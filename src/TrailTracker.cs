@@ -6,6 +6,7 @@ public partial class TrailTracker : MonoBehaviour {
     public const float distanceBetweenTrails = 1.125f; //rend.sprite height * asaingment
 
     SpriteRenderer spriteRend;
+    Vector2 previousPos;
 
     void Awake() {
         spriteRend = GetComponent<SpriteRenderer>();

@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class TrailerScaredPeasentsBunnyJump : MonoBehaviour
 {
+    public Vector2 jumpVel;
+
     /// <summary>
     /// jumpVel is declared in another part of this partial class.
     /// </summary>

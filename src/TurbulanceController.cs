@@ -4,6 +4,7 @@ public partial class TurbulanceController : MonoBehaviour {
 
 	float timeAlong;
 	float length;
+	Vector2 startPos, endPos;
 
 	/// <summary>
 	/// Moves the controller from startPos to endPos over length seconds, then hides it.

@@ -16,6 +16,8 @@ public partial class UltraBunnyAnimation : MonoBehaviour {
     public List<UltraBunnyFrame> prepairForHop;
     public List<UltraBunnyFrame> jumpingAnimation;
     public float idlebeforeStart = 2;
+    public Vector2 hopVelocity;
+    Vector2 vel;
     public GameObject wizard;
     [HideInInspector]
     public UnityEngine.Events.UnityAction  updateFunction;
@@ -209,6 +211,7 @@ public partial class UltraBunnyAnimation : MonoBehaviour {
     {
         public Sprite ultraBunnySprite;
         public float wizardRot;
+        public Vector3 wizardPos;
     }
 
     [System.Serializable]

@@ -33,6 +33,8 @@ public partial class UltraBunnyController : MonoBehaviour
   [HideInInspector]public int extraQueenBunniesPerShot = 0;
 
   UltraBunnyTarget currentUltraBunnyTarget;
+  Vector2 bunnyVel, mouthLocalSpawningPoint;
+  Vector3 pos;
 
   public int numberOfBunniesPerAttack = 150;
   public float timeBetweenBunnySpawns = 0.02f;

@@ -17,6 +17,8 @@ using UnityEngine;
     public static GUIButton mousingOver;
 
     public static UnitControl instance;
+    Vector2 avgMouseDelta, previousMousePos;
+    Queue<Vector2> previousMousePositions;
     [HideInInspector]
     public GameObject selector;
 

@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class VelocityMaintainOnDisable : MonoBehaviour
 {
     Rigidbody2D rigidBod;
+    Vector2 lastVel;
 
     void Start()
     {

@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class WizardBookScript : MonoBehaviour
 {
     public float movementForce;
+    public Vector2 offset;
 
     WizardControlScript wizardControl;
     Rigidbody2D rigidBod;

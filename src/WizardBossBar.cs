@@ -1,5 +1,4 @@
 using Game.UI;
-using Shapes;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

@@ -75,7 +75,7 @@ public class recordingViewer : MonoBehaviour {
             // The id is copied into a local so each listener keeps its own row's id instead of
             // sharing the loop variable.
             string id = players[i].id;            
-            button.GetComponent<Button>().onClick.AddListener(() => { ListLevelsById(id); });
+            button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => { ListLevelsById(id); });
         }
         // The template is removed only after all copies are made, because every copy is
         // instantiated from it.

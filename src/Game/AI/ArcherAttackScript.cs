@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game.AI;
 using Game.Audio;
-using Game.Flags;
 using Game.STATICS;
 using Game.Animation;
 
@@ -36,6 +35,7 @@ namespace Game.AI{
         public float detectionDistance = 15;
         public float archerRange = 25;
         public float spread = 0.5f;
+        public Vector3 bowOffset;
 
         public float minDistance = 2;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Game.Audio;
-using Game.Flags;
 
 namespace Game.AI
 {

@@ -8,6 +8,8 @@ namespace Game.AI
 		public float timeBetweenHops;
 		[SerializeField]
 		public float hopPower;
+		[SerializeField]
+		public Vector2 hopVector;
 
 		public BunnyAI()
 		{

@@ -8,6 +8,7 @@ namespace Game.AI
 	{
 		// Instances variable
 		public static List<Farm>	instances;
+		public static int			difficulityIndex;
 
 		// Public variables
 		public int					width;

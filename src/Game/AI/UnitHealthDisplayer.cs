@@ -74,7 +74,7 @@ namespace Game.AI{
         }
 
         private void OnEnable() {
-            if(!eatableObject){return;}
+            if(!(eatableObject as UnityEngine.Object)){return;}
             float health=eatableObject.NormalisedHealth();
             // Any health above zero adds one bar, so a tiny remaining amount still shows a bar.
             // For example 0.5 health with 7 bars gives 4, plus 1 makes 5. The count is capped at

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using Game.AI.Shooting;
-using Game.Trowing.Weapons;
 using Game.AI.Upgrades;
 
 namespace Game.AI 

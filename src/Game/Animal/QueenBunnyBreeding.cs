@@ -26,6 +26,7 @@ namespace Game.Animal
         public OneTimeAnimation fartSprite;
 
         public bool allowMidAirBreeding;
+        public Vector2 breedPointOffset;
         public bool allowFartNoises;
 
         public float timeBetweenBreeding = 10;

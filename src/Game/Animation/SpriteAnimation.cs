@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using Game.AI;
 using UnityEngine.UI;
-using Game.Events;
 
 namespace Game.Animation
 {

@@ -28,7 +28,7 @@ namespace Game.Audio
                 List<UnitMovement> nestedUnits = AiHelper.GetUnitsInArea(bound, bottom);
                 foreach (var item in nestedUnits)
                 {
-                    if (item.flagManager.type == UnitType.Soldier)
+                    if (item.flagManager.type == FlagManager.FlagType.Soldier)
                     {
                         Destroy(this);
                         UnitVoiceAudio.PlayPrincessSoldierPassingNearby(transform.position.x);

@@ -11,6 +11,7 @@ namespace Game.BackGround
         [SerializeField] public GameObject groundPrefab;
         [SerializeField] public Sprite[] groundSprites;
         [SerializeField] public bool updateGround =  false;
+        [SerializeField] public Vector2 blockDimensions;
         [HideInInspector] public BoxCollider2D box;
 
         public GroundSpawners()

@@ -8,6 +8,7 @@ namespace Game.Difficulty
         Easy,
         Medium,
         Hard,
-        Unfair
+        Unfair,
+        Story
     }
 }

@@ -2,15 +2,6 @@ using UnityEngine;
 
 namespace Game.Difficulty
 {
-    [System.Serializable]
-    public enum DifficultyLevel
-    {
-        Story,
-        Easy,
-        Normal,
-        Hard
-    }
-
     public class GameDifficulty : MonoBehaviour
     {
         /// <summary>

@@ -8,6 +8,7 @@ namespace Game.EndScreen
     {
         public UnityEvent onSlap;
         public bool fromRight;
+        public Vector2 slapPos;
 
         public Slap(UnityEvent onSlap, Vector2 slapPos, bool fromRight)
         {
@@ -27,6 +28,7 @@ namespace Game.EndScreen
 
         public Slap currentSlap;
         public AnimationCurve slapCurve;
+        Vector2 hiddenPos;
 
         public float hiddenOffset;
         public float slapAngle;

@@ -1001,6 +1001,13 @@ namespace Game.STATICS
             return retObj;
         }
 
+        public static void VisualizeSpring(ManualSpring spring, Color visualizerCol)
+        {
+            GameObject retObj = GetSpringLineViewerViewer();
+            retObj.transform.position = spring.transform.position;
+            retObj.GetComponent<SpringVisualiser>().UpdateLine(spring, visualizerCol);
+        }
+
         public static GameObject arrowButtonIndicatorPrefab;
         public static GameObject GetArrowButtonIndicator()
         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Game.Audio;
 using Game.UI;
-using Game.Flags;
+using Game.STATICS;
 
 namespace Game.AI.Upgrades{
     public class ArcherUpgrader : UnitUpgrader

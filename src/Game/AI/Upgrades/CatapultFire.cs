@@ -3,16 +3,6 @@ using UnityEngine.Events;
 
 namespace Game.AI.Upgrades
 {
-    /// <summary>
-    /// Anything the fire button can trigger.
-    /// </summary>
-    public interface Fireable
-    {
-        void Fire();
-
-        bool CanFire();
-    }
-
     public class CatapultFire : UnitUpgrader
     {
         

@@ -11,6 +11,7 @@ namespace Game.AI.Upgrades
         moreArrows,
         attraction,
         life,
-        movementSpeed
+        movementSpeed,
+        arrowBoost, attractionBoost, healthBoost, speedBoost, swordBoost
     }
 }

@@ -1,0 +1,204 @@
+// Stand-in for the Unity engine API: Vector3. Plain .NET code, not Unity.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector3 : IEquatable<Vector3>
+    {
+        public const float kEpsilon = 0.00001f;
+        public const float kEpsilonNormalSqrt = 1e-15f;
+
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
+
+        public float this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return x;
+                    case 1: return y;
+                    case 2: return z;
+                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+                }
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: x = value; break;
+                    case 1: y = value; break;
+                    case 2: z = value; break;
+                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+                }
+            }
+        }
+
+        public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
+
+        public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+        public Vector3 normalized { get { return Normalize(this); } }
+
+        public void Normalize() { this = Normalize(this); }
+
+        public static Vector3 Normalize(Vector3 value)
+        {
+            float mag = Magnitude(value);
+            if (mag > kEpsilon) return value / mag;
+            return zero;
+        }
+
+        public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
+        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+
+        public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+        public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+        public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
+        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
+        public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+        public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
+        public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
+        public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
+
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+        }
+
+        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
+        {
+            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+        }
+
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            float dx = target.x - current.x, dy = target.y - current.y, dz = target.z - current.z;
+            float sqDist = dx * dx + dy * dy + dz * dz;
+            if (sqDist == 0f || (maxDistanceDelta >= 0f && sqDist <= maxDistanceDelta * maxDistanceDelta))
+                return target;
+            float dist = (float)Math.Sqrt(sqDist);
+            return new Vector3(current.x + dx / dist * maxDistanceDelta, current.y + dy / dist * maxDistanceDelta, current.z + dz / dist * maxDistanceDelta);
+        }
+
+        public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
+        {
+            return new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
+        }
+
+        public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
+
+        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
+        {
+            return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
+        }
+
+        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
+        {
+            float sqrMag = Dot(onNormal, onNormal);
+            if (sqrMag < Mathf.Epsilon) return zero;
+            return onNormal * (Dot(vector, onNormal) / sqrMag);
+        }
+
+        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
+        {
+            float sqrMag = Dot(planeNormal, planeNormal);
+            if (sqrMag < Mathf.Epsilon) return vector;
+            return vector - planeNormal * (Dot(vector, planeNormal) / sqrMag);
+        }
+
+        public static float Angle(Vector3 from, Vector3 to)
+        {
+            float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+            if (denominator < kEpsilonNormalSqrt) return 0f;
+            float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
+            return (float)Math.Acos(dot) * Mathf.Rad2Deg;
+        }
+
+        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
+        {
+            float unsignedAngle = Angle(from, to);
+            float sign = Mathf.Sign(Dot(axis, Cross(from, to)));
+            return unsignedAngle * sign;
+        }
+
+        public static float Distance(Vector3 a, Vector3 b) { return Magnitude(a - b); }
+
+        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
+        {
+            if (vector.sqrMagnitude > maxLength * maxLength) return vector.normalized * maxLength;
+            return vector;
+        }
+
+        public static float Magnitude(Vector3 v) { return (float)Math.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z); }
+        public static float SqrMagnitude(Vector3 v) { return v.x * v.x + v.y * v.y + v.z * v.z; }
+        public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+        public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
+
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
+
+        public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
+        {
+            float magA = a.magnitude, magB = b.magnitude;
+            if (magA < kEpsilon || magB < kEpsilon) return LerpUnclamped(a, b, t);
+            Vector3 na = a / magA, nb = b / magB;
+            float angle = Angle(na, nb);
+            Vector3 axis = Cross(na, nb);
+            if (axis.sqrMagnitude < kEpsilonNormalSqrt)
+            {
+                if (Dot(na, nb) > 0f) return LerpUnclamped(a, b, t);
+                axis = Cross(na, Math.Abs(na.x) < 0.9f ? right : up);
+            }
+            Vector3 dir = Quaternion.AngleAxis(angle * t, axis) * na;
+            return dir * (magA + (magB - magA) * t);
+        }
+
+        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
+        {
+            float magC = current.magnitude, magT = target.magnitude;
+            float mag = Mathf.MoveTowards(magC, magT, maxMagnitudeDelta);
+            if (magC < kEpsilon || magT < kEpsilon) return MoveTowards(current, target, maxMagnitudeDelta);
+            float angle = Angle(current, target) * Mathf.Deg2Rad;
+            if (angle <= maxRadiansDelta || angle < 1e-6f) return target / magT * mag;
+            float t = maxRadiansDelta / angle;
+            return SlerpUnclamped(current / magC, target / magT, t).normalized * mag;
+        }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+
+        public static bool operator ==(Vector3 lhs, Vector3 rhs)
+        {
+            float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y, dz = lhs.z - rhs.z;
+            return dx * dx + dy * dy + dz * dz < kEpsilon * kEpsilon;
+        }
+
+        public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
+
+        public override bool Equals(object other) { return other is Vector3 v && Equals(v); }
+        public bool Equals(Vector3 other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z); }
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+
+        public override string ToString() { return ToString("F1"); }
+
+        public string ToString(string format)
+        {
+            CultureInfo c = CultureInfo.InvariantCulture;
+            return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ", " + z.ToString(format, c) + ")";
+        }
+    }
+}
