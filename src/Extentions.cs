@@ -309,8 +309,7 @@ public static class Extentions
     /// </summary>
     public static Vector2 NormalizedPivot(this Sprite sprite)
     {
-        Bounds bounds = sprite.bounds;
-        return new Vector2(-bounds.min.x / bounds.size.x, -bounds.min.y / bounds.size.y);
+        return new Vector2(sprite.pivot.x / sprite.rect.width, sprite.pivot.y / sprite.rect.height);
     }
 
     /// <summary>

@@ -209,7 +209,7 @@ public class NetworkingPlayer : NetworkBehaviour
             for (int i = 0; i < bunnyRends.Length; i++)
             {
                 if (!bunnyRends[i])
-                    bunnyRends[i] = CreateBunnyRend(i);
+                    bunnyRends[i] = CreateBunnyRend(i, GhostBunnySprite());
                 bunnyRends[i].enabled = false;
             }
         }
@@ -365,20 +365,27 @@ public class NetworkingPlayer : NetworkBehaviour
     void CreateBunnyRends()
     {
         bunnyRends = new SpriteRenderer[extraBunnyIndexStart + maxExtraBunnies];
+        Sprite sprite = GhostBunnySprite();
         for (int i = 0; i < bunnyRends.Length; i++)
-            bunnyRends[i] = CreateBunnyRend(i);
+            bunnyRends[i] = CreateBunnyRend(i, sprite);
         SetGhostBunnyColors(bunnyRainInfo.col);
     }
 
-    SpriteRenderer CreateBunnyRend(int index)
+    /// <summary>
+    /// The pooled bunny's own sprite.
+    /// </summary>
+    static Sprite GhostBunnySprite()
     {
         GameObject prefab = Resources.Load<GameObject>("Creatures/Bunny");
         SpriteRenderer prefabRend = prefab ? prefab.GetComponentInChildren<SpriteRenderer>() : null;
+        return prefabRend ? prefabRend.sprite : null;
+    }
 
+    SpriteRenderer CreateBunnyRend(int index, Sprite sprite)
+    {
         SpriteRenderer rend = new GameObject("GhostBunny" + index).AddComponent<SpriteRenderer>();
         rend.transform.SetParent(transform, false);
-        if (prefabRend)
-            rend.sprite = prefabRend.sprite;
+        rend.sprite = sprite;
         rend.color = bunnyRainInfo.col;
         rend.enabled = false;
         return rend;

@@ -101,7 +101,7 @@ namespace Game.Tests
         public void GhostBunniesFollowTheOtherPlayersOrders()
         {
             Reset();
-            new NetworkClient();
+            new NetworkClient(new NetworkConnection());
             var other = MakePlayer<NetworkingPlayer>("other");
             BGPlayerVisualizer.newGround = new GameObject("NewGround");
             BGPlayerVisualizer.levelBound = new Bound1D(-20, 20);
@@ -182,7 +182,7 @@ namespace Game.Tests
         public void EndScreenDecisionArrivesThroughItsRpc()
         {
             Reset();
-            new NetworkClient();
+            new NetworkClient(new NetworkConnection());
             var other = MakePlayer<NetworkingUI>("otherUI");
             Assert.Equal(EndScreenDecision.dontMakeDecisionYet, other.currentEndscreenDecision);
 

@@ -208,6 +208,16 @@ namespace UnityEngine
             }
         }
 
+        // Unity's serializer never leaves a serialized string, array, list or serializable class null in what it made
+        // (a component added, or an object of a scene or prefab).
+        static void FillSerializedNulls(object target, System.Type type, CopyContext ctx, int depth)
+        {
+            for (System.Type level = type; level != null && level.Assembly != s_EngineAssembly && level != typeof(object) && level != typeof(ValueType); level = level.BaseType)
+                foreach (FieldInfo f in CopiedFields(level))
+                    if (f.GetValue(target) == null && !typeof(Object).IsAssignableFrom(f.FieldType))
+                        f.SetValue(target, CloneSerialized(null, f.FieldType, ctx ?? new CopyContext(), depth));
+        }
+
         static object Remap(Object o, CopyContext ctx)
         {
             object c;
@@ -238,7 +248,9 @@ namespace UnityEngine
                     foreach (object item in sl) dl.Add(CloneSerialized(item, et, ctx, depth + 1));
                 return dl;
             }
-            if (declared.Assembly == s_EngineAssembly) return CloneBuiltIn(v, ctx);
+            if (declared.Assembly == s_EngineAssembly)
+                return v == null && declared.IsClass && !declared.IsAbstract && declared.IsDefined(typeof(SerializableAttribute), false)
+                    ? Activator.CreateInstance(declared, true) : CloneBuiltIn(v, ctx);
             // [Serializable] project class or struct
             System.Type actual = declared;
             object dst;
@@ -249,7 +261,7 @@ namespace UnityEngine
                 try { dst = Activator.CreateInstance(actual, true); }
                 catch (MissingMethodException) { dst = RuntimeHelpers.GetUninitializedObject(actual); }
             }
-            if (v == null) return dst;
+            if (v == null) { FillSerializedNulls(dst, actual, ctx, depth + 1); return dst; }
             for (System.Type level = actual; level != null && level != typeof(object) && level != typeof(ValueType); level = level.BaseType)
             {
                 bool builtIn = level.Assembly == s_EngineAssembly;

@@ -134,6 +134,7 @@ namespace UnityEngine
                     if (need != null && go.GetComponent(need) == null && !need.IsAbstract)
                         AddComponent(go, need, wake);
             Component c = (Component)CreateBlank(type);
+            FillSerializedNulls(c, type, null, 0);
             c.m_GameObject = go;
             go.m_Components.Add(c);
             if (c is MonoBehaviour mb && !go.m_IsAsset) s_Behaviours.Add(mb);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine API: BoxCollider2D (axis-aligned box; rotation only widens it to its bounding box). Plain .NET code, not Unity.
+// Stand-in for the Unity engine API: BoxCollider2D (axis-aligned box; a rotation only turns it into its bounding box). Plain .NET code, not Unity.
 namespace UnityEngine
 {
     public sealed class BoxCollider2D : Collider2D
@@ -14,16 +14,13 @@ namespace UnityEngine
             Vector3 scale = t.lossyScale;
             float hx = System.Math.Abs(m_Size.x * scale.x) * 0.5f;
             float hy = System.Math.Abs(m_Size.y * scale.y) * 0.5f;
-            float angle = t.eulerAngles.z;
-            if (angle != 0f)
+            Quaternion q = t.rotation;
+            if (q.x != 0f || q.y != 0f || q.z != 0f)
             {
-                double rad = angle * System.Math.PI / 180.0;
-                float c = (float)System.Math.Abs(System.Math.Cos(rad));
-                float s = (float)System.Math.Abs(System.Math.Sin(rad));
-                if (c < 1e-5f) c = 0f;
-                if (s < 1e-5f) s = 0f;
-                float nx = c * hx + s * hy;
-                float ny = s * hx + c * hy;
+                // Bounding box of the rotated box in the xy plane.
+                Vector3 r = q * Vector3.right, u = q * Vector3.up;
+                float nx = System.Math.Abs(r.x) * hx + System.Math.Abs(u.x) * hy;
+                float ny = System.Math.Abs(r.y) * hx + System.Math.Abs(u.y) * hy;
                 hx = nx; hy = ny;
             }
             half = new Vector2(hx, hy);

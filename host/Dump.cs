@@ -1,0 +1,51 @@
+// The plain renderer: prints the loaded scenes with their active objects, positions, texts, sprites and playing sounds.
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Dump
+    {
+        public static void Print(TextWriter output)
+        {
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+            {
+                Scene scene = SceneManager.GetSceneAt(i);
+                output.WriteLine("scene " + scene.name);
+                foreach (GameObject root in scene.GetRootGameObjects())
+                    Print(output, root.transform, 1);
+            }
+        }
+
+        static void Print(TextWriter output, Transform t, int depth)
+        {
+            if (!t.gameObject.activeSelf)
+                return;
+            StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(t.name).Append(' ').Append(Format(t.position));
+            SpriteRenderer sprite = t.GetComponent<SpriteRenderer>();
+            if (sprite && sprite.enabled && sprite.sprite)
+                line.Append(" sprite=").Append(sprite.sprite.name);
+            Text text = t.GetComponent<Text>();
+            if (text && text.enabled)
+                line.Append(" text=\"").Append(text.text).Append('"');
+            TextMesh mesh = t.GetComponent<TextMesh>();
+            if (mesh)
+                line.Append(" text=\"").Append(mesh.text).Append('"');
+            foreach (AudioSource source in t.GetComponents<AudioSource>())
+                if (source.isPlaying && source.clip)
+                    line.Append(" playing=").Append(source.clip.name);
+            output.WriteLine(line);
+            foreach (Transform child in t)
+                Print(output, child, depth + 1);
+        }
+
+        static string Format(Vector3 p)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", p.x, p.y);
+        }
+    }
+}

@@ -1,0 +1,69 @@
+// The start: Unity's part, done by a short console program. It registers a builder for each scene the game loads by
+// name, loads the first scene, steps frames at a fixed step and feeds the input of a script (see Script.cs).
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    // Marks a static method that builds the scene(s) of these names.
+    [AttributeUsage(AttributeTargets.Method)]
+    public class SceneAttribute : Attribute
+    {
+        public readonly string[] names;
+        public SceneAttribute(params string[] names) { this.names = names; }
+    }
+
+    public static class Program
+    {
+        public static string ServerAddress = "127.0.0.1";
+
+        public static int Main(string[] args)
+        {
+            string scene = "StartScreen", scriptPath = null;
+            Engine.PlayerPrefsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".bunny-castle-prefs");
+            for (int i = 0; i < args.Length; i++)
+            {
+                switch (args[i])
+                {
+                    case "--scene": scene = args[++i]; break;
+                    case "--prefs": Engine.PlayerPrefsPath = args[++i]; break;
+                    case "--editor": Engine.IsEditor = true; break;
+                    case "--server": ServerAddress = args[++i]; break;
+                    default: scriptPath = args[i]; break;
+                }
+            }
+            Boot(scene);
+            TextReader input = scriptPath == null ? Console.In : new StreamReader(scriptPath);
+            new Script(input).Run();
+            Engine.Shutdown();
+            return 0;
+        }
+
+        // What Unity does at start: the scenes and the game's initialisers are in place, then the first scene loads.
+        public static void Boot(string scene)
+        {
+            RegisterScenes();
+            Engine.RunInitializers();
+            SceneManager.LoadScene(scene);
+        }
+
+        static void RegisterScenes()
+        {
+            foreach (MethodInfo method in typeof(Program).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+            {
+                SceneAttribute scene = method.GetCustomAttribute<SceneAttribute>();
+                if (scene == null)
+                    continue;
+                foreach (string name in scene.names)
+                {
+                    string sceneName = name;
+                    Engine.RegisterScene(sceneName, () => method.Invoke(null, method.GetParameters().Length == 0 ? null : new object[] { sceneName }));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,122 @@
+// The host's input script: one command a line, `<seconds> <command> [arguments]`, run when the game's unscaled time
+// reaches <seconds> (frames are stepped until then). Commands: key|down|up KEYCODE, type TEXT, click X Y,
+// drag X1 Y1 X2 Y2 (Mouse0 at world points), press NAME, slide NAME VALUE, enter NAME TEXT (the uGUI control on the
+// object of that name), dump, quit. Lines starting with # are comments. The run ends at Application.Quit, quit, or
+// the end of the script.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public class Script
+    {
+        readonly TextReader input;
+        readonly float start;
+
+        // Times in the script count from start (the program's start, or a test's).
+        public Script(TextReader input, float start = 0) { this.input = input; this.start = start; }
+
+        public void Run()
+        {
+            string line;
+            while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                    continue;
+                string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                float at = start + Number(parts[0]);
+                while (Time.unscaledTime < at && !Engine.QuitRequested)
+                    Engine.Step();
+                if (Engine.QuitRequested)
+                    break;
+                Console.WriteLine("[" + Time.unscaledTime.ToString("0.00", CultureInfo.InvariantCulture) + "s] > " + line.Substring(parts[0].Length).Trim());
+                if (!Do(parts[1], parts.Length > 2 ? parts[2] : ""))
+                    break;
+            }
+            Engine.Step();
+            Console.WriteLine("[" + Time.unscaledTime.ToString("0.00", CultureInfo.InvariantCulture) + "s] end" + (Engine.QuitRequested ? " (Application.Quit)" : ""));
+        }
+
+        bool Do(string command, string rest)
+        {
+            string[] args = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            switch (command)
+            {
+                case "key": Engine.KeyDown(Key(rest)); Engine.Step(); Engine.KeyUp(Key(rest)); break;
+                case "down": Engine.KeyDown(Key(rest)); break;
+                case "up": Engine.KeyUp(Key(rest)); break;
+                case "type": Engine.Type(rest); break;
+                case "click": Click(Number(args[0]), Number(args[1])); break;
+                case "drag": Drag(Number(args[0]), Number(args[1]), Number(args[2]), Number(args[3])); break;
+                case "press": Press(rest); break;
+                case "slide": Control<Slider>(args[0]).value = Number(args[1]); break;
+                case "enter": Enter(rest); break;
+                case "dump": Dump.Print(Console.Out); break;
+                case "quit": return false;
+                default: Console.Error.WriteLine("unknown command: " + command); break;
+            }
+            return true;
+        }
+
+        static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
+
+        static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name.Trim(), true); }
+
+        static void MoveTo(float x, float y)
+        {
+            Camera camera = Camera.main;
+            Engine.MouseMove(camera ? camera.WorldToScreenPoint(new Vector3(x, y, 0)) : new Vector3(x, y, 0));
+            Engine.Step();
+        }
+
+        static void Click(float x, float y)
+        {
+            MoveTo(x, y);
+            Engine.MouseDown(0);
+            Engine.Step();
+            Engine.MouseUp(0);
+            Engine.Step();
+        }
+
+        static void Drag(float x1, float y1, float x2, float y2)
+        {
+            MoveTo(x1, y1);
+            Engine.MouseDown(0);
+            Engine.Step();
+            for (int i = 1; i <= 10; i++)
+                MoveTo(Mathf.Lerp(x1, x2, i / 10f), Mathf.Lerp(y1, y2, i / 10f));
+            Engine.MouseUp(0);
+            Engine.Step();
+        }
+
+        static T Control<T>(string name) where T : Component
+        {
+            GameObject go = GameObject.Find(name);
+            T control = go ? go.GetComponent<T>() : null;
+            if (!control)
+                throw new ArgumentException("no active " + typeof(T).Name + " named " + name);
+            return control;
+        }
+
+        static void Press(string name)
+        {
+            UnityEngine.UI.Button button = Control<UnityEngine.UI.Button>(name.Trim());
+            if (button.IsInteractable())
+                button.onClick.Invoke();
+            else
+                Console.WriteLine(name + " is not interactable");
+        }
+
+        static void Enter(string rest)
+        {
+            int space = rest.IndexOf(' ');
+            InputField field = Control<InputField>(space < 0 ? rest : rest.Substring(0, space));
+            field.text = space < 0 ? "" : rest.Substring(space + 1);
+            field.onEndEdit.Invoke(field.text);
+        }
+    }
+}
