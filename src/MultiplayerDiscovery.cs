@@ -31,7 +31,8 @@ public class MultiplayerDiscovery : NetworkDiscovery
 
     /// <summary>
     /// Listens for a host broadcasting on the local network and joins the first one heard; when
-    /// none is heard in time, this player hosts and broadcasts instead.
+    /// none is heard in time, this player hosts and broadcasts instead. The wait gets up to two
+    /// extra random seconds so two players starting together do not both host.
     /// </summary>
     public void DoLocalConnection()
     {
@@ -39,7 +40,15 @@ public class MultiplayerDiscovery : NetworkDiscovery
             StopBroadcast();
         Initialize();
         StartAsClient();
-        Invoke("HostLocalConnection", timeToListenForLocalHost);
+        Invoke("HostLocalConnection", timeToListenForLocalHost + Random.value * 2f);
+    }
+
+    /// <summary>
+    /// A search cancelled in the lobby makes its name field editable again.
+    /// </summary>
+    static bool SearchCancelled()
+    {
+        return NetworkingMenu.instance && NetworkingMenu.instance.loginMenu.lobbyField.interactable;
     }
 
     void HostLocalConnection()
@@ -47,6 +56,8 @@ public class MultiplayerDiscovery : NetworkDiscovery
         if (!isClient || NetworkManager.singleton.isNetworkActive)
             return;
         StopBroadcast();
+        if (SearchCancelled())
+            return;
         Initialize();
         StartAsServer();
         NetworkManager.singleton.StartHost();
@@ -59,6 +70,8 @@ public class MultiplayerDiscovery : NetworkDiscovery
             return;
         CancelInvoke("HostLocalConnection");
         StopBroadcast();
+        if (SearchCancelled())
+            return;
         NetworkManager.singleton.networkAddress = fromAddress;
         NetworkManager.singleton.StartClient();
     }

@@ -512,7 +512,9 @@ public class NetworkingPlayer : NetworkBehaviour
         // Restarts and leaving end the game without a result.
         if (endReason == PlayerScript.GameEndReason.Restart || endReason == PlayerScript.GameEndReason.NoReason)
             return;
-        CallCmdGameOver(!PlayerScript.EndGameInformation.won, PlayerScript.reasonOfEnd, endReason, NetworkingRoundSystem.bestOf);
+        bool lost = !PlayerScript.EndGameInformation.won;
+        // The reason is the text the other player is shown.
+        CallCmdGameOver(lost, lost ? "The enemy lost" : "The enemy won", endReason, NetworkingRoundSystem.bestOf);
     }
 
     [Command]
@@ -532,8 +534,8 @@ public class NetworkingPlayer : NetworkBehaviour
 
     /// <summary>
     /// This player's round is over: lost is this player's result, so on the other player's object
-    /// the local player gets the opposite. The point is counted, and a local game still running
-    /// ends with that result.
+    /// the local player gets the opposite and is shown reason. The point is counted, and a local
+    /// game still running ends with that result.
     /// </summary>
     public void ExecuteGameOver(bool lost, string reason, PlayerScript.GameEndReason endReason, int bestOf)
     {

@@ -143,8 +143,9 @@ namespace UnityEngine.Networking
                 }
                 conn.m_Connected = true;
                 conn.m_Link = new TcpLink(socket, conn);
-                conn.m_Link.Start();
+                // Connect is queued before anything the server sends.
                 NetworkTransportLoop.Post(conn, NetEventType.Connect, null);
+                conn.m_Link.Start();
             }
             catch (Exception)
             {

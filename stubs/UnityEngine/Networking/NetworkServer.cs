@@ -106,8 +106,9 @@ namespace UnityEngine.Networking
             conn.m_OnConnect = HandleConnect;
             conn.m_OnDisconnect = HandleDisconnect;
             conn.m_Link = new TcpLink(socket, conn);
-            conn.m_Link.Start();
+            // Connect is queued before anything the client sends.
             NetworkTransportLoop.Post(conn, NetEventType.Connect, null);
+            conn.m_Link.Start();
             return conn;
         }
 
