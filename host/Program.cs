@@ -14,6 +14,8 @@ namespace Host
     public class SceneAttribute : Attribute
     {
         public readonly string[] names;
+        // Or: the name of a static method of the same class that returns the names (a list read at registration).
+        public string NamesFrom;
         public SceneAttribute(params string[] names) { this.names = names; }
     }
 
@@ -58,7 +60,8 @@ namespace Host
                 SceneAttribute scene = method.GetCustomAttribute<SceneAttribute>();
                 if (scene == null)
                     continue;
-                foreach (string name in scene.names)
+                string[] names = scene.NamesFrom == null ? scene.names : (string[])method.DeclaringType.GetMethod(scene.NamesFrom, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
+                foreach (string name in names)
                 {
                     string sceneName = name;
                     Engine.RegisterScene(sceneName, () => method.Invoke(null, method.GetParameters().Length == 0 ? null : new object[] { sceneName }));

@@ -26,6 +26,8 @@ public partial class Bomb : MonoBehaviour
         radius = circleColl.bounds.extents.y;
         // From here timeToBlow is an absolute fixedTime deadline.
         timeToBlow += Time.fixedTime;
+        explosionForce *= transform.lossyScale.x;
+        explosionRadius *= transform.lossyScale.x;
     }
     void FixedUpdate()
     {
@@ -60,8 +62,6 @@ public partial class Bomb : MonoBehaviour
         ExplosionAnimation.CreateExplosion(pos, transform.lossyScale.x);
         Collider2D[] colliders = Physics2D.OverlapCircleAll(pos, explosionRadius, LayerMask.GetMask("Bunnies"));
         circleColl.enabled = false;
-        explosionForce *= transform.lossyScale.x;
-        explosionRadius *= transform.lossyScale.x;
         for (int i = 0; i < colliders.Length; i++)
         {
             if (colliders[i].attachedRigidbody)

@@ -31,9 +31,9 @@ public class ElectricTimer : ElectricOutput
         transform.SetZ(zPos);
 
         text = GetComponentInChildren<Text>();
-        // Alternating timers first wait on the opposite phase's duration; others wait
+        // Alternating timers first wait out the starting phase's duration; others wait
         // timeBeforeStart.
-        timeForNextAlternation = alternateOnOff ? startsActive ? timeForOff : timeForOn : timeBeforeStart;
+        timeForNextAlternation = alternateOnOff ? startsActive ? timeForOn : timeForOff : timeBeforeStart;
 
     }
 
@@ -75,7 +75,7 @@ public class ElectricTimer : ElectricOutput
 
             startTime = Time.time;
 
-            timeForNextAlternation = alternateOnOff ? (currentState ? timeForOff : timeForOn) : timeBeforeStart;
+            timeForNextAlternation = alternateOnOff ? (currentState ? timeForOn : timeForOff) : timeBeforeStart;
             // A one-shot timer flips once and stops updating.
             if (!alternateOnOff)
             {

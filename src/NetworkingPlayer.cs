@@ -80,11 +80,11 @@ public class NetworkingPlayer : NetworkBehaviour
         get { return syncedReadyStatus; }
         set
         {
-            if (syncedReadyStatus == value)
-                return;
-            syncedReadyStatus = value;
             if (isLocalPlayer)
                 CallCmdSetReadyStatus(value);
+            // On the host the command has already set it, as a dirty sync var.
+            if (!isServer || !isLocalPlayer)
+                syncedReadyStatus = value;
         }
     }
 
@@ -200,8 +200,9 @@ public class NetworkingPlayer : NetworkBehaviour
 
         if (isLocalPlayer)
         {
-            loadingReady = true;
             CallCmdSetLoadingReady(true);
+            if (!isServer)
+                loadingReady = true;
         }
         else
         {

@@ -14,7 +14,7 @@ public partial class SetVelToHitPosition : MonoBehaviour {
         bool flipped = delta.x < 0;
         if (flipped) delta.x = -delta.x;
         // Passed by ref, so the helper may change the launch angle it uses.
-        float minAngle = 45;
+        float minAngle = 45 * Mathf.Deg2Rad;
         Vector2 vel = GameMath.FireVectorToHitTargetAtMinAngle(ref minAngle, delta);
         if(flipped)
             vel.x = -vel.x;

@@ -19,7 +19,7 @@ public class StatisticsManager : MonoBehaviour {
     const string yes = "yes";
     const string no = "no";
 
-    public static string ip_adrsess = "203.0.113.10";
+    public static string ip_adrsess = "127.0.0.1";
     public static ushort port = 4567;
 
     /// <summary>
@@ -149,10 +149,27 @@ public class StatisticsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Stats are only passed to this coroutine, which yields a single frame and does nothing else.
+    /// Sends one stat to the server: connects, writes its bytes, closes the sending side and hands the
+    /// server's text reply to the stat. The frames go on while the connection works.
     /// </summary>
     public static IEnumerator GetSend(ProcessebleStat stat){
-        yield return null;
+        byte[] data = stat.GetDataString().ToArray();
+        TcpClient client = new TcpClient();
+        System.Threading.Tasks.Task<string> exchange = System.Threading.Tasks.Task.Run(() => {
+            client.Connect(ip_adrsess, port);
+            NetworkStream stream = client.GetStream();
+            stream.Write(data, 0, data.Length);
+            client.Client.Shutdown(SocketShutdown.Send);
+            return new StreamReader(stream, Encoding.ASCII).ReadToEnd();
+        });
+        while(!exchange.IsCompleted)
+            yield return null;
+        client.Close();
+        if(exchange.IsFaulted){
+            Debug.LogError("Statistics server not reached: " + exchange.Exception.GetBaseException().Message);
+            yield break;
+        }
+        stat.ProccessText(exchange.Result);
     }
 
     /// <summary>

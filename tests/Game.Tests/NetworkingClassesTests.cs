@@ -234,6 +234,52 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHostsOwnChangesAreMarkedForSending()
+        {
+            Reset();
+            var prefab = new GameObject("NetworkPlayer");
+            prefab.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
+            prefab.AddComponent<NetworkingPlayer>();
+            prefab.AddComponent<NetworkingUI>();
+            prefab.SetActive(false);
+
+            NetworkServer.dontListen = true;
+            Assert.True(NetworkServer.Listen(0));
+            NetworkServer.RegisterHandler(MsgType.AddPlayer, m =>
+            {
+                var player = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+                player.SetActive(true);
+                NetworkServer.AddPlayerForConnection(m.conn, player, 0);
+            });
+            ClientScene.RegisterPrefab(prefab);
+            var local = ClientScene.ConnectLocalServer();
+            local.RegisterHandler(MsgType.Connect, m => { ClientScene.Ready(m.conn); ClientScene.AddPlayer(0); });
+
+            Assert.True(Until(() => NetworkingPlayer.localPlayer != null));
+            var host = NetworkingPlayer.localPlayer;
+            Assert.True(host.isServer);
+            Assert.Same(host, NetworkingPlayer.serverPlayer);
+            Assert.Same(NetworkingUI.localPlayer, NetworkingUI.serverPlayer);
+
+            // Nothing is dirty until the host changes something; then the change would be sent.
+            host.OnSerialize(new NetworkWriter(), false);
+            host.ClearAllDirtyBits();
+            host.readyStatus = true;
+            Assert.True(host.readyStatus);
+            Assert.True(host.OnSerialize(new NetworkWriter(), false));
+
+            host.ClearAllDirtyBits();
+            NetworkingPlayer.OnSceneLoadStarted();
+            Assert.False(host.loadingReady);
+            host.CallCmdSetLoadingReady(true);
+            Assert.True(host.loadingReady);
+            Assert.True(host.OnSerialize(new NetworkWriter(), false));
+
+            NetworkServer.Shutdown();
+            Remove(host);
+        }
+
+        [Fact]
         public void ReadyAndNameGoFromClientToServerAndBack()
         {
             Reset();

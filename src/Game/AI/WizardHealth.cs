@@ -16,7 +16,6 @@ namespace Game.AI
 		}
 
 		protected	override	void Start() {
-			base.Start();
 			// The first child is detached so it stays put while this object moves.
 			transform.GetChild(0).SetParent(null);
 		}
