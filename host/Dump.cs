@@ -12,12 +12,27 @@ namespace Host
     {
         public static void Print(TextWriter output)
         {
+            output.WriteLine("timeScale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture));
+            // The player's gold while a level runs (the game shows it on its bottom bar).
+            if (PlayerScript.instance)
+                output.WriteLine("gold " + PlayerScript.currentGold.ToString("0.##", CultureInfo.InvariantCulture));
             for (int i = 0; i < SceneManager.sceneCount; i++)
             {
                 Scene scene = SceneManager.GetSceneAt(i);
                 output.WriteLine("scene " + scene.name);
                 foreach (GameObject root in scene.GetRootGameObjects())
                     Print(output, root.transform, 1);
+            }
+            // The objects kept across scene loads (audio manager, transition, mute button), as the editor lists them.
+            bool kept = false;
+            foreach (Transform t in Object.FindObjectsOfType<Transform>())
+            {
+                if (t.parent != null || t.gameObject.scene.name != "DontDestroyOnLoad")
+                    continue;
+                if (!kept)
+                    output.WriteLine("scene DontDestroyOnLoad");
+                kept = true;
+                Print(output, t, 1);
             }
         }
 
@@ -32,6 +47,9 @@ namespace Host
             Text text = t.GetComponent<Text>();
             if (text && text.enabled)
                 line.Append(" text=\"").Append(text.text).Append('"');
+            Slider slider = t.GetComponent<Slider>();
+            if (slider)
+                line.Append(" value=").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
             TextMesh mesh = t.GetComponent<TextMesh>();
             if (mesh)
                 line.Append(" text=\"").Append(mesh.text).Append('"');

@@ -34,7 +34,9 @@ namespace Host
                     case "--scene": scene = args[++i]; break;
                     case "--prefs": Engine.PlayerPrefsPath = args[++i]; break;
                     case "--editor": Engine.IsEditor = true; break;
+                    case "--edit": Engine.IsEditor = true; Engine.IsPlaying = false; break;
                     case "--server": ServerAddress = args[++i]; break;
+                    case "--matchmaker": Multiplayer.SetMatchMaker(args[++i]); break;
                     default: scriptPath = args[i]; break;
                 }
             }
@@ -50,6 +52,9 @@ namespace Host
         {
             RegisterScenes();
             Engine.RunInitializers();
+            // The game's server (statistics, recordings, high scores) is the one the setting names; ports as the game has them.
+            StatisticsManager.ip_adrsess = ServerAddress;
+            HighScoreScript.serverURL = new UriBuilder(HighScoreScript.serverURL) { Host = ServerAddress }.Uri.GetLeftPart(UriPartial.Authority);
             SceneManager.LoadScene(scene);
         }
 

@@ -31,7 +31,7 @@ public partial class Bomb : MonoBehaviour
     }
     void FixedUpdate()
     {
-        float y = Mathf.Abs(transform.position.y - UnityEngine.Camera.main.transform.position.y) - 0.05f;//the 0.05 is padding so it doesnt plam on the edge of the level
+        float y = Mathf.Abs(transform.position.y - CameraScript.yMin) - 0.05f;//the 0.05 is padding so it doesnt plam on the edge of the level
         // Kept so OnEnable can restore the motion after the bomb is deactivated.
         lastVel = rigidBod.velocity;
         if (y < radius)

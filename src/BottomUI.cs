@@ -17,9 +17,6 @@ public class BottomUI : MonoBehaviour {
         {
             hideUITill = intendedVal;
         }
-        // This unconditional assignment overrides the max above, so the latest call sets the hide
-        // time even if shorter.
-        hideUITill =Time.unscaledTime + seconds;
     }
 
 	void Awake()

@@ -17,5 +17,6 @@ public class CanvasButtonFunctions : MonoBehaviour {
 	}
 	
 	public void Credits () {
+		global::Credits.CreditsState (true, true);
 	}
 }

@@ -102,7 +102,6 @@ public class EnemySpawningTower : MonoBehaviour {
 
 			if (maxSpawned > 0 && maxSpawned < shouldBeSpawnedByNow) {
 				shouldBeSpawnedByNow = maxSpawned;
-				return;
 				}
 
 			UpdateChanceToSpawn(shouldBeSpawnedByNow);

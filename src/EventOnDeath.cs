@@ -8,9 +8,9 @@ public class EventOnDeath : MonoBehaviour
 
     public void Awake()
     {
-        // Replaces any listeners set in the Inspector; only listeners added in code after Awake
-        // will run.
-        eventToBeCalled = new UnityEvent();
+        // Keeps the listeners set in the Inspector.
+        if (eventToBeCalled == null)
+            eventToBeCalled = new UnityEvent();
     }
     public void OnDestroy()
     {

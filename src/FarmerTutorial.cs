@@ -22,8 +22,6 @@ public class FarmerTutorial : MonoBehaviour {
         if (!enableTutorial) {
             Destroy(gameObject);
         }
-
-        Destroy(gameObject);
     }
 
     void Update () {

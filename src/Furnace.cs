@@ -52,9 +52,9 @@ public partial class Furnace : MultiplayerCopyable
 		oneTimeAnimChildren = transform.parent.GetComponentsInChildren <OneTimeAnimation>();
 		hands = new List<FurnaceHand> ();
 		boxColl = GetComponent <BoxCollider2D> ();
-		// Hand count scales with world width: a collider 5.2 wide at scale 1 gives 5.2*2 = 10.4,
-		// truncated to 10 hands.
-		numOfHands = (int) Mathf.Min (boxColl.size.x*transform.localScale.x*handsPerUnit);
+		// Hand count scales with world width, capped at maxNumOfHands: a collider 5.2 wide at scale 1
+		// gives 5.2*2 = 10.4, truncated to 10 hands.
+		numOfHands = (int) Mathf.Min (boxColl.size.x*transform.localScale.x*handsPerUnit, maxNumOfHands);
 		// Hands spawn and bounce inside this local x range, so it must be read before
 		// IntializeHands runs.
 		furnaceLocalBound = boxColl.GetLocalBound1D ();

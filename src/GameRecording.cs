@@ -693,9 +693,18 @@ public class GameRecording : MonoBehaviour
 
     public static void Intialise()
     {
+        if (intialised)
+            return;
+        intialised = true;
+        GameObject recorderObject = new GameObject("game_recording");
+        recorderObject.AddComponent<GameRecording>();
     }
     public static void StopRecording()
     {
+        if (instance && instance.recording != null)
+        {
+            instance.recording.EndRecording();
+        }
     }
 
     public static void OnLevelEnd()

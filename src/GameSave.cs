@@ -390,6 +390,7 @@ public static class GameSave
         // A star is only ever set, never cleared, except by DeleteProgress.
         string keyForStar = MarkStringForStar(levelName, starIndex);
         PlayerPrefs.SetInt(keyForStar, 1);
+        PlayerPrefs.Save();
     }
 
     public static bool StarMarked(string levelName, int starIndex)

@@ -9,7 +9,7 @@ public class HighScoreScript : MonoBehaviour {
 
     public static HighScoreScript instance;                             // Static instance of HighScoreScript which allows it to be accessed by any other script.
     public const int NAME_MAX_LENGTH = 12;                              // a const so the server can also know how many letters to send back
-    public const string serverURL = "http://203.0.113.10:55505";        // server url         
+    public static string serverURL = "http://127.0.0.1:55505";         // server url, set from the host's setting
     public RectTransform contents;                                      // the contents RectTransform, needed for the scrollView resizing
     public RectTransform displayed;                                     // the RectTransform of the top section of the high score (like "HighScore for diFFiculty:" and "x")
     public RectTransform highScoreDisplayerPrefab;                      // Std highscore item prefab
@@ -123,7 +123,7 @@ public class HighScoreScript : MonoBehaviour {
             int targetRank = rank;
 
             bool foundPosition = true;
-            float gameEndTime = PlayerScript.lastGameTime;
+            float gameEndTime = PlayerScript.EndGameInformation.gameEndTime;
 
             for (int i = 0; i < items.Length; i++) {
 
@@ -186,7 +186,25 @@ public class HighScoreScript : MonoBehaviour {
 
     }
 
+    // One row under contents: a copy of the item prefab (or, for the player's own row, of the input field prefab) at
+    // localPos; its texts are the rank, the name and the time, in that order.
     public void InsertTextField(Vector3 localPos, HighScoreItem item, int rank, bool InputField = false) {
+        // A row of an earlier list in the same place is replaced.
+        foreach (Transform old in contents) {
+            if (old.localPosition == localPos)
+                Destroy(old.gameObject);
+        }
+        RectTransform row = Instantiate(InputField ? highScoreInputFieldPrefab : highScoreDisplayerPrefab, contents);
+        row.localPosition = localPos;
+        Text[] texts = row.GetComponentsInChildren<Text>();
+        texts[0].text = rank + ".";
+        texts[texts.Length - 1].text = LevelManager.XSecondsAndYMinutes(item.time);
+        if (InputField) {
+            currentInputField = row.GetComponentInChildren<InputField>();
+            currentInputFieldTime = item.time;
+        } else {
+            texts[1].text = item.name;
+        }
     }
 
     public void SubmitCurrent() {
@@ -197,9 +215,8 @@ public class HighScoreScript : MonoBehaviour {
     // Starts the get score corutine
     public void StartGetScoreCorutine(bool withScoreSubmit) {
         if(lastScoreRequest != null) {
-            // StopCoroutine by name only stops routines that were started by name. This one was
-            // started from an IEnumerator.
-            instance.StopCoroutine("GetScores");
+            // The last request is stopped so its late answer can't overwrite the new list.
+            instance.StopCoroutine(lastScoreRequest);
         }
         lastScoreRequest = StartCoroutine(GetScores(difficultySetter.currentDiffcultyLevel, withScoreSubmit));
     }
@@ -221,7 +238,7 @@ public class HighScoreScript : MonoBehaviour {
 
     // Makes a time request, which sets the timeToReset variable to the request result + the current time in seconds since the game started
     public static IEnumerator UpdateTime() {
-        var url = "http://203.0.113.10:55505/TIME";
+        var url = serverURL + "/TIME";
         WWW timeRequest = new WWW(url);
         yield return timeRequest;
         // Convert.ToSingle uses the current culture, so the server reply must use the local

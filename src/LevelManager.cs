@@ -445,9 +445,8 @@ public static class LevelManager
         }
         public override bool CurrentPlayStarAchieved()
         {
-            // Strict less-than: with maxTimesFired 0, no shot is allowed, and with 3, at most 2
-            // shots pass.
-            return Game.AI.Upgrades.CatapultFire.numberOfTimesFired < maxTimesFired;       
+            // Inclusive: with maxTimesFired 0, no shot is allowed, and with 3, up to 3 shots pass.
+            return Game.AI.Upgrades.CatapultFire.numberOfTimesFired <= maxTimesFired;       
         }
 
         public override string Explenation()
@@ -897,10 +896,8 @@ public static class LevelManager
     public static Level _currentLevel = defaultLevel;
     /// <summary>
     /// Display numbering in IntializeDisplayNames starts from this name and walks nextLevel links.
-    /// No entry in levels has this exact name, so GetLevel reports not found, the walk stops at
-    /// once, and displayLevelName falls back to levelName for every level.
     /// </summary>
-    public const string firstLevel = "0 Agustisne's Cave";
+    public const string firstLevel = "FarmLand";
     /// <summary>
     /// Like the medals in Duck game for example, to signify that you have made a change
     /// typically red begins as the default color though

@@ -19,7 +19,7 @@ public class MapCheats : MonoBehaviour
         string inputString = Input.inputString;
         for (int i = 0; i < inputString.Length; i++)
         {
-            currentlyTyped.Remove(0, inputString.Length);
+            currentlyTyped.Remove(0, 1);
             currentlyTyped.Append(inputString[i]);
         }
         // Setting Length pads with '\0' or truncates, so the comparison is always against exactly

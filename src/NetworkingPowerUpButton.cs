@@ -160,6 +160,7 @@ public class NetworkingPowerUpButton : Button
     {
         if (held)
         {
+            held = false;
             if (powerUp.OnEnemySide())
                 lineViewer.gameObject.SetActive(false);
 

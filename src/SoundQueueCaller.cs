@@ -15,8 +15,6 @@ public static class SoundQueueCaller
     public static void PlayDeathAnnouncement(Vector3 pos)
     {
         Clips.Intialise();
-        // Only wheatWarning is loaded in Intialise, so this array stays null and PlayClip returns
-        // early.
         PlayClip(Clips.wheatDeathAnnouncement, pos);
 
         Debug.Log("Played death announcement");
@@ -72,9 +70,15 @@ public static class SoundQueueCaller
         source.volume = volume;
         source.Play();
 
-        // Only the AudioSource component is destroyed after the clip length; its GameObject
-        // remains.
-        GameObject.Destroy(source, source.clip.length);
+        // The source goes back to the pool once the clip has played.
+        Game.Audio.AudioManager.Intialize();
+        Game.Audio.AudioManager.instance.StartCoroutine(ReturnWhenStopped(source));
+    }
+
+    static System.Collections.IEnumerator ReturnWhenStopped(AudioSource source)
+    {
+        yield return new WaitWhile(() => source && source.isPlaying);
+        Clips.availableAudioSources.Add(source);
     }
 
     public static class Clips
@@ -99,6 +103,7 @@ public static class SoundQueueCaller
             availableAudioSources = new List<AudioSource>();
 
             wheatWarning = Resources.LoadAll<AudioClip>("AudioFiles/AudioFiles/MagicWheatWarning/");
+            wheatDeathAnnouncement = Resources.LoadAll<AudioClip>("AudioFiles/AudioFiles/MagicWheatDeath/");
         }
     }
 }

@@ -370,7 +370,7 @@ public class StatisticsManager : MonoBehaviour {
 
     [System.Serializable]
     public class PlayerInfo:ProcessebleStat{
-        public string name;
+        public string name = noName;
         public byte age;
         public Sex s;
 

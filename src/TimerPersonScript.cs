@@ -37,11 +37,11 @@ public class TimerPersonScript : MonoBehaviour
             {
                 // A one-shot spawner removes its moving parent, or itself, one second after the
                 // planned wave time.
-                Destroy(gen.gameObject,timeForCall+1);    
+                Destroy(gen.gameObject,realTimeToCall-Time.fixedTime+1);    
             }
             else
             {
-                Destroy(gameObject,timeForCall+1);    
+                Destroy(gameObject,realTimeToCall-Time.fixedTime+1);    
             }
         }
         UpdateTimer();

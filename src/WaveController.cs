@@ -34,8 +34,8 @@ public class WaveController : MonoBehaviour, TimerObject
 			UITimer.SetupTimer(this);
 		}
 		timeTillNextWave -= Time.deltaTime;
-		// Does nothing until the countdown runs out; after the last child it keeps firing the end
-		// result every frame.
+		// Does nothing until the countdown runs out; after the last child's end event it keeps firing
+		// the end result every frame.
 		if (!(timeTillNextWave <= 0f))
 		{
 			return;
@@ -67,6 +67,11 @@ public class WaveController : MonoBehaviour, TimerObject
 			}
 			base.transform.GetChild(currentTargetChildIndex).gameObject.SetActive(true);
 			currentTargetChildIndex++;
+		}
+		else if (currentTargetChildIndex++ == base.transform.childCount && base.transform.childCount > 0 && (bool)base.transform.GetChild(currentTargetChildIndex - 2).GetComponent<WaveSettings>())
+		{
+			// The last child's end event fires once, when its wave time runs out.
+			base.transform.GetChild(currentTargetChildIndex - 2).GetComponent<WaveSettings>().eventOnWaveEnd.Invoke();
 		}
 		else if (winAtEnd)
 		{

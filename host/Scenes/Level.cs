@@ -15,6 +15,16 @@ namespace Host
 {
     public static class Level
     {
+        // An in-world button on the castle: a sprite and a box on the GUI layer that UnitControl clicks.
+        public static T UnitButton<T>(GameObject castle, string name, float x, params object[] fields) where T : Component
+        {
+            GameObject button = Build.Obj(name, castle.transform, x, 1.5f, 0);
+            button.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(button);
+            Build.Box(button, 0.9f, 0.9f);
+            return Build.Add<T>(button, fields);
+        }
+
         // Ground top as the units' code has it (SetSpriteToGround, AiHelper).
         public const float groundY = -4.422376f;
         public const float castleX = 0f;
@@ -39,12 +49,23 @@ namespace Host
             if (sceneName == LevelLoader.LevelStringName(LevelLoader.LevelName.LevelBackground) || sceneName == LevelLoader.LevelStringName(LevelLoader.LevelName.UI))
                 return;
             Plain(sceneName);
+
+            // Outside services (helper HE, host/Scenes/Services.cs): the first level, the tutorial, grants its achievement when won,
+            // and names its width (the recording places everything within it).
+            if (sceneName == LevelManager.levels[0].levelName)
+            {
+                Services.Achievement(SteamManager.AchivementType.tutorial, true);
+                Build.Add<OverideBackgroundSize>(Build.Obj("BackgroundSize"), "backgroundBound", new Bound1D(levelMin, levelMax));
+            }
         }
 
         public class Layout
         {
-            public GameObject camera, player, world, ground, castle, preGame;
+            public GameObject camera, player, world, ground, castle, farm, preGame;
         }
+
+        // The farm west of the castle: its house holds the farmer button, its row of wheat grows on the ground.
+        public const float farmHouseX = -10f;
 
         // The objects every level holds. What a level changes (gold, bunny cap, bound) it sets on the returned objects.
         public static Layout Plain(string sceneName)
@@ -79,12 +100,18 @@ namespace Host
             restartText.AddComponent<Text>().text = "Restarting";
             restart.AddComponent<RestartShortcut>();
 
-            // The world: ground (layer 13, its top at the units' ground height) and the castle.
+            // The world: the ground (its pieces, layer 13, have their top at the units' ground height) and the castle.
             l.world = Build.Obj("World");
-            l.ground = Build.Obj("Ground", l.world.transform, 0, groundY - 5f, 0);
-            l.ground.layer = 13;
-            Build.Box(l.ground, levelMax - levelMin, 10f);
+            l.ground = Build.Obj("Ground", l.world.transform, 0, groundY, 0);
+            Sprite groundSprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f), 16);
+            Build.Add<GroundSpriteCreator>(l.ground, "groundSprites", new List<Sprite> { groundSprite }, "numberOfBlocksPerChunck", 4, "chunkDepth", 1);
             l.castle = Castle(l.world.transform);
+            l.farm = Farm(l.world.transform);
+
+            // The project's collision matrix for arrows: they hit only bunnies and the ground.
+            for (int layer = 0; layer < 32; layer++)
+                if (layer != CreaturePrefabs.bunnyLayer && layer != CreaturePrefabs.groundLayer)
+                    Physics2D.IgnoreLayerCollision(UnitPrefabs.arrowLayer, layer);
 
             // Bunnies come from the spawner: the count by the game's difficulty, kept a safe distance from the castle.
             GameObject spawner = Build.Obj("RandomBunnySpawner", l.world.transform, castleX, groundY, 0);
@@ -96,7 +123,11 @@ namespace Host
             GameObject description = Build.Obj("LevelDescription", l.preGame.transform);
             description.AddComponent<RectTransform>();
             Text descriptionText = description.AddComponent<Text>();
-            Build.Add<PreGameScreen>(l.preGame, "levelDescription", descriptionText);
+            PreGameScreen preGameScreen = Build.Add<PreGameScreen>(l.preGame, "levelDescription", descriptionText);
+            GameObject release = Build.Obj("StartButton", l.preGame.transform);
+            release.AddComponent<RectTransform>();
+            release.AddComponent<Image>();
+            Build.On(release.AddComponent<UnityEngine.UI.Button>().onClick, preGameScreen, "RelaseGame");
 
             return l;
         }
@@ -104,9 +135,47 @@ namespace Host
         // The castle with its unit buttons (GUI layer); bought units are placed under the castle's parent.
         public static GameObject Castle(Transform world)
         {
-            GameObject castle = Build.Obj("Castle", world, castleX, groundY + 1.25f, 0);
+            GameObject castle = Build.Obj("Castle", world, castleX, groundY, 0);
             castle.AddComponent<Game.Castle.Gate>();
+            UnitButton<SoldierHigher>(castle, "SoldierHigher", -1.5f, "SoldierCost", 20f);
+            UnitButton<ArrowHigher>(castle, "ArrowHigher", -0.5f, "SoldierCost", 30f, "soldier", Resources.Load<GameObject>("Units/Archer/Archer"));
+            UnitButton<CarrotHigher>(castle, "CarrotHigher", 0.5f, "SoldierCost", 15f, "soldier", Resources.Load<GameObject>("Units/CarrotPerson/CarrotMan"));
+            // The generic buyer here hires another soldier, placed at random beside the castle.
+            UnitButton<GenericHigher>(castle, "GenericHigher", 1.5f, "SoldierCost", 20f, "unitPrefab", Resources.Load<GameObject>("Units/Soldier/NewSoldier"));
+
+            // A wall east of the castle, bought by the button above it: hidden until bought; then it blocks units.
+            GameObject wall = Build.Obj("Wall", world, 5f, groundY + 1f, 0);
+            wall.layer = LayerMasks.layerIndexOfAllObsticle;
+            Build.Sprite(wall);
+            Build.Box(wall, 0.5f, 2f);
+            GameObject wallButton = Build.Obj("WallPurchase", world, 5f, groundY + 3f, 0);
+            wallButton.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(wallButton);
+            Build.Box(wallButton, 0.9f, 0.9f);
+            Build.Add<PurchaseGameobjectActivation>(wallButton, "obj", wall, "cost", 25f);
             return castle;
+        }
+
+        // The farm: six wheats 1.2 apart ending beside the farm house, and the house's farmer button (GUI layer).
+        public static GameObject Farm(Transform world)
+        {
+            GameObject farmHouse = Build.Obj("FarmHouse", world, farmHouseX, groundY, 0);
+            GameObject farmObject = Build.Obj("Farm", farmHouse.transform, -8f, 0, 0);
+            for (int i = 0; i < 6; i++)
+            {
+                GameObject wheat = Build.Obj("Wheat" + i, farmObject.transform, 1.2f * i, 0, 0);
+                wheat.layer = UnitPrefabs.wheatLayer;
+                Build.Sprite(wheat, "Sprites/Farm-Farmer/Wheat/Wheat_Full");
+                Build.Box(wheat, 1, 1, true);
+                wheat.AddComponent<WheatInstance>();
+            }
+            Game.AI.Farm farm = Build.Add<Game.AI.Farm>(farmObject, "distanceBetweenWheats", 1.2f, "width", 6, "customWheatSetup", true);
+            GameObject farmerButton = Build.Obj("FarmerHigher", farmHouse.transform, 0, 2.5f, 0);
+            farmerButton.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(farmerButton);
+            Build.Box(farmerButton, 0.9f, 0.9f);
+            Build.Add<FarmerHigher>(farmerButton, "farm", farm, "farmerCost", 10f);
+            return farmHouse;
         }
     }
 }

@@ -18,13 +18,152 @@ namespace Host
         static T WorldButton<T>(string name, Transform parent, float x, float y, params object[] fields) where T : Button
         {
             GameObject go = Build.Obj(name, parent, x, y, 0);
-            go.layer = LayerMask.NameToLayer("UI");
+            go.layer = LayerMasks.layerIndexOfGUI;
             Build.Sprite(go);
             Build.Box(go, 2, 2);
             return Build.Add<T>(go, fields);
         }
 
         static Dictionary<string, object> placed = new Dictionary<string, object>();
+
+        // ---------------------------------------------------------------- upgrades and artillery (J14)
+        // The castle's soldier button buys soldiers whose flags carry the upgrade button (SoldierUpgrader); a catapult
+        // placed left of the castle fires a bomb at its flag when its flag's button is pressed (CatapultFire).
+        [Scene("Demo Upgrades")]
+        static void Upgrades(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            Build.Set(l.player.GetComponent<PlayerScript>(), "intialGold", 200f);
+
+            GameObject catapult = Build.Obj("Catapult", world, -10, groundY, 0);
+            Build.Sprite(catapult);
+            Build.Add<FlagManager>(catapult, "type", FlagManager.FlagType.Catapult);
+            GameObject carrier = Build.Obj("Carrier", world, -10, groundY, 0);
+            Build.Sprite(carrier);
+            GameObject point = Build.Obj("CatapultPoint", catapult.transform, 0, 2, 0);
+            Build.Add<Catapult>(catapult, "launchAngle", 70f, "carrier", carrier.transform, "catapultPoint", point.transform,
+                "accelerationCurve", new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 10, 0)));
+            Build.Add<CatapultFire>(catapult, "cost", 50);
+        }
+
+        // ---------------------------------------------------------------- objectives (J15)
+        // One level per objective, each on the plain layout with the bunny spawner off unless bunnies take part.
+        [Scene("Demo Escort", "Demo Cow", "Demo NomNom", "Demo Windmill", "Demo Objective Bunny")]
+        static void Objectives(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            GameObject spawner = l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject;
+            PlayerScript player = l.player.GetComponent<PlayerScript>();
+
+            if (sceneName == "Demo Escort")
+            {
+                // The princess walks to her flag; the party starts when she reaches the escort area on the right.
+                spawner.SetActive(false);
+                GameObject area = Build.Obj("EscortArea", world, 20, groundY + 0.5f, 0);
+                Build.Sprite(Build.Obj("Glauber", area.transform));
+                EscortArea escortArea = Build.Add<EscortArea>(area, "width", 2f, "onReach", new UnityEngine.Events.UnityEvent(),
+                    "endScreenSettings", new BadgePerson.EndScreenSettings());
+                GameObject princess = Unit("Princess", world, -5, FlagManager.FlagType.EscortPerson, UnitPrefabs.Part("party", true, 4, 0.1f, 99f));
+                Build.Add<EatableCarrotPerson>(princess, "maxHealth", 20f, "deathAnimation", EatableCarrotPerson.DeathAnimation.queenAnimation);
+                princess.AddComponent<JumpAttractor>().enabled = false;
+                Build.Add<EscortUnit>(princess, "escortArea", escortArea, "width", 0.5f);
+                Build.Set(escortArea, "escortUnit", princess.GetComponent<EscortUnit>());
+            }
+            else if (sceneName == "Demo Cow")
+            {
+                // The calf walks to its mother while no bunny is in its sadness area; the level timer runs out otherwise.
+                spawner.SetActive(false);
+                player.levelStuff.timeToLose = 40f;
+                player.levelStuff.timerMeansLosing = true;
+                GameObject mother = Build.Obj("MotherCow", world, 10, groundY + 1, 0);
+                GameObject motherBody = Build.Obj("Body", mother.transform);
+                Build.Sprite(motherBody);
+                motherBody.AddComponent<LoopedAnimation>();
+                GameObject milk = Build.Obj("Milk", mother.transform);
+                milk.SetActive(false);
+                MotherCowScript motherCow = Build.Add<MotherCowScript>(mother, "milkedAnimation", new List<Game.Animation.SpriteFrame> { new Game.Animation.SpriteFrame(0.1f, Resources.Load<Sprite>("Units/Cow/Milked")) });
+                GameObject calf = Build.Obj("Cow", world, -8, groundY + 0.5f, 0);
+                Build.Sprite(calf);
+                Build.Box(calf, 1.5f, 1f, true);
+                Game.Animation.SpriteAnimation anim = calf.AddComponent<Game.Animation.SpriteAnimation>();
+                Build.Set(anim, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
+                    "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("happytosad", false, 3, 0.1f, 99f),
+                        UnitPrefabs.Part("sadtohappy", false, 3, 0.1f, 99f), UnitPrefabs.Part("frozen", true, 1, 0.1f, 99f), UnitPrefabs.Part("feading", true, 4, 0.1f, 99f) });
+                Build.Add<UnitMovement>(calf, "speed", 3f);
+                Build.Add<CowControlScript>(calf, "motherCow", motherCow, "maxCowSpeed", 3f, "hideSign", true, "localSadnessArea", new Rect(-3, -1, 6, 3));
+            }
+            else if (sceneName == "Demo NomNom")
+            {
+                // NomNom starves unless enough bunnies fall into its pit; its health bar shows how long it has.
+                spawner.SetActive(false);
+                GameObject pit = Build.Obj("FoodPit", world, 15, groundY, 0);
+                Build.Sprite(pit);
+                Build.Box(pit, 3, 2, true);
+                pit.AddComponent<LoopedAnimation>();
+                GameObject mouth = Build.Obj("Mouth", pit.transform, 0, 1, 0);
+                Build.Sprite(mouth);
+                LoopedAnimation mouthAnim = mouth.AddComponent<LoopedAnimation>();
+                GameObject bar = Build.Obj("NomNomHealthBar", pit.transform, 0, 4, 0);
+                Build.Sprite(bar);
+                GameObject fill = Build.Obj("Fill", bar.transform);
+                fill.AddComponent<MeshFilter>();
+                Material fillMaterial = new Material(Shader.Find("Sprites/Default"));
+                fillMaterial.mainTexture = new Texture2D(16, 16);
+                fill.AddComponent<MeshRenderer>().sharedMaterial = fillMaterial;
+                fill.AddComponent<ResizableMesh>();
+                NomNomHealthBar healthBar = Build.Add<NomNomHealthBar>(bar, "goalReachedSprite", Resources.Load<Sprite>("Units/NomNom/Full"));
+                Build.Add<FoodPit>(pit, "bunniesToWin", 10f, "startBunnies", 3f, "bunniesDamagePerSecond", 1f, "healthBar", healthBar, "mouthAnim", mouthAnim,
+                    "nomnomWinAnimation", new List<Game.Animation.SpriteFrame>(), "nomnomMouthWinAnimation", new List<Game.Animation.SpriteFrame>(), "pigmiTowerHeightOnEnd", 2);
+            }
+            else if (sceneName == "Demo Windmill")
+            {
+                // The windmill the bunnies eat from (WheatEating); the level is lost when its resources run out.
+                player.maxNumberOfBunnies = 100000;
+                GameObject windmill = Build.Obj("Windmill", world, -15, groundY + 1, 0);
+                SpriteRenderer rend = Build.Sprite(windmill);
+                Build.Box(windmill, 4, 2);
+                GameObject king = Build.Obj("King", windmill.transform, 0, 2, 0);
+                Build.Sprite(king);
+                king.AddComponent<Rigidbody2D>();
+                king.AddComponent<KingShake>();
+                Build.Add<EatableObjectives>(windmill, "resources", 12f, "sprites", new List<Sprite> { Resources.Load<Sprite>("Structures/Windmill_0"), Resources.Load<Sprite>("Structures/Windmill_1") },
+                    "deadSprite", Resources.Load<Sprite>("Structures/WindmillDead"), "spriteRenderer", rend);
+            }
+            else if (sceneName == "Demo Objective Bunny")
+            {
+                // A marked bunny hopping about; the level is lost if it reaches the chest, won if it is killed first.
+                spawner.SetActive(false);
+                player.winOnBunniesKilled = false;
+                GameObject chest = Build.Obj("ObjectiveBunnyChest", world, -12, groundY, 0);
+                Build.Sprite(chest);
+                Build.Add<ObjectiveBunnyChest>(chest, "localDetectionRect", new Rect(-2, 0, 4, 2), "endScreenSettings", new BadgePerson.EndScreenSettings());
+                GameObject bunny = Build.Obj("ObjectiveBunny", world, 8, groundY + 0.3f, 0);
+                Build.Sprite(bunny);
+                bunny.layer = CreaturePrefabs.bunnyLayer;
+                bunny.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
+                Build.Box(bunny, 0.5f, 0.5f);
+                bunny.tag = "Rabbit";
+                Build.Add<QueenHealth>(bunny, "maxHealth", 10f);
+                bunny.AddComponent<ObjectiveBunny>();
+            }
+        }
+
+        // A unit placed in the level with its flag: sprite, trigger box, flag manager, movement and a sprite animation
+        // with standing, walking and the given parts.
+        static GameObject Unit(string name, Transform parent, float x, FlagManager.FlagType type, params Game.Animation.AnimationPart[] parts)
+        {
+            GameObject unit = Build.Obj(name, parent, x, groundY + 0.5f, 0);
+            Build.Sprite(unit);
+            Build.Box(unit, 0.5f, 1f, true);
+            Build.Add<FlagManager>(unit, "type", type);
+            Game.Animation.SpriteAnimation anim = unit.AddComponent<Game.Animation.SpriteAnimation>();
+            Build.Set(anim, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
+                "animationParts", new List<Game.Animation.AnimationPart>(parts));
+            unit.AddComponent<UnitMovement>();
+            return unit;
+        }
 
         // ---------------------------------------------------------------- devices (J16)
         [Scene("Demo Devices")]
@@ -71,7 +210,7 @@ namespace Host
             Build.On(fanSwitch.actionOff, fanScript, "SetFanState", false);
 
             // A pressure plate raising an elevator while something stands on it.
-            GameObject plate = Build.Obj("PressureButton", world, 14, groundY, 0);
+            GameObject plate = Build.Obj("PressureButton", world, 12, groundY, 0);
             Build.Sprite(plate);
             Build.Box(plate, 5, 0.5f, true);
             plate.AddComponent<ClampedAnimation>();
@@ -103,6 +242,27 @@ namespace Host
             LocalPortal b = Build.Add<LocalPortal>(portalB);
             Build.Set(a, "otherEnd", b);
             Build.Set(b, "otherEnd", a);
+        }
+
+        // ---------------------------------------------------------------- bosses (J17)
+        [Scene("Demo Bosses")]
+        static void Bosses(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject.SetActive(false);
+
+            // A giant placed at the right edge walks to the park's fountain and stomps it; its own prefab replaces it at start.
+            GameObject fountain = Build.Obj("GiantFountain", world, -10, groundY + 1, 0);
+            Build.Sprite(fountain);
+            Build.Add<GiantFountain>(fountain, "fountainHealth", 40f);
+            GameObject giant = Build.Obj("Giant", world, 10, groundY + 4, 0);
+            Build.Sprite(giant);
+            giant.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Build.Box(giant, 4, 8);
+            Build.Add<GiantHealth>(giant, "health", 3000f);
+            Build.Add<GiantController>(giant, "speed", 5f, "damageToFountainPerAttack", 20f, "walkingTimeBetweenAttacks", 8f,
+                "fountainTimeBetweenAttacks", 1f, "attackLength", 2.5f, "giantFountains", new List<GiantFountain>());
         }
 
         static ElectricInputBooleanAction Receiver(string name, Transform parent, float x, ElectricOutput output)

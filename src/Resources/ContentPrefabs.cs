@@ -1,5 +1,7 @@
 // Prefabs of level content (devices, objectives, bosses, artillery) that the game loads with Resources.Load,
 // built with just the components, children and values its code looks up. Art and sound stay blank placeholders.
+using System.Collections.Generic;
+using Game.Animation;
 using UnityEngine;
 
 namespace Builders
@@ -12,7 +14,13 @@ namespace Builders
             // An electric wire between an output and a receiver (ElectricWireVisual.Connect).
             Engine.RegisterPrefab("Structures/ElectricStuff/OtherElectrical/Wires/WireVisual", root =>
             {
-                root.AddComponent<ElectricWireVisual>();
+                ElectricWireVisual wire = root.AddComponent<ElectricWireVisual>();
+                wire.verticleSprite = Resources.Load<Sprite>("Sprites/Electric/Wire");
+                wire.cornerSprite = Resources.Load<Sprite>("Sprites/Electric/WireCorner");
+                wire.verticleSpriteAnimation = new System.Collections.Generic.List<Sprite>(Resources.LoadAll<Sprite>("Sprites/Electric/WireAnimation"));
+                wire.cornerSpriteAnimation = new System.Collections.Generic.List<Sprite>(Resources.LoadAll<Sprite>("Sprites/Electric/WireCornerAnimation"));
+                wire.cornerDimensions = new Vector2(0.25f, 0.25f);
+                wire.lineDimensions = new Vector2(0.25f, 0.25f);
             });
 
             // The air streaks above a fan: a quad whose texture offset scrolls (Fan.Start).
@@ -21,6 +29,85 @@ namespace Builders
                 root.AddComponent<MeshRenderer>();
                 root.AddComponent<MeshOffsetOverTime>();
             });
+
+            // The sparkle a flag's upgrade button plays on its unit (ButtonUpgrader.Intialize/OnRelease): kept, not destroyed, at its end.
+            Engine.RegisterPrefab("Units/UnitStuff/FlagStuff/UpgradeAnimation", root =>
+            {
+                GameObject sparkle = Build.Obj("Sparkle", root.transform);
+                Build.Sprite(sparkle);
+                Build.Add<OneTimeAnimation>(sparkle, "animationParts", Frames("Units/UnitStuff/Upgrade", 6), "playOnStart", false, "destroyOnEnd", false);
+            });
+
+            // The catapult's and cannon's bomb: a body (off while the arm carries it) and a round trigger that passes
+            // through the ground until the bomb reaches the bottom of the view and explodes.
+            Engine.RegisterPrefab("Units/Catapult/Bomb", root =>
+            {
+                Build.Sprite(root, "Units/Catapult/Bomb");
+                root.AddComponent<Rigidbody2D>();
+                CircleCollider2D circle = root.AddComponent<CircleCollider2D>();
+                circle.radius = 0.25f;
+                circle.isTrigger = true;
+                Build.Add<Bomb>(root, "explosionFallOff", AnimationCurve.Linear(0, 1, 1, 0.2f), "explosionForce", 10f, "explosionRadius", 5f);
+            });
+
+            // The blast drawn where a bomb explodes: a quad whose shader rings grow (ExplosionAnimation), then it is destroyed.
+            Engine.RegisterPrefab("Units/Catapult/Explosion", root =>
+            {
+                root.AddComponent<MeshFilter>();
+                root.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load<Material>("Materials/Explosion");
+                root.AddComponent<ExplosionAnimation>();
+            });
+
+            // The sign at the screen edge pointing to an escorted princess out of view (EscortSign.TrackEscortUnit).
+            Engine.RegisterPrefab("Units/EscortPerson/EscortSign", root =>
+            {
+                Build.Sprite(root);
+                Build.Box(root, 1, 1);
+                Build.Add<Game.AI.EscortSign>(root, "signSprites", Resources.LoadAll<Sprite>("Units/EscortPerson/Sign"), "timeForPopup", 1f,
+                    "minTimeBetweenPopups", 5f, "interopulationSpeed", 0.1f);
+            });
+
+            // NomNom's pigmies: the ones that somersault onto the tower when NomNom is full, and the ones thrown out when it starves.
+            Engine.RegisterPrefab("Structures/FoodPit/NomNomPigmi", root =>
+            {
+                Build.Sprite(root);
+                root.AddComponent<LoopedAnimation>();
+                root.AddComponent<SumersaultPigmi>();
+            });
+            Engine.RegisterPrefab("Structures/FoodPit/DeadPigmi", root =>
+            {
+                Build.Sprite(root, "Structures/FoodPit/DeadPigmi");
+                root.AddComponent<Rigidbody2D>();
+            });
+
+            // The giant a hand-placed giant is replaced with (GiantController.Start): body, candy ring, health, and the
+            // frame lists its walking, stomping (the stomp lands on frame 26), floating and death animations play.
+            Engine.RegisterPrefab("Units/Giant/GiantPrefab", root =>
+            {
+                Build.Sprite(root, "Units/Giant/Giant");
+                Rigidbody2D body = root.AddComponent<Rigidbody2D>();
+                body.bodyType = RigidbodyType2D.Kinematic;
+                Build.Box(root, 4, 8);
+                Build.Add<GiantSurroundCandy>(root, "candySprites", Resources.LoadAll<Sprite>("Units/Giant/Candy"));
+                root.AddComponent<GiantHealth>();
+                Build.Add<GiantController>(root, "walkingAnimation", Frames("Units/Giant/Walk", 8),
+                    "stompingAnimation", Frames("Units/Giant/Stomp", 30), "deathAnimation", Frames("Units/Giant/Death", 8),
+                    "floatingDeathAnimation", Frames("Units/Giant/FloatDeath", 8), "floatingAnimation", Frames("Units/Giant/Float", 20),
+                    "stopFloatingAnimation", Frames("Units/Giant/StopFloat", 8), "attackAnimCurve", AnimationCurve.EaseInOut(0, 0, 1, 0),
+                    "floatYPos", 2f);
+            });
+
+            // What a fountain looks like (GiantFountain.Start), and the fireflies that fly off it when hit.
+            Engine.RegisterPrefab("Units/Giant/FountainVisualsPrefab", root => Build.Sprite(root, "Units/Giant/Fountain"));
+            Engine.RegisterPrefab("LevelCreation/Background/BGItems/ThirdWorld/Creatures/Firefly", root => Build.Sprite(root, "Units/Giant/Firefly"));
+        }
+
+        static List<SpriteFrame> Frames(string folder, int count)
+        {
+            List<SpriteFrame> frames = new List<SpriteFrame>();
+            for (int i = 0; i < count; i++)
+                frames.Add(new SpriteFrame(1f / 12f, Resources.Load<Sprite>(folder + "_" + i)));
+            return frames;
         }
     }
 }

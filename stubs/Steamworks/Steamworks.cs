@@ -1,5 +1,7 @@
 // Stand-in for the Steamworks.NET binding, only the members SteamManager calls. It behaves as a machine with no
 // Steam client running: the app is never restarted through Steam, Init fails, and achievements and stats are refused.
+using System;
+using System.Collections.Generic;
 using System.Text;
 
 namespace Steamworks {
@@ -37,9 +39,18 @@ namespace Steamworks {
     }
 
     public static class SteamUserStats {
-        // Without an initialised Steam API every call is refused, as Steam refuses it.
-        public static bool SetAchievement(string pchName) { return false; }
+        // What the game asked Steam for, each refused (for the host's log and the tests).
+        public static readonly List<string> refused = new List<string>();
 
-        public static bool StoreStats() { return false; }
+        // Without an initialised Steam API every call is refused, as Steam refuses it.
+        public static bool SetAchievement(string pchName) { return Refuse("SetAchievement(" + pchName + ")"); }
+
+        public static bool StoreStats() { return Refuse("StoreStats()"); }
+
+        static bool Refuse(string call) {
+            refused.Add(call);
+            Console.WriteLine("[Steam] " + call + " refused: no Steam client");
+            return false;
+        }
     }
 }

@@ -12,6 +12,13 @@ namespace Game.Tests
             UnityEngine.Engine.Reset();
             UnityEngine.Engine.PlayerPrefsPath = prefsFile ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
             UnityEngine.Engine.Reset();
+            // The bunny pool and the flag prefabs are made once per program; a fresh engine needs them made again.
+            BunnyManager.intialised = false;
+            FlagManager.flagPrefabs = null;
+            // So are the sound pools (each Intialize runs once, while its pool is null): their sources died with the engine.
+            foreach (Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
+                if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is System.Reflection.FieldInfo pool && pool.IsStatic)
+                    pool.SetValue(null, null);
             Host.Program.Boot(scene);
             UnityEngine.Engine.Step();
             return UnityEngine.Engine.PlayerPrefsPath;

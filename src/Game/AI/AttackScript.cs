@@ -124,8 +124,7 @@ public class AttackScript : AnimalMovement, AnimalAbility
     void CheckForTargets()
     {
         Vector2 basePos = transform.position;
-        // The layer mask is 0, so this linecast matches no layers and the target stays null.
-        RaycastHit2D hit = Physics2D.Linecast(basePos + STATICS.UNIT_CONSTANT_VARIABLES.scanOffset, basePos -  STATICS.UNIT_CONSTANT_VARIABLES.scanOffset, 0);
+        RaycastHit2D hit = Physics2D.Linecast(basePos + STATICS.UNIT_CONSTANT_VARIABLES.scanOffset, basePos -  STATICS.UNIT_CONSTANT_VARIABLES.scanOffset, STATICS.UNIT_CONSTANT_VARIABLES.attackableLayers);
         
 
         if(hit)

@@ -48,11 +48,10 @@ namespace Game.AI
 			Collider2D[] array = Physics2D.OverlapCircleAll(bunnyAgeHandler.transform.position, distanceToBreed, rabbits);
 			for (int i = 0; i < array.Length; i++)
 			{
-				// The scan stops at this bunny's own collider, so colliders listed after it are
-				// never tried.
+				// This bunny's own collider is skipped.
 				if (array[i].gameObject == bunnyAgeHandler.gameObject)
 				{
-					break;
+					continue;
 				}
 				BunnyAgeHandler otherHandler = array[i].transform.GetComponent<BunnyAgeHandler>();
 				// The partner runs Breed, so the baby spawns at the midpoint in the partner's race

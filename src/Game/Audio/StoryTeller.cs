@@ -114,7 +114,7 @@ namespace Game.Audio
                 // If lines are 2s and 3s and 1s has passed, timeStart moves so elapsed reads as
                 // 2s.
                 timeStart = Time.time - subtitles.LineEndTime(Time.time - timeStart);
-                finishedOn = subtitles.SubtitleLength() + Time.time;
+                finishedOn = subtitles.SubtitleLength() + timeStart;
             }
         }
 

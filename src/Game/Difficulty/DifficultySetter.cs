@@ -87,15 +87,16 @@ namespace Game.Difficulty {
 		}
 		
 		void Start () {
-			// Start snaps the strip into place; Update slides it from then on.
-			targetRectTransform (targetDifficulty.rectTransform);
+			// Start snaps the strip into place; Update slides it from then on. Story has no label and
+			// aims at none.
+			difficulty = currentDiffcultyLevel;
 			Vector3 pos = contents.position;
 			pos.x = targetContentsX;
 			contents.position = pos;
 		}
 		
 		void Update () {
-			targetRectTransform (targetDifficulty.rectTransform);
+			difficulty = currentDiffcultyLevel;
 			
 			Vector3 pos = contents.position;
 			pos.x = targetContentsX;

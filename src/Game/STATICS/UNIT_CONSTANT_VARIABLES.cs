@@ -33,7 +33,7 @@ namespace Game.STATICS
         /// </summary>
         public static Vector2 scanOffset = new Vector2(1.1f * DISTANCE_CONSTANT_VARIABLES.AverageUntiHeight / 2, 0);
         public const float scaneDistance = 4f;
-        public const int attackableLayers = 0;
+        public const int attackableLayers = LayerMasks.soldierMask;
 
 
         public const float timeBetweenHops = 3;

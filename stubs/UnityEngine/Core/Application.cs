@@ -29,7 +29,7 @@ namespace UnityEngine
         static string s_PersistentDataPath;
 
         public static bool isEditor { get { return Engine.IsEditor; } }
-        public static bool isPlaying { get { return true; } }
+        public static bool isPlaying { get { return Engine.IsPlaying; } }
         public static bool isMobilePlatform { get { return false; } }
 
         public static RuntimePlatform platform

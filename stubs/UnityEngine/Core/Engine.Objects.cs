@@ -134,7 +134,10 @@ namespace UnityEngine
                     if (need != null && go.GetComponent(need) == null && !need.IsAbstract)
                         AddComponent(go, need, wake);
             Component c = (Component)CreateBlank(type);
-            FillSerializedNulls(c, type, null, 0);
+            // What a scene or prefab holds comes through the serializer; a component added while the game runs gets only
+            // its constructor and field initialisers (its unset lists and arrays stay null), as in Unity.
+            if (go.m_IsAsset || go.m_WakePending)
+                FillSerializedNulls(c, type, null, 0);
             c.m_GameObject = go;
             go.m_Components.Add(c);
             if (c is MonoBehaviour mb && !go.m_IsAsset) s_Behaviours.Add(mb);

@@ -11,6 +11,7 @@ namespace UnityEngine
         public static float FrameDeltaTime = 1f / 60f;         // one Step() advances unscaled time by this
         public static string PlayerPrefsPath;                   // null = in memory only
         public static bool IsEditor;                            // Application.isEditor
+        public static bool IsPlaying = true;                    // Application.isPlaying (false: the editor in edit mode)
         public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool QuitRequested { get; private set; }  // set by Application.Quit()
 
@@ -49,6 +50,7 @@ namespace UnityEngine
         {
             ResetObjects();
             ResetScenes();
+            UnityEngine.SceneManagement.SceneManager.ClearHandlers();
             ResetResources();
             Time.Reset();
             QuitRequested = false;
@@ -143,6 +145,9 @@ namespace UnityEngine
         public static void Shutdown()
         {
             SendQuitMessages();
+            // As Unity at quit: every object left is destroyed (OnDisable, OnDestroy) before the prefs are written.
+            foreach (GameObject go in s_GameObjects.ToArray())
+                if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go, false);
             PlayerPrefs.Save();
         }
 

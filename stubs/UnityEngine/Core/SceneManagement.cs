@@ -52,7 +52,16 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        internal static void FireSceneLoaded(Scene s, LoadSceneMode mode) { if (sceneLoaded != null) sceneLoaded(s, mode); }
+        // Each handler runs on its own: one that throws is logged and the others still run, as the frame goes on.
+        internal static void FireSceneLoaded(Scene s, LoadSceneMode mode)
+        {
+            if (sceneLoaded == null) return;
+            foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+                try { handler(s, mode); } catch (System.Exception e) { Debug.LogException(e); }
+        }
+
+        // A fresh program has no handlers.
+        internal static void ClearHandlers() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
         internal static void FireSceneUnloaded(Scene s) { if (sceneUnloaded != null) sceneUnloaded(s); }
         internal static void FireActiveSceneChanged(Scene a, Scene b) { if (activeSceneChanged != null) activeSceneChanged(a, b); }
 

@@ -186,7 +186,8 @@ namespace UnityEngine.Events
             }
             if (m_Calls == null || m_Calls.Count == 0)
                 return Array.Empty<Delegate>();
-            return m_Calls.ToArray();
+            // As Unity: a listener whose target is a destroyed Object is skipped.
+            return m_Calls.FindAll(d => !(d.Target is Object o) || o != null).ToArray();
         }
     }
 }

@@ -28,7 +28,9 @@ namespace UnityEngine {
         public bool isDone { get { return done; } }
         public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
         public byte[] bytes { get { return done ? body : new byte[0]; } }
-        public override bool keepWaiting { get { return !done; } }
+        // A coroutine waiting on the request checks once a frame; as a frame of Unity's lasts real time, the check
+        // gives the request up to one frame's time (this engine steps frames faster than real time).
+        public override bool keepWaiting { get { if (!done) task.Wait(TimeSpan.FromSeconds(Engine.FrameDeltaTime)); return !done; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
 

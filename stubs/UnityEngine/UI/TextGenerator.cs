@@ -139,6 +139,11 @@ namespace UnityEngine
                     index++;
                 }
             }
+            // As Unity's generator: one more entry, the cursor after the last character (so an empty text has one).
+            UILineInfo last = m_Lines[m_Lines.Count - 1];
+            UICharInfo end = new UICharInfo();
+            end.cursorPos = new Vector2(left + (extents.x - lineTexts[lineTexts.Length - 1].Length * advance) * alignX + lineTexts[lineTexts.Length - 1].Length * advance, last.topY);
+            m_Characters.Add(end);
             m_Extents = new Rect(minX, firstTop - totalHeight, widest, totalHeight);
             return true;
         }

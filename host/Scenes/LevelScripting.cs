@@ -1,0 +1,305 @@
+// Demonstration levels for the scripted parts a level scene holds on top of the plain layout (Level.Plain): waves,
+// timers and one-shot events (J18), the camera helpers (J19), tutorials, dialogue and story lines (J20), the skirmish
+// base (J24) and the edit-mode level builders (J32). Each is built the way such a scene holds it: inspector values
+// and wired events as the scripts read them.
+using System.Collections.Generic;
+using Builders;
+using Game.AI;
+using Game.Audio;
+using Game.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class LevelScripting
+    {
+        const float groundY = Level.groundY;
+
+        // An in-world button of type T (UI layer, clicked through UnitControl).
+        static T WorldButton<T>(string name, Transform parent, float x, float y, params object[] fields) where T : Component
+        {
+            GameObject go = Build.Obj(name, parent, x, y, 0);
+            go.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(go);
+            Build.Box(go, 2, 2);
+            return Build.Add<T>(go, fields);
+        }
+
+        static RectTransform Rect(string name, Transform parent)
+        {
+            GameObject go = Build.Obj(name, parent);
+            return go.AddComponent<RectTransform>();
+        }
+
+        static Subtitles Lines(params string[] texts)
+        {
+            Subtitles s = new Subtitles { lines = new List<Game.Audio.Line>(), eventAfterPlay = new UnityEngine.Events.UnityEvent() };
+            foreach (string t in texts)
+                s.lines.Add(new Game.Audio.Line { text = t, time = 1.5f });
+            return s;
+        }
+
+        // The narration panel (StoryTeller: a picture and a text below one parent) and a LineQueue holding the lines.
+        public static LineQueue Narrator(string name, params Subtitles[] subtitles)
+        {
+            GameObject canvas = Build.Obj("StoryCanvas");
+            canvas.AddComponent<Canvas>();
+            GameObject teller = Build.Obj("StoryTeller", canvas.transform);
+            teller.AddComponent<RectTransform>();
+            GameObject panel = Build.Obj("Panel", teller.transform);
+            panel.AddComponent<RectTransform>();
+            Build.Obj("Picture", panel.transform).AddComponent<Image>();
+            Build.Obj("Line", panel.transform).AddComponent<Text>();
+            GameObject next = Build.Obj("NextButton", panel.transform);
+            next.AddComponent<RectTransform>();
+            UnityEngine.UI.Button nextButton = next.AddComponent<UnityEngine.UI.Button>();
+            StoryTeller storyTeller = Build.Add<StoryTeller>(teller, "nextButton", next);
+            Build.On(nextButton.onClick, storyTeller, "EndEarly");
+
+            GameObject queue = Build.Obj(name);
+            return Build.Add<LineQueue>(queue, "subtitles", new List<Subtitles>(subtitles));
+        }
+
+        // ---------------------------------------------------------------- waves, timers and events (J18)
+        [Scene("Demo Waves")]
+        static void Waves(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+
+            LineQueue narrator = Narrator("Narrator", Lines("Wave one is coming!"), Lines("Wave two, hold the line!"), Lines("The waves are over."));
+
+            // The clock: hands and gears the UITimer turns as the wave time runs out.
+            GameObject canvas = Build.Obj("TimerCanvas");
+            canvas.AddComponent<Canvas>();
+            GameObject clock = Build.Obj("Clock", canvas.transform);
+            clock.AddComponent<RectTransform>();
+            Image picture = Build.Obj("Picture", clock.transform).AddComponent<Image>();
+            Build.Add<UITimer>(clock, "startRotation", 0f, "endRotation", -360f, "numberOfBellRings", 3,
+                "hinge", Rect("Hinge", clock.transform), "indicatorHinge", Rect("Indicator", clock.transform),
+                "leftGear", Rect("LeftGear", clock.transform), "rightGear", Rect("RightGear", clock.transform),
+                "shake", AnimationCurve.Linear(0, 1, 1, 0), "finalRing", AnimationCurve.Linear(0, 1, 1, 0),
+                "shakeLength", 0.5f, "shakeAngle", 10f, "picture", picture);
+
+            // The waves: children start in order; a child without WaveSettings passes at once.
+            GameObject waves = Build.Obj("Waves", world);
+            Build.Add<WaveController>(waves, "winAtEnd", true);
+            GameObject wave1 = Build.Obj("Wave 1", waves.transform, 10, groundY + 3, 0);
+            WaveSettings settings1 = Build.Add<WaveSettings>(wave1, "waveLength", 4f);
+            Build.On(settings1.eventOnWaveStart, narrator, "PlayLineNumber", 0);
+            GameObject crow = Build.Obj("Crow", null, 0, 100, 0);
+            Build.Sprite(crow);
+            Build.Add<SpawnIntervals>(wave1, "toSpawn", crow, "timeForSpawn", 1.5f);
+            Build.Obj("Pause", waves.transform);
+            GameObject wave2 = Build.Obj("Wave 2", waves.transform, -10, groundY + 3, 0);
+            WaveSettings settings2 = Build.Add<WaveSettings>(wave2, "waveLength", 3f);
+            Build.On(settings2.eventOnWaveStart, narrator, "PlayLineNumber", 1);
+            Build.On(settings2.eventOnWaveEnd, narrator, "PlayLineNumber", 2);
+
+            // A timed event with a speech line from the castle, and a bound the camera walks into.
+            GameObject timed = Build.Obj("TimedEvent", world, 0, groundY, 0);
+            LineChooser chooser = new LineChooser
+            {
+                lines = new List<LineChooser.Line> { new LineChooser.Line {
+                    allowedTypes = new List<MiniMapIcon.MiniMapIconType>(),
+                    allowedStaticObjects = new List<GameObject> { l.castle },
+                    lines = new List<string> { "Look out, bunnies!" }, appearFor = 3 } }
+            };
+            NEventOnTimePassed onTime = Build.Add<NEventOnTimePassed>(timed, "minTimeToTrigger", 2f, "maxTimeToTrigger", 2f, "lineChooser", chooser);
+            GameObject flagA = Build.Obj("TimedFlag", world, 0, groundY + 6, 0);
+            Build.Sprite(flagA);
+            flagA.SetActive(false);
+            Build.On(onTime.onTriggerd, flagA, "SetActive", true);
+
+            GameObject bound = Build.Obj("CameraBoundEvent", world);
+            GameObject flagB = Build.Obj("BoundFlag", world, 25, groundY + 6, 0);
+            Build.Sprite(flagB);
+            flagB.SetActive(false);
+            EventOnBoundEnter enter = Build.Add<EventOnBoundEnter>(bound, "bound", new Bound1D(20, 30), "targetTransform", l.camera.transform);
+            Build.On(enter.onEnter, flagB, "SetActive", true);
+
+            // The timer person drops a wave of bunnies from above its x when its countdown ends.
+            GameObject timerPerson = Build.Obj("TimerPerson", world, 15, groundY + 1, 0);
+            Build.Obj("Countdown", timerPerson.transform).AddComponent<Text>();
+            Build.Add<TimerPersonScript>(timerPerson, "realTimeToCall", 2f, "timeForCall", 3f, "numberOfBunniesToSpawn", 5);
+        }
+
+        // ---------------------------------------------------------------- camera (J19)
+        [Scene("Demo Camera")]
+        static void CameraDemo(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            Build.Add<UnitJump>(l.camera);
+            Build.Add<ZoomOutView>(l.camera);
+            GameObject shake = Build.Obj("Shake", l.camera.transform);
+            Build.Add<ScreenShake>(shake);
+            // The ground signs hang under (its pieces are not built here: the component stays disabled).
+            GameObject ground = Build.Obj("GroundSprites", world, 0, groundY, 0);
+            ground.AddComponent<GroundSpriteCreator>().enabled = false;
+
+            // Things Q/E jump between (layer 19), and an escort unit far to the right with its edge sign.
+            foreach (float x in new[] { -30f, -12f, 18f })
+            {
+                GameObject target = Build.Obj("JumpTarget", world, x, groundY + 1, 0);
+                target.layer = 19;
+                Build.Box(target, 1, 2, true);
+            }
+            GameObject queen = Build.Obj("EscortQueen", world, 35, groundY + 1, 0);
+            Build.Box(queen, 1, 2, true);
+            GameObject sign = Build.Obj("EscortSign", world, 0, groundY + 4, 0);
+            sign.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(sign);
+            Build.Box(sign, 2, 2);
+            Build.Add<EscortSign>(sign, "signSprites", new[] { Resources.Load<Sprite>("Sign_0"), Resources.Load<Sprite>("Sign_1") },
+                "timeForPopup", 1f, "minTimeBetweenPopups", 30f, "interopulationSpeed", 60f, "escortUnit", queen.GetComponent<Collider2D>());
+        }
+
+        // ---------------------------------------------------------------- tutorials, dialogue and story (J20)
+        [Scene("Demo Farmer Tutorial")]
+        static void FarmerTutorialDemo(string sceneName)
+        {
+            // Arriving from the intro story, whose FadingCanvas enabled the farmer tutorial before loading the level.
+            FarmerTutorial.enableTutorial = true;
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+
+            Subtitles farmerLine = Lines("Farmers harvest wheat for gold.", "Buy one with the farmer button.");
+            farmerLine.addNext = true;
+            LineQueue narrator = Narrator("Narrator", farmerLine);
+
+            // The overlay that highlights, and the farmer tutorial: a marker by the farmer button (they share a
+            // parent) that freezes the game through FarmerTutorialSequence once the camera sees it.
+            GameObject highlight = Build.Obj("Highlight", null, 0, 0, -5);
+            Build.Sprite(highlight);
+            highlight.AddComponent<HighLightScript>();
+            GameObject arrow = Build.Obj("Arrow", null, 0, 2, 0);
+            SpriteRenderer arrowRend = Build.Sprite(arrow);
+            GameObject sequence = Build.Obj("FarmerTutorialSequence");
+            Build.Sprite(sequence);
+            FarmerTutorialSequence seq = Build.Add<FarmerTutorialSequence>(sequence, "arrow", arrowRend);
+            Build.On(seq.onFreeze, narrator, "PlayLineNumber", 0);
+            Build.On(seq.onFreeze, seq, "HighlightButton");
+
+            GameObject farm = Build.Obj("Farm", world, 25, groundY + 2, 0);
+            GameObject marker = Build.Obj("FarmerTutorial", farm.transform);
+            Build.Add<FarmerTutorial>(marker, "visibilityExtents", 2f);
+            WorldButton<FarmerHigher>("FarmerHigher", farm.transform, 2, 0);
+        }
+
+        [Scene("Demo Cinematic")]
+        static void CinematicDemo(string sceneName)
+        {
+            Level.Plain(sceneName);
+            // The cinematic camera moves, a two-line dialogue, the skip bar and the subtitle box.
+            GameObject dialogueRoot = Build.Obj("Dialogue");
+            dialogueRoot.SetActive(false);
+            Build.Add<DialogueSystem>(dialogueRoot, "typingSpeed", 0.05f, "dialogues", new List<DialogueSystem.Dialogues> {
+                new DialogueSystem.Dialogues { setence = "The bunnies are coming.", who = "King", totalLength = 3 },
+                new DialogueSystem.Dialogues { setence = "Then we fight!", who = "Knight", totalLength = 3 } });
+
+            GameObject director = Build.Obj("CinematicsDirector");
+            CinematicsDirector.CinematicPoint toRight = new CinematicsDirector.CinematicPoint { endPos = 25, length = 2, waitAfterwards = 1, disableUnitControl = true,
+                onReach = new UnityEngine.Events.UnityEvent(), onOver = new UnityEngine.Events.UnityEvent() };
+            CinematicsDirector cd = Build.Add<CinematicsDirector>(director, "cinematicPoints", new List<CinematicsDirector.CinematicPoint> { toRight });
+            Build.On(toRight.onOver, dialogueRoot, "SetActive", true);
+            Build.On(Build.Add<EventOnStart>(director).onStart, cd, "PlayCinematic", 0);
+
+            GameObject skipCanvas = Build.Obj("SkipCanvas");
+            skipCanvas.AddComponent<Canvas>();
+            GameObject skipper = Build.Obj("CinematicSkipper", skipCanvas.transform);
+            skipper.AddComponent<RectTransform>();
+            skipper.AddComponent<Image>();
+            Build.Obj("SkipText", skipper.transform).AddComponent<Text>().text = "Hold to skip";
+            skipper.AddComponent<CinematicSkipper>();
+
+            GameObject subtitleCanvas = Build.Obj("SubtitleCanvas");
+            subtitleCanvas.AddComponent<Canvas>();
+            GameObject subtitles = Build.Obj("Subtitles", subtitleCanvas.transform);
+            subtitles.AddComponent<RectTransform>();
+            Image portrait = Build.Obj("Portrait", subtitles.transform).AddComponent<Image>();
+            GameObject subtitleText = Build.Obj("SubtitleText", subtitles.transform);
+            subtitleText.AddComponent<Text>();
+            subtitleText.AddComponent<TextTyper>();
+            Build.Add<SubtitleSystem>(subtitles, "talkerPortrait", portrait);
+        }
+
+        static Game.Animation.AnimationPart CowPart(string id)
+        {
+            return new Game.Animation.AnimationPart(id) { onTimeReach = new Game.Animation.AnimationEvent { onTimeReach = new UnityEngine.Events.UnityEvent() }, frames = new[] { new Game.Animation.SpriteFrame(0.2f, Resources.Load<Sprite>("Cow_" + id)) } };
+        }
+
+        // ---------------------------------------------------------------- skirmish (J24)
+        [Scene("Demo Skirmish")]
+        static void Skirmish(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            Build.Set(l.player.GetComponent<PlayerScript>(), "intialGold", 150f);
+
+            GameObject cycle = Build.Obj("DayNightCycle");
+            Build.Add<SkirmishDayNightCycle>(cycle, "dayLength", 12f, "nightLength", 6f, "daySpawnScale", AnimationCurve.Linear(0, 1, 1, 1));
+            Build.Obj("GraphDataTracker").AddComponent<GraphDataTracker>();
+
+            // A windmill slot (bought with gold) and one that starts with its windmill, with the purchase buttons
+            // that its buttons parent holds.
+            WorldButton<WindmillPurchase>("WindmillPurchase", world, -15, groundY + 3, "cost", 70f);
+            WorldButton<WindmillPurchase>("StartWindmill", world, 10, groundY + 3, "startWithWindmill", true);
+            // The starting base already holds a hay pile.
+            GameObject hay = Build.Obj("HayPile", world, 14, groundY + 1, 0);
+            Build.Sprite(hay);
+            Build.Add<SkirmishBuilding>(hay, "cost", 25f, "width", 2f, "houseType", SkirmishBuilding.HouseType.Haypile, "buildingName", "Hay pile");
+
+            // A gold mine to the right with a miner cow that carries its gold to the windmill's depot.
+            GameObject mine = Build.Obj("GoldMine", world, 22, groundY, 0);
+            Build.Sprite(mine);
+            Build.Add<GoldMine>(mine, "amountOfGoldInMine", 100);
+            GameObject cow = Build.Obj("MinerCow", world, 14, groundY + 0.5f, 0);
+            Build.Sprite(cow);
+            Build.Box(cow, 1, 1);
+            Rigidbody2D body = cow.AddComponent<Rigidbody2D>();
+            body.isKinematic = true;
+            Build.Add<UnitMovement>(cow, "speed", 6f);
+            Build.Add<Game.Animation.SpriteAnimation>(cow, "walking", CowPart("walk"), "standing", CowPart("stand"),
+                "animationParts", new List<Game.Animation.AnimationPart> { CowPart("happytosad"), CowPart("sadtohappy"), CowPart("frozen"), CowPart("feading") });
+            Build.Add<MinerCow>(cow, "maxCowSpeed", 6f, "localSadnessArea", new Rect(0, 0, 0.1f, 0.1f));
+
+            // Enemy towers: one by time with a cap, one by daily waves.
+            GameObject tower = Build.Obj("EnemySpawningTower", world, -35, groundY + 2, 0);
+            GameObject point = Build.Obj("SpawnPoint", tower.transform, 0, 2, 0);
+            Build.Add<EnemySpawningTower>(tower, "spawningPoint", point, "timeBetweenSpawns", 1f, "powerScaleCurve", AnimationCurve.Linear(0, 0, 1, 1),
+                "spawnTypes", new List<EnemySpawningTower.SpawnType> { new EnemySpawningTower.SpawnType { avgPerSecond = 1, maxSpawned = 3 } });
+            GameObject waveTower = Build.Obj("EnemyWaveSpawningTower", world, 35, groundY + 2, 0);
+            GameObject wavePoint = Build.Obj("SpawnPoint", waveTower.transform, 0, 2, 0);
+            Build.Add<EnemyWaveSpawningTower>(waveTower, "spawningPoint", wavePoint, "spawnsPerDay", 2,
+                "dailyWaves", new List<EnemyWaveSpawningTower.DayWave> { new EnemyWaveSpawningTower.DayWave {
+                    toSpawn = new List<EnemyWaveSpawningTower.SpawnType> { new EnemyWaveSpawningTower.SpawnType { numbertoSpawn = 4 } } } });
+        }
+    
+        // ---------------------------------------------------------------- edit-mode tools (J32)
+        // A level as the editor holds it while being laid out (run with --edit: Application.isPlaying false): a tile
+        // group whose "tile up" box is ticked, sprites whose depth follows their height, and an editor-only event.
+        [Scene("Demo Editor")]
+        static void Editor()
+        {
+            GameObject camera = Build.Obj("Main Camera", null, 0, 0, CameraScript.camZPos);
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>().orthographic = true;
+
+            GameObject tiles = Build.Obj("Tiles");
+            Build.Add<TileManager>(tiles, "tileSize", 1f, "tileUp", true);
+            Build.Sprite(Build.Obj("Tile A", tiles.transform, 2.7f, 0.2f, 0));
+            Build.Sprite(Build.Obj("Tile B", tiles.transform, 5.1f, 1.9f, 0));
+
+            GameObject tree = Build.Obj("Tree", null, -3, 500, 0);
+            Build.Sprite(tree);
+            tree.AddComponent<yBasedZ>();
+
+            GameObject marker = Build.Obj("EditorMarker", null, 0, 3, 0);
+            Build.Sprite(marker);
+            marker.SetActive(false);
+            Build.On(Build.Add<EventOnEditor>(Build.Obj("EditorEvent")).onEditor, marker, "SetActive", true);
+        }
+}
+}

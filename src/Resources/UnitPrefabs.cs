@@ -1,0 +1,156 @@
+// Prefabs of the player's units as Resources.Load serves them: the units the castle buttons buy (their roots are
+// saved inactive, the buttons switch them on after setting them up), their flags, what they shoot, and the flag
+// box-selection manager. Built with just the components, children and values the unit code looks up; art stays blank.
+using Builders;
+using Game.AI;
+using Game.Animation;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Builders
+{
+    public static class UnitPrefabs
+    {
+        public const int soldierLayer = 10;
+        public const int farmerLayer = 9;
+        public const int wheatLayer = 12;
+        public const int guiLayer = LayerMasks.layerIndexOfGUI;
+        public const int flagLayer = 19;
+        public const int arrowLayer = 24;
+
+        [RuntimeInitializeOnLoadMethod]
+        static void Register()
+        {
+            // Flags: a button the player drags (the shadow button it makes in Start takes the clicks on the GUI layer);
+            // the flag's own box is on the flag layer, where box selection looks for it.
+            foreach (string path in new[] { "Units/Soldier/SoldierFlag", "Units/Archer/ArcherFlag", "Units/CarrotPerson/CarrotFlag",
+                "Units/EscortPerson/EscortPersonFlag", "Units/Catapult/CatapultFlag", "Units/Builder/BuilderFlag", "Units/Ship/ShipFlag",
+                "Units/BunnyMover/BunnyMoverFlag", "Units/OtherUnits/NeutralFlag" })
+            {
+                Engine.RegisterPrefab(path, root =>
+                {
+                    root.layer = flagLayer;
+                    Build.Sprite(root);
+                    Build.Box(root, 0.5f, 1f);
+                    // The flag's upgrade button (GUI layer) below it; FlagManager hands it the unit's upgrader (helper HD1b).
+                    GameObject upgrade = Build.Obj("UpgradeButton", root.transform, 0, -1.2f, 0);
+                    upgrade.layer = guiLayer;
+                    Build.Sprite(upgrade);
+                    Build.Box(upgrade, 0.8f, 0.8f);
+                    Build.Add<Game.AI.Upgrades.ButtonUpgrader>(upgrade, "firstBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.swordBoost,
+                        "secondBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.speedBoost);
+                    root.AddComponent<DropScript>();
+                });
+            }
+
+            // The soldier: walks to its flag (UnitMovement), finds bunnies near the flag and swings its sword; the
+            // "SoldierAttack" part of its SpriteAnimation calls AttackDone when the swing reaches the hit frame.
+            Engine.RegisterPrefab("Units/Soldier/NewSoldier", root =>
+            {
+                root.SetActive(false);
+                root.layer = soldierLayer;
+                root.transform.position = new Vector3(0, -3.9f, 0.5f);
+                // Drawn standing on its pivot (the castle buys it at the ground's height), its box above the pivot.
+                root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
+                Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
+                Build.Add<FlagManager>(root, "type", FlagManager.FlagType.Soldier);
+                SpriteAnimation animation = root.AddComponent<SpriteAnimation>();
+                root.AddComponent<UnitMovement>();
+                // The sword reaches forward: the side it faces when the sprite is not flipped.
+                SoldierAttackScript attack = Build.Add<SoldierAttackScript>(root, "swordOffset", new Vector2(0.45f, 0.2f));
+                // Its flag's upgrade button buys these two steps (helper HD1b).
+                Build.Add<Game.AI.Upgrades.SoldierUpgrader>(root, "upgrades", new[] {
+                    new Game.AI.Upgrades.SoldierUpgrader.SoldierUpgrade { cost = 30, increaseInSpeed = 0.5f, increaseInDamage = 2f, increaseInPushPower = 1f, increaseInAttackSpeed = 0.2f },
+                    new Game.AI.Upgrades.SoldierUpgrader.SoldierUpgrade { cost = 60, increaseInSpeed = 0.5f, increaseInDamage = 3f, increaseInPushPower = 1f, increaseInAttackSpeed = 0.2f } });
+                AnimationPart swing = Part("SoldierAttack", false, 4, 0.1f, 0.25f);
+                Build.On(swing.onTimeReach.onTimeReach, attack, "AttackDone");
+                Build.Set(animation, "standing", Part("Standing", true, 1, 1f, 99f), "walking", Part("Walking", true, 4, 0.1f, 99f),
+                    "animationParts", new System.Collections.Generic.List<AnimationPart> { swing });
+            });
+
+            // The archer: walks to its flag, keeps its distance from bunnies near the flag and shoots; the "Shoot" part
+            // of its SpriteAnimation calls Fire at its end (the arrow leaves the bow), "Recoil" follows.
+            Engine.RegisterPrefab("Units/Archer/Archer", root =>
+            {
+                root.layer = soldierLayer;
+                root.transform.position = new Vector3(0, -3.9f, 0.5f);
+                root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
+                Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
+                Build.Add<FlagManager>(root, "type", FlagManager.FlagType.Archer);
+                SpriteAnimation animation = root.AddComponent<SpriteAnimation>();
+                root.AddComponent<UnitMovement>();
+                AnimationPart shoot = Part("Shoot", false, 3, 0.1f, 0.3f);
+                Build.Set(animation, "standing", Part("Standing", true, 1, 1f, 99f), "walking", Part("Walking", true, 4, 0.1f, 99f),
+                    "animationParts", new System.Collections.Generic.List<AnimationPart> { shoot, Part("Recoil", false, 3, 0.1f, 99f) });
+                ArcherAttackScript archer = Build.Add<ArcherAttackScript>(root, "bowOffset", new Vector3(0.3f, 0.7f, 0),
+                    "arrow", Resources.Load<GameObject>("Units/Archer/Arrow"));
+                Build.On(shoot.onTimeReach.onTimeReach, archer, "Fire");
+            });
+
+            // The arrow: a body flying under gravity that sticks in what it hits and damages it (layer 24: the level's
+            // collision matrix lets arrows hit only bunnies and the ground).
+            Engine.RegisterPrefab("Units/Archer/Arrow", root =>
+            {
+                root.layer = arrowLayer;
+                Build.Sprite(root).enabled = false;
+                root.AddComponent<Rigidbody2D>();
+                Build.Box(root, 0.3f, 0.1f);
+                root.AddComponent<Arrow>();
+            });
+
+            // The carrot person: walks to its flag; bunnies are drawn to it (JumpAttractor) and hop more often near it
+            // (JumpInducer); they can eat it (UnitHealth).
+            Engine.RegisterPrefab("Units/CarrotPerson/CarrotMan", root =>
+            {
+                root.layer = soldierLayer;
+                root.transform.position = new Vector3(0, -3.9f, 0.5f);
+                root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
+                Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
+                Build.Add<FlagManager>(root, "type", FlagManager.FlagType.CarrotPerson);
+                SpriteAnimation animation = root.AddComponent<SpriteAnimation>();
+                Build.Set(animation, "standing", Part("Standing", true, 1, 1f, 99f), "walking", Part("Walking", true, 4, 0.1f, 99f),
+                    "animationParts", new System.Collections.Generic.List<AnimationPart>());
+                root.AddComponent<UnitMovement>();
+                root.AddComponent<CarrotPersonScript>();
+                root.AddComponent<UnitHealth>();
+                Build.Add<JumpAttractor>(root, "intialAttraction", 0.5f, "distanceForDropOff", 1f, "dropOff", 0.028f);
+                Build.Add<JumpInducer>(root, "intialJumpEffect", -2f, "distanceForDropOff", 1f, "dropOff", 0.2f);
+            });
+
+            // Box selection of flags: a GUI button behind the play area above the flags; dragging on it boxes flags.
+            Engine.RegisterPrefab("Units/UnitStuff/FlagStuff/MutlipleSelectionManager", root =>
+            {
+                root.layer = guiLayer;
+                root.transform.position = new Vector3(0, 10.5f, -9.79f);
+                Build.Box(root, 10000f, 20f);
+                GameObject box = Build.Obj("SelectionBox", root.transform);
+                SpriteRenderer boxRend = Build.Sprite(box);
+                Build.Add<MultipleFlagSelection>(root, "selectionRenderer", boxRend, "showInPregameScreen", false);
+            });
+
+            // The particle emitters a bunny registers with while it eats (yellow) or bleeds.
+            foreach (string path in new[] { Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.WheatParticalsPath, Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.AttackBloodParticalsPath })
+            {
+                Engine.RegisterPrefab(path, root =>
+                {
+                    root.AddComponent<ParticleSystem>();
+                    root.AddComponent<ParticleSystemController>();
+                });
+            }
+        }
+
+        // A sprite animation part of `frames` blank frames of `frameLength` s, whose event fires at `eventTime` (animation time).
+        public static AnimationPart Part(string id, bool loop, int frames, float frameLength, float eventTime)
+        {
+            AnimationPart part = new AnimationPart(id);
+            part.loop = loop;
+            part.frames = new SpriteFrame[frames];
+            for (int i = 0; i < frames; i++)
+                part.frames[i] = new SpriteFrame(frameLength, Resources.Load<Sprite>("Sprites/Units/" + id + i));
+            part.onTimeReach = new Game.Animation.AnimationEvent();
+            part.onTimeReach.onTimeReach = new UnityEvent();
+            part.onTimeReach.timeToCall = eventTime;
+            return part;
+        }
+    }
+}

@@ -1,0 +1,185 @@
+using System.Collections.Generic;
+using Game.AI;
+using Game.AI.Upgrades;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Jobs
+{
+    // Level content on the demonstration levels (host/Scenes/LevelContent.cs): upgrades and artillery (J14),
+    // objectives (J15), devices (J16) and bosses (J17), driven by the player's input and the devices' own timers.
+    public class LevelContentTests
+    {
+        // The sound pools live for the whole program (their Intialize runs once); a fresh engine in the same test
+        // process destroyed their sources, so they are made again.
+        static void Start(string scene)
+        {
+            foreach (System.Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
+                if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is System.Reflection.FieldInfo pool && pool.IsStatic)
+                    pool.SetValue(null, null);
+            GameRun.Start(scene);
+        }
+
+        static T Find<T>(string name) where T : Component
+        {
+            GameObject go = GameObject.Find(name);
+            Assert.True(go != null, name + " not found");
+            return go.GetComponent<T>();
+        }
+
+        // J14: two soldier upgrades take their gold and raise level and damage, a third is refused; the catapult's
+        // button takes 50 gold and its bomb falls by the flag and throws the bunnies there upward.
+        [Fact]
+        public void UpgradesAndCatapultSpendGold()
+        {
+            Start("Demo Upgrades");
+            GameRun.Script("0.5 key Return\n1.2 click -1.5 -2.92\n2.5 click 0 -5.62\n3.0 click 0 -5.62\n3.5 click 0 -5.62\n3.6 quit");
+            SoldierUpgrader soldier = Object.FindObjectOfType<SoldierUpgrader>();
+            Assert.Equal(2, soldier.level);
+            Assert.Equal(200f - 20 - 30 - 60, PlayerScript.currentGold);
+            Assert.Equal(Resources.Load<SoldierAttackScript>("Units/Soldier/NewSoldier").attackDamage + 2 + 3, soldier.soldierAttackScript.attackDamage);
+            Assert.Contains(Object.FindObjectsOfType<PopupText>(), p => p.textMesh.text == "Max Level Reached");
+
+            GameRun.Script("0.5 drag -10 -4.2 -20 -4.2\n1.7 click -20.2 -5.62\n1.8 click -20.2 -5.62\n1.9 quit");
+            Assert.Equal(40f, PlayerScript.currentGold);
+            Assert.Contains(Object.FindObjectsOfType<PopupText>(), p => p.textMesh.text == "Not enough gold");
+            Bomb bomb = Object.FindObjectOfType<Bomb>();
+            Rigidbody2D near = Object.FindObjectOfType<BunnyManager>().GetComponentsInChildren<Rigidbody2D>()[0];
+            for (int i = 0; i < 600 && bomb; i++)
+            {
+                near.position = new Vector2(bomb.transform.position.x + 1, Host.Level.groundY + 0.3f);
+                near.velocity = Vector2.zero;
+                UnityEngine.Engine.Step();
+            }
+            Assert.False(bomb);
+            ExplosionAnimation blast = Object.FindObjectOfType<ExplosionAnimation>();
+            Assert.InRange(blast.transform.position.x, -24f, -18f);
+            float top = near.position.y;
+            for (int i = 0; i < 20; i++, UnityEngine.Engine.Step())
+                top = Mathf.Max(top, near.position.y);
+            Assert.True(top > Host.Level.groundY + 1f, "thrown to " + top);
+        }
+
+        // J15: the princess dropped short of the escort area waits; dropped by it she walks in and the level is won.
+        [Fact]
+        public void EscortedPrincessWinsTheLevel()
+        {
+            Start("Demo Escort");
+            GameRun.Script("0.5 key Return\n1 drag -5 -4.2 5 -4.2\n3.5 quit");
+            Assert.True(PlayerScript.inGame);
+            GameRun.Script("0.5 drag 5 -4.2 19 -4.2\n10 quit");
+            Assert.False(PlayerScript.inGame);
+            Assert.Equal(PlayerScript.GameEndReason.QueenArrived, PlayerScript.EndGameInformation.endReason);
+            Assert.True(PlayerScript.EndGameInformation.won);
+        }
+
+        // The other objectives end their levels with their own reason: the calf reaching its mother wins, NomNom
+        // starving and the eaten windmill lose, and so does the marked bunny killed by the player's soldier.
+        [Theory]
+        [InlineData("Demo Cow", "", PlayerScript.GameEndReason.CowArrived, true)]
+        [InlineData("Demo NomNom", "", PlayerScript.GameEndReason.NomNomTooHungry, false)]
+        [InlineData("Demo Windmill", "", PlayerScript.GameEndReason.WindmillEaten, false)]
+        [InlineData("Demo Objective Bunny", "1.2 click -1.5 -2.92\n2.5 drag 0 -4.2 8 -4.2\n", PlayerScript.GameEndReason.ObjectiveBunnyKilled, false)]
+        public void ObjectiveEndsTheLevelWithItsReason(string scene, string input, PlayerScript.GameEndReason reason, bool won)
+        {
+            Start(scene);
+            GameRun.Script("0.5 key Return\n" + input + "12 quit");
+            Assert.False(PlayerScript.inGame);
+            Assert.Equal(reason, PlayerScript.EndGameInformation.endReason);
+            Assert.Equal(won, PlayerScript.EndGameInformation.won);
+        }
+
+        // J16: the electric button opens the expansion, the bridge button lowers the bridge, the timer runs the fan
+        // and the empty pressure plate keeps the elevator down.
+        [Fact]
+        public void DevicesChangeStateOnInput()
+        {
+            Start("Demo Devices");
+            BridgeManager bridge = Find<BridgeManager>("BridgeManager");
+            GameRun.Script("0.2 key Return\n0.5 click 0 0\n0.6 click -10 -1.4\n0.7 click -20 -1.4\n3.6 quit");
+            Assert.True(GameObject.Find("ExpansionObjects") != null);
+            Assert.Equal(50f, CameraScript.levelBound.max, 3);
+            Assert.False(bridge.closed);
+            Assert.Equal(1f, bridge.normalisedAngle);
+            Assert.True(Find<ElectricTimer>("ElectricTimer").currentState == false);
+            Assert.Equal(Host.Level.groundY, GameObject.Find("Elevator").transform.position.y, 2);
+        }
+
+        // The timer stays on for timeForOn and off for timeForOff (they were swapped).
+        [Fact]
+        public void ElectricTimerKeepsEachPhaseForItsOwnDuration()
+        {
+            Start("Demo Devices");
+            ElectricTimer timer = Find<ElectricTimer>("ElectricTimer");
+            GameRun.Script("0.2 key Return");
+            float start = Time.time;
+            var changes = new List<float>();
+            bool last = timer.currentState;
+            while (Time.time < start + 9.5f)
+            {
+                UnityEngine.Engine.Step();
+                if (timer.currentState != last) { last = timer.currentState; changes.Add(Time.time - start); }
+            }
+            Assert.True(changes.Count >= 2, string.Join(",", changes));
+            Assert.InRange(changes[0], 1.8f, 2.3f);   // on for 2 s
+            Assert.InRange(changes[1], 5.8f, 6.3f);   // then off for 4 s
+        }
+
+        // A receiver listening to two outputs is on only while both are on; a signal from an output it does not
+        // listen to is ignored.
+        [Fact]
+        public void ReceiverIsOnOnlyWhileAllItsOutputsAreOn()
+        {
+            UnityEngine.Engine.Reset();
+            var a = new GameObject("a").AddComponent<ElectricOutput>();
+            var b = new GameObject("b").AddComponent<ElectricOutput>();
+            var other = new GameObject("c").AddComponent<ElectricOutput>();
+            var go = new GameObject("r");
+            go.SetActive(false);
+            var r = go.AddComponent<ElectricInputBooleanAction>();
+            r.listenerOutputs = new List<ElectricReceiver.Listner> { new ElectricReceiver.Listner { listenerOutput = a }, new ElectricReceiver.Listner { listenerOutput = b } };
+            r.actionOn = new UnityEngine.Events.UnityEvent();
+            r.actionOff = new UnityEngine.Events.UnityEvent();
+            var states = new List<bool>();
+            r.actionOn.AddListener(() => states.Add(true));
+            r.actionOff.AddListener(() => states.Add(false));
+            go.SetActive(true);
+            UnityEngine.Engine.Step();
+            states.Clear();
+            a.currentState = true;
+            Assert.Equal(new[] { false }, states);
+            r.UpdateInput(other, false);
+            Assert.Single(states);
+            b.currentState = true;
+            Assert.Equal(new[] { false, true }, states);
+            a.currentState = false;
+            Assert.Equal(new[] { false, true, false }, states);
+        }
+    
+        // J17: the wizard boss is no bunny: its start-up keeps it in place (it used to run the hand-placed-bunny start-up
+        // and destroy itself), and a hit only raises OnGotHit.
+        [Fact]
+        public void WizardStaysAndOnlyReportsHits()
+        {
+            UnityEngine.Engine.Reset();
+            GameObject wizard = new GameObject("Wizard");
+            wizard.SetActive(false);
+            new GameObject("Staff").transform.SetParent(wizard.transform);
+            wizard.AddComponent<SpriteRenderer>();
+            wizard.AddComponent<Rigidbody2D>();
+            WizardHealth health = wizard.AddComponent<WizardHealth>();
+            health.maxHealth = health.health = 10;
+            health.OnGotHit = new UnityEngine.Events.UnityEvent();
+            int hits = 0;
+            health.OnGotHit.AddListener(() => hits++);
+            wizard.SetActive(true);
+            UnityEngine.Engine.Step();
+            UnityEngine.Engine.Step();
+            Assert.True(health != null);
+            Assert.Equal(0, wizard.transform.childCount);
+            health.Damage(50, Vector2.up);
+            Assert.Equal(1, hits);
+            Assert.Equal(10, health.health);
+        }
+    }
+}

@@ -1,0 +1,263 @@
+using System.Collections.Generic;
+using Game.AI;
+using Game.Audio;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+namespace Game.Tests.Jobs
+{
+    // The scripted parts of a level on the demonstration levels (host/Scenes/LevelScripting.cs): waves, timers and
+    // one-shot events (J18), the camera (J19), tutorials, dialogue and story (J20), skirmish (J24) and the edit-mode
+    // tools (J32).
+    public class LevelScriptingTests
+    {
+        static GameObject Find(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            Assert.True(go != null, name + " not found");
+            return go;
+        }
+
+        // J18: the waves start on time (a child without WaveSettings passes at once), the last wave's end line is
+        // said and the level is won; the timed event and the camera bound fire once; the timer person drops its bunnies.
+        [Fact]
+        public void WavesComeOnTimeAndEndTheLevel()
+        {
+            GameRun.Start("Demo Waves");
+            GameRun.Script("0.2 key Return\n1 quit");
+            Assert.Equal("Wave one is coming!", StoryTeller.text.text);
+            Assert.Equal(1, GameObject.FindObjectsOfType<SpawnIntervals>().Length);
+            int bunnies = BunnyManager.numberOfBunniesOfAllTypes;
+            GameRun.Script("1.5 quit");
+            Assert.True(Find("TimedFlag").activeSelf);
+            Assert.Null(Object.FindObjectOfType<NEventOnTimePassed>());
+            Assert.NotNull(Object.FindObjectOfType<BubbleCall>());
+            GameRun.Script("1.5 down D\n2.5 up D\n3 quit");
+            Assert.True(Find("BoundFlag").activeSelf);
+            Assert.True(Find("Wave 2").activeSelf);
+            Assert.Equal(bunnies + 5, BunnyManager.numberOfBunniesOfAllTypes);
+            Assert.True(PlayerScript.inGame);
+            GameRun.Script("3 quit");
+            Assert.Equal("The waves are over.", StoryTeller.text.text);
+            Assert.False(PlayerScript.inGame);
+            Assert.Equal(PlayerScript.GameEndReason.KilledAllBunnies, PlayerScript.EndGameInformation.endReason);
+        }
+
+        // The last child's end event fires once, one frame before the end result.
+        [Fact]
+        public void LastWaveEndEventFiresOnce()
+        {
+            UnityEngine.Engine.Reset();
+            GameObject root = new GameObject("Waves");
+            root.SetActive(false);
+            WaveController waves = root.AddComponent<WaveController>();
+            GameObject child = new GameObject("Wave");
+            child.transform.SetParent(root.transform);
+            WaveSettings settings = child.AddComponent<WaveSettings>();
+            settings.eventOnWaveStart = new UnityEvent();
+            settings.eventOnWaveEnd = new UnityEvent();
+            settings.waveLength = 0.5f;
+            int ends = 0;
+            settings.eventOnWaveEnd.AddListener(() => ends++);
+            root.SetActive(true);
+            UnityEngine.Engine.RunSeconds(0.3f);
+            Assert.Equal(0, ends);
+            UnityEngine.Engine.RunSeconds(1f);
+            Assert.Equal(1, ends);
+        }
+
+        // A one-shot timer person with an offset longer than a second still spawns before it removes itself.
+        [Fact]
+        public void OneShotTimerPersonLivesUntilItsCall()
+        {
+            GameRun.Start("Demo Waves");
+            GameRun.Script("0.2 key Return\n0.3 quit");
+            TimerPersonScript timer = Object.FindObjectOfType<TimerPersonScript>();
+            GameRun.Script("4.5 quit");
+            Assert.True(timer != null);
+            GameRun.Script("2 quit");
+            Assert.True(timer == null);
+        }
+
+        // Inspector-wired listeners of EventOnDeath run when its object goes.
+        [Fact]
+        public void EventOnDeathKeepsInspectorListeners()
+        {
+            UnityEngine.Engine.Reset();
+            GameObject marker = new GameObject("Marker");
+            marker.SetActive(false);
+            GameObject dying = new GameObject("Dying");
+            dying.SetActive(false);
+            EventOnDeath onDeath = dying.AddComponent<EventOnDeath>();
+            onDeath.eventToBeCalled = new UnityEvent();
+            UnityEngine.Engine.AddPersistentListener(onDeath.eventToBeCalled, marker, "SetActive", true);
+            dying.SetActive(true);
+            Object.Destroy(dying);
+            UnityEngine.Engine.Step();
+            Assert.True(marker.activeSelf);
+        }
+
+        // J19: D moves the camera and the level bound clamps it; Q jumps to the next layer-19 object to the left;
+        // the edge sign of the off-screen escort unit jumps the camera to it when clicked.
+        [Fact]
+        public void CameraMovesClampsAndJumps()
+        {
+            GameRun.Start("Demo Camera");
+            GameRun.Script("0.2 key Return\n0.3 down D\n1.3 up D\n1.4 quit");
+            float x = CameraScript.instance.xPosition;
+            Assert.InRange(x, 20f, 26f);
+            GameRun.Script("0.1 down D\n2 up D\n2.1 quit");
+            float halfWidth = (float)Screen.width / Screen.height * Camera.main.orthographicSize;
+            Assert.Equal(40f - halfWidth, CameraScript.instance.xPosition, 2);
+            GameRun.Script("0.1 key Q\n1 quit");
+            Assert.Equal(18f, CameraScript.instance.xPosition, 2);
+            GameRun.Script("0.1 key Q\n1 key Q\n2 quit");
+            Assert.Equal(-40f + halfWidth, CameraScript.instance.xPosition, 2);
+            GameRun.Script("2.5 quit");
+            EscortSign sign = Object.FindObjectOfType<EscortSign>();
+            Assert.True(sign.spriteRend.enabled);
+            Vector3 at = sign.transform.position;
+            GameRun.Script("0.1 click " + at.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + at.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n1.5 quit");
+            Assert.Equal(40f - halfWidth, CameraScript.instance.xPosition, 2);
+        }
+
+        // Tab zooms out over the whole level's centre; a click there returns to the clicked x.
+        [Fact]
+        public void ZoomOutViewShowsTheLevelAndReturns()
+        {
+            GameRun.Start("Demo Camera");
+            GameRun.Script("0.2 key Return\n0.3 key Tab\n1 quit");
+            Assert.True(ZoomOutView.zoomingOut);
+            Assert.Equal(0f, CameraScript.instance.xPosition, 2);
+            Assert.True(Camera.main.orthographicSize > OrthoSize.gameCameraOrthoSize);
+            GameRun.Script("0.1 click -20 0\n1 quit");
+            Assert.False(ZoomOutView.zoomingOut);
+            Assert.Equal(-20f, CameraScript.instance.xPosition, 0);
+        }
+
+        // J20: the farmer tutorial freezes the game with the button highlighted and the line shown once the camera
+        // sees its marker; Next ends the line and the game resumes.
+        [Fact]
+        public void FarmerTutorialFreezesAndResumes()
+        {
+            GameRun.Start("Demo Farmer Tutorial");
+            GameRun.Script("0.2 key Return\n0.3 down D\n1.3 up D\n1.5 quit");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(FarmerTutorial.enableTutorial);
+            Assert.Equal("Farmers harvest wheat for gold.", StoryTeller.text.text);
+            Assert.True(Find("Arrow").activeSelf);
+            GameRun.Script("0.5 press NextButton\n1 quit");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Null(StoryTeller.subtitles);
+        }
+
+        // The cinematic moves the camera to its end point, then the dialogue types its lines in order; holding the
+        // skip bar ends the cinematic with the end screen.
+        [Fact]
+        public void CinematicDialogueAndSkip()
+        {
+            GameRun.Start("Demo Cinematic");
+            GameRun.Script("0.2 key Return\n1 quit");
+            Assert.False(UnitControl.controlEnabled);
+            GameRun.Script("2.5 quit");
+            Assert.Equal(25f, CameraScript.instance.xPosition, 1);
+            Assert.True(UnitControl.controlEnabled);
+            Assert.Equal("King", DialogueSystem.whoSpeaks.text);
+            GameRun.Script("3 quit");
+            Assert.Equal("Knight", DialogueSystem.whoSpeaks.text);
+            GameRun.Script("0.1 down Mouse0\n2.5 up Mouse0\n3 quit");
+            Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("EndScreenPerson").isLoaded);
+            Assert.True(DialogueCanvas.instance == null);
+        }
+
+        // Subtitles show the line at a time; skipping a line moves to the next without ending the scene later.
+        [Fact]
+        public void StoryLinesInOrderAndSkipKeepsTheEnd()
+        {
+            Subtitles s = new Subtitles { lines = new List<Game.Audio.Line> { new Game.Audio.Line { text = "a", time = 2 }, new Game.Audio.Line { text = "b", time = 3 } }, waitAfterFinished = 1 };
+            Assert.Equal("a", s.SubtitlesAtTime(1.5f));
+            Assert.Equal("b", s.SubtitlesAtTime(2.5f));
+            Assert.Equal(6f, s.SubtitleLength());
+            GameRun.Start("Demo Farmer Tutorial");
+            GameRun.Script("0.2 key Return\n0.3 quit");
+            s.eventAfterPlay = new UnityEvent();
+            StoryTeller.Play(s);
+            float end = StoryTeller.finishedOn;
+            GameRun.Script("1 quit");
+            StoryTeller.instance.SkipLine();
+            Assert.Equal(end - 1f, StoryTeller.finishedOn, 1);
+            GameRun.Script("0.1 quit");
+            Assert.Equal("b", StoryTeller.text.text);
+        }
+
+        // J24: a windmill is bought (70 G); the miner cow brings the mine's gold to the starting windmill's depot; the
+        // day clock passes a night into day 1; the tracker samples every second.
+        [Fact]
+        public void SkirmishBaseBuildsAndRuns()
+        {
+            GameRun.Start("Demo Skirmish");
+            GameRun.Script("0.2 key Return\n0.4 click -15 -1.42\n0.5 quit");
+            Assert.Equal(80f, PlayerScript.currentGold);
+            Assert.Equal(2, SkirmishHomeBase.instances.Count);
+            int day = SkirmishDayNightCycle.dayNum;
+            GameRun.Script("12 quit");
+            Assert.True(PlayerScript.currentGold >= 80f + MinerCow.maxGoldPerTrip, "gold " + PlayerScript.currentGold + " day " + SkirmishDayNightCycle.dayNum);
+            Assert.True(SkirmishDayNightCycle.dayNum > day);
+            Assert.True(GraphDataTracker.timeStamps.Count >= 10);
+        }
+
+        // J32: in edit mode the tile group snaps its children to tile centres once, the depth follows the height and
+        // the editor-only event fires; while playing the tile group does nothing.
+        [Fact]
+        public void EditModeBuildersAct()
+        {
+            try
+            {
+                UnityEngine.Engine.IsEditor = true;
+                UnityEngine.Engine.IsPlaying = false;
+                GameRun.Start("Demo Editor");
+                GameRun.Script("0.2 quit");
+                Assert.Equal(new Vector3(2.5f, 0.5f, 0), Find("Tile A").transform.localPosition);
+                Assert.Equal(new Vector3(5.5f, 1.5f, 0), Find("Tile B").transform.localPosition);
+                Assert.False(Object.FindObjectOfType<TileManager>().tileUp);
+                Assert.Equal(Mathf.Lerp(-1.5f, 1.5f, 1500f / 2000f), Find("Tree").transform.position.z, 3);
+                Assert.True(Find("EditorMarker").activeSelf);
+
+                UnityEngine.Engine.IsEditor = false;
+                UnityEngine.Engine.IsPlaying = true;
+                GameRun.Start("Demo Editor");
+                GameRun.Script("0.2 quit");
+                Assert.Equal(new Vector3(2.7f, 0.2f, 0), Find("Tile A").transform.localPosition);
+                Assert.Null(GameObject.Find("EditorMarker"));
+            }
+            finally
+            {
+                UnityEngine.Engine.IsEditor = false;
+                UnityEngine.Engine.IsPlaying = true;
+            }
+        }
+    }
+}
+namespace Game.Tests.Jobs
+{
+    public class Hd2bDebug
+    {
+        [Fact]
+        public void Dbg()
+        {
+            System.Console.SetError(new System.IO.StreamWriter("/tmp/hd2b-dbg.txt") { AutoFlush = true });
+            GameRun.Start("Demo Skirmish");
+            GameRun.Script("0.2 key Return\n0.4 click -15 -1.42\n1 quit");
+            foreach (var b in Object.FindObjectsOfType<BuildingPurchaseButton>())
+            {
+                var c = b.GetComponent<Collider2D>();
+                System.Console.Error.WriteLine("DBG " + b.name + " at " + b.transform.position + " layer " + b.gameObject.layer + " col " + (c != null) + " en " + (c != null && c.enabled) + " intr " + b.intractable + " hit " + Physics2D.OverlapPoint(new Vector2(b.transform.position.x, b.transform.position.y), LayerMask.GetMask("Layer" + b.gameObject.layer)));
+            }
+            var hit = Physics2D.OverlapPoint(new Vector2(-17, 4.5f));
+            System.Console.Error.WriteLine("DBG hitall " + (hit ? hit.name + " " + hit.gameObject.layer : "none") + " gold " + PlayerScript.currentGold + " uc " + UnitControl.mousePos);
+            GameRun.Script("0.1 click -17 4.5\n0.5 quit");
+            System.Console.Error.WriteLine("DBG after gold " + PlayerScript.currentGold + " uc " + UnitControl.mousePos + " sel " + UnitControl.GUISelected);
+        }
+    }
+}

@@ -1,0 +1,203 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests.Jobs
+{
+    // Two-player matches: this process runs the game from the LoginScreen scene, a second program (the host built
+    // next to the tests) runs from a script on its standard input; both use a matchmaker run here on a free port.
+    // Frames run in real time in these scenes. This side waits for what it expects (with a generous limit) instead
+    // of fixed times, and the other program's late steps have fallbacks in the game itself (the random match's own
+    // 30 s countdown starts the level even if its ready click came too early), so a slow machine only makes a test
+    // longer.
+    public class MultiplayerJobsTests : IDisposable
+    {
+        readonly MatchMaker.MatchMakerServer matchMaker;
+        Process other;
+        readonly StringBuilder otherOutput = new StringBuilder();
+
+        readonly ITestOutputHelper log;
+
+        public MultiplayerJobsTests(ITestOutputHelper log)
+        {
+            this.log = log;
+            matchMaker = new MatchMaker.MatchMakerServer(0);
+            matchMaker.Start();
+            Host.Multiplayer.SetMatchMaker("127.0.0.1:" + matchMaker.Port);
+            NetworkingPlayer.localPlayer = NetworkingPlayer.otherPlayer = NetworkingPlayer.serverPlayer = NetworkingPlayer.clientPlayer = null;
+            NetworkingUI.localPlayer = NetworkingUI.otherPlayer = NetworkingUI.serverPlayer = null;
+            NetworkingUI.ResetScores();
+            MultiplayerManager.instance = null;
+            NetworkingMenu.customMatchMode = NetworkingMenu.customMatchJoiner = false;
+            NetworkingMenu.reasonForDisconnect = string.Empty;
+            NetworkingMenu.customMatchLobbyName = null;
+        }
+
+        public void Dispose()
+        {
+            if (other != null && !other.HasExited)
+                other.Kill(true);
+            UnityEngine.Engine.Reset();
+            matchMaker.Stop();
+        }
+
+        // The second program, fed script (times from its own start).
+        void StartOther(string script)
+        {
+            string hostDll = typeof(Host.Program).Assembly.Location;
+            var info = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+            };
+            foreach (string arg in new[] { hostDll, "--scene", "LoginScreen", "--prefs", Path.GetTempFileName(), "--matchmaker", "127.0.0.1:" + matchMaker.Port })
+                info.ArgumentList.Add(arg);
+            other = Process.Start(info);
+            other.OutputDataReceived += (s, e) => { lock (otherOutput) otherOutput.AppendLine(e.Data); };
+            other.ErrorDataReceived += (s, e) => { lock (otherOutput) otherOutput.AppendLine(e.Data); };
+            other.BeginOutputReadLine();
+            other.BeginErrorReadLine();
+            other.StandardInput.Write(script);
+            other.StandardInput.Close();
+        }
+
+        string OtherOutput() { lock (otherOutput) return otherOutput.ToString(); }
+
+        // Frames (in real time) until done holds or the limit passes; what done says at the end.
+        bool RunUntil(Func<bool> done, float seconds)
+        {
+            float end = Time.unscaledTime + seconds;
+            while (!done() && Time.unscaledTime < end)
+                UnityEngine.Engine.RunFrames(10);
+            log.WriteLine("at " + Time.unscaledTime.ToString("0.0") + " s: " + done());
+            return done();
+        }
+
+        bool OtherPrinted(string text, float seconds) { return RunUntil(() => OtherOutput().Contains(text), seconds); }
+
+        // The other program dumps every 2 s from 6 s on, until it quits at 150 s (or is stopped).
+        static string Dumps()
+        {
+            StringBuilder lines = new StringBuilder();
+            for (int t = 6; t < 150; t += 2)
+                lines.Append(t).Append(" dump\n");
+            return lines.Append("150 quit\n").ToString();
+        }
+
+        // First time here: the guide is closed, a name typed.
+        const string closeGuideAndName = "1.2 click -34 -4\n1.5 enter NameField {0}\n";
+
+        [Fact]
+        public void J29_CustomMatchJoinedByItsCodeAfterAWrongCode()
+        {
+            GameRun.Start("LoginScreen");
+            // Next portrait, custom match, host one.
+            GameRun.Script(string.Format(closeGuideAndName, "alice") + "2 click -2 1\n2.5 click 3 -3\n3.5 click 37 1");
+            Assert.True(RunUntil(() => NetworkServer.active && (NetworkingMenu.customMatchLobbyName ?? "").Length == 4, 15));
+            string code = NetworkingMenu.customMatchLobbyName;
+            RunUntil(() => GameObject.Find("Player2Name").GetComponent<UnityEngine.UI.Text>().text == "Code: " + code, 5);
+            Assert.Equal("Code: " + code, GameObject.Find("Player2Name").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(NetworkingMenu.portraitIndex, PlayerPrefs.GetInt(GameSave.prefsMultiplayerPlayerPortrait));
+
+            // A wrong code first, then the right one.
+            StartOther(string.Format(closeGuideAndName, "bob") + "2.5 click 3 -3\n3.5 click 43 1\n4.5 enter CustomLobbyField 99999\n5 click 43 -2\n"
+                + "6.5 dump\n8 enter CustomLobbyField " + code + "\n8.5 click 43 -2\n60 quit\n");
+            Assert.True(RunUntil(() => NetworkingPlayer.otherPlayer && NetworkingPlayer.otherPlayer.playerName == "bob"
+                && GameObject.Find("Player2Name").GetComponent<UnityEngine.UI.Text>().text == "bob", 40), OtherOutput());
+            Assert.Contains("text=\"Code not found :(\"", OtherOutput());
+        }
+
+        // Random match: this program finds nothing and hosts, the other finds it and joins; the host's roll picks
+        // the level (a ready before the roll ends is undone by it); both ready, the final countdown runs and both
+        // load the level; play starts when both have loaded.
+        void PlayRandomMatch()
+        {
+            GameRun.Start("LoginScreen");
+            GameRun.Script(string.Format(closeGuideAndName, "alice") + "2 click 3 1");
+            Assert.True(RunUntil(() => NetworkServer.active, 15));
+            StartOther(string.Format(closeGuideAndName, "bob") + "3 click 3 1\n12 click 80 -2\n" + Dumps());
+            Assert.True(RunUntil(() => NetworkingPlayer.otherPlayer && LevelRoll.instance && LevelRoll.instance.timeAlongRoll >= 1
+                && Mathf.Abs(CameraScript.instance.transform.position.x - Host.Multiplayer.levelSelectionX) < 0.01f, 40), OtherOutput());
+            GameRun.Script("0.2 click 80 -2");
+            Assert.True(RunUntil(() => NetworkingPlayer.localPlayer.readyStatus && NetworkingPlayer.otherPlayer.readyStatus, 20), OtherOutput());
+            Assert.True(RunUntil(PlayStarted, 40), OtherOutput());
+        }
+
+        // In a two-player level, the load gate has fired and the pre-game screen is gone.
+        static bool PlayStarted()
+        {
+            return Host.Multiplayer.levels.Contains(SceneManager.GetActiveScene().name)
+                && !UnityEngine.Object.FindObjectOfType<OnLoadFinished>() && !UnityEngine.Object.FindObjectOfType<PreGameScreen>();
+        }
+
+        [Fact]
+        public void J30_ReadyAndCountdownStartTheSameLevelOnBoth()
+        {
+            PlayRandomMatch();
+            string level = SceneManager.GetActiveScene().name;
+            // Play started: both loaded, the gates opened and the pre-game screen let go.
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(PlayerScript.inGame);
+            Assert.True(NetworkingPlayer.otherPlayer.loadingReady);
+            Assert.True(OtherPrinted("scene " + level, 10), OtherOutput());
+            Assert.Contains("LevelName (80, 3.5) text=\"" + level + "\"", OtherOutput());
+        }
+
+        [Fact]
+        public void J31_PortalSurrenderAndDisconnect()
+        {
+            PlayRandomMatch();
+            // One of our bunnies passes the portal: it drops in on the other field.
+            Game.AI.Health bunny = BunnyManager.SpawnNew(new Vector2(Host.Multiplayer.portalX, -3));
+            UnityEngine.Engine.RunFrames(3);
+            bunny.rigidBod.position = new Vector2(Host.Multiplayer.portalX + 6, -3);
+            bunny.transform.position = bunny.rigidBod.position;
+            UnityEngine.Engine.RunFrames(3);
+            Assert.False(bunny.gameObject.activeSelf);
+            Assert.True(OtherPrinted("portalHueManager", 10), OtherOutput());
+
+            // Surrender: the round goes to the other player, on both sides; the round screen shows its crown.
+            GameRun.Script("0.2 key Escape\n0.5 press SurrenderButton");
+            Assert.True(RunUntil(() => NetworkingUI.otherPlayerScore == 1 && NetworkingRoundSystem.instance && NetworkingRoundSystem.instance.isActiveAndEnabled, 15));
+            Assert.Equal(0, NetworkingUI.thisPlayerScore);
+            Assert.True(OtherPrinted("RoundsEndScreen", 10), OtherOutput());
+
+            // After the round screen's countdown the server starts the next round, on both.
+            Portal firstRound = UnityEngine.Object.FindObjectOfType<Portal>();
+            Assert.True(RunUntil(() => !firstRound && PlayStarted(), 40), OtherOutput());
+
+            // The second round goes the same way: the other has its two crowns, and the final screen offers
+            // the choices. We leave: the other is told, and the match is over on both sides.
+            GameRun.Script("0.2 key Escape\n0.5 press SurrenderButton");
+            Assert.True(RunUntil(() => FinalMultiplayerScreenManager.instance && FinalMultiplayerScreenManager.instance.isActiveAndEnabled, 15));
+            Assert.Equal(2, NetworkingUI.otherPlayerScore);
+            GameRun.Script("0.5 press LoserLeaveButton");
+            Assert.True(OtherPrinted("Got to go :(", 10), OtherOutput());
+            Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "LoginScreen" && !NetworkingPlayer.otherPlayer, 15));
+            Assert.False(NetworkServer.active);
+        }
+
+        // The portal power-up (one program is enough): dragged from its button onto the field it places a portal
+        // there for its price; held and dropped again at once, nothing happens until it has cooled down.
+        [Fact]
+        public void PortalPowerUpPlacesAPortalForGoldThenCoolsDown()
+        {
+            GameRun.Start("Best Hilda");
+            GameRun.Script("0.5 key Return");
+            PlayerScript.currentGold = 120;
+            float y = Host.Level.groundY + 1.5f;
+            GameRun.Script("0.2 drag " + Host.Multiplayer.powerUpX + " " + y + " -8 0\n0.6 drag " + Host.Multiplayer.powerUpX + " " + y + " -12 0\n1 dump");
+            Portal[] portals = UnityEngine.Object.FindObjectsOfType<Portal>();
+            Assert.Equal(2, portals.Length);
+            Assert.Contains(portals, p => p.transform.position.x == -8);
+            Assert.Equal(70, PlayerScript.currentGold);
+            Assert.Equal(0f, GameObject.Find("CoolDownBar").transform.localScale.y, 1);
+        }
+    }
+}
