@@ -113,6 +113,10 @@ public class HighScoreScript : MonoBehaviour {
             return;
         }
 
+        // The rows of the list shown before (another difficulty's, or the same one's before a submit) give way to this one's.
+        foreach (Transform old in contents)
+            Destroy(old.gameObject);
+
         Vector3 localPos = highScoreDisplayerPrefab.localPosition;    // position of an prefab, used for figuring out of the distance between the displayer and inputfield and the top of the items
 
         int rank = 1; // the starting rank (usually 1)
@@ -189,11 +193,6 @@ public class HighScoreScript : MonoBehaviour {
     // One row under contents: a copy of the item prefab (or, for the player's own row, of the input field prefab) at
     // localPos; its texts are the rank, the name and the time, in that order.
     public void InsertTextField(Vector3 localPos, HighScoreItem item, int rank, bool InputField = false) {
-        // A row of an earlier list in the same place is replaced.
-        foreach (Transform old in contents) {
-            if (old.localPosition == localPos)
-                Destroy(old.gameObject);
-        }
         RectTransform row = Instantiate(InputField ? highScoreInputFieldPrefab : highScoreDisplayerPrefab, contents);
         row.localPosition = localPos;
         Text[] texts = row.GetComponentsInChildren<Text>();

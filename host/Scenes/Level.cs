@@ -140,8 +140,8 @@ namespace Host
             UnitButton<SoldierHigher>(castle, "SoldierHigher", -1.5f, "SoldierCost", 20f);
             UnitButton<ArrowHigher>(castle, "ArrowHigher", -0.5f, "SoldierCost", 30f, "soldier", Resources.Load<GameObject>("Units/Archer/Archer"));
             UnitButton<CarrotHigher>(castle, "CarrotHigher", 0.5f, "SoldierCost", 15f, "soldier", Resources.Load<GameObject>("Units/CarrotPerson/CarrotMan"));
-            // The generic buyer here hires another soldier, placed at random beside the castle.
-            UnitButton<GenericHigher>(castle, "GenericHigher", 1.5f, "SoldierCost", 20f, "unitPrefab", Resources.Load<GameObject>("Units/Soldier/NewSoldier"));
+            // The generic buyer here hires a builder, placed at random beside the castle.
+            UnitButton<GenericHigher>(castle, "GenericHigher", 1.5f, "SoldierCost", 25f, "unitPrefab", Resources.Load<GameObject>("Units/Builder/Builder"));
 
             // A wall east of the castle, bought by the button above it: hidden until bought; then it blocks units.
             GameObject wall = Build.Obj("Wall", world, 5f, groundY + 1f, 0);

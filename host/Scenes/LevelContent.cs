@@ -49,7 +49,7 @@ namespace Host
 
         // ---------------------------------------------------------------- objectives (J15)
         // One level per objective, each on the plain layout with the bunny spawner off unless bunnies take part.
-        [Scene("Demo Escort", "Demo Cow", "Demo NomNom", "Demo Windmill", "Demo Objective Bunny")]
+        [Scene("Demo Escort", "Demo Shaman", "Demo Cow", "Demo NomNom", "Demo Windmill", "Demo Objective Bunny")]
         static void Objectives(string sceneName)
         {
             Level.Layout l = Level.Plain(sceneName);
@@ -57,7 +57,7 @@ namespace Host
             GameObject spawner = l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject;
             PlayerScript player = l.player.GetComponent<PlayerScript>();
 
-            if (sceneName == "Demo Escort")
+            if (sceneName == "Demo Escort" || sceneName == "Demo Shaman")
             {
                 // The princess walks to her flag; the party starts when she reaches the escort area on the right.
                 spawner.SetActive(false);
@@ -70,6 +70,19 @@ namespace Host
                 princess.AddComponent<JumpAttractor>().enabled = false;
                 Build.Add<EscortUnit>(princess, "escortArea", escortArea, "width", 0.5f);
                 Build.Set(escortArea, "escortUnit", princess.GetComponent<EscortUnit>());
+                if (sceneName == "Demo Shaman")
+                {
+                    // The shaman boss (J17) flies to the princess and fires bunnies at her in growing waves.
+                    GameObject shaman = Build.Obj("ShamanBoss", world, 30, 4, 0);
+                    Build.Sprite(shaman);
+                    shaman.AddComponent<LoopedAnimation>();
+                    GameObject recharge = Build.Obj("Recharge", shaman.transform);
+                    Build.Sprite(recharge);
+                    OneTimeAnimation rechargeAnim = Build.Add<OneTimeAnimation>(recharge, "animationParts", new List<Game.Animation.SpriteFrame> { new Game.Animation.SpriteFrame(0.5f, Resources.Load<Sprite>("Units/Shaman/Recharge")) },
+                        "playOnStart", false, "destroyOnEnd", false);
+                    Build.Add<ShamanBossAI>(shaman, "escortUnit", princess.GetComponent<EscortUnit>(), "movementCurve", AnimationCurve.Constant(0, 1, 1),
+                        "bunniesPerAttack", new[] { 20, 40 }, "rechargeLength", 2f, "wizardRechargeAnim", rechargeAnim);
+                }
             }
             else if (sceneName == "Demo Cow")
             {
@@ -263,6 +276,61 @@ namespace Host
             Build.Add<GiantHealth>(giant, "health", 3000f);
             Build.Add<GiantController>(giant, "speed", 5f, "damageToFountainPerAttack", 20f, "walkingTimeBetweenAttacks", 8f,
                 "fountainTimeBetweenAttacks", 1f, "attackLength", 2.5f, "giantFountains", new List<GiantFountain>());
+        }
+
+        // The wizard: his books fly out one by one and circle him; a hit (here from a bought soldier) only makes him
+        // vanish upwards (OnGotHit -> Hide).
+        [Scene("Demo Wizard")]
+        static void WizardLevel(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject.SetActive(false);
+            GameObject wizard = Build.Obj("Wizard", world, 8, groundY + 1, 0);
+            wizard.layer = CreaturePrefabs.bunnyLayer;
+            Build.Sprite(wizard);
+            wizard.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            Build.Box(wizard, 1, 2);
+            Build.Obj("Staff", wizard.transform, 0.5f, 0, 0);
+            Game.Animation.SpriteAnimation anim = wizard.AddComponent<Game.Animation.SpriteAnimation>();
+            Build.Set(anim, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
+                "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("Dissapear", false, 4, 0.1f, 99f) });
+            Build.Add<ArrowBounceScript>(wizard, "xCurve", AnimationCurve.Constant(0, 1, 0), "yCurve", AnimationCurve.Constant(0, 1, 0));
+            WizardControlScript control = Build.Add<WizardControlScript>(wizard);
+            WizardHealth health = Build.Add<WizardHealth>(wizard, "maxHealth", 10f, "OnGotHit", new UnityEngine.Events.UnityEvent(), "rabbit", new UnityEngine.Events.UnityEvent());
+            Build.On(health.OnGotHit, control, "Hide");
+            GameObject books = Build.Obj("BookManager", wizard.transform);
+            GameObject book = Build.Obj("Book", books.transform);
+            Build.Sprite(book);
+            book.AddComponent<Rigidbody2D>().gravityScale = 0;
+            LoopedPartAnimation bookAnim = Build.Add<LoopedPartAnimation>(book, "animationParts", new List<Game.Animation.SpriteFrame> { new Game.Animation.SpriteFrame(0.1f, Resources.Load<Sprite>("Units/Wizard/Book")) });
+            Build.Add<WizardBookScript>(book, "movementForce", 40f);
+            Build.Add<BookManager>(books, "bookCircles", new[] { new BookManager.BookCircle { numberOfBooks = 4, distFromWizard = 3 } },
+                "baseTimeBetweenBookSpawns", 0.5f, "bookSpawnCurve", AnimationCurve.Constant(0, 1, 1), "book", bookAnim);
+        }
+
+        // The ball boss: an electric focus that pulls bunnies entering it into orbit and, when its button powers it,
+        // fires them off in its direction.
+        [Scene("Demo Ball Boss")]
+        static void BallBossLevel(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            GameObject area = Build.Obj("BallBossArea", world, -20, groundY + 1, 0);
+            GameObject shield = Build.Obj("ArrowShieldSphere", area.transform);
+            shield.AddComponent<CircleCollider2D>().isTrigger = true;
+            shield.AddComponent<MeshFilter>();
+            shield.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load<Material>("Materials/ArrowShield");
+            shield.AddComponent<ArrowShieldSphere>();
+            GameObject electricButton = Build.Obj("ElectricButton", world, -10, groundY + 1, 0);
+            Build.Add<ElectricButtonControl>(electricButton, "cost", 0, "buttonStartsEnabled", false);
+            WorldButton<StateElectricButton>("StateElectricButton", electricButton.transform, 0, 2);
+            GameObject ball = Build.Obj("BallBoss", area.transform);
+            Build.Sprite(ball);
+            CircleCollider2D grab = ball.AddComponent<CircleCollider2D>();
+            grab.radius = 4f;
+            grab.isTrigger = true;
+            Build.Add<BallBoss>(ball, "listenerOutputs", new List<ElectricReceiver.Listner> { new ElectricReceiver.Listner { listenerOutput = electricButton.GetComponent<ElectricButtonControl>() } });
         }
 
         static ElectricInputBooleanAction Receiver(string name, Transform parent, float x, ElectricOutput output)

@@ -123,6 +123,53 @@ namespace Host
             GameObject timerPerson = Build.Obj("TimerPerson", world, 15, groundY + 1, 0);
             Build.Obj("Countdown", timerPerson.transform).AddComponent<Text>();
             Build.Add<TimerPersonScript>(timerPerson, "realTimeToCall", 2f, "timeForCall", 3f, "numberOfBunniesToSpawn", 5);
+
+            // This level's bunnies come in groups whenever the field is clear (in place of the random spawner), and a
+            // late spawner adds four more after 3 s.
+            Object.DestroyImmediate(GameObject.Find("RandomBunnySpawner"));
+            Build.Add<SpawnOnBunniesCleared>(Build.Obj("SpawnOnBunniesCleared", world, 30, groundY + 1, 0), "numOfBunniesSpawned", 3, "randomRadius", 2f);
+            GameObject invoker = Build.Obj("SpawnInvoker", world, -30, groundY, 0);
+            Build.Add<RandomBunnySpawn>(invoker, "numberOfBunnies", 4, "safeDistance", 2f);
+            Build.Add<SpawnInvoker>(invoker, "secondsToSpawn", 3f);
+
+            // One-shot events, each showing its flag: a soldier coming out by the castle (and saying a line), the
+            // population passing 6, the timer person's drop coming into the area above it, a crate falling below
+            // y 0, the camera seeing x 32-34, the castle's area being clear of bunnies (and that event object's end),
+            // and the start events: a coin toss, single player, arriving from the map (or in the editor).
+            LineChooser soldierLine = new LineChooser { lineScanArea = new Rect(-10, -5, 20, 10), lines = new List<LineChooser.Line> { new LineChooser.Line {
+                allowedTypes = new List<MiniMapIcon.MiniMapIconType> { MiniMapIcon.MiniMapIconType.Soldier },
+                allowedStaticObjects = new List<GameObject>(), lines = new List<string> { "For the king!" }, appearFor = 3 } } };
+            Build.On(Build.Add<NEventOnUnitEnter>(Build.Obj("UnitEnterEvent", world, 0, groundY + 1, 0), "triggeringUnits",
+                new List<MiniMapIcon.MiniMapIconType> { MiniMapIcon.MiniMapIconType.Soldier }, "lineChooser", soldierLine).onTriggerd, Flag("UnitFlag", world, -6), "SetActive", true);
+            Build.On(Build.Add<NEventOnPopulationOverUnder>(Build.Obj("PopulationEvent", world), "populationTrigger", 6, "triggerWhenOverPopulationTrigger", true).onTriggerd,
+                Flag("PopulationFlag", world, -4), "SetActive", true);
+            Build.On(Build.Add<NEventOnBunnyEnterExit>(Build.Obj("DropEvent", world, 15, 20, 0), "scanRect", new Rect(-5, -5, 10, 10)).onTriggerd,
+                Flag("DropFlag", world, -2), "SetActive", true);
+            GameObject crate = Build.Obj("Crate", world, -20, 10, 0);
+            Build.Sprite(crate);
+            crate.AddComponent<Rigidbody2D>();
+            Build.On(Build.Add<EventOnLowerThanY>(Build.Obj("LowerThanYEvent", world), "targetTrans", crate.transform, "y", 0f).onEnter, Flag("CrateFlag", world, 2), "SetActive", true);
+            Build.On(Build.Add<EventOnVisibleByCamera>(Build.Obj("VisibleEvent", world), "bound", new Bound1D(32, 34)).onEnter, Flag("SeenFlag", world, 4), "SetActive", true);
+            GameObject cleared = Build.Obj("AreaClearedEvent", world);
+            Build.On(Build.Add<EventOnAreaCleared>(cleared, "area", new Bound1D(-3, 3)).onAreaCleared, Flag("ClearedFlag", world, 6), "SetActive", true);
+            Build.On(Build.Add<EventOnDeath>(cleared).eventToBeCalled, Flag("DeathFlag", world, 8), "SetActive", true);
+            GameObject starts = Build.Obj("StartEvents", world);
+            EventOnRandom coin = Build.Add<EventOnRandom>(starts);
+            Build.On(coin.ifAboveChance, Flag("HeadsFlag", world, 10), "SetActive", true);
+            Build.On(coin.ifBelowChance, Flag("TailsFlag", world, 12), "SetActive", true);
+            EventOnNetworking net = Build.Add<EventOnNetworking>(starts);
+            Build.On(net.onSingleplayerStart, Flag("SingleFlag", world, 14), "SetActive", true);
+            Build.On(net.onNetworkingStart, Flag("NetworkFlag", world, 16), "SetActive", true);
+            Build.On(Build.Add<EventOnMapVisited>(starts).onMapVisited, Flag("MapFlag", world, 18), "SetActive", true);
+        }
+
+        // A hidden flag above the ground that an event shows.
+        static GameObject Flag(string name, Transform parent, float x)
+        {
+            GameObject flag = Build.Obj(name, parent, x, groundY + 8, 0);
+            Build.Sprite(flag);
+            flag.SetActive(false);
+            return flag;
         }
 
         // ---------------------------------------------------------------- camera (J19)

@@ -195,42 +195,44 @@ namespace Host
         // for the choices, which NetworkingUI agrees on.
         public static void EndScreen(Transform panel)
         {
-            GameObject rounds = MenuUI.Canvas("RoundsEndScreen");
-            rounds.transform.SetParent(panel, false);
-            Text p1Name = MenuUI.Label("P1Name", rounds.transform, -300, 150, "");
-            Text p2Name = MenuUI.Label("P2Name", rounds.transform, -300, 50, "");
-            Text timer = MenuUI.Label("NextRoundTimer", rounds.transform, 0, -100, "");
-            LoopedAnimation p1Crown = Crown("P1Crown", rounds.transform, -2, 2);
-            LoopedAnimation p2Crown = Crown("P2Crown", rounds.transform, -2, 0);
+            // In front of the level's camera, where it is when the level ends.
+            Vector3 at = Camera.main ? Camera.main.transform.position : Vector3.zero;
+            float x = at.x, y = at.y;
 
-            GameObject final = MenuUI.Canvas("FinalEndScreen");
-            final.transform.SetParent(panel, false);
-            GameObject winner = MenuUI.Rect("WinnerButtons", final.transform, 0, -200);
-            GameObject loser = MenuUI.Rect("LoserButtons", final.transform, 0, -200);
+            GameObject rounds = Build.Obj("RoundsEndScreen", panel);
+            Text p1Name = Label("P1Name", rounds.transform, x - 7, y + 4, "");
+            Text p2Name = Label("P2Name", rounds.transform, x - 7, y + 2.5f, "");
+            Text timer = Label("NextRoundTimer", rounds.transform, x, y + 1.5f, "");
+            LoopedAnimation p1Crown = Crown("P1Crown", rounds.transform, x - 3, y + 4);
+            LoopedAnimation p2Crown = Crown("P2Crown", rounds.transform, x - 3, y + 2.5f);
+
+            GameObject final = Build.Obj("FinalEndScreen", panel);
+            GameObject winner = Build.Obj("WinnerButtons", final.transform);
+            GameObject loser = Build.Obj("LoserButtons", final.transform);
             winner.SetActive(false);
             loser.SetActive(false);
             EventsOnEnd onEnd = Build.Add<EventsOnEnd>(final, "win", new UnityEngine.Events.UnityEvent(), "lose", new UnityEngine.Events.UnityEvent(), "onlyCheckAtStart", true);
             Build.On(onEnd.win, winner, "SetActive", true);
             Build.On(onEnd.lose, loser, "SetActive", true);
             FinalMultiplayerScreenManager manager = final.AddComponent<FinalMultiplayerScreenManager>();
-            UnityEngine.UI.Button[] buttons = new UnityEngine.UI.Button[6];
+            ButtonEvent[] buttons = new ButtonEvent[6];
             string[] kinds = { "NewLevel", "Rematch", "Leave" };
             for (int i = 0; i < 6; i++)
-                buttons[i] = MenuUI.Button((i < 3 ? "Winner" : "Loser") + kinds[i % 3] + "Button", (i < 3 ? winner : loser).transform,
-                    -200 + 200 * (i % 3), 0, kinds[i % 3], manager, "Set" + kinds[i % 3] + "Decision");
+                buttons[i] = Button((i < 3 ? "Winner" : "Loser") + kinds[i % 3] + "Button", (i < 3 ? winner : loser).transform,
+                    x - 4 + 4 * (i % 3), y - 2, manager, "Set" + kinds[i % 3] + "Decision");
             GameObject thisIndicator = Build.Obj("ThisPlayerIndicator", final.transform, 9000, 0);
             GameObject otherIndicator = Build.Obj("OtherPlayerIndicator", final.transform, 9000, 0);
             Build.Set(manager, "winnerMap", buttons[0], "winnerRematch", buttons[1], "winnerLeaveMatch", buttons[2],
                 "loserMap", buttons[3], "loserRematch", buttons[4], "loserLeaveMatch", buttons[5],
                 "thisButtonIndicator", thisIndicator, "otherButtonIndicator", otherIndicator,
-                "thisPlayerDecision", MenuUI.Label("ThisPlayerDecision", final.transform, -300, -100, ""),
-                "otherPlayerDecision", MenuUI.Label("OtherPlayerDecision", final.transform, 300, -100, ""));
-            Build.Add<FinalScreenBubbles>(final, "thisPlayerMoveCurveAnim", SpeechBubble("ThisPlayerBubble", final.transform, -5),
-                "otherPlayerMoveCurveAnim", SpeechBubble("OtherPlayerBubble", final.transform, 5));
+                "thisPlayerDecision", Label("ThisPlayerDecision", final.transform, x - 6, y - 0.5f, ""),
+                "otherPlayerDecision", Label("OtherPlayerDecision", final.transform, x + 6, y - 0.5f, ""));
+            Build.Add<FinalScreenBubbles>(final, "thisPlayerMoveCurveAnim", SpeechBubble("ThisPlayerBubble", final.transform, x - 6, y + 2),
+                "otherPlayerMoveCurveAnim", SpeechBubble("OtherPlayerBubble", final.transform, x + 6, y + 2));
             GameObject flies = Build.Obj("FireFlies", final.transform);
-            GameObject playerFly = Build.Obj("PlayerFireFly", flies.transform);
+            GameObject playerFly = Build.Obj("PlayerFireFly", flies.transform, x, y);
             Build.Sprite(playerFly, "Sprites/GUI/FireFly");
-            GameObject enemyFly = Build.Obj("EnemyFireFly", flies.transform);
+            GameObject enemyFly = Build.Obj("EnemyFireFly", flies.transform, x, y);
             Build.Sprite(enemyFly, "Sprites/GUI/FireFly");
             Build.Add<FireFlyController>(flies, "playerFireFly", playerFly, "enemyFireFly", enemyFly);
             final.SetActive(false);
@@ -254,13 +256,13 @@ namespace Host
         }
 
         // A bubble that moves in on its curve: the sprite and the text as children.
-        static FinalScreenBubbles.Bubble SpeechBubble(string name, Transform parent, float x)
+        static FinalScreenBubbles.Bubble SpeechBubble(string name, Transform parent, float x, float y)
         {
-            GameObject go = Build.Obj(name, null, x, 3);
+            GameObject go = Build.Obj(name, null, x, y);
             go.transform.SetParent(parent, true);
             MoveCurveAnimation move = Build.Add<MoveCurveAnimation>(go, "moveBy", Vector3.up, "length", 0.5f, "unscaledTime", true);
-            Build.Sprite(Build.Obj("Bubble", go.transform, x, 3));
-            Label("Text", go.transform, x, 3, "");
+            Build.Sprite(Build.Obj("Bubble", go.transform));
+            Label("Text", go.transform, x, y, "");
             return new FinalScreenBubbles.Bubble { moveCurveAnim = move };
         }
 

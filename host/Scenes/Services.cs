@@ -83,12 +83,12 @@ namespace Host
             InputField nameField = nameObject.AddComponent<InputField>();
             nameField.textComponent = MenuUI.Label("Text", nameObject.transform, 0, 0, "");
             nameField.characterLimit = HighScoreScript.NAME_MAX_LENGTH;
-            MenuUI.Label("Time", input, 200, 0, "");
 
             HighScoreScript highScores = Build.Add<HighScoreScript>(panel, "contents", contents.GetComponent<RectTransform>(),
                 "displayed", displayed.GetComponent<RectTransform>(), "highScoreDisplayerPrefab", item, "highScoreInputFieldPrefab", input,
                 "submitNewScoreOnAwake", submitNewScoreOnAwake);
             MenuUI.Button("SubmitScore", input, 350, 0, "Submit", highScores, "SubmitCurrent");
+            MenuUI.Label("Time", input, 200, 0, ""); // after the button: the row's last text is its time
 
             GameObject strip = MenuUI.Rect("HighScoreDifficulty", panel.transform, 0, 240);
             GameObject labels = MenuUI.Rect("HighScoreDifficultyContents", strip.transform, 0, 0);

@@ -80,6 +80,13 @@ namespace Builders
                 root.AddComponent<Rigidbody2D>();
             });
 
+            // What is left of an eaten princess (EatableCarrotPerson.Eat with the queen death animation): a body dropping to the ground.
+            Engine.RegisterPrefab("Units/EscortPerson/QueenCorpse", root =>
+            {
+                Build.Sprite(root, "Units/EscortPerson/QueenCorpse");
+                Build.Add<GroundDropAnimation>(root, "animationParts", Frames("Units/EscortPerson/QueenDeath", 6));
+            });
+
             // The giant a hand-placed giant is replaced with (GiantController.Start): body, candy ring, health, and the
             // frame lists its walking, stomping (the stomp lands on frame 26), floating and death animations play.
             Engine.RegisterPrefab("Units/Giant/GiantPrefab", root =>

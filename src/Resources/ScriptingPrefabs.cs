@@ -69,7 +69,12 @@ namespace Builders
                 root.transform.position = new Vector3(0, -2.42f, 0);
                 SpriteRenderer rend = Build.Sprite(root);
                 Build.Box(root, 3, 4, true);
-                Build.Add<EatableObjectives>(root, "spriteRenderer", rend, "resources", 100f, "sprites", new List<Sprite> { Resources.Load<Sprite>("Windmill_0") });
+                GameObject king = Build.Obj("King", root.transform, 0, 2, 0);
+                Build.Sprite(king);
+                king.AddComponent<Rigidbody2D>();
+                king.AddComponent<KingShake>();
+                Build.Add<EatableObjectives>(root, "spriteRenderer", rend, "resources", 2000f, "sprites", new List<Sprite> { Resources.Load<Sprite>("Windmill_0") },
+                    "deadSprite", Resources.Load<Sprite>("WindmillDead"));
                 root.AddComponent<GoldDepot>();
                 GameObject left = Build.Obj("LeftEdge", root.transform, -6, 0, 0);
                 GameObject right = Build.Obj("RightEdge", root.transform, 6, 0, 0);

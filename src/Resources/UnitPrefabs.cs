@@ -37,8 +37,14 @@ namespace Builders
                     upgrade.layer = guiLayer;
                     Build.Sprite(upgrade);
                     Build.Box(upgrade, 0.8f, 0.8f);
-                    Build.Add<Game.AI.Upgrades.ButtonUpgrader>(upgrade, "firstBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.swordBoost,
-                        "secondBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.speedBoost);
+                    if (path == "Units/Builder/BuilderFlag")
+                        upgrade.AddComponent<Game.AI.Upgrades.BuilderUpgraderButton>();
+                    else
+                        Build.Add<Game.AI.Upgrades.ButtonUpgrader>(upgrade, "firstBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.swordBoost,
+                            "secondBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.speedBoost);
+                    // Units whose reach is measured along the ground show it around their flag.
+                    if (path == "Units/Soldier/SoldierFlag" || path == "Units/Archer/ArcherFlag" || path == "Units/Builder/BuilderFlag")
+                        Build.Obj("RangeHighlight", root.transform).AddComponent<RangeHighlight>();
                     root.AddComponent<DropScript>();
                 });
             }
@@ -50,6 +56,8 @@ namespace Builders
                 root.SetActive(false);
                 root.layer = soldierLayer;
                 root.transform.position = new Vector3(0, -3.9f, 0.5f);
+                // Its minimap type, which area events and speech lines look units up by (hd2c, J18).
+                Build.Add<MiniMapIcon>(root, "iconType", MiniMapIcon.MiniMapIconType.Soldier);
                 // Drawn standing on its pivot (the castle buys it at the ground's height), its box above the pivot.
                 root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
                 Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
@@ -115,6 +123,64 @@ namespace Builders
                 root.AddComponent<UnitHealth>();
                 Build.Add<JumpAttractor>(root, "intialAttraction", 0.5f, "distanceForDropOff", 1f, "dropOff", 0.028f);
                 Build.Add<JumpInducer>(root, "intialJumpEffect", -2f, "distanceForDropOff", 1f, "dropOff", 0.2f);
+            });
+
+            // The ground range shown around a flag: two end markers and the stretch between them.
+            Engine.RegisterPrefab("Units/UnitStuff/FlagStuff/RangeIndicators/RangeHighlight", root =>
+            {
+                SpriteRenderer left = Build.Sprite(Build.Obj("LeftFlag", root.transform));
+                SpriteRenderer right = Build.Sprite(Build.Obj("RightFlag", root.transform));
+                SpriteRenderer middle = Build.Sprite(Build.Obj("Middle", root.transform));
+                Build.Add<HilightManager>(root, "leftFlag", left, "rightFlag", right, "middleHighlight", middle);
+            });
+
+            // The builder (bought with a generic castle button): walks to its flag; its flag's button sells a block the
+            // player drags into place, which the builder walks within range of and builds with its gun.
+            Engine.RegisterPrefab("Units/Builder/Builder", root =>
+            {
+                root.SetActive(false);
+                root.layer = soldierLayer;
+                root.transform.position = new Vector3(0, -3.9f, 0.5f);
+                root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
+                Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
+                Build.Add<FlagManager>(root, "type", FlagManager.FlagType.Builder);
+                root.AddComponent<UnitMovement>();
+                GameObject gun = Build.Obj("Gun", root.transform, 0, 0.6f, -0.01f);
+                LoopedPartAnimation gunAnimation = Build.Add<LoopedPartAnimation>(gun, "spriteRend", Build.Sprite(gun),
+                    "animationParts", new System.Collections.Generic.List<SpriteFrame> { new SpriteFrame(0.1f, Resources.Load<Sprite>("Sprites/Units/Builder/Gun0")) });
+                Build.Add<Game.AI.Upgrades.BuilderUpgrader>(root, "gun", gunAnimation, "cooldown", 10f, "maxRange", 15f);
+                root.AddComponent<BuilderMovementScript>();
+            });
+
+            // The block a builder sells: a held button the player drags; it holds blockLength pieces ("Units/Builder/Block").
+            Engine.RegisterPrefab("Units/Builder/BuildingBlock", root =>
+            {
+                root.layer = guiLayer;
+                Build.Sprite(root);
+                Build.Box(root, 0.5f, 2.5f, true);
+                root.AddComponent<BuilderBlock>();
+            });
+
+            // One piece of a block: its box (a wall or bridge once built) and its two looks, outside (while held) and
+            // inside (built).
+            Engine.RegisterPrefab("Units/Builder/Block", root =>
+            {
+                Build.Sprite(root);
+                Build.Box(root, 0.5f, 0.5f);
+                foreach (string look in new[] { "Outside", "Inside" })
+                {
+                    GameObject part = Build.Obj(look, root.transform);
+                    Build.Sprite(part);
+                    Build.Add<LoopedAnimation>(part, "animationParts", new System.Collections.Generic.List<SpriteFrame> { new SpriteFrame(0.1f, Resources.Load<Sprite>("Sprites/Units/Builder/Block" + look)) });
+                }
+            });
+
+            // The fading mark on the ground where a flag was dropped (DropScript.OnRelease -> HighlightArea.HighlightPoint).
+            Engine.RegisterPrefab(HighlightArea.ObjectPath, root =>
+            {
+                root.transform.position = new Vector3(0, -4.422376f, HighlightArea.zPos);
+                Build.Sprite(root);
+                root.AddComponent<HighlightArea>();
             });
 
             // Box selection of flags: a GUI button behind the play area above the flags; dragging on it boxes flags.

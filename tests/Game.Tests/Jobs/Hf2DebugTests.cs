@@ -1,38 +1,35 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Xunit.Abstractions;
 
 namespace Game.Tests.Jobs
 {
-    public class Rec : MonoBehaviour { public string log = ""; void OnTriggerEnter2D(Collider2D c) { log += "enter " + c.name + ";"; } void OnTriggerExit2D(Collider2D c) { log += "exit " + c.name + ";"; } }
     public class Hf2DebugTests
     {
         readonly ITestOutputHelper log;
         public Hf2DebugTests(ITestOutputHelper log) { this.log = log; }
 
         [Fact]
-        public void PortalProbe()
+        public void EndScreenProbe()
         {
             GameRun.Start("Best Hilda");
-            GameRun.Script("1 key Return\n2 dump");
-            log.WriteLine("timeScale " + Time.timeScale + " pregame " + (bool)UnityEngine.Object.FindObjectOfType<PreGameScreen>());
-            Game.AI.Health bunny = BunnyManager.SpawnNew(new Vector2(Host.Multiplayer.portalX, -3));
-            log.WriteLine("bunny " + bunny.name + " tag " + bunny.tag + " active " + bunny.gameObject.activeSelf + " pos " + bunny.transform.position + " rb " + bunny.rigidBod.position + " coll " + bunny.GetComponent<Collider2D>());
-            log.WriteLine("layer " + bunny.gameObject.layer + " rbType " + bunny.rigidBod.bodyType + " sim " + bunny.rigidBod.simulated + " collides " + !Physics2D.GetIgnoreLayerCollision(bunny.gameObject.layer, 0) + " trig " + bunny.GetComponent<Collider2D>().isTrigger + " enabled " + bunny.GetComponent<Collider2D>().enabled + " colls " + bunny.GetComponentsInChildren<Collider2D>().Length + " fixedTime " + Time.fixedTime + " time " + Time.time);
-            Portal pp = UnityEngine.Object.FindObjectOfType<Portal>();
-            Rec r = pp.gameObject.AddComponent<Rec>(); Rec rb2 = bunny.gameObject.AddComponent<Rec>();
-            foreach (var c in Physics2D.OverlapPointAll(new Vector2(14, -3))) log.WriteLine("overlap " + c.name + " trig " + c.isTrigger + " layer " + c.gameObject.layer);
-            UnityEngine.Engine.RunFrames(3);
-            log.WriteLine("rec portal " + r.log + " | bunny " + rb2.log);
-            log.WriteLine("fixedTime " + Time.fixedTime + " time " + Time.time);
-            log.WriteLine("after 3: pos " + bunny.transform.position + " rb " + bunny.rigidBod.position);
-            bunny.rigidBod.position = new Vector2(Host.Multiplayer.portalX + 6, -3);
-            bunny.transform.position = bunny.rigidBod.position;
-            UnityEngine.Engine.RunFrames(3);
-            log.WriteLine("rec2 " + r.log + " after move: active " + bunny.gameObject.activeSelf + " pos " + bunny.transform.position);
-            Portal p = UnityEngine.Object.FindObjectOfType<Portal>();
-            log.WriteLine("portal " + p + " at " + (p ? p.transform.position.ToString() : "-") + " box " + (p ? p.GetComponent<BoxCollider2D>().bounds.ToString() : ""));
+            GameRun.Script("0.5 key Return");
+            SceneManager.LoadScene("EndScreenPerson", LoadSceneMode.Additive);
+            var err = new System.IO.StringWriter(); var old = Console.Error; Console.SetError(err);
+            try {
+                UnityEngine.Engine.RunFrames(3);
+                GameObject.Find("EndScreenPerson").transform.Find("MultiplayerEndScreen/FinalEndScreen").gameObject.SetActive(true);
+                UnityEngine.Engine.RunFrames(3);
+                GameObject.Find("EndScreenPerson").transform.Find("MultiplayerEndScreen/FinalEndScreen/LoserButtons").gameObject.SetActive(true);
+                UnityEngine.Engine.RunFrames(3);
+                Vector3 leave = GameObject.Find("LoserLeaveButton").transform.position;
+                log.WriteLine("leave at " + leave + " cam " + Camera.main.transform.position + " uc " + UnitControl.instance.enabled + " paused " + PauseScript.Paused);
+                log.WriteLine(GameRun.Script("0.5 click " + leave.x + " " + leave.y));
+                log.WriteLine("mouse " + UnitControl.mousePos + " overlap " + Physics2D.OverlapPoint(leave, LayerMasks.guiLayerMask) + " ind " + GameObject.Find("ThisPlayerIndicator").transform.position);
+            } finally { Console.SetError(old); }
+            log.WriteLine(err.ToString());
         }
     }
 }

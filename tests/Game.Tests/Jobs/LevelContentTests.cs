@@ -74,35 +74,45 @@ namespace Game.Tests.Jobs
         }
 
         // The other objectives end their levels with their own reason: the calf reaching its mother wins, NomNom
-        // starving and the eaten windmill lose, and so does the marked bunny killed by the player's soldier.
+        // starving and the eaten windmill lose, and so do the princess eaten by the bunnies the shaman boss (J17)
+        // fires at her and the marked bunny killed by the player's soldier.
         [Theory]
         [InlineData("Demo Cow", "", PlayerScript.GameEndReason.CowArrived, true)]
         [InlineData("Demo NomNom", "", PlayerScript.GameEndReason.NomNomTooHungry, false)]
         [InlineData("Demo Windmill", "", PlayerScript.GameEndReason.WindmillEaten, false)]
+        [InlineData("Demo Shaman", "", PlayerScript.GameEndReason.QueenEaten, false)]
         [InlineData("Demo Objective Bunny", "1.2 click -1.5 -2.92\n2.5 drag 0 -4.2 8 -4.2\n", PlayerScript.GameEndReason.ObjectiveBunnyKilled, false)]
         public void ObjectiveEndsTheLevelWithItsReason(string scene, string input, PlayerScript.GameEndReason reason, bool won)
         {
             Start(scene);
-            GameRun.Script("0.5 key Return\n" + input + "12 quit");
+            GameRun.Script("0.5 key Return\n" + input + "20 quit");
             Assert.False(PlayerScript.inGame);
             Assert.Equal(reason, PlayerScript.EndGameInformation.endReason);
             Assert.Equal(won, PlayerScript.EndGameInformation.won);
         }
 
-        // J16: the electric button opens the expansion, the bridge button lowers the bridge, the timer runs the fan
-        // and the empty pressure plate keeps the elevator down.
+        // J16: the electric button opens the expansion, the bridge button lowers the bridge, the timer runs the fan,
+        // the empty pressure plate keeps the elevator down and a bunny standing on it raises the elevator.
         [Fact]
         public void DevicesChangeStateOnInput()
         {
             Start("Demo Devices");
             BridgeManager bridge = Find<BridgeManager>("BridgeManager");
+            Game.AI.Health[] bunnies = Object.FindObjectOfType<BunnyManager>().GetComponentsInChildren<Game.AI.Health>();
+            foreach (Game.AI.Health bunny in bunnies)
+                bunny.rigidBod.position = new Vector2(-38, Host.Level.groundY + 0.3f);
             GameRun.Script("0.2 key Return\n0.5 click 0 0\n0.6 click -10 -1.4\n0.7 click -20 -1.4\n3.6 quit");
             Assert.True(GameObject.Find("ExpansionObjects") != null);
             Assert.Equal(50f, CameraScript.levelBound.max, 3);
             Assert.False(bridge.closed);
             Assert.Equal(1f, bridge.normalisedAngle);
             Assert.True(Find<ElectricTimer>("ElectricTimer").currentState == false);
-            Assert.Equal(Host.Level.groundY, GameObject.Find("Elevator").transform.position.y, 2);
+            Transform elevator = GameObject.Find("Elevator").transform;
+            Assert.Equal(Host.Level.groundY, elevator.position.y, 2);
+            for (float end = Time.time + 2.5f; Time.time < end; UnityEngine.Engine.Step())
+                bunnies[0].rigidBod.position = new Vector2(12, Host.Level.groundY + 0.3f);
+            Assert.True(Find<ElectricPressureButton>("PressureButton").currentState);
+            Assert.True(elevator.position.y > Host.Level.groundY + 3f, elevator.position.y.ToString());
         }
 
         // The timer stays on for timeForOn and off for timeForOff (they were swapped).
@@ -156,6 +166,51 @@ namespace Game.Tests.Jobs
             Assert.Equal(new[] { false, true, false }, states);
         }
     
+        // J17: the hand-placed giant hands over to one prefab giant with its health, which walks to the fountain and
+        // stomps it (20 a stomp) until it is destroyed, losing the level.
+        [Fact]
+        public void GiantStompsTheFountainUntilTheLevelIsLost()
+        {
+            Start("Demo Bosses");
+            GiantFountain fountain = Find<GiantFountain>("GiantFountain");
+            GameRun.Script("0.5 key Return\n1 quit");
+            GiantHealth giant = Assert.Single(Object.FindObjectsOfType<GiantHealth>());
+            Assert.Equal(3000f, giant.health);
+            Assert.True(PlayerScript.inGame);
+            GameRun.Script("9 quit");
+            Assert.Equal(0.5f, fountain.NormalisedHealth(), 3);
+            GameRun.Script("12 quit");
+            Assert.False(PlayerScript.inGame);
+            Assert.Equal(PlayerScript.GameEndReason.GiantFountainDestroyed, PlayerScript.EndGameInformation.endReason);
+        }
+
+        // J17: the wizard's books fly out one by one around him; a soldier's hit makes him vanish upwards with them.
+        [Fact]
+        public void WizardBooksCircleHimAndAHitSendsHimAway()
+        {
+            Start("Demo Wizard");
+            GameRun.Script("0.5 key Return\n1.2 click -1.5 -2.92\n2.5 drag 0 -4.2 7 -4.2\n3 quit");
+            Assert.Equal(4, Object.FindObjectsOfType<WizardBookScript>().Length);
+            GameRun.Script("5 quit");
+            Assert.True(Find<WizardControlScript>("Wizard").hiding);
+            Assert.True(GameObject.Find("Wizard").transform.position.y > 5f);
+        }
+
+        // J17: the ball boss pulls a bunny that enters it into orbit (no gravity) and fires it off when its button is on.
+        [Fact]
+        public void BallBossGrabsBunniesAndFiresThemWhenPowered()
+        {
+            Start("Demo Ball Boss");
+            GameRun.Script("0.5 key Return\n1 quit");
+            Game.AI.Health bunny = Object.FindObjectOfType<BunnyManager>().GetComponentInChildren<Game.AI.Health>();
+            bunny.rigidBod.position = GameObject.Find("BallBoss").transform.position + Vector3.left;
+            GameRun.Script("0.5 quit");
+            Assert.Equal(0f, bunny.rigidBod.gravityScale);
+            GameRun.Script("0.1 click -10 -1.4\n0.6 quit");
+            Assert.Equal(1f, bunny.rigidBod.gravityScale);
+            Assert.True(bunny.transform.position.x > -20f + 4f, bunny.transform.position.ToString());
+        }
+
         // J17: the wizard boss is no bunny: its start-up keeps it in place (it used to run the hand-placed-bunny start-up
         // and destroy itself), and a hit only raises OnGotHit.
         [Fact]

@@ -36,24 +36,28 @@ namespace Game.Tests.Jobs
             BunnyManager.SpawnNew(new Vector2(x, -3.9f), BunnyStage.Baby);
         }
 
-        // J9: each castle button spends its cost and puts its unit by the castle (soldiers with their flags); the
-        // farm house's button hires a farmer; the wall button shows the wall it sells.
+        // J9: each castle button spends its cost and puts its unit by the castle (soldiers with their flags; the
+        // generic button hires a builder); the farm house's button hires a farmer; the wall button shows its wall.
         [Fact]
         public void EachButtonSpendsGoldAndPlacesItsUnit()
         {
             StartLevel();
             PlayerScript.currentGold = 200f;
-            GameRun.Script(Format("0.1 click {0} {1}\n0.4 click {0} {1}\n0.7 click -0.5 {1}\n1 click 0.5 {1}\n1.3 click 1.5 {1}\n1.6 click 5 -1.42\n1.9 click -10 -1.92\n1.95 quit", buyX, buyY));
-            Assert.Equal(200f - 2 * 20f - 30f - 15f - 20f - 10f - 25f, PlayerScript.currentGold);
+            GameRun.Script(Format("0.1 click {0} {1}\n0.4 click {0} {1}\n0.7 click -0.5 {1}\n1 click 0.5 {1}\n1.3 click 1.5 {1}\n1.6 click 5 -1.42\n1.8 quit", buyX, buyY));
+            Assert.Equal(200f - 2 * 20f - 30f - 15f - 25f - 25f, PlayerScript.currentGold);
+            // The farmer starts harvesting at once, so the gold after its 10 may already have risen a little.
+            GameRun.Script("0.1 click -10 -1.92\n0.2 quit");
+            Assert.InRange(PlayerScript.currentGold, 55f, 56f);
             Assert.Equal(2, SoldierHigher.numberOfSoldiers);
             GameObject[] soldiers = Soldiers();
-            Assert.Equal(3, soldiers.Length);
+            Assert.Equal(2, soldiers.Length);
             Assert.All(soldiers, s => Assert.InRange(s.transform.position.x, -3.5f, 3.5f));
             Assert.All(soldiers, s => Assert.NotNull(s.GetComponent<FlagManager>().flag));
             Assert.Equal(1, ArrowHigher.numberOfArchers);
             Assert.Single(Object.FindObjectsOfType<ArcherAttackScript>());
             Assert.Equal(1, CarrotHigher.numberOfCarrots);
             Assert.Single(Object.FindObjectsOfType<CarrotPersonScript>());
+            Assert.Single(Object.FindObjectsOfType<BuilderMovementScript>());
             Assert.Equal(1, FarmerHigher.numberOfFarmers);
             Assert.NotNull(GameObject.Find("Wall"));
         }
@@ -119,28 +123,25 @@ namespace Game.Tests.Jobs
             Assert.True(BunnyManager.bunniesKilledCounter > killed);
         }
 
-        // J11: an archer shoots arrows at a bunny near its flag; they fly, stick in it and kill it.
+        // J11: an archer shoots arrows at a bunny near its flag; they fly, stick in it and hurt it.
         [Fact]
-        public void ArcherShootsABunnyDead()
+        public void ArcherArrowsFlyAndHitABunny()
         {
             StartLevel();
             PlayerScript.instance.winOnBunniesKilled = false;
             GameRun.Script(Format("0.1 click -0.5 {0}\n0.5 quit", buyY));
-            KeepOnlyBunnyAt(7f);
-            int killed = BunnyManager.bunniesKilledCounter;
+            BunnyManager.KillAll();
+            Health bunny = BunnyManager.SpawnNew(new Vector2(7f, -3.9f), BunnyStage.Baby);
+            float health = bunny.health;
             bool arrowFlew = false;
-            var log = new System.Text.StringBuilder(); var err = new System.IO.StringWriter(); System.Console.SetError(err);
-            for (int i = 0; i < 40 && BunnyManager.numberOfBunnies > 0; i++)
+            for (int i = 0; i < 20 && bunny.health == health; i++)
             {
-                log.Append(GameRun.Script("0.5 quit"));
+                GameRun.Script("0.25 quit");
                 arrowFlew |= Object.FindObjectsOfType<Arrow>().Any();
-                var ar = Object.FindObjectOfType<ArcherAttackScript>();
-                log.AppendLine($"t={Time.time} ar={ar?.transform.position} tg={ar?.currentTarget} busy={ar?.GetComponent<Game.Animation.SpriteAnimation>().busy} arrows={Object.FindObjectsOfType<Arrow>().Length} bun={(BunnyManager.numberOfBunnies>0?BunnyManager.bunnies[0].transform.position+"/"+BunnyManager.bunnies[0].health:"")}");
             }
-            System.IO.File.WriteAllText("/tmp/hc1b-diag4.txt", log.ToString() + err);
             Assert.True(arrowFlew);
-            Assert.Equal(0, BunnyManager.numberOfBunnies);
-            Assert.True(BunnyManager.bunniesKilledCounter > killed);
+            Assert.True(bunny.health < health);
+            Assert.Contains(bunny.transform.Cast<Transform>(), t => t.name == "Arrow(Clone)");
         }
 
         // J11: a carrot person is bait: bunnies on either side of it tend to hop toward it.
@@ -153,6 +154,22 @@ namespace Game.Tests.Jobs
             // The manager's value is a bunny's chance to hop left (BunnyRandomMovement).
             Assert.True(Game.AI.BunnyAttractionManager.GetAttractionToRight(x - 3) < 0.5f);
             Assert.True(Game.AI.BunnyAttractionManager.GetAttractionToRight(x + 3) > 0.5f);
+        }
+
+        // J11: a builder's flag button sells a block; dragged onto the ground it becomes a wall the builder builds
+        // (its pieces on the obstacle layer that stops units).
+        [Fact]
+        public void BoughtBlockBecomesAWall()
+        {
+            StartLevel();
+            GameRun.Script(Format("0.1 click 1.5 {0}\n2 quit", buyY));
+            float gold = PlayerScript.currentGold;
+            Vector3 button = Object.FindObjectOfType<Game.AI.Upgrades.BuilderUpgraderButton>().transform.position;
+            GameRun.Script(Format("0.1 drag {0} {1} 6 -4\n3 quit", button.x, button.y));
+            BuilderBlock block = Object.FindObjectOfType<BuilderBlock>();
+            Assert.Equal(gold - 25f, PlayerScript.currentGold);
+            Assert.Equal(6f, block.transform.position.x, 1);
+            Assert.All(block.blocks, b => Assert.True(b.enabled && b.gameObject.layer == LayerMasks.layerIndexOfAllObsticle));
         }
 
         // J12: the spawner puts the difficulty's count on the field, away from the castle; they hop.

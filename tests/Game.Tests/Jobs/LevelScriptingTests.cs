@@ -36,7 +36,8 @@ namespace Game.Tests.Jobs
             GameRun.Script("1.5 down D\n2.5 up D\n3 quit");
             Assert.True(Find("BoundFlag").activeSelf);
             Assert.True(Find("Wave 2").activeSelf);
-            Assert.Equal(bunnies + 5, BunnyManager.numberOfBunniesOfAllTypes);
+            // The spawn invoker's 4 (once, at 3 s) and the timer person's 5.
+            Assert.Equal(bunnies + 4 + 5, BunnyManager.numberOfBunniesOfAllTypes);
             Assert.True(PlayerScript.inGame);
             GameRun.Script("3 quit");
             Assert.Equal("The waves are over.", StoryTeller.text.text);
@@ -122,6 +123,37 @@ namespace Game.Tests.Jobs
             Assert.Equal(40f - halfWidth, CameraScript.instance.xPosition, 2);
         }
 
+        // The wheel pans the camera, so does the mouse near a screen edge (faster closer to it); a shake moves the
+        // camera's shake child for its length only, in unscaled time.
+        [Fact]
+        public void WheelEdgeAndShakeMoveTheCamera()
+        {
+            GameRun.Start("Demo Camera");
+            GameRun.Script("0.2 key Return\n0.3 quit");
+            UnityEngine.Engine.MouseMove(new Vector3(640, 360));
+            float x = CameraScript.instance.xPosition;
+            // The camera moves in FixedUpdate: a wheel turn over some frames.
+            for (int i = 0; i < 10; i++)
+            {
+                UnityEngine.Engine.Scroll(0.1f);
+                UnityEngine.Engine.Step();
+            }
+            float wheeled = CameraScript.instance.xPosition;
+            Assert.True(wheeled > x);
+            UnityEngine.Engine.MouseMove(new Vector3(20, 360));
+            UnityEngine.Engine.RunSeconds(0.5f);
+            Assert.True(CameraScript.instance.xPosition < wheeled);
+            UnityEngine.Engine.MouseMove(new Vector3(640, 360));
+            Transform shake = Object.FindObjectOfType<ScreenShake>().transform;
+            Time.timeScale = 0;
+            ScreenShake.ShakeFor(0.5f);
+            UnityEngine.Engine.RunFrames(3);
+            Assert.NotEqual(Vector2.zero, (Vector2)shake.localPosition);
+            UnityEngine.Engine.RunSeconds(0.6f);
+            Assert.Equal(Vector2.zero, (Vector2)shake.localPosition);
+            Time.timeScale = 1;
+        }
+
         // Tab zooms out over the whole level's centre; a click there returns to the clicked x.
         [Fact]
         public void ZoomOutViewShowsTheLevelAndReturns()
@@ -191,19 +223,34 @@ namespace Game.Tests.Jobs
             Assert.Equal("b", StoryTeller.text.text);
         }
 
-        // J24: a windmill is bought (70 G); the miner cow brings the mine's gold to the starting windmill's depot; the
-        // day clock passes a night into day 1; the tracker samples every second.
+        // J24: a windmill is bought (70 G); a gold depot bought from its buttons (40 G) is placed inside its base, a
+        // second one placed outside every base is refused and its gold returned; the day clock passes a night into
+        // day 1, both towers launch bunnies, the miner cow brings the mine's gold to a depot; the tracker samples.
         [Fact]
         public void SkirmishBaseBuildsAndRuns()
         {
+            SkirmishBuilding.instances = null;
+            SkirmishHomeBase.instances = null;
+            GoldDepot.instances = null;
+            GoldMine.instances = null;
+            EatableObjectives.instances = null;
+            EatableObjectives.orderedInstances = null;
             GameRun.Start("Demo Skirmish");
             GameRun.Script("0.2 key Return\n0.4 click -15 -1.42\n0.5 quit");
             Assert.Equal(80f, PlayerScript.currentGold);
             Assert.Equal(2, SkirmishHomeBase.instances.Count);
+            GameRun.Script("0.1 click -17 -0.92\n0.3 click -17 -3.42\n0.5 click -17 -0.92\n0.7 click -25 -3.42\n0.9 click -25 -3.42\n1 quit");
+            Assert.Equal(40f, PlayerScript.currentGold);
+            SkirmishHomeBase bought = SkirmishHomeBase.instances.Find(b => b.transform.position.x == -15f);
+            Assert.Equal(-17f, Assert.Single(bought.skirmishBuildings).transform.position.x, 0);
+            Assert.Equal(2, SkirmishBuilding.instances.Count);
+            Assert.Null(Object.FindObjectOfType<BuildingPurchaseSelect>());
             int day = SkirmishDayNightCycle.dayNum;
             GameRun.Script("12 quit");
-            Assert.True(PlayerScript.currentGold >= 80f + MinerCow.maxGoldPerTrip, "gold " + PlayerScript.currentGold + " day " + SkirmishDayNightCycle.dayNum);
+            Assert.True(PlayerScript.currentGold >= 40f + MinerCow.maxGoldPerTrip, "gold " + PlayerScript.currentGold);
             Assert.True(SkirmishDayNightCycle.dayNum > day);
+            Assert.True(Object.FindObjectOfType<EnemySpawningTower>().spawnTypes[0].spawnedSoFar > 0);
+            Assert.True(Object.FindObjectOfType<EnemyWaveSpawningTower>().currentDayWave.toSpawn[0].spawnedSoFar > 0);
             Assert.True(GraphDataTracker.timeStamps.Count >= 10);
         }
 
@@ -236,28 +283,6 @@ namespace Game.Tests.Jobs
                 UnityEngine.Engine.IsEditor = false;
                 UnityEngine.Engine.IsPlaying = true;
             }
-        }
-    }
-}
-namespace Game.Tests.Jobs
-{
-    public class Hd2bDebug
-    {
-        [Fact]
-        public void Dbg()
-        {
-            System.Console.SetError(new System.IO.StreamWriter("/tmp/hd2b-dbg.txt") { AutoFlush = true });
-            GameRun.Start("Demo Skirmish");
-            GameRun.Script("0.2 key Return\n0.4 click -15 -1.42\n1 quit");
-            foreach (var b in Object.FindObjectsOfType<BuildingPurchaseButton>())
-            {
-                var c = b.GetComponent<Collider2D>();
-                System.Console.Error.WriteLine("DBG " + b.name + " at " + b.transform.position + " layer " + b.gameObject.layer + " col " + (c != null) + " en " + (c != null && c.enabled) + " intr " + b.intractable + " hit " + Physics2D.OverlapPoint(new Vector2(b.transform.position.x, b.transform.position.y), LayerMask.GetMask("Layer" + b.gameObject.layer)));
-            }
-            var hit = Physics2D.OverlapPoint(new Vector2(-17, 4.5f));
-            System.Console.Error.WriteLine("DBG hitall " + (hit ? hit.name + " " + hit.gameObject.layer : "none") + " gold " + PlayerScript.currentGold + " uc " + UnitControl.mousePos);
-            GameRun.Script("0.1 click -17 4.5\n0.5 quit");
-            System.Console.Error.WriteLine("DBG after gold " + PlayerScript.currentGold + " uc " + UnitControl.mousePos + " sel " + UnitControl.GUISelected);
         }
     }
 }

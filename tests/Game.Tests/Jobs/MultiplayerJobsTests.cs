@@ -81,12 +81,17 @@ namespace Game.Tests.Jobs
 
         bool OtherPrinted(string text, float seconds) { return RunUntil(() => OtherOutput().Contains(text), seconds); }
 
-        // The other program dumps every 2 s from 6 s on, until it quits at 150 s (or is stopped).
-        static string Dumps()
+        // The other program dumps every 2 s from 6 s on, until it quits at 150 s (or is stopped); with clicks, it
+        // also clicks there every second from 20 s on.
+        static string Dumps(string clicks = null)
         {
             StringBuilder lines = new StringBuilder();
             for (int t = 6; t < 150; t += 2)
+            {
                 lines.Append(t).Append(" dump\n");
+                if (clicks != null && t >= 20)
+                    lines.Append(t + 0.5f).Append(" click ").Append(clicks).Append('\n').Append(t + 1.5f).Append(" click ").Append(clicks).Append('\n');
+            }
             return lines.Append("150 quit\n").ToString();
         }
 
@@ -116,12 +121,12 @@ namespace Game.Tests.Jobs
         // Random match: this program finds nothing and hosts, the other finds it and joins; the host's roll picks
         // the level (a ready before the roll ends is undone by it); both ready, the final countdown runs and both
         // load the level; play starts when both have loaded.
-        void PlayRandomMatch()
+        void PlayRandomMatch(string otherClicks = null)
         {
             GameRun.Start("LoginScreen");
             GameRun.Script(string.Format(closeGuideAndName, "alice") + "2 click 3 1");
             Assert.True(RunUntil(() => NetworkServer.active, 15));
-            StartOther(string.Format(closeGuideAndName, "bob") + "3 click 3 1\n12 click 80 -2\n" + Dumps());
+            StartOther(string.Format(closeGuideAndName, "bob") + "3 click 3 1\n12 click 80 -2\n" + Dumps(otherClicks));
             Assert.True(RunUntil(() => NetworkingPlayer.otherPlayer && LevelRoll.instance && LevelRoll.instance.timeAlongRoll >= 1
                 && Mathf.Abs(CameraScript.instance.transform.position.x - Host.Multiplayer.levelSelectionX) < 0.01f, 40), OtherOutput());
             GameRun.Script("0.2 click 80 -2");
@@ -149,10 +154,14 @@ namespace Game.Tests.Jobs
             Assert.Contains("LevelName (80, 3.5) text=\"" + level + "\"", OtherOutput());
         }
 
+        // Where the winner's rematch button of the final screen is (before the camera of the level at (0, 1)).
+        const string winnerRematch = "0 -1";
+
         [Fact]
-        public void J31_PortalSurrenderAndDisconnect()
+        public void J31_PortalRoundsCrownsRematchAndDisconnect()
         {
-            PlayRandomMatch();
+            // The other program will agree to a rematch as soon as its final screen shows.
+            PlayRandomMatch(winnerRematch);
             // One of our bunnies passes the portal: it drops in on the other field.
             Game.AI.Health bunny = BunnyManager.SpawnNew(new Vector2(Host.Multiplayer.portalX, -3));
             UnityEngine.Engine.RunFrames(3);
@@ -172,15 +181,23 @@ namespace Game.Tests.Jobs
             Portal firstRound = UnityEngine.Object.FindObjectOfType<Portal>();
             Assert.True(RunUntil(() => !firstRound && PlayStarted(), 40), OtherOutput());
 
-            // The second round goes the same way: the other has its two crowns, and the final screen offers
-            // the choices. We leave: the other is told, and the match is over on both sides.
+            // The second round goes the same way: the other has its two crowns, and the final screen offers the
+            // choices. Both ask for a rematch: a new match of the same level starts on both, the crowns cleared.
             GameRun.Script("0.2 key Escape\n0.5 press SurrenderButton");
             Assert.True(RunUntil(() => FinalMultiplayerScreenManager.instance && FinalMultiplayerScreenManager.instance.isActiveAndEnabled, 15));
             Assert.Equal(2, NetworkingUI.otherPlayerScore);
-            GameRun.Script("0.5 press LoserLeaveButton");
-            Assert.True(OtherPrinted("Got to go :(", 10), OtherOutput());
-            Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "LoginScreen" && !NetworkingPlayer.otherPlayer, 15));
-            Assert.False(NetworkServer.active);
+            Vector3 rematch = GameObject.Find("LoserRematchButton").transform.position;
+            Portal secondRound = UnityEngine.Object.FindObjectOfType<Portal>();
+            GameRun.Script("0.5 click " + rematch.x + " " + rematch.y);
+            Assert.True(RunUntil(() => !secondRound && PlayStarted(), 40), OtherOutput());
+            Assert.Equal(0, NetworkingUI.otherPlayerScore);
+            Assert.True(OtherPrinted("Rematch", 1), OtherOutput());
+
+            // The other program goes away: the match ends here, the round counted as ours.
+            other.Kill(true);
+            Assert.True(RunUntil(() => !NetworkingPlayer.otherPlayer, 10));
+            Assert.Equal(1, NetworkingUI.thisPlayerScore);
+            Assert.False(NetworkServer.connections.Any(c => c != null && c.connectionId != 0));
         }
 
         // The portal power-up (one program is enough): dragged from its button onto the field it places a portal

@@ -18,10 +18,16 @@ namespace Game.Tests.Jobs
         public ServiceJobsTests()
         {
             System.Random random = new System.Random();
-            string address = "127." + random.Next(1, 255) + "." + random.Next(1, 255) + "." + random.Next(2, 255);
-            server = new ServiceServer(address, 0, 50000, 0);
-            server.Log = serverLog.Enqueue;
-            server.Start();
+            string address;
+            for (int attempt = 0; ; attempt++)
+            {
+                // (another run on this machine may hold the viewer port on one address: take another)
+                address = "127." + random.Next(1, 255) + "." + random.Next(1, 255) + "." + random.Next(2, 255);
+                server = new ServiceServer(address, 0, 50000, 0);
+                server.Log = serverLog.Enqueue;
+                try { server.Start(); break; }
+                catch (System.Net.Sockets.SocketException) when (attempt < 5) { server.Stop(); }
+            }
             Host.Program.ServerAddress = address;
             StatisticsManager.port = (ushort)server.StatsPort;
             HighScoreScript.serverURL = "http://" + address + ":" + server.ScoresPort;
@@ -51,6 +57,8 @@ namespace Game.Tests.Jobs
             // (not a service, but kept by the program across scenes: a fresh start makes its sounds again)
             Game.Audio.OtherSFX.audioPool = null;
             TransitionsManager.transitioningTill = 0;
+            HighScoreScript.items = null;
+            HighScoreScript.lastScoreRequest = null;
         }
 
         // Steps frames until the condition holds (the server answers on other threads), for at most a few real seconds.
@@ -125,26 +133,26 @@ namespace Game.Tests.Jobs
         [Fact]
         public void J27_HighScoresAreListedInOrderAndTheSubmittedTimeAppears()
         {
+            Game.Difficulty.GameDifficulty.gameDifficulty = Game.Difficulty.DifficultyLevel.Story;
             GameRun.Start("StartScreen");
-            int difficulty = (int)Game.Difficulty.GameDifficulty.gameDifficulty;
-            Post("Slow", "90", difficulty);
-            Post("Fast", "30", difficulty);
-            Post("Other", "20", (difficulty + 1) % 4);
-            GameRun.Script(playFirstLevel + "6 type winwinwin");
+            Post("Slow", "90", 1);
+            Post("Fast", "30", 1);
+            Post("Other", "20", 2);
+            // Settings: Story -> Medium; then the first level is won.
+            GameRun.Script("0.2 click -6 -4\n0.3 press DifficultyRight\n" + playFirstLevel + "6 type winwinwin");
             Assert.True(PlayerScript.EndGameInformation.won);
-            // The end screen holds the panel.
+            // The end screen holds the panel: Medium's list, the won time (a few seconds) placed before both.
             GameRun.Script("1 press HighScoresButton");
             Assert.True(Until(() => GameObject.Find("HighScoreName")));
-            Assert.Equal(new[] { "1.", "2.", "3." }, Rows().Select(r => r.Item1));
-            // The won time (a few seconds) beats both listed times.
-            Assert.Equal(new[] { "", "Fast", "Slow" }, Rows().Select(r => r.Item2));
+            Assert.Equal(new[] { "1. ", "2. Fast", "3. Slow" }, Rows());
 
             GameRun.Script("0.1 enter HighScoreName Me\n0.2 press SubmitScore");
-            Assert.True(Until(() => server.ScoresOf(difficulty).Length == 3));
-            GameRun.Script("0.1 press HighScoreRight\n0.2 press HighScoreLeft");
-            // The list shown again holds the submitted time in its place, and no input row.
-            Assert.True(Until(() => Rows().Select(r => r.Item2).SequenceEqual(new[] { "Me", "Fast", "Slow" })), string.Join(",", Rows()) + HighScoreScript.instance.difficultySetter.currentDiffcultyLevel + difficulty + string.Join(",", HighScoreScript.items.Select(i => i.name)));
-            Assert.False(GameObject.Find("HighScoreName"));
+            Assert.True(Until(() => server.ScoresOf(1).Length == 3));
+            // Hard's list replaces the rows; Medium's again holds the submitted time, and no input row.
+            GameRun.Script("0.1 press HighScoreRight");
+            Assert.True(Until(() => Rows().SequenceEqual(new[] { "1. Other" })), string.Join(",", Rows()));
+            GameRun.Script("0.1 press HighScoreLeft");
+            Assert.True(Until(() => Rows().SequenceEqual(new[] { "1. Me", "2. Fast", "3. Slow" })), string.Join(",", Rows()));
         }
 
         [Fact]
@@ -157,6 +165,53 @@ namespace Game.Tests.Jobs
             Assert.True(PlayerScript.instance && PlayerScript.EndGameInformation.won);
         }
 
+        // The protocol's rules the jobs rest on. A request the server can't take is answered "n ...", and the game
+        // takes no id from such an answer.
+        [Fact]
+        public void BadRequestsAreAnsweredN()
+        {
+            StatisticsManager.player_id = 4242;
+            byte[] check = new StatisticsManager.IdCheck().GetDataString().ToArray();
+            Assert.Equal("no", server.HandlePacket(check));
+            Assert.StartsWith("n ", server.HandlePacket(check.Take(4).ToArray()));
+            Assert.StartsWith("n ", server.HandlePacket(new byte[] { 200, 1, 2, 3, 4 }));
+            Assert.StartsWith("n ", server.HandlePacket(new byte[0]));
+            StatisticsManager.player_id = 0;
+            new StatisticsManager.IdRequest().ProccessText("n bad length");
+            Assert.Equal(0u, StatisticsManager.player_id);
+        }
+
+        // A stored id the server knows is answered "yes" and kept (J25); one it doesn't know is answered "no", and
+        // the game asks for a new one and stores that.
+        [Fact]
+        public void AnUnknownStoredIdIsAnsweredNoAndReplaced()
+        {
+            string prefs = GameRun.Start("StartScreen");
+            Assert.True(Until(() => PlayerPrefs.HasKey(StatisticsManager.prefsPlayerIdKey)));
+            string first = PlayerPrefs.GetString(StatisticsManager.prefsPlayerIdKey);
+            PlayerPrefs.SetString(StatisticsManager.prefsPlayerIdKey, "4242");
+            UnityEngine.Engine.Shutdown();
+
+            ResetServices();
+            GameRun.Start("StartScreen", prefs);
+            Assert.True(Until(() => serverLog.Contains("stats: person 4242 unknown") && server.People.Length == 2));
+            Assert.True(Until(() => PlayerPrefs.GetString(StatisticsManager.prefsPlayerIdKey) is string id && id != first
+                && server.People.Any(p => p.id.ToString() == id)));
+        }
+
+        // A difficulty's list comes best (lowest) time first, whatever the order the times were sent in, without
+        // the other difficulties' times.
+        [Fact]
+        public void ScoresAreListedBestFirst()
+        {
+            Post("A", "50", 0);
+            Post("B", "12.5", 0);
+            Post("C", "12.25", 0);
+            Post("D", "1", 3);
+            using (var client = new System.Net.Http.HttpClient())
+                Assert.Equal("C,12.25\nB,12.5\nA,50\n", client.GetStringAsync(HighScoreScript.serverURL + "/LIST0").Result);
+        }
+
         void Post(string name, string time, int difficulty)
         {
             using (var client = new System.Net.Http.HttpClient())
@@ -167,14 +222,14 @@ namespace Game.Tests.Jobs
             }
         }
 
-        // The shown rows (rank, name: an input row's name is empty), top to bottom.
-        static System.Collections.Generic.IEnumerable<Tuple<string, string>> Rows()
+        // The shown rows top to bottom, "rank name" (an input row's name is empty).
+        static string[] Rows()
         {
             GameObject contents = GameObject.Find("HighScoreContents");
             return Enumerable.Range(0, contents.transform.childCount).Select(i => contents.transform.GetChild(i))
-                .Where(r => r.gameObject.activeInHierarchy).OrderByDescending(r => r.localPosition.y)
-                .Select(r => Tuple.Create(r.Find("Rank").GetComponent<UnityEngine.UI.Text>().text,
-                    r.Find("Name") ? r.Find("Name").GetComponent<UnityEngine.UI.Text>().text : ""));
+                .OrderByDescending(r => r.localPosition.y)
+                .Select(r => r.Find("Rank").GetComponent<UnityEngine.UI.Text>().text + " " +
+                    (r.Find("Name") ? r.Find("Name").GetComponent<UnityEngine.UI.Text>().text : "")).ToArray();
         }
     }
 }
