@@ -48,7 +48,9 @@ namespace Host
             // The backdrop and pause UI scenes, when nobody else builds them, are loaded but hold nothing.
             if (sceneName == LevelLoader.LevelStringName(LevelLoader.LevelName.LevelBackground) || sceneName == LevelLoader.LevelStringName(LevelLoader.LevelName.UI))
                 return;
-            Plain(sceneName);
+            Layout l = Plain(sceneName);
+            // The game's levels have a farm (the demo levels of other builders place their own where they need one).
+            l.farm = Farm(l.world.transform);
 
             // Outside services (helper HE, host/Scenes/Services.cs): the first level, the tutorial, grants its achievement when won,
             // and names its width (the recording places everything within it).
@@ -64,7 +66,7 @@ namespace Host
             public GameObject camera, player, world, ground, castle, farm, preGame;
         }
 
-        // The farm west of the castle: its house holds the farmer button, its row of wheat grows on the ground.
+        // The farm west of the castle (LevelScene adds it): its house holds the farmer button, its wheat grows on the ground.
         public const float farmHouseX = -10f;
 
         // The objects every level holds. What a level changes (gold, bunny cap, bound) it sets on the returned objects.
@@ -106,7 +108,6 @@ namespace Host
             Sprite groundSprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f), 16);
             Build.Add<GroundSpriteCreator>(l.ground, "groundSprites", new List<Sprite> { groundSprite }, "numberOfBlocksPerChunck", 4, "chunkDepth", 1);
             l.castle = Castle(l.world.transform);
-            l.farm = Farm(l.world.transform);
 
             // The project's collision matrix for arrows: they hit only bunnies and the ground.
             for (int layer = 0; layer < 32; layer++)

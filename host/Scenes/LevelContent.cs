@@ -309,6 +309,20 @@ namespace Host
                 "baseTimeBetweenBookSpawns", 0.5f, "bookSpawnCurve", AnimationCurve.Constant(0, 1, 1), "book", bookAnim);
         }
 
+        // A two-level stage (J16): Space switches which level's objects are there, and bunnies left below the ground die.
+        [Scene("Demo Switch")]
+        static void SwitchLevel(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            GameObject level1 = Build.Obj("Level1", world);
+            Build.Sprite(Build.Obj("Level1Tower", level1.transform, -15, groundY + 2, 0));
+            GameObject level2 = Build.Obj("Level2", world);
+            Build.Sprite(Build.Obj("Level2Tower", level2.transform, 15, groundY + 2, 0));
+            Build.Add<MultiLevelController>(Build.Obj("MultiLevelController", world), "level1Parent", level1, "level2Parent", level2,
+                "lvl1BGColor", new Color(0.5f, 0.7f, 1f), "lvl2BGColor", new Color(0.2f, 0.1f, 0.3f));
+        }
+
         // The ball boss: an electric focus that pulls bunnies entering it into orbit and, when its button powers it,
         // fires them off in its direction.
         [Scene("Demo Ball Boss")]

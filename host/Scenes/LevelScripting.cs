@@ -201,6 +201,29 @@ namespace Host
             Build.Box(sign, 2, 2);
             Build.Add<EscortSign>(sign, "signSprites", new[] { Resources.Load<Sprite>("Sign_0"), Resources.Load<Sprite>("Sign_1") },
                 "timeForPopup", 1f, "minTimeBetweenPopups", 30f, "interopulationSpeed", 60f, "escortUnit", queen.GetComponent<Collider2D>());
+
+            // A calf far left walking to its mother, made sad by a bunny-layer cloud beside it: after timeForPopup its
+            // sign shows at the screen edge on its side, and a click on the sign jumps the camera to the calf.
+            GameObject mother = Build.Obj("MotherCow", world, -20, groundY + 1, 0);
+            Build.Sprite(Build.Obj("Body", mother.transform)).gameObject.AddComponent<LoopedAnimation>();
+            Build.Obj("Milk", mother.transform).SetActive(false);
+            MotherCowScript motherCow = Build.Add<MotherCowScript>(mother, "milkedAnimation", new List<Game.Animation.SpriteFrame> { new Game.Animation.SpriteFrame(0.1f, Resources.Load<Sprite>("Units/Cow/Milked")) });
+            GameObject calf = Build.Obj("Calf", world, -33, groundY + 0.5f, 0);
+            Build.Sprite(calf);
+            Build.Box(calf, 1.5f, 1f, true);
+            Build.Add<Game.Animation.SpriteAnimation>(calf, "standing", Builders.UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", Builders.UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
+                "animationParts", new List<Game.Animation.AnimationPart> { Builders.UnitPrefabs.Part("happytosad", false, 3, 0.1f, 99f),
+                    Builders.UnitPrefabs.Part("sadtohappy", false, 3, 0.1f, 99f), Builders.UnitPrefabs.Part("frozen", true, 1, 0.1f, 99f), Builders.UnitPrefabs.Part("feading", true, 4, 0.1f, 99f) });
+            Build.Add<UnitMovement>(calf, "speed", 0.5f);
+            CowControlScript cowControl = Build.Add<CowControlScript>(calf, "motherCow", motherCow, "maxCowSpeed", 0.5f, "hideSign", true, "localSadnessArea", new Rect(-3, -1, 6, 3));
+            GameObject cloud = Build.Obj("Cloud", calf.transform, 1, 0, 0);
+            cloud.layer = 8;
+            Build.Box(cloud, 1, 1, true);
+            GameObject cowSign = Build.Obj("CowSign", world, 0, groundY + 4, 0);
+            cowSign.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(cowSign);
+            Build.Box(cowSign, 2, 2);
+            Build.Add<CowSign>(cowSign, "signSprites", new[] { Resources.Load<Sprite>("CowSign_0") }, "timeForPopup", 1f, "interopulationSpeed", 60f, "cow", cowControl);
         }
 
         // ---------------------------------------------------------------- tutorials, dialogue and story (J20)
@@ -347,6 +370,23 @@ namespace Host
             Build.Sprite(marker);
             marker.SetActive(false);
             Build.On(Build.Add<EventOnEditor>(Build.Obj("EditorEvent")).onEditor, marker, "SetActive", true);
+
+            // A pair of local portals whose pieces the portal manager lays out live from its inspector values
+            // (width 5: borders at x -2.6/2.6 scaled 0.2, back border 5.4 wide).
+            GameObject portals = Build.Obj("Portals", null, 10, 0, 0);
+            Build.Add<PortalManager>(portals, "portalWidth", 5f, "portal1", PortalPieces("Portal1", portals.transform, 0), "portal2", PortalPieces("Portal2", portals.transform, 8));
+        }
+
+        static PortalManager.PortalSettings PortalPieces(string name, Transform parent, float y)
+        {
+            GameObject holder = Build.Obj(name, parent, 0, y, 0);
+            GameObject portal = Build.Obj("Portal", holder.transform);
+            Build.Box(portal, 1, 1, true);
+            PortalManager.PortalSettings p = new PortalManager.PortalSettings { portal = portal.AddComponent<MeshRenderer>() };
+            p.leftBorder = Build.Sprite(Build.Obj("LeftBorder", holder.transform));
+            p.rightBorder = Build.Sprite(Build.Obj("RightBorder", holder.transform));
+            p.backBorder = Build.Sprite(Build.Obj("BackBorder", holder.transform));
+            return p;
         }
 }
 }

@@ -87,6 +87,23 @@ namespace Builders
                 Build.Add<GroundDropAnimation>(root, "animationParts", Frames("Units/EscortPerson/QueenDeath", 6));
             });
 
+            // The dome showing which of a two-level stage is active (MultiLevelController.Start makes one when the level has none):
+            // its two sides, the orbiting planets and the display (which hides itself on waking).
+            Engine.RegisterPrefab("Structures/Switch/SwitchDome", root =>
+            {
+                GameObject side1 = Build.Obj("Side1", root.transform);
+                Build.Sprite(side1);
+                GameObject side2 = Build.Obj("Side2", root.transform);
+                Build.Sprite(side2);
+                GameObject planet = Build.Obj("Planet", root.transform, 3, 1, 0);
+                Build.Sprite(planet);
+                Build.Add<SwitchDomeOrbs>(Build.Obj("Orbs", root.transform), "planets", new[] { new SwitchDomeOrbs.Planet { planet = planet } });
+                GameObject display = Build.Obj("Display", root.transform);
+                Build.Sprite(display);
+                display.AddComponent<SwitchDomeDisplay>();
+                Build.Add<SwitchDome>(root, "side1", side1, "side2", side2);
+            });
+
             // The giant a hand-placed giant is replaced with (GiantController.Start): body, candy ring, health, and the
             // frame lists its walking, stomping (the stomp lands on frame 26), floating and death animations play.
             Engine.RegisterPrefab("Units/Giant/GiantPrefab", root =>

@@ -56,8 +56,6 @@ namespace Builders
                 root.SetActive(false);
                 root.layer = soldierLayer;
                 root.transform.position = new Vector3(0, -3.9f, 0.5f);
-                // Its minimap type, which area events and speech lines look units up by (hd2c, J18).
-                Build.Add<MiniMapIcon>(root, "iconType", MiniMapIcon.MiniMapIconType.Soldier);
                 // Drawn standing on its pivot (the castle buys it at the ground's height), its box above the pivot.
                 root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
                 Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);

@@ -87,8 +87,10 @@ namespace UnityEngine
             // 1. input, scene loads asked for last frame, mouse messages
             s_StepCount++;
             InputNewFrame();
-            NetworkPoll();
             ProcessSceneRequests();
+            // After the loads: a load that a network message asks for waits for the next frame, after this
+            // frame's destroys (as in Unity).
+            NetworkPoll();
             MouseMessages();
 
             // 2. Start

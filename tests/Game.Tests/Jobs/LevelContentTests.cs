@@ -11,12 +11,13 @@ namespace Game.Tests.Jobs
     public class LevelContentTests
     {
         // The sound pools live for the whole program (their Intialize runs once); a fresh engine in the same test
-        // process destroyed their sources, so they are made again.
+        // process destroyed their sources, so they are made again. The difficulty other tests change is set back.
         static void Start(string scene)
         {
             foreach (System.Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
                 if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is System.Reflection.FieldInfo pool && pool.IsStatic)
                     pool.SetValue(null, null);
+            Game.Difficulty.GameDifficulty.gameDifficulty = Game.Difficulty.DifficultyLevel.Story;   // the bunny count reads it
             GameRun.Start(scene);
         }
 
@@ -113,6 +114,20 @@ namespace Game.Tests.Jobs
                 bunnies[0].rigidBod.position = new Vector2(12, Host.Level.groundY + 0.3f);
             Assert.True(Find<ElectricPressureButton>("PressureButton").currentState);
             Assert.True(elevator.position.y > Host.Level.groundY + 3f, elevator.position.y.ToString());
+        }
+
+        // J16: Space switches a two-level stage to its other level and back.
+        [Fact]
+        public void SpaceSwitchesTheLevel()
+        {
+            Start("Demo Switch");
+            GameRun.Script("0.5 key Return\n1 quit");
+            Assert.NotNull(GameObject.Find("Level1"));
+            GameRun.Script("0.1 key Space\n0.3 quit");
+            Assert.Null(GameObject.Find("Level1"));
+            Assert.NotNull(GameObject.Find("Level2"));
+            GameRun.Script("0.1 key Space\n0.3 quit");
+            Assert.NotNull(GameObject.Find("Level1"));
         }
 
         // The timer stays on for timeForOn and off for timeForOff (they were swapped).

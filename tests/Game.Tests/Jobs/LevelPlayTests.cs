@@ -42,6 +42,9 @@ namespace Game.Tests.Jobs
         public void EachButtonSpendsGoldAndPlacesItsUnit()
         {
             StartLevel();
+            // No bunnies for the soldiers to chase away from the castle.
+            BunnyManager.KillAll();
+            PlayerScript.instance.winOnBunniesKilled = false;
             PlayerScript.currentGold = 200f;
             GameRun.Script(Format("0.1 click {0} {1}\n0.4 click {0} {1}\n0.7 click -0.5 {1}\n1 click 0.5 {1}\n1.3 click 1.5 {1}\n1.6 click 5 -1.42\n1.8 quit", buyX, buyY));
             Assert.Equal(200f - 2 * 20f - 30f - 15f - 25f - 25f, PlayerScript.currentGold);

@@ -14,9 +14,9 @@ namespace Game.Tests.Jobs
     // Two-player matches: this process runs the game from the LoginScreen scene, a second program (the host built
     // next to the tests) runs from a script on its standard input; both use a matchmaker run here on a free port.
     // Frames run in real time in these scenes. This side waits for what it expects (with a generous limit) instead
-    // of fixed times, and the other program's late steps have fallbacks in the game itself (the random match's own
-    // 30 s countdown starts the level even if its ready click came too early), so a slow machine only makes a test
-    // longer.
+    // of fixed times; the other program's steps are timed by its own clock with wide margins (its ready comes some
+    // 8 s after its roll lands; on the final screen it keeps clicking rematch), so a slow machine makes a test
+    // longer rather than failing it.
     public class MultiplayerJobsTests : IDisposable
     {
         readonly MatchMaker.MatchMakerServer matchMaker;
