@@ -278,6 +278,38 @@ namespace Host
                 "fountainTimeBetweenAttacks", 1f, "attackLength", 2.5f, "giantFountains", new List<GiantFountain>());
         }
 
+        // The witch: shortly before each giant she walks out to her anger area and casts (the ice-cream man panics);
+        // then a giant floats in at the spawning point and goes for the park's fountain.
+        [Scene("Demo Witch")]
+        static void WitchLevel(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject.SetActive(false);
+            GameObject park = Build.Obj("Park", world);
+            GameObject fountain = Build.Obj("GiantFountain", park.transform, -10, groundY + 1, 0);
+            Build.Sprite(fountain);
+            GiantFountain giantFountain = Build.Add<GiantFountain>(fountain, "fountainHealth", 40f);
+            GameObject owner = Build.Obj("IceCreamShopOwner", park.transform, -14, groundY + 0.5f, 0);
+            Build.Sprite(owner);
+            owner.AddComponent<LoopedAnimation>();
+            IceCreamShopOwner shopOwner = Build.Add<IceCreamShopOwner>(owner, "personalLocalArea", new Bound1D(-17, -11),
+                "walkingAnimation", new List<Game.Animation.SpriteFrame> { new Game.Animation.SpriteFrame(0.2f, Resources.Load<Sprite>("Units/IceCream/Walk")) },
+                "panicAnimation", new List<Game.Animation.SpriteFrame> { new Game.Animation.SpriteFrame(0.2f, Resources.Load<Sprite>("Units/IceCream/Panic")) });
+            GameObject witch = Build.Obj("Witch", park.transform, 25, groundY + 0.5f, 0);
+            Build.Sprite(witch);
+            Game.Animation.SpriteAnimation anim = witch.AddComponent<Game.Animation.SpriteAnimation>();
+            Build.Set(anim, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
+                "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("cast", false, 6, 0.2f, 99f) });
+            Build.Add<UnitMovement>(witch, "speed", 4f);
+            WitchControl witchControl = Build.Add<WitchControl>(witch, "angerVariables", new WitchControl.AngerVariables { angerArea = new Bound1D(10, 14), hiddenArea = 25 },
+                "shopOwner", shopOwner);
+            GameObject spawn = Build.Obj("GiantSpawningPoint", park.transform, 20, groundY + 4, 0);
+            Build.Add<WitchGiantSpawning>(Build.Obj("WitchGiantSpawning", park.transform), "witch", witchControl, "shopOwner", shopOwner,
+                "spawningPoint", spawn.transform, "fountains", new List<GiantFountain> { giantFountain }, "timeBeforeFirstAttack", 6f,
+                "timeBetweenGiantSpawns", 60f, "spawningPoints", new Transform[0]);
+        }
+
         // The wizard: his books fly out one by one and circle him; a hit (here from a bought soldier) only makes him
         // vanish upwards (OnGotHit -> Hide).
         [Scene("Demo Wizard")]

@@ -258,6 +258,100 @@ namespace Host
             WorldButton<FarmerHigher>("FarmerHigher", farm.transform, 2, 0);
         }
 
+        // An old-style soldier (SoldierAI steered by SoldierHunt to its flag), as the tutorial levels hold it: child 0 is
+        // its selection mark; with an upgrader it also carries the parts SoldierUpgrader works through.
+        static T OldSoldier<T>(string name, Transform parent, float x, bool withUpgrader, params object[] fields) where T : SoldierAI
+        {
+            GameObject go = Build.Obj(name, parent, x, groundY, 0.5f);
+            go.layer = UnitPrefabs.soldierLayer;
+            // Drawn standing on its pivot, so its flag lands on the ground's height.
+            go.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
+            Build.Box(go, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
+            Build.Sprite(Build.Obj("Selected", go.transform)).gameObject.SetActive(false);
+            go.AddComponent<Animator>();
+            Build.Add<FlagManager>(go, "type", FlagManager.FlagType.Soldier);
+            T soldier = Build.Add<T>(go, fields);
+            go.AddComponent<SoldierHunt>();
+            if (withUpgrader)
+            {
+                Build.Add<Game.Animation.SpriteAnimation>(go, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
+                    "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("SoldierAttack", false, 4, 0.1f, 0.25f) });
+                go.AddComponent<UnitMovement>();
+                go.AddComponent<SoldierAttackScript>();
+                Build.Add<Game.AI.Upgrades.SoldierUpgrader>(go, "upgrades", new[] {
+                    new Game.AI.Upgrades.SoldierUpgrader.SoldierUpgrade { cost = 30, increaseInSpeed = 0.5f, increaseInDamage = 2f, increaseInPushPower = 1f, increaseInAttackSpeed = 0.2f } });
+            }
+            return soldier;
+        }
+
+        static GameObject Highlighter()
+        {
+            GameObject highlight = Build.Obj("Highlight", null, 0, 0, -5);
+            Build.Sprite(highlight);
+            highlight.AddComponent<HighLightScript>();
+            return highlight;
+        }
+
+        // The soldier tutorials: a soldier stands right of the castle; once its flag is in view (and gold > 45) the game
+        // freezes with its flag highlighted, the arrows at its upgrade button and the narration; an upgrade or the
+        // line's end resumes it. The movement tutorial shows a ghost where the flag landed until the flag is moved.
+        [Scene("Demo Soldier Tutorial")]
+        static void SoldierTutorialDemo(string sceneName)
+        {
+            // Arriving from the story, whose FadingCanvas enabled the soldier tutorial before loading the level.
+            SoldierTutorial.enableTutorial = true;
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            Object.DestroyImmediate(GameObject.Find("RandomBunnySpawner"));
+
+            Subtitles upgradeLine = Lines("This is your soldier.", "Upgrade him with the button below his flag.");
+            upgradeLine.addNext = true;
+            LineQueue narrator = Narrator("Narrator", upgradeLine, Lines("Well done, the soldier follows his flag."));
+            Highlighter();
+
+            SoldierAI soldier = OldSoldier<SoldierAI>("TutorialSoldier", world, 22, true);
+            GameObject arrows = Build.Obj("Arrows");
+            Build.Sprite(arrows);
+            SoldierTutorial tutorial = Build.Add<SoldierTutorial>(Build.Obj("SoldierTutorial"), "arrows", arrows);
+            Build.On(tutorial.tutorialStart, narrator, "PlayLineNumber", 0);
+
+            // The movement tutorial follows once the upgrade line is over (the highlight has put the flag back by then).
+            GameObject ghost = Build.Obj("GhostFlag", world);
+            Build.Sprite(ghost);
+            ghost.SetActive(false);
+            GameObject movementStep = Build.Obj("SoldierMovementTutorial");
+            movementStep.SetActive(false);
+            Game.Tutorial.SoldierMovementTutorial movement = Build.Add<Game.Tutorial.SoldierMovementTutorial>(movementStep,
+                "ghostFlag", ghost, "tutorialUnit", soldier.GetComponent<FlagManager>());
+            Build.On(movement.onFlagMove, narrator, "PlayLineNumber", 1);
+            Build.On(upgradeLine.eventAfterPlay, movementStep, "SetActive", true);
+        }
+
+        // The wizard tutorial: a highlighted soldier walks out of the castle gate; the first order near the wizard stops
+        // him just right of it, releases and dims his flag (no more orders) and fires the event; he may attack 3 s later.
+        [Scene("Demo Soldier AI Tutorial")]
+        static void SoldierAITutorialDemo(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            Object.DestroyImmediate(GameObject.Find("RandomBunnySpawner"));
+            Highlighter();
+            LineQueue narrator = Narrator("Narrator", Lines("Send your soldier to the wizard!"), Lines("Now he faces the wizard."));
+
+            GameObject wizard = Build.Obj("Wizard", world, 10, groundY + 0.5f, 0);
+            Build.Sprite(wizard);
+            // The pulsing mark under the entering soldier's flag, with its arrow.
+            GameObject mark = Build.Obj("FlagHeighlight", world);
+            Build.Sprite(mark);
+            GameObject markArrow = Build.Obj("FlagArrow", mark.transform, 0, 2, 0);
+            Build.Sprite(markArrow);
+            Build.Add<FlagHeighlight>(mark, "alphaCurve", AnimationCurve.Linear(0, 0, 1, 1), "normalizedMovement", 1f, "arrow", markArrow);
+            SoldierAITutorial soldier = OldSoldier<SoldierAITutorial>("TutorialSoldier", world, 0, false, "wizard", wizard.transform, "allowToAttack", false);
+            soldier.gameObject.AddComponent<SoldierEnterence>();
+            Build.On(soldier.OnNearWizardTargeted, narrator, "PlayLineNumber", 1);
+            Build.On(Build.Add<EventOnStart>(Build.Obj("StartLine")).onStart, narrator, "PlayLineNumber", 0);
+        }
+
         [Scene("Demo Cinematic")]
         static void CinematicDemo(string sceneName)
         {

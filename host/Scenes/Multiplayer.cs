@@ -181,6 +181,17 @@ namespace Host
             Build.Add<NetworkingPowerUpButton>(powerUp, "hueObject", hue.transform, "loadingBar", Build.Sprite(bar), "powerupKey", KeyCode.Alpha1,
                 "offset", new Vector3(0, 1.5f), "alwaysOnText", true);
             Build.Add<PortalPowerUp>(powerUp, "cost", 50f, "coolDown", 20f);
+
+            // The opponent's field behind ours: a smaller, tinted copy of this level's ground and buildings (made a
+            // few frames in, when the level's objects are registered) that holds the other player's bunnies.
+            GameObject bg = Build.Obj("BGPlayerVisualizer", null, 0, 0, 0);
+            Build.Add<BGPlayerVisualizer>(bg, "colorStuff", new BGPlayerVisualizer.ColorStuff
+            {
+                meshMaterial = Resources.Load<Material>("Materials/BGMesh"),
+                spriteMaterial = Resources.Load<Material>("Materials/BGSprite"),
+                spriteSingleShadeMaterial = Resources.Load<Material>("Materials/BGSpriteSingleShade"),
+                layerColor = Color.clear, bunnyColor = Color.clear
+            });
         }
 
         // The power-up button's x beside the castle.

@@ -17,7 +17,7 @@ namespace Builders
             // wheat and harvests it; bunnies can kill it (UnitHealth), which frees the button again.
             Engine.RegisterPrefab("Structures/Farm/Farmer", root =>
             {
-                root.layer = 8;
+                root.layer = 9; // LayerMasks.farmerMask
                 Build.Sprite(root, "Units/Farmer/Farmer");
                 root.AddComponent<Animator>();
                 Build.Box(root, 0.6f, 1.2f, true);

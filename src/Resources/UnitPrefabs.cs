@@ -37,6 +37,9 @@ namespace Builders
                     upgrade.layer = guiLayer;
                     Build.Sprite(upgrade);
                     Build.Box(upgrade, 0.8f, 0.8f);
+                    // The soldier flag also keeps the upgrade button the old SoldierAI units show (SoldierTutorial points at it; helper HG).
+                    if (path == "Units/Soldier/SoldierFlag")
+                        Build.Obj("SoldierUIUpgrader", upgrade.transform).AddComponent<SoldierUIUpgrader>();
                     if (path == "Units/Builder/BuilderFlag")
                         upgrade.AddComponent<Game.AI.Upgrades.BuilderUpgraderButton>();
                     else

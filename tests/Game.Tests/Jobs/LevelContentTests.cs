@@ -199,6 +199,20 @@ namespace Game.Tests.Jobs
             Assert.Equal(PlayerScript.GameEndReason.GiantFountainDestroyed, PlayerScript.EndGameInformation.endReason);
         }
 
+        // J17: before the first giant the witch walks into her anger area and casts; then a boss giant floats in.
+        [Fact]
+        public void WitchCastsAndAGiantFloatsIn()
+        {
+            Start("Demo Witch");
+            GameRun.Script("0.5 key Return\n3.5 quit");
+            Assert.Empty(Object.FindObjectsOfType<GiantController>());
+            GameRun.Script("3.5 quit");
+            Assert.InRange(GameObject.Find("Witch").transform.position.x, 10f, 14f);
+            Assert.Equal("cast", Find<Game.Animation.SpriteAnimation>("Witch").currentlyPlaying.id);
+            GiantHealth giant = Assert.Single(Object.FindObjectsOfType<GiantHealth>());
+            Assert.True(giant.boss);
+        }
+
         // J17: the wizard's books fly out one by one around him; a soldier's hit makes him vanish upwards with them.
         [Fact]
         public void WizardBooksCircleHimAndAHitSendsHimAway()

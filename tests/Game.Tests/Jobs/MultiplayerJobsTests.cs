@@ -38,6 +38,16 @@ namespace Game.Tests.Jobs
             NetworkingMenu.customMatchMode = NetworkingMenu.customMatchJoiner = false;
             NetworkingMenu.reasonForDisconnect = string.Empty;
             NetworkingMenu.customMatchLobbyName = null;
+            // What the copy of the field behind ours reads; an engine reset destroys without OnDestroy, so earlier
+            // tests' objects would still be listed.
+            SoldierHigher.instances = null;
+            ArrowHigher.instances = null;
+            CarrotHigher.instances = null;
+            Game.AI.Farm.instances = null;
+            CliffVisuals.instances = null;
+            MultiplayerCopyable.instances = null;
+            EatableObjectives.instances = EatableObjectives.orderedInstances = null;
+            Bridge.orderedBridges = null;
         }
 
         public void Dispose()
@@ -151,6 +161,8 @@ namespace Game.Tests.Jobs
             Assert.True(PlayerScript.inGame);
             Assert.True(NetworkingPlayer.otherPlayer.loadingReady);
             Assert.True(OtherPrinted("scene " + level, 10), OtherOutput());
+            // The other's field behind ours, holding its bunnies.
+            Assert.True(RunUntil(() => BGPlayerVisualizer.newGround && NetworkingPlayer.otherPlayer.bunnyRends[0].transform.parent == BGPlayerVisualizer.newGround.transform, 5));
             Assert.Contains("LevelName (80, 3.5) text=\"" + level + "\"", OtherOutput());
         }
 
@@ -205,6 +217,7 @@ namespace Game.Tests.Jobs
         [Fact]
         public void PortalPowerUpPlacesAPortalForGoldThenCoolsDown()
         {
+            NetworkingMenu.beenToLoginScreen = false;
             GameRun.Start("Best Hilda");
             GameRun.Script("0.5 key Return");
             PlayerScript.currentGold = 120;

@@ -1,0 +1,106 @@
+// The makers' level builders and trailer helpers (J32), held the way a level laid out by the game's makers holds them,
+// on top of the plain level: a background manager with its scenery below it and its sun setting, a pit builder that
+// lays a pit with a bridge either side when play starts, a ring of bunnies orbiting a body, and the scared-peasants
+// shot (two ladies who panic, a bunny that jumps at them, then slow motion).
+using System.Collections.Generic;
+using Builders;
+using Game.AI;
+using Game.Animation;
+using UnityEngine;
+
+namespace Host
+{
+    public static class MakerTools
+    {
+        public const float pitX = 15f;
+
+        [Scene("Demo Builders")]
+        static void Builders(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+
+            // The background: scenery the editor laid out and then hid (hideChildren), a large moon 5 right of the
+            // camera and 3 up.
+            GameObject background = Build.Obj("BackgroundManager");
+            Build.Add<BackgroundManager>(background, "worldType", WorldType.HumanWorld, "seed", 7, "hideChildren", true,
+                "levelStuff", new BackgroundManager.LevelSpecificStuff { sunType = BackgroundManager.LevelSpecificStuff.SunType.MoonLarge, sunOffset = 5, sunYOffset = 3 });
+            GameObject hills = Build.Obj("Hills", background.transform, 0, -3, 0);
+            Build.Add<BackgroundElements>(hills, "sprites", new[] { Resources.Load<Sprite>("BGStuff/Hill") }, "seed", 3);
+            Build.Sprite(Build.Obj("1", hills.transform, -20, -3, 0), "BGStuff/Hill");
+            hills.SetActive(false);
+
+            // A pit 5 tiles long east of the castle with a bridge either side, bought for 50 gold, holding water.
+            GameObject pit = Build.Obj("PitCreator", l.world.transform, pitX, 0, 0);
+            Build.Add<PitCreator>(pit, "size", 5, "bridgeType", PitCreator.BridgeType.DoubleBridge, "purchasable", true, "cost", 50,
+                "liquid", PitCreator.LiquidType.Water);
+
+            // Trailer: 12 bunnies orbit a body 5 units away; Space sends the middle one to the camera and shortens
+            // the body's looped animation.
+            GameObject orbit = Build.Obj("OrbitTrailer", null, 0, 10, 0);
+            GameObject body = Build.Obj("OrbitingBody", orbit.transform);
+            LoopedAnimation loop = Build.Add<LoopedAnimation>(body, "animationParts", Frames("Trailer/Body", 3));
+            Build.Sprite(body);
+            GameObject bunny = Build.Obj("OrbitingBunny", orbit.transform);
+            Build.Sprite(bunny);
+            TrailerOrbitingBunnies bunnyPrefab = Build.Add<TrailerOrbitingBunnies>(bunny, "orbitingAround", body.transform);
+            Build.Add<TrailerOrbitingBodyCreator>(Build.Obj("OrbitCreator", orbit.transform, 5, 0, 0), "orbitingBody", body.transform,
+                "prefab", bunnyPrefab, "numberOfBunnies", 12, "sprites", new[] { Resources.Load<Sprite>("Trailer/Bunny1"), Resources.Load<Sprite>("Trailer/Bunny2") },
+                "loopedAnim", loop);
+
+            // Trailer: the ladies west of the castle; 2.4 s into play both panic and a bunny jumps at them, the
+            // yellow lady flees when her scare ends, the brunet falls where she crosses x -21.5, and 2.5 s after the
+            // scare time slows and the title shows.
+            GameObject yellow = Lady("YellowLady", -20);
+            GameObject brunet = Lady("BrunetLady", -16);
+            GameObject drop = Build.Obj("DropOnEnter");
+            EventOnBoundEnter dropOnEnter = Build.Add<EventOnBoundEnter>(drop, "bound", new Bound1D(-22, -21.5f), "targetTransform", brunet.transform);
+            drop.SetActive(false);
+            GameObject jumper = Build.Obj("JumpingBunny", null, -12, Level.groundY, 0);
+            Build.Sprite(jumper);
+            jumper.AddComponent<Rigidbody2D>();
+            TrailerScaredPeasentsBunnyJump jump = Build.Add<TrailerScaredPeasentsBunnyJump>(jumper, "jumpVel", new Vector2(-3, 6));
+            GameObject title = Build.Obj("TrailerTitle", null, 0, 2, 0);
+            Build.Sprite(title);
+            title.SetActive(false);
+
+            GameObject shot = Build.Obj("ScaredPeasants");
+            Build.Add<EndScreenSlowMow>(shot, "slowMoCurve", AnimationCurve.Linear(0, 1, 1, 0.2f)).enabled = false;
+            TrailerScaredPeasents peasants = Build.Add<TrailerScaredPeasents>(shot, "yellowLady", yellow.GetComponent<SpriteAnimation>(),
+                "brunetLady", brunet.GetComponent<SpriteAnimation>(), "dropOnEnter", dropOnEnter, "animCurve", AnimationCurve.Linear(-10, 0, 10, 0),
+                "yellowLadyScaredAnimation", Frames("Trailer/YellowScared", 4), "brunetLadyScaredAnimation", Frames("Trailer/BrunetScared", 4),
+                "brunetLadyFalling", Frames("Trailer/BrunetFalling", 3), "brunetLadyRunningNoBasket", Frames("Trailer/BrunetRunning", 2),
+                "onScared", new UnityEngine.Events.UnityEvent(), "onSlowMo", new UnityEngine.Events.UnityEvent());
+            Build.On(peasants.onScared, jump, "Jump");
+            Build.On(peasants.onSlowMo, title, "SetActive", true);
+            Build.On(dropOnEnter.onEnter = new UnityEngine.Events.UnityEvent(), peasants, "DropBrunet");
+        }
+
+        // A villager walking to her (hidden) flag: the flag, movement and walk/stand frames the trailer drives.
+        static GameObject Lady(string name, float x)
+        {
+            GameObject lady = Build.Obj(name, null, x, Level.groundY, 0);
+            Build.Sprite(lady);
+            Build.Box(lady, 0.5f, 1);
+            lady.AddComponent<Rigidbody2D>().isKinematic = true;
+            Build.Add<FlagManager>(lady, "type", FlagManager.FlagType.NeutralFlag, "notForPlayer", true, "invisible", true);
+            Build.Add<UnitMovement>(lady, "speed", 4f);
+            Build.Add<SpriteAnimation>(lady, "walking", Part("Walking", Frames(name + "Walk", 2)), "standing", Part("Standing", Frames(name + "Stand", 1)),
+                "animationParts", new List<AnimationPart>());
+            lady.AddComponent<GenericMovement>();
+            return lady;
+        }
+
+        static AnimationPart Part(string id, List<SpriteFrame> frames)
+        {
+            return new AnimationPart(id) { frames = frames.ToArray(), onTimeReach = new Game.Animation.AnimationEvent { onTimeReach = new UnityEngine.Events.UnityEvent() } };
+        }
+
+        static List<SpriteFrame> Frames(string path, int count)
+        {
+            List<SpriteFrame> frames = new List<SpriteFrame>();
+            for (int i = 0; i < count; i++)
+                frames.Add(new SpriteFrame(0.2f, Resources.Load<Sprite>(path + i)));
+            return frames;
+        }
+    }
+}
