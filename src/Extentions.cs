@@ -257,7 +257,9 @@ public static class Extentions
 
     /// <summary>
     /// The renderer's x extent in its parent's space (where its localPosition lives), so pieces
-    /// can be laid end to end under one parent.
+    /// can be laid end to end under one parent. Under a mirrored parent min is where the world
+    /// minimum lands, the far end (BridgeInstance lays a mirrored bridge from it). A sprite is
+    /// measured along the parent's own x, so a turned parent (a raised bridge) gives the same.
     /// </summary>
     public static Bound1D LocalBound1D(this Renderer rend)
     {
@@ -265,7 +267,12 @@ public static class Extentions
         Transform parent = rend.transform.parent;
         if (parent == null)
             return world;
-        return world.FromWorldSpace(parent);
+        SpriteRenderer sr = rend as SpriteRenderer;
+        if (sr == null || sr.sprite == null)
+            return world.FromWorldSpace(parent);
+        float a = rend.transform.localPosition.x + sr.sprite.bounds.min.x * rend.transform.localScale.x;
+        float b = rend.transform.localPosition.x + sr.sprite.bounds.max.x * rend.transform.localScale.x;
+        return parent.lossyScale.x < 0 ? new Bound1D(Mathf.Max(a, b), Mathf.Min(a, b)) : new Bound1D(Mathf.Min(a, b), Mathf.Max(a, b));
     }
 
     /// <summary>

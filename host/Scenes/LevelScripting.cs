@@ -368,6 +368,23 @@ namespace Host
                 onReach = new UnityEngine.Events.UnityEvent(), onOver = new UnityEngine.Events.UnityEvent() };
             CinematicsDirector cd = Build.Add<CinematicsDirector>(director, "cinematicPoints", new List<CinematicsDirector.CinematicPoint> { toRight });
             Build.On(toRight.onOver, dialogueRoot, "SetActive", true);
+
+            // The story's fade from black (it opens the narration) and the voiced subtitles the camera's arrival starts,
+            // the first one's end playing the second.
+            LineQueue narrator = Narrator("Narrator", Lines("Long ago, the bunnies came."));
+            GameObject fadeRoot = Build.Obj("FadeRoot");
+            GameObject fade = Build.Obj("Fade", fadeRoot.transform);
+            fade.AddComponent<Canvas>();
+            fade.AddComponent<CanvasGroup>();
+            FadingCanvas.FadeSession fromBlack = new FadingCanvas.FadeSession { timeToFade = 1, targetAlpha = 0, OnReach = new UnityEngine.Events.UnityEvent() };
+            Build.On(fromBlack.OnReach, narrator, "PlayLineNumber", 0);
+            Build.Add<FadingCanvas>(fade, "fadeSessions", new List<FadingCanvas.FadeSession> { fromBlack });
+            GameObject voices = Build.Obj("AudioCinematics");
+            AudioCinematicsSystem.CinematicAudioEvent first = Voice("first", "The castle stands alone.");
+            AudioCinematicsSystem.CinematicAudioEvent second = Voice("second", "Only its soldiers can save it.");
+            AudioCinematicsSystem audio = Build.Add<AudioCinematicsSystem>(voices, "cinematicAudioQueues", new List<AudioCinematicsSystem.CinematicAudioEvent> { first, second });
+            Build.On(first.onEnd, audio, "PlayAudioEvent", "second");
+            Build.On(toRight.onReach, audio, "PlayAudioEvent", "first");
             Build.On(Build.Add<EventOnStart>(director).onStart, cd, "PlayCinematic", 0);
 
             GameObject skipCanvas = Build.Obj("SkipCanvas");
@@ -387,6 +404,13 @@ namespace Host
             subtitleText.AddComponent<Text>();
             subtitleText.AddComponent<TextTyper>();
             Build.Add<SubtitleSystem>(subtitles, "talkerPortrait", portrait);
+        }
+
+        static AudioCinematicsSystem.CinematicAudioEvent Voice(string id, string text)
+        {
+            return new AudioCinematicsSystem.CinematicAudioEvent { queueID = id, clip = Resources.Load<AudioClip>("AudioFiles/Cinematics/" + id),
+                subtitleBit = new SubtitleSystem.SubtitleBit { text = text, image = Resources.Load<Sprite>("Portraits/" + id), subtitleDuration = 1 },
+                onStart = new UnityEngine.Events.UnityEvent(), onEnd = new UnityEngine.Events.UnityEvent() };
         }
 
         static Game.Animation.AnimationPart CowPart(string id)

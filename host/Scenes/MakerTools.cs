@@ -12,7 +12,7 @@ namespace Host
 {
     public static class MakerTools
     {
-        public const float pitX = 15f;
+        public const float pitX = 8f;
 
         [Scene("Demo Builders")]
         static void Builders(string sceneName)

@@ -4,9 +4,10 @@
 // random match, cancel, custom match, back) at x 0, custom match (host, join with the code bubble, copy code, back)
 // at x 40, level selection (level picture and name, roll, ready/unready, shuffle, arrows, timers, loading gates)
 // at x 80 - and the first-time guide at x -40. The multiplayer levels (NetworkingMenu.levels): the plain level
-// layout plus what a two-player level adds (the load gate, the opponent's copy behind the field, the portal
-// power-up, the HUD bars). Unity paces frames to real time; two programs on one machine must too, so these scenes
-// carry a pacer.
+// layout plus what a two-player level adds (the load gate, the portal, the portal power-up's button, the
+// opponent's copy behind the field). The multiplayer panel of the end screen (rounds, crowns, final choices) is
+// built here too, for EndScreen's scene. Unity paces frames to real time; two programs on one machine must too,
+// so these scenes carry a pacer.
 using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
@@ -148,8 +149,8 @@ namespace Host
         }
 
         // A two-player level: the plain layout; the pre-game screen is released by OnLoadFinished once both players
-        // have loaded and the gates open; the opponent's copy of the field behind ours; a portal across the field
-        // that sends bunnies leaving it to the other player.
+        // have loaded and the gates open; a portal across the field that sends bunnies leaving it to the other
+        // player; the portal power-up; the opponent's copy of the field behind ours.
         [Scene("Best Hilda", "Bunny Tempest", "Hard Time", "Madside", "Revo", "Sharp Star")]
         static void MultiplayerLevel(string sceneName)
         {

@@ -26,7 +26,7 @@ namespace Builders
             // player. Its particle effects are played where a bunny passed.
             Engine.RegisterPrefab("Structures/NetworkingStructures/Portal", root =>
             {
-                // Standing on the ground (its top at y -4.42): placed by the portal power-up at the chosen x.
+                // Standing on the ground (whose top is at y -4.42); the portal power-up places it at the chosen x.
                 root.transform.position = new Vector3(0, -4.422376f + 3f, 0);
                 Build.Sprite(root, "Sprites/SolvovelSprites/Game/Portal/portal_middle");
                 Build.Box(root, 3.6f, 6f, true);

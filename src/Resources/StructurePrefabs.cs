@@ -35,7 +35,8 @@ namespace Builders
                     };
                     Rigidbody2D body = root.AddComponent<Rigidbody2D>();
                     body.isKinematic = true;
-                    root.AddComponent<Bridge>();
+                    // Closed it stands raised (90 degrees), open it lies across the pit.
+                    Build.Add<Bridge>(root, "closedRotation", 90f, "openRotation", 0f);
                 });
             }
 

@@ -203,6 +203,31 @@ namespace Game.Tests.Jobs
             Assert.True(DialogueCanvas.instance == null);
         }
 
+        // The old soldier tutorial freezes the game with the soldier's flag highlighted once it is in view; the end of
+        // its line resumes the game and starts the movement tutorial, whose ghost flag goes when the flag is dragged.
+        // The story's subtitles follow the camera's arrival in order.
+        [Fact]
+        public void SoldierTutorialFreezesResumesAndSubtitlesFollowInOrder()
+        {
+            GameRun.Start("Demo Soldier Tutorial");
+            GameRun.Script("0.2 key Return\n0.3 down D\n1.3 up D\n1.5 quit");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("This is your soldier.", StoryTeller.text.text);
+            GameRun.Script("0.5 press NextButton\n1 quit");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Null(Object.FindObjectOfType<SoldierTutorial>());
+            Assert.True(Find("GhostFlag").activeSelf);
+            GameRun.Script("0.1 drag 22 -4.4 26 -4.4\n0.5 quit");
+            Assert.Null(GameObject.Find("GhostFlag"));
+            Assert.Equal("Well done, the soldier follows his flag.", StoryTeller.text.text);
+
+            GameRun.Start("Demo Cinematic");
+            GameRun.Script("0.2 key Return\n3.4 quit");
+            Assert.Equal("The castle stands alone.", SubtitleSystem.instance.subtitleBit.text);
+            GameRun.Script("1.2 quit");
+            Assert.Equal("Only its soldiers can save it.", SubtitleSystem.instance.subtitleBit.text);
+        }
+
         // Subtitles show the line at a time; skipping a line moves to the next without ending the scene later.
         [Fact]
         public void StoryLinesInOrderAndSkipKeepsTheEnd()
