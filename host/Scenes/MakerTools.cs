@@ -55,8 +55,10 @@ namespace Host
             GameObject drop = Build.Obj("DropOnEnter");
             EventOnBoundEnter dropOnEnter = Build.Add<EventOnBoundEnter>(drop, "bound", new Bound1D(-22, -21.5f), "targetTransform", brunet.transform);
             drop.SetActive(false);
-            GameObject jumper = Build.Obj("JumpingBunny", null, -12, Level.groundY, 0);
+            Build.Box(Build.Obj("Floor", null, -12, Level.groundY - 0.5f, 0), 20, 1);
+            GameObject jumper = Build.Obj("JumpingBunny", null, -12, Level.groundY + 0.5f, 0);
             Build.Sprite(jumper);
+            Build.Box(jumper, 1, 1);
             jumper.AddComponent<Rigidbody2D>();
             TrailerScaredPeasentsBunnyJump jump = Build.Add<TrailerScaredPeasentsBunnyJump>(jumper, "jumpVel", new Vector2(-3, 6));
             GameObject title = Build.Obj("TrailerTitle", null, 0, 2, 0);
