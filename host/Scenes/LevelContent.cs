@@ -379,6 +379,125 @@ namespace Host
             Build.Add<BallBoss>(ball, "listenerOutputs", new List<ElectricReceiver.Listner> { new ElectricReceiver.Listner { listenerOutput = electricButton.GetComponent<ElectricButtonControl>() } });
         }
 
+        // The ultra bunny (J17): a giant bunny with the shaman riding it. It hops towards its current target and, in reach,
+        // opens its mouth and fires a stream of bunnies at it while the target ball's rings circle the spot; after the
+        // set number of attacks it moves on to the next target (the last one forever). Its death wins the level
+        // (UltraBunnyController.OnDestroy); the bunnies it fires reaching the cap lose it.
+        [Scene("Demo Ultra Bunny")]
+        static void UltraBunnyLevel(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject.SetActive(false);
+            l.player.GetComponent<PlayerScript>().maxNumberOfBunnies = 60;
+            Transform target1 = Build.Obj("UltraBunnyTarget1", world, 5, groundY, 0).transform;
+            Transform target2 = Build.Obj("UltraBunnyTarget2", world, -5, groundY, 0).transform;
+
+            GameObject boss = Build.Obj("UltraBunny", world, 25, groundY, 0);
+            boss.layer = CreaturePrefabs.bunnyLayer;
+            boss.tag = "Rabbit";
+            Build.Sprite(boss);
+            boss.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;   // moved by its animation only
+            Build.Box(boss, 4, 4);
+            Build.Add<QueenHealth>(boss, "maxHealth", 20f);
+            GameObject mouth = Build.Obj("MouthHole", boss.transform, -2, 2, 0);
+            GameObject wizard = Build.Obj("UltraBunnyWizard", boss.transform, 0, 4, 0);
+            Build.Sprite(wizard);
+            GameObject staff = Build.Obj("ShamanStaff", wizard.transform, 0.5f, 1, 0);
+            Build.Add<UltraBunnyAnimation>(boss, "idleFrames", UltraFrames("Idle", 2), "attackingAnimation", UltraFrames("Attack", 4),
+                "prepairForHop", UltraFrames("PrepareHop", 2), "jumpingAnimation", UltraFrames("Jump", 3), "hopVelocity", new Vector2(4, 8),
+                "avgTimeBetweenHops", 1f, "attackingAnimationLength", 1f, "idlebeforeStart", 1f, "wizard", wizard,
+                "currentFrame", new UltraBunnyAnimation.UltraBunnyFrame());
+            Build.Add<UltraBunnyController>(boss, "bunnyTargets", new List<UltraBunnyController.UltraBunnyTarget> {
+                    new UltraBunnyController.UltraBunnyTarget { target = target1, numberOfAttacks = 1 },
+                    new UltraBunnyController.UltraBunnyTarget { target = target2, extraBunnies = 5 } },
+                "healthMilestones", new List<UltraBunnyController.UltraBunnySpawningHealth> { new UltraBunnyController.UltraBunnySpawningHealth { belowHealth = 0.5f, extraNormalBunnies = 10 } },
+                "mouthHole", mouth.transform, "ShamanStaff", staff, "ballfollow", Resources.Load<GameObject>("Units/UltraBunny/TargetBall"),
+                "numberOfBunniesPerAttack", 20, "timeBetweenBunnySpawns", 0.05f, "timeToRestBetweenBunnyAttacks", 2f, "distanceToAttack", 25f,
+                "bunnyRandomArea", 1f, "onlyTrueCinematic", new UnityEngine.Events.UnityEvent());
+        }
+
+        static List<UltraBunnyAnimation.UltraBunnyFrame> UltraFrames(string name, int count)
+        {
+            List<UltraBunnyAnimation.UltraBunnyFrame> frames = new List<UltraBunnyAnimation.UltraBunnyFrame>();
+            for (int i = 0; i < count; i++)
+                frames.Add(new UltraBunnyAnimation.UltraBunnyFrame { ultraBunnySprite = Resources.Load<Sprite>("Units/UltraBunny/" + name + "_" + i), wizardPos = new Vector3(0, 4, 0) });
+            return frames;
+        }
+
+        // The ships (J16): each sails a lake of water laid in a pit. The left one turns round when its button is paid
+        // (ShipButton, 30 gold), the right one follows the lever dragged along its track (ShipSlider). Docked at a shore
+        // a ship opens its gate on that side; sailing it carries the bunnies on its deck and the flags dropped on it.
+        [Scene("Demo Ship")]
+        static void ShipLevel(string sceneName)
+        {
+            Level.Layout l = Level.Plain(sceneName);
+            Transform world = l.world.transform;
+            l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject.SetActive(false);
+            Ship("Ship", world, -22, false);
+            Ship("SliderShip", world, 22, true);
+        }
+
+        // A ship as the scene holds it: the controller at the lake's bottom (y -7.82, where its gizmo snaps it) with the
+        // shore gates at the pit's edges, the pit (x scale = lake size), the water and the boat: movement, module (middle
+        // piece and crabs) and its own gate sides; the boat's deck is at ground height.
+        static ShipController Ship(string name, Transform parent, float x, bool slider)
+        {
+            const float lakeSize = 16f, boatSize = 4f, shipY = -7.816967f;
+            GameObject root = Build.Obj(name, parent, x, shipY, 0);
+            GameObject pit = Build.Obj("Pit", root.transform, 0, groundY - shipY, 0);
+            pit.transform.localScale = new Vector3(lakeSize, 1, 1);
+            Pit pitScript = Build.Add<Pit>(pit);
+            GameObject water = Build.Obj("Water", root.transform, 0, groundY - shipY - 1, 0);
+            water.AddComponent<MeshFilter>();
+            water.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
+            Build.Box(water, 1, 2, true);
+            water.AddComponent<WaveControl>();
+
+            GameObject boat = Build.Obj("Boat", root.transform);
+            Build.Sprite(boat);
+            boat.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            GameObject middle = Build.Obj("Middle", boat.transform);
+            SpriteRenderer middleRend = Build.Sprite(middle);
+            Build.Box(middle, boatSize, 2 * (groundY - shipY));   // its top is the deck, level with the ground
+            ShipModule.CrabSettings[] crabs = new ShipModule.CrabSettings[2];
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject crab = Build.Obj(i == 0 ? "LeftCrab" : "RightCrab", boat.transform);
+                GameObject sleeping = Build.Obj("Sleeping", crab.transform);
+                Build.Sprite(sleeping);
+                GameObject moving = Build.Obj("Moving", crab.transform);
+                Build.Sprite(moving);
+                moving.SetActive(false);
+                crabs[i] = new ShipModule.CrabSettings { crabColl = Build.Box(crab, 1, 1, true), crabSleepingAnim = sleeping.AddComponent<LoopedAnimation>(),
+                    crabMovingAnimation = moving.AddComponent<LoopedAnimation>() };
+            }
+            BoxCollider2D leftSide = Build.Box(Build.Obj("LeftSide", boat.transform, -boatSize / 2 - 0.25f, 0, 0), 0.5f, 2);
+            BoxCollider2D rightSide = Build.Box(Build.Obj("RightSide", boat.transform, boatSize / 2 + 0.25f, 0, 0), 0.5f, 2);
+            Build.Add<VariableShipGate>(boat, "leftSide", leftSide, "rightSide", rightSide);
+            Build.Add<ShipModule>(boat, "leftCrab", crabs[0], "rightCrab", crabs[1], "boatMiddle", middleRend);
+            Build.Add<ShipMovement>(boat, "pit", pitScript, "speed", 4f, "frictionRect", new Rect(-2.5f, 2, 5, 2));
+
+            BoxCollider2D leftGate = Build.Box(Build.Obj("LeftGate", root.transform), 1, 2);
+            BoxCollider2D rightGate = Build.Box(Build.Obj("RightGate", root.transform), 1, 2);
+            ShipController ship = Build.Add<ShipController>(root, "leftGate", leftGate, "rightGate", rightGate, "lakeSize", lakeSize, "boatSize", boatSize, "cost", 30);
+
+            if (slider)
+            {
+                GameObject track = Build.Obj("SliderTrack", root.transform, 0, groundY + 3 - shipY, 0);
+                SpriteRenderer trackRend = Build.Sprite(track);
+                GameObject cog1 = Build.Obj("Cog1", root.transform, -1, groundY + 3 - shipY, 0);
+                GameObject cog2 = Build.Obj("Cog2", root.transform, 1, groundY + 3 - shipY, 0);
+                WorldButton<ShipSlider>("ShipSlider", root.transform, 0, groundY + 3 - shipY, "sliderTrack", trackRend, "cog1", Build.Sprite(cog1), "cog2", Build.Sprite(cog2));
+            }
+            else
+            {
+                GameObject cog = Build.Obj("Cog", root.transform, 0, groundY + 3 - shipY, 0);
+                WorldButton<ShipButton>("ShipButton", root.transform, 0, groundY + 3 - shipY, "cog1", Build.Sprite(cog));
+            }
+            return ship;
+        }
+
         static ElectricInputBooleanAction Receiver(string name, Transform parent, float x, ElectricOutput output)
         {
             GameObject go = Build.Obj(name, parent, x, groundY, 0);

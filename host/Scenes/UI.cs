@@ -50,6 +50,28 @@ namespace Host
             MenuUI.Button("CreditsBackButton", credits.GetComponent<Credits>().creditsPanel.transform, 0, -250, "Back", pauseMenu, "SetCredits", false);
 
             MenuUI.Mute();
+
+            MiniMap();
+        }
+
+        // Added by helper HI (J19 minimap): the UI camera over the level with the minimap on it. MiniMapBounds (the
+        // window on the bottom bar, in viewport fractions) reads that camera's aspect, and the hide-UI cheat turns
+        // it off; the minimap camera (its snapshot sprite below it) stays disabled from its Awake until
+        // MiniMapBounds.Awake switches it on, so it is made first and wakes first.
+        static void MiniMap()
+        {
+            GameObject uiCamera = Builders.Build.Obj("UI Camera", null, 0, 0, CameraScript.camZPos);
+            Camera camera = uiCamera.AddComponent<Camera>();
+            camera.clearFlags = CameraClearFlags.Depth;
+            camera.cullingMask = 1 << LayerMasks.layerIndexOfUI;
+            camera.depth = 1;
+
+            GameObject miniMap = Builders.Build.Obj("MiniMapCamera", uiCamera.transform, 0, 0, MiniMapCamera.miniMapCamZ);
+            miniMap.AddComponent<Camera>().depth = 2;
+            miniMap.AddComponent<MiniMapCamera>();
+            Builders.Build.Obj("Snapshot", miniMap.transform).AddComponent<SpriteRenderer>();
+
+            Builders.Build.Obj("MiniMapBounds", uiCamera.transform).AddComponent<MiniMapBounds>();
         }
     }
 

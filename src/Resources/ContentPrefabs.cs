@@ -124,6 +124,13 @@ namespace Builders
             // What a fountain looks like (GiantFountain.Start), and the fireflies that fly off it when hit.
             Engine.RegisterPrefab("Units/Giant/FountainVisualsPrefab", root => Build.Sprite(root, "Units/Giant/Fountain"));
             Engine.RegisterPrefab("LevelCreation/Background/BGItems/ThirdWorld/Creatures/Firefly", root => Build.Sprite(root, "Units/Giant/Firefly"));
+            // The target ball the ultra bunny aims with (UltraBunnyController.Start): its rings are copies of the marker child.
+            Engine.RegisterPrefab("Units/UltraBunny/TargetBall", root =>
+            {
+                GameObject marker = Build.Obj("BunnyMarker", root.transform);
+                SpriteRenderer markerRend = Build.Sprite(marker, "Units/UltraBunny/TargetMarker");
+                Build.Add<UltraBunnyTargetAnimation>(root, "bunnyMarker", markerRend);
+            });
         }
 
         static List<SpriteFrame> Frames(string folder, int count)

@@ -385,6 +385,8 @@ namespace UnityEngine
         // The parameterless method answering a frame/lifecycle message, or null (cached: called every frame).
         static MethodInfo Message0(System.Type type, string name)
         {
+            // In the editor's edit mode only [ExecuteInEditMode] scripts get their messages.
+            if (!IsPlaying && !type.IsDefined(typeof(ExecuteInEditMode), true)) return null;
             Dictionary<string, MethodInfo> table;
             if (!s_Message0.TryGetValue(type, out table))
             {

@@ -130,6 +130,26 @@ namespace Game.Tests.Jobs
             Assert.NotNull(GameObject.Find("Level1"));
         }
 
+        // J16: the ship sails to its right shore and docks there (right side open); the paid button turns it round and
+        // it sails to the left shore carrying the bunny on its deck, then docks with its left side open.
+        [Fact]
+        public void ShipButtonSailsTheShipAcrossWithItsDeck()
+        {
+            Start("Demo Ship");
+            GameRun.Script("0.5 key Return\n3 quit");
+            ShipMovement ship = Find<ShipMovement>("Boat");
+            Assert.True(ship.docked && !ship.nearLeftSide);
+            Assert.Equal(31, ship.shipGate.rightSide.gameObject.layer);
+            Game.AI.Health bunny = BunnyManager.SpawnNew(new Vector2(ship.transform.position.x, Host.Level.groundY + 0.3f));
+            float offset = bunny.transform.position.x - ship.transform.position.x;
+            GameRun.Script("0.5 click -22 -1.42\n5 quit");
+            Assert.Equal(100f - 30, PlayerScript.currentGold);
+            Assert.True(ship.docked && ship.nearLeftSide);
+            Assert.Equal(31, ship.shipGate.leftSide.gameObject.layer);
+            Assert.Equal(26, ship.shipGate.rightSide.gameObject.layer);
+            Assert.Equal(offset, bunny.transform.position.x - ship.transform.position.x, 0);
+        }
+
         // The timer stays on for timeForOn and off for timeForOff (they were swapped).
         [Fact]
         public void ElectricTimerKeepsEachPhaseForItsOwnDuration()
@@ -238,6 +258,22 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.1 click -10 -1.4\n0.6 quit");
             Assert.Equal(1f, bunny.rigidBod.gravityScale);
             Assert.True(bunny.transform.position.x > -20f + 4f, bunny.transform.position.ToString());
+        }
+
+        // J17: the ultra bunny fires its first stream of bunnies at its first target (the target ball sits there), then
+        // a soldier sent to it kills it and its death wins the level.
+        [Fact]
+        public void UltraBunnyFiresBunniesAndItsDeathWins()
+        {
+            Start("Demo Ultra Bunny");
+            GameRun.Script("0.5 key Return\n1.2 click -1.5 -2.92\n2.5 drag 0 -4.2 20 -4.2\n5 quit");
+            Assert.True(Object.FindObjectOfType<BunnyManager>().GetComponentsInChildren<Game.AI.Health>().Length >= 20);
+            Assert.Equal(5f, Object.FindObjectOfType<UltraBunnyTargetAnimation>().transform.position.x, 1);
+            GameRun.Script("12 quit");
+            Assert.Null(Object.FindObjectOfType<UltraBunnyController>());
+            Assert.False(PlayerScript.inGame);
+            Assert.Equal(PlayerScript.GameEndReason.KilledAllBunnies, PlayerScript.EndGameInformation.endReason);
+            Assert.True(PlayerScript.EndGameInformation.won);
         }
 
         // J17: the wizard boss is no bunny: its start-up keeps it in place (it used to run the hand-placed-bunny start-up

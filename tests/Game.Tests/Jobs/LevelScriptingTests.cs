@@ -294,20 +294,35 @@ namespace Game.Tests.Jobs
                 Assert.Equal(new Vector3(5.5f, 1.5f, 0), Find("Tile B").transform.localPosition);
                 Assert.False(Object.FindObjectOfType<TileManager>().tileUp);
                 Assert.Equal(Mathf.Lerp(-1.5f, 1.5f, 1500f / 2000f), Find("Tree").transform.position.z, 3);
-                Assert.True(Find("EditorMarker").activeSelf);
+                Assert.Null(GameObject.Find("EditorMarker")); // EventOnEditor is no edit-mode script
 
-                UnityEngine.Engine.IsEditor = false;
+                // Playing in the editor: the tile group leaves its tiles, the editor-only event fires.
                 UnityEngine.Engine.IsPlaying = true;
                 GameRun.Start("Demo Editor");
                 GameRun.Script("0.2 quit");
                 Assert.Equal(new Vector3(2.7f, 0.2f, 0), Find("Tile A").transform.localPosition);
-                Assert.Null(GameObject.Find("EditorMarker"));
+                Assert.True(Find("EditorMarker").activeSelf);
             }
             finally
             {
                 UnityEngine.Engine.IsEditor = false;
                 UnityEngine.Engine.IsPlaying = true;
             }
+        }
+
+        // J19 (helper HI): the minimap (UI scene) spans the level bound -40..40 over the viewport window .41895..8687;
+        // a click three quarters along it jumps the camera to x 20, and the start-up snapshot has been taken.
+        [Fact]
+        public void MiniMapClickJumpsTheCamera()
+        {
+            GameRun.Start("FarmLand");
+            GameRun.Script("0.3 key Return\n1 quit");
+            Assert.NotNull(MiniMapCamera.bgSnapShotRend.sprite);
+            Vector2 min = MiniMapBounds.minVec, max = MiniMapBounds.maxVec;
+            Vector3 point = Camera.main.ViewportToWorldPoint(new Vector3(Mathf.Lerp(min.x, max.x, 0.75f), (min.y + max.y) / 2, 0));
+            System.Console.WriteLine("minimap point " + point.x + " " + point.y);
+            GameRun.Script("0.1 click " + point.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + point.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n0.5 quit");
+            Assert.Equal(20f, CameraScript.instance.position.x, 1);
         }
     }
 }

@@ -38,6 +38,8 @@ namespace Game.Tests.Jobs
             NetworkingMenu.customMatchMode = NetworkingMenu.customMatchJoiner = false;
             NetworkingMenu.reasonForDisconnect = string.Empty;
             NetworkingMenu.customMatchLobbyName = null;
+            // An absolute time: an earlier test's clock may have set it past where this test's clock starts.
+            TransitionsManager.transitioningTill = 0;
             // What the copy of the field behind ours reads; an engine reset destroys without OnDestroy, so earlier
             // tests' objects would still be listed.
             SoldierHigher.instances = null;
@@ -144,6 +146,14 @@ namespace Game.Tests.Jobs
             Assert.True(RunUntil(PlayStarted, 40), OtherOutput());
         }
 
+        // What this side shows, for a failure's message.
+        static string State()
+        {
+            return "here: scene " + SceneManager.GetActiveScene().name + ", OnLoadFinished " + (bool)UnityEngine.Object.FindObjectOfType<OnLoadFinished>()
+                + ", PreGameScreen " + (bool)UnityEngine.Object.FindObjectOfType<PreGameScreen>() + ", loaded " + NetworkingPlayer.BothPlayersLoadingReady()
+                + ", gates " + NetworkLoadingScreen.StartPreGameScreenAllowed() + ", other " + (bool)NetworkingPlayer.otherPlayer + "\n";
+        }
+
         // In a two-player level, the load gate has fired and the pre-game screen is gone.
         static bool PlayStarted()
         {
@@ -201,7 +211,7 @@ namespace Game.Tests.Jobs
             Vector3 rematch = GameObject.Find("LoserRematchButton").transform.position;
             Portal secondRound = UnityEngine.Object.FindObjectOfType<Portal>();
             GameRun.Script("0.5 click " + rematch.x + " " + rematch.y);
-            Assert.True(RunUntil(() => !secondRound && PlayStarted(), 40), OtherOutput());
+            Assert.True(RunUntil(() => !secondRound && PlayStarted(), 40), State() + OtherOutput());
             Assert.Equal(0, NetworkingUI.otherPlayerScore);
             Assert.True(OtherPrinted("Rematch", 1), OtherOutput());
 
