@@ -165,6 +165,7 @@ public class ShipMovement : MonoBehaviour
                         vel.x = Mathf.MoveTowards(vel.x, clampedDelta, frictionForce * Time.deltaTime);
                 }
 
+                rb.velocity = vel;
                 rb.position += new Vector2(finalDelta, 0);
             }
         }

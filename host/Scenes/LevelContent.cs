@@ -454,7 +454,7 @@ namespace Host
             Build.Box(water, 1, 2, true);
             water.AddComponent<WaveControl>();
 
-            GameObject boat = Build.Obj("Boat", root.transform);
+            GameObject boat = Build.Obj(name + "Boat", root.transform);
             Build.Sprite(boat);
             boat.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             GameObject middle = Build.Obj("Middle", boat.transform);

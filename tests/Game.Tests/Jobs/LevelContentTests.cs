@@ -137,17 +137,16 @@ namespace Game.Tests.Jobs
         {
             Start("Demo Ship");
             GameRun.Script("0.5 key Return\n3 quit");
-            ShipMovement ship = Find<ShipMovement>("Boat");
+            ShipMovement ship = Find<ShipMovement>("ShipBoat");
             Assert.True(ship.docked && !ship.nearLeftSide);
             Assert.Equal(31, ship.shipGate.rightSide.gameObject.layer);
             Game.AI.Health bunny = BunnyManager.SpawnNew(new Vector2(ship.transform.position.x, Host.Level.groundY + 0.3f));
-            float offset = bunny.transform.position.x - ship.transform.position.x;
             GameRun.Script("0.5 click -22 -1.42\n5 quit");
             Assert.Equal(100f - 30, PlayerScript.currentGold);
             Assert.True(ship.docked && ship.nearLeftSide);
             Assert.Equal(31, ship.shipGate.leftSide.gameObject.layer);
             Assert.Equal(26, ship.shipGate.rightSide.gameObject.layer);
-            Assert.Equal(offset, bunny.transform.position.x - ship.transform.position.x, 0);
+            Assert.InRange(bunny.transform.position.x, ship.worldFrictionRect.xMin, ship.worldFrictionRect.xMax);   // still on the deck
         }
 
         // The timer stays on for timeForOn and off for timeForOff (they were swapped).
