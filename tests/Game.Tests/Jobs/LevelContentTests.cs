@@ -34,14 +34,14 @@ namespace Game.Tests.Jobs
         public void UpgradesAndCatapultSpendGold()
         {
             Start("Demo Upgrades");
-            GameRun.Script("0.5 key Return\n1.2 click -1.5 -2.92\n2.5 click 0 -5.62\n3.0 click 0 -5.62\n3.5 click 0 -5.62\n3.6 quit");
+            GameRun.Script("0.5 key Return\n1.2 click -1.5 -2.92\n2.5 click 0.9 -4.42\n3.0 click 0.9 -4.42\n3.5 click 0.9 -4.42\n3.6 quit");
             SoldierUpgrader soldier = Object.FindObjectOfType<SoldierUpgrader>();
             Assert.Equal(2, soldier.level);
             Assert.Equal(200f - 20 - 30 - 60, PlayerScript.currentGold);
             Assert.Equal(Resources.Load<SoldierAttackScript>("Units/Soldier/NewSoldier").attackDamage + 2 + 3, soldier.soldierAttackScript.attackDamage);
             Assert.Contains(Object.FindObjectsOfType<PopupText>(), p => p.textMesh.text == "Max Level Reached");
 
-            GameRun.Script("0.5 drag -10 -4.2 -20 -4.2\n1.7 click -20.2 -5.62\n1.8 click -20.2 -5.62\n1.9 quit");
+            GameRun.Script("0.5 drag -10 -4.2 -20 -4.2\n1.7 click -19.3 -4.42\n1.8 click -19.3 -4.42\n1.9 quit");
             Assert.Equal(40f, PlayerScript.currentGold);
             Assert.Contains(Object.FindObjectsOfType<PopupText>(), p => p.textMesh.text == "Not enough gold");
             Bomb bomb = Object.FindObjectOfType<Bomb>();

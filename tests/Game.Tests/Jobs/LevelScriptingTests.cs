@@ -310,7 +310,7 @@ namespace Game.Tests.Jobs
             }
         }
 
-        // J19 (helper HI): the minimap (UI scene) spans the level bound -40..40 over the viewport window .41895..8687;
+        // J19 (helper HI): the minimap (UI scene) spans the level bound -40..40 over the viewport window .41895-.8687;
         // a click three quarters along it jumps the camera to x 20, and the start-up snapshot has been taken.
         [Fact]
         public void MiniMapClickJumpsTheCamera()
