@@ -15,14 +15,20 @@ namespace Host
 {
     public static class Level
     {
-        // An in-world button on the castle: a sprite and a box on the GUI layer that UnitControl clicks.
-        public static T UnitButton<T>(GameObject castle, string name, float x, params object[] fields) where T : Component
+        // An in-world button: a sprite and a box on the GUI layer that UnitControl clicks.
+        public static T WorldButton<T>(string name, Transform parent, float x, float y, float size, params object[] fields) where T : Component
         {
-            GameObject button = Build.Obj(name, castle.transform, x, 1.5f, 0);
+            GameObject button = Build.Obj(name, parent, x, y, 0);
             button.layer = LayerMasks.layerIndexOfGUI;
             Build.Sprite(button);
-            Build.Box(button, 0.9f, 0.9f);
+            Build.Box(button, size, size);
             return Build.Add<T>(button, fields);
+        }
+
+        // An in-world button on the castle.
+        public static T UnitButton<T>(GameObject castle, string name, float x, params object[] fields) where T : Component
+        {
+            return WorldButton<T>(name, castle.transform, x, 1.5f, 0.9f, fields);
         }
 
         // Ground top as the units' code has it (SetSpriteToGround, AiHelper).

@@ -14,15 +14,6 @@ namespace Host
     {
         const float groundY = Level.groundY;
 
-        // An in-world button of type T (GUI layer, clicked through UnitControl).
-        static T WorldButton<T>(string name, Transform parent, float x, float y, params object[] fields) where T : Button
-        {
-            GameObject go = Build.Obj(name, parent, x, y, 0);
-            go.layer = LayerMasks.layerIndexOfGUI;
-            Build.Sprite(go);
-            Build.Box(go, 2, 2);
-            return Build.Add<T>(go, fields);
-        }
 
         static Dictionary<string, object> placed = new Dictionary<string, object>();
 
@@ -189,7 +180,7 @@ namespace Host
             GameObject bridgeRoot = Build.Obj("BridgeManager", world, -20, groundY, 0);
             Build.Add<BridgeManager>(bridgeRoot, "closed", true, "speed", 0.5f);
             GameObject cog = Build.Obj("Cog", bridgeRoot.transform, 0, 3, 0);
-            WorldButton<BridgeButton>("BridgeButton", bridgeRoot.transform, 0, 3, "cog", cog.transform);
+            Level.WorldButton<BridgeButton>("BridgeButton", bridgeRoot.transform, 0, 3, 2f, "cog", cog.transform);
             GameObject bridge = Build.Obj("Bridge", bridgeRoot.transform, -2, 0, 0);
             Rigidbody2D bridgeBody = bridge.AddComponent<Rigidbody2D>();
             bridgeBody.bodyType = RigidbodyType2D.Kinematic;
@@ -199,7 +190,7 @@ namespace Host
             // An electric button powering a receiver that opens the level's expansion.
             GameObject electricButton = Build.Obj("ElectricButton", world, -10, groundY + 1, 0);
             Build.Add<ElectricButtonControl>(electricButton, "cost", 0, "buttonStartsEnabled", false);
-            WorldButton<StateElectricButton>("StateElectricButton", electricButton.transform, 0, 2);
+            Level.WorldButton<StateElectricButton>("StateElectricButton", electricButton.transform, 0, 2, 2f);
             GameObject expansionRoot = Build.Obj("Expansion", world, 30, groundY, 0);
             GameObject expansionObjects = Build.Obj("ExpansionObjects", expansionRoot.transform, 5, 0, 0);
             GameObject newEdge = Build.Obj("NewEdge", expansionRoot.transform, 20, 0, 0);
@@ -370,7 +361,7 @@ namespace Host
             shield.AddComponent<ArrowShieldSphere>();
             GameObject electricButton = Build.Obj("ElectricButton", world, -10, groundY + 1, 0);
             Build.Add<ElectricButtonControl>(electricButton, "cost", 0, "buttonStartsEnabled", false);
-            WorldButton<StateElectricButton>("StateElectricButton", electricButton.transform, 0, 2);
+            Level.WorldButton<StateElectricButton>("StateElectricButton", electricButton.transform, 0, 2, 2f);
             GameObject ball = Build.Obj("BallBoss", area.transform);
             Build.Sprite(ball);
             CircleCollider2D grab = ball.AddComponent<CircleCollider2D>();
@@ -488,12 +479,12 @@ namespace Host
                 SpriteRenderer trackRend = Build.Sprite(track);
                 GameObject cog1 = Build.Obj("Cog1", root.transform, -1, groundY + 3 - shipY, 0);
                 GameObject cog2 = Build.Obj("Cog2", root.transform, 1, groundY + 3 - shipY, 0);
-                WorldButton<ShipSlider>("ShipSlider", root.transform, 0, groundY + 3 - shipY, "sliderTrack", trackRend, "cog1", Build.Sprite(cog1), "cog2", Build.Sprite(cog2));
+                Level.WorldButton<ShipSlider>("ShipSlider", root.transform, 0, groundY + 3 - shipY, 2f, "sliderTrack", trackRend, "cog1", Build.Sprite(cog1), "cog2", Build.Sprite(cog2));
             }
             else
             {
                 GameObject cog = Build.Obj("Cog", root.transform, 0, groundY + 3 - shipY, 0);
-                WorldButton<ShipButton>("ShipButton", root.transform, 0, groundY + 3 - shipY, "cog1", Build.Sprite(cog));
+                Level.WorldButton<ShipButton>("ShipButton", root.transform, 0, groundY + 3 - shipY, 2f, "cog1", Build.Sprite(cog));
             }
             return ship;
         }

@@ -16,15 +16,6 @@ namespace Host
     {
         const float groundY = Level.groundY;
 
-        // An in-world button of type T (UI layer, clicked through UnitControl).
-        static T WorldButton<T>(string name, Transform parent, float x, float y, params object[] fields) where T : Component
-        {
-            GameObject go = Build.Obj(name, parent, x, y, 0);
-            go.layer = LayerMasks.layerIndexOfGUI;
-            Build.Sprite(go);
-            Build.Box(go, 2, 2);
-            return Build.Add<T>(go, fields);
-        }
 
         static RectTransform Rect(string name, Transform parent)
         {
@@ -255,7 +246,7 @@ namespace Host
             GameObject farm = Build.Obj("Farm", world, 25, groundY + 2, 0);
             GameObject marker = Build.Obj("FarmerTutorial", farm.transform);
             Build.Add<FarmerTutorial>(marker, "visibilityExtents", 2f);
-            WorldButton<FarmerHigher>("FarmerHigher", farm.transform, 2, 0);
+            Level.WorldButton<FarmerHigher>("FarmerHigher", farm.transform, 2, 0, 2f);
         }
 
         // An old-style soldier (SoldierAI steered by SoldierHunt to its flag), as the tutorial levels hold it: child 0 is
@@ -432,8 +423,8 @@ namespace Host
 
             // A windmill slot (bought with gold) and one that starts with its windmill, with the purchase buttons
             // that its buttons parent holds.
-            WorldButton<WindmillPurchase>("WindmillPurchase", world, -15, groundY + 3, "cost", 70f);
-            WorldButton<WindmillPurchase>("StartWindmill", world, 10, groundY + 3, "startWithWindmill", true);
+            Level.WorldButton<WindmillPurchase>("WindmillPurchase", world, -15, groundY + 3, 2f, "cost", 70f);
+            Level.WorldButton<WindmillPurchase>("StartWindmill", world, 10, groundY + 3, 2f, "startWithWindmill", true);
             // The starting base already holds a hay pile.
             GameObject hay = Build.Obj("HayPile", world, 14, groundY + 1, 0);
             Build.Sprite(hay);

@@ -36,7 +36,7 @@ namespace UnityEngine
         }
 
         // Destroys everything (no messages), clears scenes and the prefab/asset caches (registrations stay),
-        // puts Time back to 0 and reloads PlayerPrefs from PlayerPrefsPath.
+        // puts Time back to 0, seeds Random the same way each time and reloads PlayerPrefs from PlayerPrefsPath.
         public static void Reset()
         {
             ResetState();
@@ -53,6 +53,7 @@ namespace UnityEngine
             UnityEngine.SceneManagement.SceneManager.ClearHandlers();
             ResetResources();
             Time.Reset();
+            Random.InitState(0); // a reset engine repeats its runs
             QuitRequested = false;
             s_QuitSent = false;
             PlayerPrefs.Reload();
