@@ -34,7 +34,7 @@ namespace Builders
                     Build.Box(root, 0.5f, 1f);
                     // The flag's upgrade button (GUI layer) beside it, above the bottom bar that holds the minimap;
                     // FlagManager hands it the unit's upgrader.
-                    GameObject upgrade = Build.Obj("UpgradeButton", root.transform, 0.9f, 0, 0);
+                    GameObject upgrade = Build.Obj("UpgradeButton", root.transform, 0.9f, 0.6f, 0);
                     upgrade.layer = guiLayer;
                     Build.Sprite(upgrade);
                     Build.Box(upgrade, 0.8f, 0.8f);

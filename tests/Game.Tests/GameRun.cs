@@ -15,6 +15,10 @@ namespace Game.Tests
             // The bunny pool and the flag prefabs are made once per program; a fresh engine needs them made again.
             BunnyManager.intialised = false;
             FlagManager.flagPrefabs = null;
+            // The bottom bar's slide moves the minimap window; a new program starts with the bar in place.
+            MiniMapBounds.offset = 0;
+            // Giants list themselves in Start and leave in OnDestroy, which a reset engine never sends.
+            GiantController.orderedAtStartGiants = null;
             // So are the sound pools (each Intialize runs once, while its pool is null): their sources died with the engine.
             foreach (Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
                 if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is System.Reflection.FieldInfo pool && pool.IsStatic)
