@@ -55,16 +55,7 @@ namespace Game.Tests
 
         static bool Until(Func<bool> condition)
         {
-            var end = DateTime.UtcNow.AddSeconds(5);
-            while (DateTime.UtcNow < end)
-            {
-                UnityEngine.Engine.Step();
-                NetworkTransportLoop.Poll();
-                if (condition())
-                    return true;
-                Thread.Sleep(2);
-            }
-            return false;
+            return Engine.NetworkingTests.Until(condition);
         }
 
         [Fact]

@@ -83,7 +83,7 @@ namespace Game.Tests.Engine
         }
 
         // Runs frames (and the network poll) until the condition holds or 5 real seconds pass.
-        static bool Until(Func<bool> condition)
+        internal static bool Until(Func<bool> condition)
         {
             var end = DateTime.UtcNow.AddSeconds(5);
             while (DateTime.UtcNow < end)
