@@ -58,12 +58,7 @@ namespace Builders
             Engine.RegisterPrefab("Units/Soldier/NewSoldier", root =>
             {
                 root.SetActive(false);
-                root.layer = soldierLayer;
-                root.transform.position = new Vector3(0, -3.9f, 0.5f);
-                // Drawn standing on its pivot (the castle buys it at the ground's height), its box above the pivot.
-                root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
-                Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
-                Build.Add<FlagManager>(root, "type", FlagManager.FlagType.Soldier);
+                UnitBody(root, FlagManager.FlagType.Soldier);
                 SpriteAnimation animation = root.AddComponent<SpriteAnimation>();
                 root.AddComponent<UnitMovement>();
                 // The sword reaches forward: the side it faces when the sprite is not flipped.
@@ -82,11 +77,7 @@ namespace Builders
             // of its SpriteAnimation calls Fire at its end (the arrow leaves the bow), "Recoil" follows.
             Engine.RegisterPrefab("Units/Archer/Archer", root =>
             {
-                root.layer = soldierLayer;
-                root.transform.position = new Vector3(0, -3.9f, 0.5f);
-                root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
-                Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
-                Build.Add<FlagManager>(root, "type", FlagManager.FlagType.Archer);
+                UnitBody(root, FlagManager.FlagType.Archer);
                 SpriteAnimation animation = root.AddComponent<SpriteAnimation>();
                 root.AddComponent<UnitMovement>();
                 AnimationPart shoot = Part("Shoot", false, 3, 0.1f, 0.3f);
@@ -112,11 +103,7 @@ namespace Builders
             // (JumpInducer); they can eat it (UnitHealth).
             Engine.RegisterPrefab("Units/CarrotPerson/CarrotMan", root =>
             {
-                root.layer = soldierLayer;
-                root.transform.position = new Vector3(0, -3.9f, 0.5f);
-                root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
-                Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
-                Build.Add<FlagManager>(root, "type", FlagManager.FlagType.CarrotPerson);
+                UnitBody(root, FlagManager.FlagType.CarrotPerson);
                 SpriteAnimation animation = root.AddComponent<SpriteAnimation>();
                 Build.Set(animation, "standing", Part("Standing", true, 1, 1f, 99f), "walking", Part("Walking", true, 4, 0.1f, 99f),
                     "animationParts", new System.Collections.Generic.List<AnimationPart>());
@@ -141,11 +128,7 @@ namespace Builders
             Engine.RegisterPrefab("Units/Builder/Builder", root =>
             {
                 root.SetActive(false);
-                root.layer = soldierLayer;
-                root.transform.position = new Vector3(0, -3.9f, 0.5f);
-                root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
-                Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
-                Build.Add<FlagManager>(root, "type", FlagManager.FlagType.Builder);
+                UnitBody(root, FlagManager.FlagType.Builder);
                 root.AddComponent<UnitMovement>();
                 GameObject gun = Build.Obj("Gun", root.transform, 0, 0.6f, -0.01f);
                 LoopedPartAnimation gunAnimation = Build.Add<LoopedPartAnimation>(gun, "spriteRend", Build.Sprite(gun),
@@ -219,6 +202,17 @@ namespace Builders
             part.onTimeReach.onTimeReach = new UnityEvent();
             part.onTimeReach.timeToCall = eventTime;
             return part;
+        }
+
+        // A unit's body: on the soldier layer, drawn standing on its pivot (the castle buys it at the ground's height),
+        // its box above the pivot, led by a flag of its type.
+        static void UnitBody(GameObject root, FlagManager.FlagType type)
+        {
+            root.layer = soldierLayer;
+            root.transform.position = new Vector3(0, -3.9f, 0.5f);
+            root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
+            Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
+            Build.Add<FlagManager>(root, "type", type);
         }
     }
 }
