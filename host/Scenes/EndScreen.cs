@@ -169,6 +169,46 @@ namespace Host
             Build.Sprite(doubler, "Sprites/GUI/Buttons/Doubler");
             Build.Box(doubler, 2, 2);
             Build.Add<MoneyAndBunnyMultiplier>(doubler, "multiValue", 2f, "coolDown", 5f);
+
+            // A laser farmer (already bought) between two crystals under one parent: it lasers the crystal nearest on x
+            // that still holds resources, 1.6 gold a second, until it is drained (5 gold), then the other; a drained
+            // crystal grows back 10 s later. Its purchase button is a child, switched off as it needs no purchase. It
+            // stands by the castle, where no bunnies are placed at the start to eat the crystals.
+            GameObject mine = Build.Obj("CrystalMine", world, -4, groundY, 0);
+            foreach (float x in new[] { -2.5f, 3f })
+            {
+                GameObject crystal = Build.Obj("Crystal" + (x < 0 ? "Left" : "Right"), mine.transform, x, 0.5f, 0);
+                Build.Sprite(crystal, "Structures/Crystal/Crystal");
+                Build.Box(crystal, 1, 1, true);
+                Build.Add<OneTimeAnimation>(crystal, "playOnStart", false, "destroyOnEnd", false);
+                Build.Add<GenericWheatInstance>(crystal, "damageAnimation", Frames("Structures/Crystal/Damage", 4, 0.1f),
+                    "destructionAnimation", Frames("Structures/Crystal/Destruction", 4, 0.1f), "reassemblyAnimation", Frames("Structures/Crystal/Reassembly", 4, 0.1f));
+            }
+            GameObject laserFarmer = Build.Obj("LaserFarmer", mine.transform, 0, 1, 0);
+            Build.Sprite(laserFarmer, "Structures/LaserFarmer/LaserFarmer");
+            Build.Add<LoopedPartAnimation>(laserFarmer, "animationParts", Frames("Structures/LaserFarmer/Laser", 4, 0.1f), "indexOfLoop", 2);
+            SpriteRenderer beam = Build.Sprite(Build.Obj("LaserBeam", laserFarmer.transform, 0, 0.3f, 0), "Structures/LaserFarmer/Beam");
+            GameObject laserPurchase = Build.Obj("LaserFarmerPurchase", laserFarmer.transform, 0, 1, 0);
+            laserPurchase.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(laserPurchase);
+            Build.Box(laserPurchase, 1, 1);
+            Build.Add<PurchaseGameobjectActivation>(laserPurchase, "disableOnAwake", false);
+            Build.Add<LaserFarmer>(laserFarmer, "laserBeam", beam);
+
+            // The animated doubler: the same doubling, with a coin rain over the view and its dancing dude switching to
+            // throwing sticks for 3 s.
+            GameObject animatedDoubler = Build.Obj("MoneyAndBunnyMultiplierWithAnimation", world, -4, groundY + 4, 0);
+            animatedDoubler.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(animatedDoubler, "Sprites/GUI/Buttons/Doubler");
+            Build.Box(animatedDoubler, 2, 2);
+            GameObject dude = Build.Obj("DancingDude", animatedDoubler.transform, 0, 1.5f, 0);
+            Build.Sprite(dude);
+            LoopedAnimation dance = Build.Add<LoopedAnimation>(dude, "animationParts", Frames("Structures/Doubler/Dance", 4, 0.15f));
+            Build.Add<LoopedPartAnimation>(dude, "animationParts", Frames("Structures/Doubler/Throw", 4, 0.1f), "indexOfLoop", 2);
+            GameObject stick = Build.Obj("FlyingStick", animatedDoubler.transform, 0, 2, 0);
+            Build.Sprite(stick);
+            LoopedAnimation stickSpin = Build.Add<LoopedAnimation>(stick, "animationParts", Frames("Structures/Doubler/Stick", 4, 0.1f));
+            Build.Add<MoneyAndBunnyMultiplierWithAnimation>(animatedDoubler, "dancingDude", dance, "flyingStick", stickSpin);
         }
     }
 }

@@ -119,6 +119,9 @@ namespace Host
             for (int layer = 0; layer < 32; layer++)
                 if (layer != CreaturePrefabs.bunnyLayer && layer != CreaturePrefabs.groundLayer)
                     Physics2D.IgnoreLayerCollision(UnitPrefabs.arrowLayer, layer);
+            // Bunnies pass through the flags and their buttons.
+            Physics2D.IgnoreLayerCollision(CreaturePrefabs.bunnyLayer, UnitPrefabs.guiLayer);
+            Physics2D.IgnoreLayerCollision(CreaturePrefabs.bunnyLayer, UnitPrefabs.flagLayer);
 
             // Bunnies come from the spawner: the count by the game's difficulty, kept a safe distance from the castle.
             GameObject spawner = Build.Obj("RandomBunnySpawner", l.world.transform, castleX, groundY, 0);

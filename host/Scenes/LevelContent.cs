@@ -36,6 +36,26 @@ namespace Host
             Build.Add<Catapult>(catapult, "launchAngle", 70f, "carrier", carrier.transform, "catapultPoint", point.transform,
                 "accelerationCurve", new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 10, 0)));
             Build.Add<CatapultFire>(catapult, "cost", 50);
+
+            // The chobo (J11) right of the castle.
+            Chobo(world, 6);
+        }
+
+        // The chobo (BunnyMover): its flag's grab button swallows the bunnies near it, the release button spits them
+        // out; the timer text above it shows while it is full; it walks to its flag. Like the bought units it is drawn
+        // standing on its pivot, so it stands on the ground and its grab band starts there.
+        static void Chobo(Transform world, float x)
+        {
+            GameObject chobo = Unit("Chobo", world, x, FlagManager.FlagType.BunnyMover,
+                UnitPrefabs.Part("ChoboEating", false, 4, 0.1f, 99f), UnitPrefabs.Part("ChoboSpitting", false, 4, 0.1f, 99f));
+            chobo.GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
+            chobo.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
+            chobo.AddComponent<GenericMovement>();
+            GameObject timer = Build.Obj("Timer", chobo.transform, 0, 1.5f, 0);
+            timer.AddComponent<RectTransform>();
+            timer.AddComponent<Text>();
+            Build.Add<BunnyMover>(chobo, "normalMovement", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f), "fullMovement", UnitPrefabs.Part("FullWalking", true, 4, 0.1f, 99f),
+                "normalIdleAnimation", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "fullIdleAnimation", UnitPrefabs.Part("FullStanding", true, 1, 1f, 99f));
         }
 
         // ---------------------------------------------------------------- objectives (J15)
@@ -137,10 +157,11 @@ namespace Host
             }
             else if (sceneName == "Demo Objective Bunny")
             {
-                // A marked bunny hopping about; the level is lost if it reaches the chest, won if it is killed first.
+                // A marked bunny; the level is won if it reaches the chest (here carried there by a chobo, J11: grab it,
+                // drag the chobo's flag to the chest, release it), lost if it is killed.
                 spawner.SetActive(false);
                 player.winOnBunniesKilled = false;
-                GameObject chest = Build.Obj("ObjectiveBunnyChest", world, -12, groundY, 0);
+                GameObject chest = Build.Obj("ObjectiveBunnyChest", world, -6, groundY, 0);
                 Build.Sprite(chest);
                 Build.Add<ObjectiveBunnyChest>(chest, "localDetectionRect", new Rect(-2, 0, 4, 2), "endScreenSettings", new BadgePerson.EndScreenSettings());
                 GameObject bunny = Build.Obj("ObjectiveBunny", world, 8, groundY + 0.3f, 0);
@@ -151,6 +172,7 @@ namespace Host
                 bunny.tag = "Rabbit";
                 Build.Add<QueenHealth>(bunny, "maxHealth", 10f);
                 bunny.AddComponent<ObjectiveBunny>();
+                Chobo(world, 8);
             }
         }
 
@@ -270,7 +292,8 @@ namespace Host
         }
 
         // The witch: shortly before each giant she walks out to her anger area and casts (the ice-cream man panics);
-        // then a giant floats in at the spawning point and goes for the park's fountain.
+        // then a giant floats in at the spawning point and goes for the park's fountain. Bunnies that reach her eat her
+        // (witchhealth); her death wins the level.
         [Scene("Demo Witch")]
         static void WitchLevel(string sceneName)
         {
@@ -293,6 +316,8 @@ namespace Host
             Build.Set(anim, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
                 "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("cast", false, 6, 0.2f, 99f) });
             Build.Add<UnitMovement>(witch, "speed", 4f);
+            Build.Box(witch, 1, 2, true);
+            Build.Add<witchhealth>(witch, "health", 20f);
             WitchControl witchControl = Build.Add<WitchControl>(witch, "angerVariables", new WitchControl.AngerVariables { angerArea = new Bound1D(10, 14), hiddenArea = 25 },
                 "shopOwner", shopOwner);
             GameObject spawn = Build.Obj("GiantSpawningPoint", park.transform, 20, groundY + 4, 0);
@@ -372,7 +397,8 @@ namespace Host
 
         // The ultra bunny (J17): a giant bunny with the shaman riding it. It hops towards its current target and, in reach,
         // opens its mouth and fires a stream of bunnies at it while the target ball's rings circle the spot; after the
-        // set number of attacks it moves on to the next target (the last one forever). Its death wins the level
+        // set number of attacks it moves on to the next target (the last one forever). Once hurt (its full-health
+        // milestone) every attack also spits 2 queen bunnies, which breed bunnies every 10 s. Its death wins the level
         // (UltraBunnyController.OnDestroy); the bunnies it fires reaching the cap lose it.
         [Scene("Demo Ultra Bunny")]
         static void UltraBunnyLevel(string sceneName)
@@ -380,7 +406,7 @@ namespace Host
             Level.Layout l = Level.Plain(sceneName);
             Transform world = l.world.transform;
             l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject.SetActive(false);
-            l.player.GetComponent<PlayerScript>().maxNumberOfBunnies = 60;
+            l.player.GetComponent<PlayerScript>().maxNumberOfBunnies = 250;
             Transform target1 = Build.Obj("UltraBunnyTarget1", world, 5, groundY, 0).transform;
             Transform target2 = Build.Obj("UltraBunnyTarget2", world, -5, groundY, 0).transform;
 
@@ -390,7 +416,7 @@ namespace Host
             Build.Sprite(boss);
             boss.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;   // moved by its animation only
             Build.Box(boss, 4, 4);
-            Build.Add<QueenHealth>(boss, "maxHealth", 20f);
+            Build.Add<QueenHealth>(boss, "maxHealth", 40f);
             GameObject mouth = Build.Obj("MouthHole", boss.transform, -2, 2, 0);
             GameObject wizard = Build.Obj("UltraBunnyWizard", boss.transform, 0, 4, 0);
             Build.Sprite(wizard);
@@ -402,7 +428,8 @@ namespace Host
             Build.Add<UltraBunnyController>(boss, "bunnyTargets", new List<UltraBunnyController.UltraBunnyTarget> {
                     new UltraBunnyController.UltraBunnyTarget { target = target1, numberOfAttacks = 1 },
                     new UltraBunnyController.UltraBunnyTarget { target = target2, extraBunnies = 5 } },
-                "healthMilestones", new List<UltraBunnyController.UltraBunnySpawningHealth> { new UltraBunnyController.UltraBunnySpawningHealth { belowHealth = 0.5f, extraNormalBunnies = 10 } },
+                "healthMilestones", new List<UltraBunnyController.UltraBunnySpawningHealth> { new UltraBunnyController.UltraBunnySpawningHealth { belowHealth = 0.5f, extraNormalBunnies = 10 },
+                    new UltraBunnyController.UltraBunnySpawningHealth { belowHealth = 1f, extraQueenBunnies = 2 } },
                 "mouthHole", mouth.transform, "ShamanStaff", staff, "ballfollow", Resources.Load<GameObject>("Units/UltraBunny/TargetBall"),
                 "numberOfBunniesPerAttack", 20, "timeBetweenBunnySpawns", 0.05f, "timeToRestBetweenBunnyAttacks", 2f, "distanceToAttack", 25f,
                 "bunnyRandomArea", 1f, "onlyTrueCinematic", new UnityEngine.Events.UnityEvent());
@@ -432,7 +459,7 @@ namespace Host
         // A ship as the scene holds it: the controller at the lake's bottom (y -7.82, where its gizmo snaps it) with the
         // shore gates at the pit's edges, the pit (x scale = lake size), the water and the boat: movement, module (middle
         // piece and crabs) and its own gate sides; the boat's deck is at ground height.
-        static ShipController Ship(string name, Transform parent, float x, bool slider)
+        internal static ShipController Ship(string name, Transform parent, float x, bool slider)
         {
             const float lakeSize = 16f, boatSize = 4f, shipY = -7.816967f;
             GameObject root = Build.Obj(name, parent, x, shipY, 0);
@@ -451,18 +478,9 @@ namespace Host
             GameObject middle = Build.Obj("Middle", boat.transform);
             SpriteRenderer middleRend = Build.Sprite(middle);
             Build.Box(middle, boatSize, 2 * (groundY - shipY));   // its top is the deck, level with the ground
-            ShipModule.CrabSettings[] crabs = new ShipModule.CrabSettings[2];
-            for (int i = 0; i < 2; i++)
-            {
-                GameObject crab = Build.Obj(i == 0 ? "LeftCrab" : "RightCrab", boat.transform);
-                GameObject sleeping = Build.Obj("Sleeping", crab.transform);
-                Build.Sprite(sleeping);
-                GameObject moving = Build.Obj("Moving", crab.transform);
-                Build.Sprite(moving);
-                moving.SetActive(false);
-                crabs[i] = new ShipModule.CrabSettings { crabColl = Build.Box(crab, 1, 1, true), crabSleepingAnim = sleeping.AddComponent<LoopedAnimation>(),
-                    crabMovingAnimation = moving.AddComponent<LoopedAnimation>() };
-            }
+            ShipModule.CrabSettings[] crabs = Build.Crabs(boat.transform);
+            foreach (ShipModule.CrabSettings crab in crabs)
+                crab.crabColl = Build.Box(crab.crabSleepingAnim.transform.parent.gameObject, 1, 1, true);
             BoxCollider2D leftSide = Build.Box(Build.Obj("LeftSide", boat.transform, -boatSize / 2 - 0.25f, 0, 0), 0.5f, 2);
             BoxCollider2D rightSide = Build.Box(Build.Obj("RightSide", boat.transform, boatSize / 2 + 0.25f, 0, 0), 0.5f, 2);
             Build.Add<VariableShipGate>(boat, "leftSide", leftSide, "rightSide", rightSide);
@@ -477,6 +495,7 @@ namespace Host
             {
                 GameObject track = Build.Obj("SliderTrack", root.transform, 0, groundY + 3 - shipY, 0);
                 SpriteRenderer trackRend = Build.Sprite(track);
+                trackRend.drawMode = SpriteDrawMode.Tiled;   // ShipSlider stretches it over the lake: its bound is the lever's range
                 GameObject cog1 = Build.Obj("Cog1", root.transform, -1, groundY + 3 - shipY, 0);
                 GameObject cog2 = Build.Obj("Cog2", root.transform, 1, groundY + 3 - shipY, 0);
                 Level.WorldButton<ShipSlider>("ShipSlider", root.transform, 0, groundY + 3 - shipY, 2f, "sliderTrack", trackRend, "cog1", Build.Sprite(cog1), "cog2", Build.Sprite(cog2));

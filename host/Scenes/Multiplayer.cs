@@ -4,10 +4,10 @@
 // random match, cancel, custom match, back) at x 0, custom match (host, join with the code bubble, copy code, back)
 // at x 40, level selection (level picture and name, roll, ready/unready, shuffle, arrows, timers, loading gates)
 // at x 80 - and the first-time guide at x -40. The multiplayer levels (NetworkingMenu.levels): the plain level
-// layout plus what a two-player level adds (the load gate, the portal, the portal power-up's button, the
-// opponent's copy behind the field). The multiplayer panel of the end screen (rounds, crowns, final choices) is
-// built here too, for EndScreen's scene. Unity paces frames to real time; two programs on one machine must too,
-// so these scenes carry a pacer.
+// layout plus what a two-player level adds (the load gate, the portal, the portal power-up's button, a spring and
+// a ship mirrored on the other player's screen, the opponent's copy behind the field). The multiplayer panel of
+// the end screen (rounds, crowns, final choices) is built here too, for EndScreen's scene. Unity paces frames to
+// real time; two programs on one machine must too, so these scenes carry a pacer.
 using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
@@ -183,6 +183,21 @@ namespace Host
                 "offset", new Vector3(0, 1.5f), "alwaysOnText", true);
             Build.Add<PortalPowerUp>(powerUp, "cost", 50f, "coolDown", 20f);
 
+            // A spring raised above the ground, out of reach of the bunnies walking below (bunnies falling from above
+            // pass its box): a bunny in its box is thrown back up the field. Its copy on the other player's field
+            // behind theirs snaps its arm open whenever ours fires (NetworkingBGControl); the arm's tip shows the
+            // arm's angle.
+            GameObject spring = Build.Obj("Spring", l.world.transform, springX, springY, 0);
+            GameObject springArm = Build.Obj("ManualSpring", spring.transform);
+            Build.Box(springArm, 2f, 2f, true).offset = new Vector2(0, 1);
+            GameObject arm = Build.Obj("Arm", springArm.transform);
+            Build.Sprite(Build.Obj("ArmTip", arm.transform, 0, 2, 0));
+            Build.Add<ManualSpring>(springArm, "pushAngle", -30f, "pushSpeed", 12f, "cooldown", springCoolDown, "arm", arm.transform);
+
+            // A ship on a lake left of the castle: paid at its button (30 gold) it sails to the other shore; the
+            // other player's copy of it sails the same way.
+            LevelContent.Ship("Ship", l.world.transform, shipX, false);
+
             // The opponent's field behind ours: a smaller, tinted copy of this level's ground and buildings (made a
             // few frames in, when the level's objects are registered) that holds the other player's bunnies.
             GameObject bg = Build.Obj("BGPlayerVisualizer", null, 0, 0, 0);
@@ -199,6 +214,12 @@ namespace Host
         public const float powerUpX = 3f;
 
         public const float portalX = 14f;
+
+        // Where the spring stands and the time its arm takes to close again after firing.
+        public const float springX = -20f, springY = Level.groundY + 4, springCoolDown = 6f;
+
+        // The middle of the ship's lake (16 wide), its button within the screen of a camera at the castle.
+        public const float shipX = -9f;
 
         // The multiplayer panel of the end screen (EndScreen's "MultiplayerEndScreen", shown by BadgePerson): the
         // round screen (both names, a row of crowns per player, the countdown to the next round, which the server

@@ -50,5 +50,22 @@ namespace Builders
             rend.sprite = Resources.Load<Sprite>(spritePath ?? "Blank");
             return rend;
         }
+
+        // A ship's two crabs (ShipModule) on its boat, each with its sleeping and (inactive) moving animation.
+        public static ShipModule.CrabSettings[] Crabs(Transform boat)
+        {
+            ShipModule.CrabSettings[] crabs = new ShipModule.CrabSettings[2];
+            for (int i = 0; i < crabs.Length; i++)
+            {
+                GameObject crab = Obj(i == 0 ? "LeftCrab" : "RightCrab", boat);
+                GameObject sleeping = Obj("Sleeping", crab.transform);
+                Sprite(sleeping);
+                GameObject moving = Obj("Moving", crab.transform);
+                Sprite(moving);
+                moving.SetActive(false);
+                crabs[i] = new ShipModule.CrabSettings { crabSleepingAnim = sleeping.AddComponent<LoopedAnimation>(), crabMovingAnimation = moving.AddComponent<LoopedAnimation>() };
+            }
+            return crabs;
+        }
     }
 }

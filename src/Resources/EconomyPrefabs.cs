@@ -1,5 +1,6 @@
 // Prefabs of the economy and the end of a level that the game loads with Resources.Load: the medal shown on the end
-// screen, the furnace's hands and the laser farmer's smoke, built with just the components the code looks up.
+// screen, the furnace's hands, the laser farmer's smoke and the animated doubler's coin rain, built with just the
+// components the code looks up.
 // Art stays blank placeholders.
 using UnityEngine;
 
@@ -39,6 +40,11 @@ namespace Builders
 
             // The steam a laser farmer lets off once it works (LaserFarmer.Start).
             Engine.RegisterPrefab("Structures/Farm/ParticleSystem", root => root.AddComponent<ParticleSystem>());
+
+            // The coin rain the animated doubler lets fall across the view (RainCreator.CreateCoinRain): its pool of
+            // coins cycles through these sprites.
+            Engine.RegisterPrefab("Structures/BunnySpawners/DoublerRainVisualCue", root => Build.Add<RainCreator>(root, "coinSprites",
+                new[] { Resources.Load<Sprite>("Sprites/GUI/Coin_0"), Resources.Load<Sprite>("Sprites/GUI/Coin_1"), Resources.Load<Sprite>("Sprites/GUI/Coin_2"), Resources.Load<Sprite>("Sprites/GUI/Coin_3") }));
         }
     }
 }

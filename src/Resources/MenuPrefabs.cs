@@ -1,5 +1,6 @@
 // Prefabs loaded by the menus and the scene flow (start screen, pause menu, restart, settings, sound): the circle
-// transition every level change goes through, and the pieces each in-world button and UnitControl instantiate.
+// transition every level change goes through, the pieces each in-world button and UnitControl instantiate, and the
+// level objective's caption.
 // Art and sound stay blank placeholders.
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,6 +40,13 @@ namespace Builders
                 GameObject label = Build.Obj("Text", root.transform);
                 Text text = label.AddComponent<Text>();
                 text.alignment = TextAnchor.MiddleCenter;
+            });
+
+            // PlayerScript.LateStart: the level's objective shown over the level for a few seconds.
+            Engine.RegisterPrefab("Prefabs/GUI/UI/LevelDescription", root =>
+            {
+                root.AddComponent<Canvas>();
+                Build.Obj("Text", root.transform).AddComponent<Text>().alignment = TextAnchor.MiddleCenter;
             });
         }
     }

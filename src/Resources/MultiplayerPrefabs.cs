@@ -1,6 +1,7 @@
 // Prefabs of the two-player matches: the player object every connection gets (handed to the MultiplayerManager of
-// the LoginScreen scene), the portal that sends bunnies to the other field and its hue, and the line the
-// power-up buttons draw towards the other player's field. Art and sound stay blank placeholders.
+// the LoginScreen scene), the portal that sends bunnies to the other field and its hue, the line the power-up
+// buttons draw towards the other player's field, the throw line of the levels' spring and the ship as the other
+// player's field shows it. Art and sound stay blank placeholders.
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -44,6 +45,28 @@ namespace Builders
             Engine.RegisterPrefab("Structures/NetworkingStructures/PortalHue", root =>
             {
                 Build.Sprite(root, "Sprites/SolvovelSprites/Game/Portal/portal_hue");
+            });
+
+            // RESOURCE_PREFAB_CONSTANT_PATHS.VisualizeSpring (a ManualSpring's Start; the two-player levels hold one):
+            // the line of the spring's throw, shown until the pre-game screen lets go.
+            Engine.RegisterPrefab("Structures/Spring/SpringPreGameVisual", root =>
+            {
+                root.AddComponent<LineRenderer>();
+                root.AddComponent<SpringVisualiser>();
+            });
+
+            // RESOURCE_PREFAB_CONSTANT_PATHS.GetShipPitNetworking (ShipController.GetVisualCopy): a ship as the other
+            // player's field shows it, sailed by the direction the other player's ship is given. The water is
+            // stretched to the lake, the boat (its middle piece and crabs) sized to the ship's.
+            Engine.RegisterPrefab("Units/Ship/NetworkingShipPit", root =>
+            {
+                GameObject water = Build.Obj("Water", root.transform, 0, -4.422376f + 7.816967f - 1, 0);
+                Build.Sprite(water);
+                water.AddComponent<WaterControl>();
+                GameObject boat = Build.Obj("Boat", root.transform);
+                ShipModule.CrabSettings[] crabs = Build.Crabs(boat.transform);
+                Build.Add<ShipModule>(boat, "leftCrab", crabs[0], "rightCrab", crabs[1], "boatMiddle", Build.Sprite(Build.Obj("Middle", boat.transform)));
+                root.AddComponent<NetworkingShip>();
             });
 
             // NetworkingPowerUpButton: the line from the mouse to the spot on the other field.

@@ -41,7 +41,22 @@ namespace Builders
                     // The soldier flag also keeps the upgrade button the old SoldierAI units show (SoldierTutorial points at it; helper HG).
                     if (path == "Units/Soldier/SoldierFlag")
                         Build.Obj("SoldierUIUpgrader", upgrade.transform).AddComponent<SoldierUIUpgrader>();
-                    if (path == "Units/Builder/BuilderFlag")
+                    // The chobo's flag: a grab button and a release button beside it, partners under the flag (the grab
+                    // button, found first, gets the unit); each plays its own press animation.
+                    if (path == "Units/BunnyMover/BunnyMoverFlag")
+                    {
+                        GameObject release = Build.Obj("ReleaseButton", root.transform, 1.8f, 0.6f, 0);
+                        release.layer = guiLayer;
+                        Build.Sprite(release);
+                        Build.Box(release, 0.8f, 0.8f);
+                        foreach (GameObject button in new[] { upgrade, release })
+                        {
+                            Build.Add<OneTimeAnimation>(button, "playOnStart", false, "destroyOnEnd", false,
+                                "animationParts", new System.Collections.Generic.List<SpriteFrame> { new SpriteFrame(0.1f, Resources.Load<Sprite>("Sprites/MainUI/ChoboButton")) });
+                            Build.Add<ChoboButtonUpgrader>(button, "release", button == release);
+                        }
+                    }
+                    else if (path == "Units/Builder/BuilderFlag")
                         upgrade.AddComponent<Game.AI.Upgrades.BuilderUpgraderButton>();
                     else
                         Build.Add<Game.AI.Upgrades.ButtonUpgrader>(upgrade, "firstBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.swordBoost,
@@ -213,6 +228,10 @@ namespace Builders
             root.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(16, 16), new Rect(0, 0, 16, 16), new Vector2(0.5f, 0f), 16);
             Build.Box(root, 0.5f, 1f, true).offset = new Vector2(0, 0.5f);
             Build.Add<FlagManager>(root, "type", type);
+            // Its minimap icon, which is also how area checks (AiHelper.GetUnitTypesInArea) tell the unit's type.
+            Build.Add<MiniMapIcon>(root, "iconType", type == FlagManager.FlagType.Archer ? MiniMapIcon.MiniMapIconType.Archer
+                : type == FlagManager.FlagType.CarrotPerson ? MiniMapIcon.MiniMapIconType.Carrot
+                : type == FlagManager.FlagType.Builder ? MiniMapIcon.MiniMapIconType.Builder : MiniMapIcon.MiniMapIconType.Soldier);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 namespace Game.Tests
@@ -17,12 +20,17 @@ namespace Game.Tests
             FlagManager.flagPrefabs = null;
             // The bottom bar's slide moves the minimap window; a new program starts with the bar in place.
             MiniMapBounds.offset = 0;
-            // Giants list themselves in Start and leave in OnDestroy, which a reset engine never sends.
-            GiantController.orderedAtStartGiants = null;
-            // So are the sound pools (each Intialize runs once, while its pool is null): their sources died with the engine.
+            // The sound pools are made once too (each Intialize runs while its pool is null): their sources died with the engine.
             foreach (Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
-                if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is System.Reflection.FieldInfo pool && pool.IsStatic)
+                if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is FieldInfo pool && pool.IsStatic)
                     pool.SetValue(null, null);
+            // Objects join static lists (Pit.instances, GiantController.orderedAtStartGiants...) in Awake/Start and leave
+            // in OnDestroy, which a reset engine never sends: a new program starts with them empty.
+            foreach (Type t in typeof(PlayerScript).Assembly.GetTypes())
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)
+                        && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
+                        ((IList)f.GetValue(null))?.Clear();
             Host.Program.Boot(scene);
             UnityEngine.Engine.Step();
             return UnityEngine.Engine.PlayerPrefsPath;

@@ -7,13 +7,15 @@ namespace Game.Animation
     /// <summary>
     /// A one-shot frame sequence driven by its owner: Intialize gives it the renderer, ResetAnimation
     /// starts it, and each UpdateAnim call advances it by one step of game time. playing turns false
-    /// once the last frame has run its length.
+    /// once the last frame has run its length. onTimeReach fires once per play when the animation
+    /// time reaches its timeToCall (the queen bunny's breeding calls StartBunnyPoop from it).
     /// </summary>
     [Serializable]
     public class CustomSpriteAnimation
     {
         public List<SpriteFrame> animationParts = new List<SpriteFrame>();
         public float speed = 1;
+        public AnimationEvent onTimeReach;
 
         [NonSerialized]
         public bool playing;
@@ -44,6 +46,7 @@ namespace Game.Animation
         {
             timePassed = 0;
             playing = true;
+            onTimeReach.played = false;
             UpdateSprite();
         }
 
@@ -59,6 +62,10 @@ namespace Game.Animation
             {
                 timePassed = length;
                 playing = false;
+            }
+            if (timePassed >= onTimeReach.timeToCall)
+            {
+                onTimeReach.TryInvoke();
             }
             UpdateSprite();
         }

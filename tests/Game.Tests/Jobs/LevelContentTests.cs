@@ -76,12 +76,14 @@ namespace Game.Tests.Jobs
 
         // The other objectives end their levels with their own reason: the calf reaching its mother wins, NomNom
         // starving and the eaten windmill lose, and so do the princess eaten by the bunnies the shaman boss (J17)
-        // fires at her and the marked bunny killed by the player's soldier.
+        // fires at her and the marked bunny killed by the player's soldier; the marked bunny carried to its chest by the
+        // chobo (grab, walk to the flag, release) wins.
         [Theory]
         [InlineData("Demo Cow", "", PlayerScript.GameEndReason.CowArrived, true)]
         [InlineData("Demo NomNom", "", PlayerScript.GameEndReason.NomNomTooHungry, false)]
         [InlineData("Demo Shaman", "", PlayerScript.GameEndReason.QueenEaten, false)]
         [InlineData("Demo Objective Bunny", "1.2 click -1.5 -2.92\n2.5 drag 0 -4.2 8 -4.2\n", PlayerScript.GameEndReason.ObjectiveBunnyKilled, false)]
+        [InlineData("Demo Objective Bunny", "1 click 8.9 -3.82\n1.5 drag 8 -4.2 -6 -4.2\n9.5 click -4.2 -3.82\n", PlayerScript.GameEndReason.ObjectiveBunnyReached, true)]
         public void ObjectiveEndsTheLevelWithItsReason(string scene, string input, PlayerScript.GameEndReason reason, bool won)
         {
             Start(scene);
@@ -218,15 +220,18 @@ namespace Game.Tests.Jobs
         }
 
         // J17: before the first giant the witch walks into her anger area and casts; then a boss giant floats in.
-        [Fact(Skip = "Passes alone; after some other tests in the same process a game static they leave behind breaks it (open: find which)")]
+        [Fact]
         public void WitchCastsAndAGiantFloatsIn()
         {
             Start("Demo Witch");
             GameRun.Script("0.5 key Return\n3.5 quit");
             Assert.Empty(Object.FindObjectsOfType<GiantController>());
-            GameRun.Script("3.5 quit");
+            // Her spot in the area is random (the level seeds Random from the clock) and she heads home once the giant
+            // comes: she is looked at after the walk to the area's far end, before the giant.
+            GameRun.Script("1.8 quit");
             Assert.InRange(GameObject.Find("Witch").transform.position.x, 10f, 14f);
             Assert.Equal("cast", Find<Game.Animation.SpriteAnimation>("Witch").currentlyPlaying.id);
+            GameRun.Script("1.5 quit");
             GiantHealth giant = Assert.Single(Object.FindObjectsOfType<GiantHealth>());
             Assert.True(giant.boss);
         }
@@ -298,6 +303,51 @@ namespace Game.Tests.Jobs
             health.Damage(50, Vector2.up);
             Assert.Equal(1, hits);
             Assert.Equal(10, health.health);
+        }
+
+        // J17: hurt by a soldier whose flag is then pulled back, the ultra bunny spits 2 queen bunnies with every attack
+        // (its full-health milestone); 10 s after a queen arrives she breeds (QueenBunnyBreeding.PoopBunnies runs to its end).
+        [Fact]
+        public void UltraBunnySpitsQueensThatBreed()
+        {
+            Start("Demo Ultra Bunny");
+            GameRun.Script("0.5 key Return\n1.2 click -1.5 -2.92\n2.5 drag 0 -4.2 20 -4.2\n12 drag 20 -4.2 8 -4.2\n14 quit");
+            UltraBunnyController boss = Object.FindObjectOfType<UltraBunnyController>();
+            Assert.True(boss.health.NormalisedHealth() < 1);
+            List<Game.Animal.QueenBunnyBreeding> queens = new List<Game.Animal.QueenBunnyBreeding>(Game.Animal.QueenBunnyBreeding.instances);
+            Assert.Equal(2, queens.Count);
+            Dictionary<Game.Animal.QueenBunnyBreeding, float> arrived = new Dictionary<Game.Animal.QueenBunnyBreeding, float>();
+            foreach (Game.Animal.QueenBunnyBreeding queen in queens)
+                arrived[queen] = queen.timeOfLastBreed;
+            GameRun.Script("12 quit");
+            Assert.True(PlayerScript.inGame);
+            Assert.True(Game.Animal.QueenBunnyBreeding.instances.Count > 2);
+            Assert.Contains(queens, q => q != null && q.timeOfLastBreed >= arrived[q] + 10);
+        }
+
+        // J17: bunnies that reach the witch where she casts eat her (witchhealth), and her death wins the level.
+        [Fact]
+        public void WitchEatenByBunniesWinsTheLevel()
+        {
+            Start("Demo Witch");
+            GameRun.Script("0.5 key Return\n5 quit");
+            for (int i = 0; i < 4; i++)
+                BunnyManager.SpawnNew(new Vector2(GameObject.Find("Witch").transform.position.x, Host.Level.groundY + 0.3f));
+            GameRun.Script("1 quit");
+            Assert.Null(GameObject.Find("Witch"));
+            Assert.False(PlayerScript.inGame);
+            Assert.Equal(PlayerScript.GameEndReason.KilledAllBunnies, PlayerScript.EndGameInformation.endReason);
+            Assert.True(PlayerScript.EndGameInformation.won);
+        }
+
+        // J16: the right ship's lever dragged along its track (stretched over the lake) to its left end; the boat follows.
+        [Fact]
+        public void ShipSliderDragMovesTheBoat()
+        {
+            Start("Demo Ship");
+            GameRun.Script("0.5 key Return\n7 drag 22 -1.42 16 -1.42\n10 quit");
+            Assert.Equal(16.5f, GameObject.Find("ShipSlider").transform.position.x, 1);
+            Assert.Equal(16.5f, GameObject.Find("SliderShipBoat").transform.position.x, 1);
         }
     }
 }

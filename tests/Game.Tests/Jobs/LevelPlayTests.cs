@@ -161,7 +161,7 @@ namespace Game.Tests.Jobs
 
         // J11: a builder's flag button sells a block; dragged onto the ground it becomes a wall the builder builds
         // (its pieces on the obstacle layer that stops units).
-        [Fact(Skip = "Passes alone; after some other tests in the same process a game static they leave behind breaks it (open: find which)")]
+        [Fact]
         public void BoughtBlockBecomesAWall()
         {
             StartLevel();
@@ -278,6 +278,30 @@ namespace Game.Tests.Jobs
             for (int i = 0; i < 6 && !attack.target; i++)
                 GameRun.Script("0.25 quit");
             Assert.Equal(soldier.GetComponent<Collider2D>(), attack.target);
+        }
+
+        // J11: the chobo's grab button (its flag, "Demo Upgrades") swallows the bunnies within 2 of it, which are
+        // hidden and held; its release button spits them out above it.
+        [Fact]
+        public void ChoboGrabsBunniesNearItAndReleasesThem()
+        {
+            GameRun.Start("Demo Upgrades");
+            GameRun.Script("0.2 key Return\n0.5 quit");
+            PlayerScript.instance.winOnBunniesKilled = false;
+            BunnyManager.KillAll();
+            Health[] near = { BunnyManager.SpawnNew(new Vector2(5f, -3.9f)), BunnyManager.SpawnNew(new Vector2(7f, -3.9f)) };
+            Health far = BunnyManager.SpawnNew(new Vector2(10f, -3.9f));
+            GameRun.Script("0.3 click 6.9 -3.82\n0.4 quit");
+            BunnyMover chobo = Object.FindObjectOfType<BunnyMover>();
+            Assert.Equal(near.OrderBy(b => b.GetInstanceID()), chobo.heldBunnies.OrderBy(b => b.GetInstanceID()));
+            Assert.All(near, b => Assert.False(b.gameObject.activeSelf));
+            Assert.True(far.gameObject.activeSelf);
+            Assert.Equal("RELEASE", chobo.Description());
+
+            GameRun.Script("0.1 click 7.8 -3.82\n0.2 quit");
+            Assert.Empty(chobo.heldBunnies);
+            Assert.All(near, b => Assert.True(b.gameObject.activeSelf));
+            Assert.All(near, b => Assert.InRange(b.transform.position.y, -3.5f, 0f));
         }
     }
 }

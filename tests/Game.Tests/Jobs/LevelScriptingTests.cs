@@ -324,5 +324,19 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.1 click " + point.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + point.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n0.5 quit");
             Assert.Equal(20f, CameraScript.instance.position.x, 1);
         }
+
+        // J18: a soldier bought at the castle walks into the unit-enter area (its type read from its minimap icon): the
+        // event fires once, showing its flag, and the soldier says its line.
+        [Fact]
+        public void UnitEnteringTheAreaFiresTheEvent()
+        {
+            GameRun.Start("Demo Waves");
+            GameRun.Script("0.2 key Return\n0.4 quit");
+            Assert.Null(GameObject.Find("UnitFlag"));
+            GameRun.Script("0.1 click -1.5 -2.92\n2.5 quit");
+            Assert.True(Find("UnitFlag").activeSelf);
+            Assert.Null(Object.FindObjectOfType<NEventOnUnitEnter>());
+            Assert.Contains(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "For the king!");
+        }
     }
 }

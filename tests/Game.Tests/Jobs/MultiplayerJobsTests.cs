@@ -50,6 +50,7 @@ namespace Game.Tests.Jobs
             MultiplayerCopyable.instances = null;
             EatableObjectives.instances = EatableObjectives.orderedInstances = null;
             Bridge.orderedBridges = null;
+            ManualSpring.orderedInstances = null;
         }
 
         public void Dispose()
@@ -220,6 +221,51 @@ namespace Game.Tests.Jobs
             Assert.True(RunUntil(() => !NetworkingPlayer.otherPlayer, 10));
             Assert.Equal(1, NetworkingUI.thisPlayerScore);
             Assert.False(NetworkServer.connections.Any(c => c != null && c.connectionId != 0));
+        }
+
+        // The level's spring and ship, mirrored: the copy of the other player's field behind ours holds a copy of its
+        // spring, whose arm snaps open when the other's spring fires (here, on a bunny sent through to it), and only
+        // then; the copy of our ship on the other's screen sails where ours is sent.
+        [Fact]
+        public void J31_SpringAndShipMirroredOnTheOthersScreen()
+        {
+            PlayRandomMatch();
+            ManualSpring ours = Assert.Single(ManualSpring.orderedInstances);
+            Assert.True(RunUntil(() => ours.networkingManualSpring, 10));
+            NetworkingManualSpring copy = ours.networkingManualSpring;
+            Assert.True(copy.transform.IsChildOf(BGPlayerVisualizer.newGround.transform));
+            Func<NetworkingManualSpring, float> opened = s => Mathf.Abs(Mathf.DeltaAngle(s.arm.eulerAngles.z, s.closedRotation));
+            Assert.True(RunUntil(() => opened(copy) < 1 && Mathf.Abs(Mathf.DeltaAngle(ours.arm.eulerAngles.z, ours.closedRotation)) < 1, 10));
+
+            // Our own spring firing leaves the copy of theirs closed.
+            BunnyManager.SpawnNew(new Vector2(Host.Multiplayer.springX, Host.Multiplayer.springY + 1));
+            Assert.True(RunUntil(() => Mathf.Abs(Mathf.DeltaAngle(ours.arm.eulerAngles.z, ours.closedRotation)) > 20, 5));
+            Assert.True(opened(copy) < 1);
+
+            // A bunny of ours goes to the other field above its spring: it falls into it, the spring fires there,
+            // and the copy here opens.
+            NetworkingPlayer.SpawnBunnyForOtherPlayer(new Vector2(Host.Multiplayer.springX, 0), Vector2.zero);
+            Assert.True(RunUntil(() => opened(copy) > 20, 5), OtherOutput());
+
+            // Our ship, docked at the right shore, paid at its button: it sails left, and the copy on the other's
+            // screen (seen in its dumps: the boat right of the copy's middle, then left of it) too.
+            Assert.True(RunUntil(() => BoatRightOfMiddleThere() > 0, 5), OtherOutput());
+            GameRun.Script("0.2 click " + Host.Multiplayer.shipX + " " + (Host.Level.groundY + 3));
+            Assert.Equal(70, PlayerScript.currentGold);
+            Assert.True(RunUntil(() => BoatRightOfMiddleThere() < 0, 10), OtherOutput());
+        }
+
+        // In the other program's last dump, how far its copy of our ship's boat is right of the copy's middle (NaN
+        // before any).
+        float BoatRightOfMiddleThere()
+        {
+            string output = OtherOutput();
+            var middles = System.Text.RegularExpressions.Regex.Matches(output, @"NetworkingShipPit\(Clone\) \(([-\d.]+),");
+            var boats = System.Text.RegularExpressions.Regex.Matches(output, @" Boat \(([-\d.]+),");
+            if (middles.Count == 0 || boats.Count == 0)
+                return float.NaN;
+            return float.Parse(boats[boats.Count - 1].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)
+                - float.Parse(middles[middles.Count - 1].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         // The portal power-up (one program is enough): dragged from its button onto the field it places a portal

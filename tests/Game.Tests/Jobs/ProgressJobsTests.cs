@@ -72,6 +72,45 @@ namespace Game.Tests.Jobs
             Assert.InRange(PlayerScript.currentGold, 100f, 105f);
         }
 
+        // The laser farmer pays what it drains from the nearer crystal, 1.6 a second, and leaves the other one alone.
+        [Fact]
+        public void LaserFarmerEarnsWhatItDrainsFromTheNearestCrystal()
+        {
+            GameRun.Start("Demo Gold");
+            GameRun.Script("0.2 key Return\n0.3 quit");
+            foreach (string earner in new[] { "FarmHouse", "ChickenFarmer", "SunflowerGoldHouse", "FurnacePit", "BountySpike" })
+                Object.Destroy(GameObject.Find(earner));
+            Object.Destroy(Object.FindObjectOfType<PassiveGold>());
+            GenericWheatInstance left = GameObject.Find("CrystalLeft").GetComponent<GenericWheatInstance>();
+            GenericWheatInstance right = GameObject.Find("CrystalRight").GetComponent<GenericWheatInstance>();
+            GameRun.Script("0.1 quit");
+            float gold = PlayerScript.currentGold, leftHeld = left.currentResource;
+            GameRun.Script("1.5 quit");
+            Assert.Equal(leftHeld - left.currentResource, PlayerScript.currentGold - gold, 3);
+            Assert.InRange(PlayerScript.currentGold - gold, 1.6f * 1.4f, 1.6f * 1.6f);
+            Assert.Equal(right.maxResources, right.currentResource);
+        }
+
+        // The animated doubler doubles gold and the bunnies too, lets its coin rain fall and throws a stick.
+        [Fact]
+        public void AnimatedDoublerDoublesGoldAndBunniesWithCoinRain()
+        {
+            GameRun.Start("Demo Gold");
+            GameRun.Script("0.2 key Return\n0.3 quit");
+            Object.Destroy(GameObject.Find("CrystalMine"));
+            PlayerScript.instance.winOnBunniesKilled = false;
+            BunnyManager.KillAll();
+            BunnyManager.SpawnNew(new Vector2(-30f, -3.9f));
+            BunnyManager.SpawnNew(new Vector2(30f, -3.9f));
+            PlayerScript.currentGold = 50f;
+            GameRun.Script("0.1 click -4 -0.42\n0.15 quit");
+            Assert.InRange(PlayerScript.currentGold, 100f, 105f);
+            Assert.Equal(4, BunnyManager.numberOfBunnies);
+            Assert.Equal(50, RainCreator.instance.numberOfCoins);
+            GameRun.Script("0.5 quit");
+            Assert.NotNull(Object.FindObjectOfType<MoneyAndBunnyMultiplierWithAnimation.FlyingStickBehaviour>());
+        }
+
         // ------------------------------------------------------------------ J21
         [Fact]
         public void LosingShowsTheEndScreenWithReasonAdviceAndNoNextLevel()
