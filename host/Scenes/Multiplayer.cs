@@ -4,10 +4,10 @@
 // random match, cancel, custom match, back) at x 0, custom match (host, join with the code bubble, copy code, back)
 // at x 40, level selection (level picture and name, roll, ready/unready, shuffle, arrows, timers, loading gates)
 // at x 80 - and the first-time guide at x -40. The multiplayer levels (NetworkingMenu.levels): the plain level
-// layout plus what a two-player level adds (the load gate, the portal, the portal power-up's button, a spring and
-// a ship mirrored on the other player's screen, the opponent's copy behind the field). The multiplayer panel of
-// the end screen (rounds, crowns, final choices) is built here too, for EndScreen's scene. Unity paces frames to
-// real time; two programs on one machine must too, so these scenes carry a pacer.
+// layout plus what a two-player level adds (the load gate, the portal, the portal power-up's button, a spring, a
+// ship, an elevator and two windmills mirrored on the other player's screen, the opponent's copy behind the field).
+// The multiplayer panel of the end screen (rounds, crowns, final choices) is built here too, for EndScreen's scene.
+// Unity paces frames to real time; two programs on one machine must too, so these scenes carry a pacer.
 using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
@@ -198,6 +198,31 @@ namespace Host
             // other player's copy of it sails the same way.
             LevelContent.Ship("Ship", l.world.transform, shipX, false);
 
+            // A row of platforms right of the castle (its PlatformManager lays them out): an elevator and a landing
+            // beside it. The electric button below the landing switches the elevator: on, it rises to the row; off, it
+            // goes down to the ground. The other player's copy of the row moves its elevator the same way.
+            GameObject row = Build.Obj("PlatformManager", l.world.transform, elevatorX, elevatorY, 0);
+            GameObject elevator = Build.Obj("Elevator", row.transform, 1.5f, 0, 0);
+            Build.Sprite(elevator);
+            Build.Box(elevator, 3, 0.5f);
+            Build.Add<ElevatorPlatform>(elevator, "width", 3f);
+            GameObject landing = Build.Obj("Landing", row.transform, 4.25f, 0, 0);
+            Build.Sprite(landing);
+            Build.Box(landing, 2.5f, 0.5f);
+            Build.Add<PlatformBase>(landing, "width", 2.5f);
+            row.AddComponent<PlatformManager>();
+            GameObject electricButton = Build.Obj("ElevatorButton", l.world.transform, elevatorButtonX, Level.groundY + 1, 0);
+            Build.Add<ElectricButtonControl>(electricButton, "cost", 0, "buttonStartsEnabled", true);
+            Level.WorldButton<StateElectricButton>("ElevatorStateButton", electricButton.transform, 0, 2, 2f);
+            Build.Add<ElevatorElectricController>(elevator, "listenerOutputs", new System.Collections.Generic.List<ElectricReceiver.Listner>
+                { new ElectricReceiver.Listner { listenerOutput = electricButton.GetComponent<ElectricButtonControl>() } }, "disableWireVisual", true);
+
+            // Two windmills the bunnies eat: a small one at the left end and a large one right of the portal. The
+            // round is lost when both are eaten up. An eaten windmill flings its king off, and the king of its copy on
+            // the other player's screen is flung off too.
+            Windmill("SmallWindmill", l.world.transform, smallWindmillX, smallWindmillResources);
+            Windmill("Windmill", l.world.transform, windmillX, 2000f);
+
             // The opponent's field behind ours: a smaller, tinted copy of this level's ground and buildings (made a
             // few frames in, when the level's objects are registered) that holds the other player's bunnies.
             GameObject bg = Build.Obj("BGPlayerVisualizer", null, 0, 0, 0);
@@ -220,6 +245,28 @@ namespace Host
 
         // The middle of the ship's lake (16 wide), its button within the screen of a camera at the castle.
         public const float shipX = -9f;
+
+        // The left end and the height of the elevator's row (the elevator 3 wide, the landing 2.5), and the x of the
+        // electric button that switches it (below the landing, its button at ground + 3).
+        public const float elevatorX = 6.5f, elevatorY = Level.groundY + 5, elevatorButtonX = 10.5f;
+
+        // Where the windmills stand; the small one is eaten up in a few seconds by the bunnies of a rain.
+        public const float smallWindmillX = -33f, windmillX = 25f, smallWindmillResources = 200f;
+
+        // A windmill (EatableObjectives) on the ground, its king (KingShake) on top.
+        static void Windmill(string name, Transform world, float x, float resources)
+        {
+            GameObject windmill = Build.Obj(name, world, x, Level.groundY + 1, 0);
+            SpriteRenderer rend = Build.Sprite(windmill);
+            Build.Box(windmill, 4, 2);
+            GameObject king = Build.Obj("King", windmill.transform, 0, 2, 0);
+            Build.Sprite(king);
+            king.AddComponent<Rigidbody2D>();
+            Build.Add<KingShake>(king, "releaseTorque", 360f, "releaseVel", new Vector2(2, 5));
+            Build.Add<EatableObjectives>(windmill, "resources", resources, "sprites", new System.Collections.Generic.List<Sprite>
+                { Resources.Load<Sprite>("Structures/Windmill_0"), Resources.Load<Sprite>("Structures/Windmill_1") },
+                "deadSprite", Resources.Load<Sprite>("Structures/WindmillDead"), "spriteRenderer", rend);
+        }
 
         // The multiplayer panel of the end screen (EndScreen's "MultiplayerEndScreen", shown by BadgePerson): the
         // round screen (both names, a row of crowns per player, the countdown to the next round, which the server

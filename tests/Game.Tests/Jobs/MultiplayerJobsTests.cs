@@ -51,6 +51,8 @@ namespace Game.Tests.Jobs
             EatableObjectives.instances = EatableObjectives.orderedInstances = null;
             Bridge.orderedBridges = null;
             ManualSpring.orderedInstances = null;
+            ElevatorPlatform.orderedInstances = null;
+            ElevatorPlatform.NetworkElevator.orderedInstances = NetworkingBGControl.networkElevators = null;
         }
 
         public void Dispose()
@@ -223,13 +225,25 @@ namespace Game.Tests.Jobs
             Assert.False(NetworkServer.connections.Any(c => c != null && c.connectionId != 0));
         }
 
-        // The level's spring and ship, mirrored: the copy of the other player's field behind ours holds a copy of its
-        // spring, whose arm snaps open when the other's spring fires (here, on a bunny sent through to it), and only
-        // then; the copy of our ship on the other's screen sails where ours is sent.
+        // The level's spring, ship, windmill and elevator, mirrored: the copy of the other player's field behind ours
+        // holds a copy of its spring, whose arm snaps open when the other's spring fires (here, on a bunny sent through
+        // to it), and only then, and of its small windmill, whose king is flung off when the other's is eaten up (by
+        // bunnies sent through to it); the copies of our ship and elevator on the other's screen go where ours are sent.
         [Fact]
-        public void J31_SpringAndShipMirroredOnTheOthersScreen()
+        public void J31_SpringShipWindmillAndElevatorMirroredOnTheOthersScreen()
         {
             PlayRandomMatch();
+            // Our windmills, ordered by x: the small one first. Its copy's king here sits still until bunnies of ours,
+            // sent to the other field above its small windmill, have eaten that up.
+            Assert.Equal(new[] { "SmallWindmill", "Windmill" }, EatableObjectives.orderedInstances.Select(w => w.name));
+            Assert.True(RunUntil(() => BGPlayerVisualizer.bgKingShakes != null && BGPlayerVisualizer.bgKingShakes.Length == 2, 10));
+            KingShake king = BGPlayerVisualizer.bgKingShakes[0];
+            Assert.True(king.rigidBod.isKinematic);
+            for (int i = 0; i < 8; i++)
+                NetworkingPlayer.SpawnBunnyForOtherPlayer(new Vector2(Host.Multiplayer.smallWindmillX - 1.5f + 0.4f * i, 0), Vector2.zero);
+            Assert.True(RunUntil(() => !king.rigidBod.isKinematic, 15), OtherOutput());
+            Assert.True(BGPlayerVisualizer.bgKingShakes[1].rigidBod.isKinematic);
+
             ManualSpring ours = Assert.Single(ManualSpring.orderedInstances);
             Assert.True(RunUntil(() => ours.networkingManualSpring, 10));
             NetworkingManualSpring copy = ours.networkingManualSpring;
@@ -253,6 +267,30 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.2 click " + Host.Multiplayer.shipX + " " + (Host.Level.groundY + 3));
             Assert.Equal(70, PlayerScript.currentGold);
             Assert.True(RunUntil(() => BoatRightOfMiddleThere() < 0, 10), OtherOutput());
+
+            // Our elevator, up at its row: its electric button switched off, it goes down to the ground, and its copy
+            // on the other's screen goes down from its row too; switched on again, both come back up.
+            ElevatorPlatform elevator = Assert.Single(ElevatorPlatform.orderedInstances);
+            Assert.True(RunUntil(() => ElevatorDropThere() < 0.1f, 5), OtherOutput());
+            string button = Host.Multiplayer.elevatorButtonX + " " + (Host.Level.groundY + 3);
+            GameRun.Script("0.2 click " + button);
+            Assert.True(RunUntil(() => Mathf.Abs(elevator.transform.position.y - Host.Level.groundY) < 0.01f, 5));
+            Assert.True(RunUntil(() => ElevatorDropThere() > 4, 10), OtherOutput());
+            GameRun.Script("0.2 click " + button);
+            Assert.True(RunUntil(() => ElevatorDropThere() < 0.1f, 10), OtherOutput());
+            Assert.Equal(Host.Multiplayer.elevatorY, elevator.transform.position.y, 2);
+        }
+
+        // In the other program's last dump, how far its copy of our elevator is below the copy of its row (NaN before
+        // any).
+        float ElevatorDropThere()
+        {
+            var rows = System.Text.RegularExpressions.Regex.Matches(OtherOutput(), @"PlatformManager\(Clone\) \([-\d.]+, ([-\d.]+)\)\s+Elevator \([-\d.]+, ([-\d.]+)\)");
+            if (rows.Count == 0)
+                return float.NaN;
+            var last = rows[rows.Count - 1].Groups;
+            return float.Parse(last[1].Value, System.Globalization.CultureInfo.InvariantCulture)
+                - float.Parse(last[2].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         // In the other program's last dump, how far its copy of our ship's boat is right of the copy's middle (NaN
