@@ -46,9 +46,11 @@ namespace Game.Tests.Jobs
             Assert.Contains(Object.FindObjectsOfType<PopupText>(), p => p.textMesh.text == "Not enough gold");
             Bomb bomb = Object.FindObjectOfType<Bomb>();
             Rigidbody2D near = Object.FindObjectOfType<BunnyManager>().GetComponentsInChildren<Rigidbody2D>()[0];
+            // The bunny keeps beside the bomb once it is past the soldier fighting round its flag at 0 (the bomb flies
+            // over that fight; a bunny carried through it under the bomb may be cut down by the soldier's sword).
             for (int i = 0; i < 600 && bomb; i++)
             {
-                near.position = new Vector2(bomb.transform.position.x + 1, Host.Level.groundY + 0.3f);
+                near.position = new Vector2(Mathf.Min(bomb.transform.position.x + 1, -16f), Host.Level.groundY + 0.3f);
                 near.velocity = Vector2.zero;
                 UnityEngine.Engine.Step();
             }
@@ -142,6 +144,7 @@ namespace Game.Tests.Jobs
             Assert.True(ship.docked && !ship.nearLeftSide);
             Assert.Equal(31, ship.shipGate.rightSide.gameObject.layer);
             Game.AI.Health bunny = BunnyManager.SpawnNew(new Vector2(ship.transform.position.x, Host.Level.groundY + 0.3f));
+            bunny.GetComponent<Game.Animal.BunnyRandomMovement>().timeOfNextJump = float.MaxValue;   // no random hop off the deck
             GameRun.Script("0.5 click -22 -1.42\n5 quit");
             Assert.Equal(100f - 30, PlayerScript.currentGold);
             Assert.True(ship.docked && ship.nearLeftSide);
@@ -317,11 +320,20 @@ namespace Game.Tests.Jobs
             List<Game.Animal.QueenBunnyBreeding> queens = new List<Game.Animal.QueenBunnyBreeding>(Game.Animal.QueenBunnyBreeding.instances);
             Assert.Equal(2, queens.Count);
             Dictionary<Game.Animal.QueenBunnyBreeding, float> arrived = new Dictionary<Game.Animal.QueenBunnyBreeding, float>();
-            foreach (Game.Animal.QueenBunnyBreeding queen in queens)
-                arrived[queen] = queen.timeOfLastBreed;
+            // A queen breeds only at rest; the heap of bunnies the boss fires, where the queens land, keeps jostling
+            // them: they are set down apart on open ground at the left end.
+            for (int i = 0; i < queens.Count; i++)
+            {
+                arrived[queens[i]] = queens[i].timeOfLastBreed;
+                queens[i].queenHealth.rigidBod.position = new Vector2(-30 - 3 * i, Host.Level.groundY + 0.6f);
+                queens[i].queenHealth.rigidBod.velocity = Vector2.zero;
+            }
             GameRun.Script("12 quit");
             Assert.True(PlayerScript.inGame);
             Assert.True(Game.Animal.QueenBunnyBreeding.instances.Count > 2);
+            // Her breeding (its animation, then the six bunnies 0.1 s apart) may still be under way: waited for, bounded.
+            for (float end = Time.time + 3; Time.time < end && !queens.Exists(q => q != null && q.timeOfLastBreed >= arrived[q] + 10); )
+                UnityEngine.Engine.Step();
             Assert.Contains(queens, q => q != null && q.timeOfLastBreed >= arrived[q] + 10);
         }
 
@@ -330,7 +342,12 @@ namespace Game.Tests.Jobs
         public void WitchEatenByBunniesWinsTheLevel()
         {
             Start("Demo Witch");
-            GameRun.Script("0.5 key Return\n5 quit");
+            GameRun.Script("0.5 key Return\n3.5 quit");
+            // Her spot in the area is random and she walks there: the bunnies are put by her once she casts there.
+            Game.Animation.SpriteAnimation witch = Find<Game.Animation.SpriteAnimation>("Witch");
+            for (int i = 0; i < 300 && (witch.currentlyPlaying == null || witch.currentlyPlaying.id != "cast"); i++)
+                UnityEngine.Engine.Step();
+            Assert.Equal("cast", witch.currentlyPlaying.id);
             for (int i = 0; i < 4; i++)
                 BunnyManager.SpawnNew(new Vector2(GameObject.Find("Witch").transform.position.x, Host.Level.groundY + 0.3f));
             GameRun.Script("1 quit");
