@@ -135,6 +135,7 @@ namespace Game.Tests.Jobs
             GameRun.Script(Format("0.1 click -0.5 {0}\n0.5 quit", buyY));
             BunnyManager.KillAll();
             Health bunny = BunnyManager.SpawnNew(new Vector2(7f, -3.9f), BunnyStage.Baby);
+            bunny.GetComponent<Game.Animal.BunnyRandomMovement>().timeOfNextJump = float.MaxValue;   // no random hop out of reach
             float health = bunny.health;
             bool arrowFlew = false;
             for (int i = 0; i < 20 && bunny.health == health; i++)
