@@ -93,10 +93,7 @@ namespace Host
 
         static List<Game.Animation.SpriteFrame> Frames(string path, int count, float length)
         {
-            List<Game.Animation.SpriteFrame> frames = new List<Game.Animation.SpriteFrame>();
-            for (int i = 0; i < count; i++)
-                frames.Add(new Game.Animation.SpriteFrame(length, Resources.Load<Sprite>(path + "_" + i)));
-            return frames;
+            return Build.Frames(path + "_", count, length);
         }
 
         // A level with every way of earning gold: a farm whose farmer harvests its wheat, the castle's passive gold,

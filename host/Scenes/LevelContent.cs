@@ -145,15 +145,7 @@ namespace Host
             {
                 // The windmill the bunnies eat from (WheatEating); the level is lost when its resources run out.
                 player.maxNumberOfBunnies = 100000;
-                GameObject windmill = Build.Obj("Windmill", world, -15, groundY + 1, 0);
-                SpriteRenderer rend = Build.Sprite(windmill);
-                Build.Box(windmill, 4, 2);
-                GameObject king = Build.Obj("King", windmill.transform, 0, 2, 0);
-                Build.Sprite(king);
-                king.AddComponent<Rigidbody2D>();
-                king.AddComponent<KingShake>();
-                Build.Add<EatableObjectives>(windmill, "resources", 12f, "sprites", new List<Sprite> { Resources.Load<Sprite>("Structures/Windmill_0"), Resources.Load<Sprite>("Structures/Windmill_1") },
-                    "deadSprite", Resources.Load<Sprite>("Structures/WindmillDead"), "spriteRenderer", rend);
+                Windmill("Windmill", world, -15, 12f);
             }
             else if (sceneName == "Demo Objective Bunny")
             {
@@ -178,6 +170,21 @@ namespace Host
 
         // A unit placed in the level with its flag: sprite, trigger box, flag manager, movement and a sprite animation
         // with standing, walking and the given parts.
+        // A windmill (EatableObjectives) on the ground, its king (KingShake) on top.
+        internal static KingShake Windmill(string name, Transform world, float x, float resources)
+        {
+            GameObject windmill = Build.Obj(name, world, x, groundY + 1, 0);
+            SpriteRenderer rend = Build.Sprite(windmill);
+            Build.Box(windmill, 4, 2);
+            GameObject king = Build.Obj("King", windmill.transform, 0, 2, 0);
+            Build.Sprite(king);
+            king.AddComponent<Rigidbody2D>();
+            KingShake kingShake = king.AddComponent<KingShake>();
+            Build.Add<EatableObjectives>(windmill, "resources", resources, "sprites", new List<Sprite> { Resources.Load<Sprite>("Structures/Windmill_0"), Resources.Load<Sprite>("Structures/Windmill_1") },
+                "deadSprite", Resources.Load<Sprite>("Structures/WindmillDead"), "spriteRenderer", rend);
+            return kingShake;
+        }
+
         static GameObject Unit(string name, Transform parent, float x, FlagManager.FlagType type, params Game.Animation.AnimationPart[] parts)
         {
             GameObject unit = Build.Obj(name, parent, x, groundY + 0.5f, 0);

@@ -99,10 +99,7 @@ namespace Host
 
         static List<SpriteFrame> Frames(string path, int count)
         {
-            List<SpriteFrame> frames = new List<SpriteFrame>();
-            for (int i = 0; i < count; i++)
-                frames.Add(new SpriteFrame(0.2f, Resources.Load<Sprite>(path + i)));
-            return frames;
+            return Build.Frames(path, count, 0.2f);
         }
     }
 }

@@ -271,10 +271,7 @@ namespace Host
 
         static List<SpriteFrame> Frames(string path, int count)
         {
-            List<SpriteFrame> frames = new List<SpriteFrame>();
-            for (int i = 0; i < count; i++)
-                frames.Add(new SpriteFrame(0.25f, Resources.Load<Sprite>(path + "_" + i)));
-            return frames;
+            return Build.Frames(path + "_", count, 0.25f);
         }
 
         static Text UIText(string name, Transform parent, float x, float y)

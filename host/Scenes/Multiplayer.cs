@@ -220,8 +220,9 @@ namespace Host
             // Two windmills the bunnies eat: a small one at the left end and a large one right of the portal. The
             // round is lost when both are eaten up. An eaten windmill flings its king off, and the king of its copy on
             // the other player's screen is flung off too.
-            Windmill("SmallWindmill", l.world.transform, smallWindmillX, smallWindmillResources);
-            Windmill("Windmill", l.world.transform, windmillX, 2000f);
+            foreach (KingShake king in new[] { LevelContent.Windmill("SmallWindmill", l.world.transform, smallWindmillX, smallWindmillResources),
+                LevelContent.Windmill("Windmill", l.world.transform, windmillX, 2000f) })
+                Build.Set(king, "releaseTorque", 360f, "releaseVel", new Vector2(2, 5));
 
             // The opponent's field behind ours: a smaller, tinted copy of this level's ground and buildings (made a
             // few frames in, when the level's objects are registered) that holds the other player's bunnies.
@@ -252,21 +253,6 @@ namespace Host
 
         // Where the windmills stand; the small one is eaten up in a few seconds by the bunnies of a rain.
         public const float smallWindmillX = -33f, windmillX = 25f, smallWindmillResources = 200f;
-
-        // A windmill (EatableObjectives) on the ground, its king (KingShake) on top.
-        static void Windmill(string name, Transform world, float x, float resources)
-        {
-            GameObject windmill = Build.Obj(name, world, x, Level.groundY + 1, 0);
-            SpriteRenderer rend = Build.Sprite(windmill);
-            Build.Box(windmill, 4, 2);
-            GameObject king = Build.Obj("King", windmill.transform, 0, 2, 0);
-            Build.Sprite(king);
-            king.AddComponent<Rigidbody2D>();
-            Build.Add<KingShake>(king, "releaseTorque", 360f, "releaseVel", new Vector2(2, 5));
-            Build.Add<EatableObjectives>(windmill, "resources", resources, "sprites", new System.Collections.Generic.List<Sprite>
-                { Resources.Load<Sprite>("Structures/Windmill_0"), Resources.Load<Sprite>("Structures/Windmill_1") },
-                "deadSprite", Resources.Load<Sprite>("Structures/WindmillDead"), "spriteRenderer", rend);
-        }
 
         // The multiplayer panel of the end screen (EndScreen's "MultiplayerEndScreen", shown by BadgePerson): the
         // round screen (both names, a row of crowns per player, the countdown to the next round, which the server

@@ -51,6 +51,15 @@ namespace Builders
             return rend;
         }
 
+        // `count` frames of `length` s each, the sprites loaded from `prefix` + 0, 1, ...
+        public static System.Collections.Generic.List<Game.Animation.SpriteFrame> Frames(string prefix, int count, float length)
+        {
+            System.Collections.Generic.List<Game.Animation.SpriteFrame> frames = new System.Collections.Generic.List<Game.Animation.SpriteFrame>();
+            for (int i = 0; i < count; i++)
+                frames.Add(new Game.Animation.SpriteFrame(length, Resources.Load<Sprite>(prefix + i)));
+            return frames;
+        }
+
         // A ship's two crabs (ShipModule) on its boat, each with its sleeping and (inactive) moving animation.
         public static ShipModule.CrabSettings[] Crabs(Transform boat)
         {

@@ -135,10 +135,7 @@ namespace Builders
 
         static List<SpriteFrame> Frames(string folder, int count)
         {
-            List<SpriteFrame> frames = new List<SpriteFrame>();
-            for (int i = 0; i < count; i++)
-                frames.Add(new SpriteFrame(1f / 12f, Resources.Load<Sprite>(folder + "_" + i)));
-            return frames;
+            return Build.Frames(folder + "_", count, 1f / 12f);
         }
     }
 }

@@ -103,10 +103,7 @@ namespace Builders
 
         static System.Collections.Generic.List<Game.Animation.SpriteFrame> Parts(string name, int count, float length)
         {
-            System.Collections.Generic.List<Game.Animation.SpriteFrame> frames = new System.Collections.Generic.List<Game.Animation.SpriteFrame>();
-            foreach (Sprite sprite in Frames(name, count))
-                frames.Add(new Game.Animation.SpriteFrame(length, sprite));
-            return frames;
+            return Build.Frames("Creatures/SpecialBunnies/" + name, count, length);
         }
     }
 }

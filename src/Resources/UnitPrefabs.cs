@@ -210,9 +210,7 @@ namespace Builders
         {
             AnimationPart part = new AnimationPart(id);
             part.loop = loop;
-            part.frames = new SpriteFrame[frames];
-            for (int i = 0; i < frames; i++)
-                part.frames[i] = new SpriteFrame(frameLength, Resources.Load<Sprite>("Sprites/Units/" + id + i));
+            part.frames = Build.Frames("Sprites/Units/" + id, frames, frameLength).ToArray();
             part.onTimeReach = new Game.Animation.AnimationEvent();
             part.onTimeReach.onTimeReach = new UnityEvent();
             part.onTimeReach.timeToCall = eventTime;

@@ -41,17 +41,7 @@ namespace Game.Tests.Jobs
             // An absolute time: an earlier test's clock may have set it past where this test's clock starts.
             TransitionsManager.transitioningTill = 0;
             // What the copy of the field behind ours reads; an engine reset destroys without OnDestroy, so earlier
-            // tests' objects would still be listed.
-            SoldierHigher.instances = null;
-            ArrowHigher.instances = null;
-            CarrotHigher.instances = null;
-            Game.AI.Farm.instances = null;
-            CliffVisuals.instances = null;
-            MultiplayerCopyable.instances = null;
-            EatableObjectives.instances = EatableObjectives.orderedInstances = null;
-            Bridge.orderedBridges = null;
-            ManualSpring.orderedInstances = null;
-            ElevatorPlatform.orderedInstances = null;
+            // tests' elevators would still be listed (the static lists of objects are emptied by GameRun.Start).
             ElevatorPlatform.NetworkElevator.orderedInstances = NetworkingBGControl.networkElevators = null;
         }
 
