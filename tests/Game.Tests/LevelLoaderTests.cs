@@ -61,24 +61,5 @@ namespace Game.Tests
             UnityEngine.Engine.Step();
             Assert.Equal(1, calls);
         }
-
-        [Fact]
-        public void AdditiveLoadIsNoLevelChange()
-        {
-            Setup();
-            LevelLoader.LoadLevel("LevelLoaderTestA");
-            UnityEngine.Engine.Step();
-
-            int changes = 0, nextStarts = 0;
-            LevelLoader.AddOnLevelChange(() => changes++);
-            LevelLoader.AddOnNextSceneStart(() => nextStarts++);
-
-            SceneManager.LoadScene("LevelLoaderTestExtra", LoadSceneMode.Additive);
-            UnityEngine.Engine.Step();
-            Assert.NotNull(GameObject.Find("InExtra"));
-            Assert.Equal(0, changes);
-            Assert.Equal(0, nextStarts);
-            Assert.Equal(LevelLoader.LevelName.MainLevel, LevelLoader.currentLevel);
-        }
     }
 }

@@ -26,6 +26,9 @@ namespace Game.Tests.Jobs
             Assert.Equal(pit.pitBound.min, swings[0].transform.position.x, 3);
             Assert.Equal(pit.pitBound.max, swings[1].transform.position.x, 3);
             Assert.True(swings.All(b => b.transform.GetChild(b.transform.childCount - 1).position.y > -2f));
+            // The ground is split round the pit: none of its pieces lies under it.
+            Assert.DoesNotContain(Object.FindObjectOfType<GroundSpriteCreator>().groundPieces.Select(g => g.GetComponent<BoxCollider2D>().bounds),
+                b => b.min.x < Host.MakerTools.pitX && b.max.x > Host.MakerTools.pitX);
 
             GameRun.Script("0.1 click " + Host.MakerTools.pitX + " -2.92\n2.5 dump");
             Assert.Equal(50f, PlayerScript.currentGold);

@@ -126,6 +126,10 @@ namespace Game.Tests.Jobs
                 // The replayed camera follows the recorded one (moved right with D).
                 Assert.True(CameraScript.instance.transform.position.x > 1);
                 Assert.True(GamePlayback.instance.currentTime > 2);
+                // The replayed bunnies stand where recorded ones do: on the ground or hopping just above it.
+                SpriteRenderer[] shown = GamePlayback.instance.bunnySprites.Where(b => b.enabled).ToArray();
+                Assert.NotEmpty(shown);
+                Assert.All(shown, b => Assert.InRange(b.transform.position.y, Host.Level.groundY, Host.Level.groundY + 4));
             }
             finally { UnityEngine.Engine.IsEditor = false; }
         }
