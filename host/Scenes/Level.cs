@@ -96,6 +96,12 @@ namespace Host
             Build.Add<PauseScript>(l.player);
             Build.Add<LoadBG>(l.player);
             Build.Add<CheatManager>(l.player);
+            // The backdrop's manager: its world is the world of the quest book's page the level is on (Map.WorldLevels;
+            // other levels are of the first world), which picks the world's music.
+            int world = System.Array.FindIndex(Map.WorldLevels(), levels => levels.Contains(sceneName));
+            Build.Add<BackgroundManager>(Build.Obj("BackgroundManager"), "worldType", (WorldType)Mathf.Max(world, 0));
+            // The recording's replay (key U), an editor tool: it removes itself outside the editor, later copies too.
+            Build.Add<GamePlayback>(Build.Obj("PlayBacker"), "visuals", Viewer.PlaybackVisuals());
 
             // The hold-R restart bar: an Image filling up with a Text below it.
             GameObject canvas = Build.Obj("Canvas");

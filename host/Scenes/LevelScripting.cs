@@ -294,6 +294,8 @@ namespace Host
             Level.Layout l = Level.Plain(sceneName);
             Transform world = l.world.transform;
             Object.DestroyImmediate(GameObject.Find("RandomBunnySpawner"));
+            // The old-style soldiers (SoldierAI) are what UnitControl selects with a click and orders with Mouse1.
+            Build.Set(l.camera.GetComponent<UnitControl>(), "SelectableObjects", (LayerMask)LayerMasks.soldierMask);
 
             Subtitles upgradeLine = Lines("This is your soldier.", "Upgrade him with the button below his flag.");
             upgradeLine.addNext = true;
@@ -326,6 +328,8 @@ namespace Host
             Level.Layout l = Level.Plain(sceneName);
             Transform world = l.world.transform;
             Object.DestroyImmediate(GameObject.Find("RandomBunnySpawner"));
+            // The old-style soldiers (SoldierAI) are what UnitControl selects with a click and orders with Mouse1.
+            Build.Set(l.camera.GetComponent<UnitControl>(), "SelectableObjects", (LayerMask)LayerMasks.soldierMask);
             Highlighter();
             LineQueue narrator = Narrator("Narrator", Lines("Send your soldier to the wizard!"), Lines("Now he faces the wizard."));
 

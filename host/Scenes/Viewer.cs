@@ -46,7 +46,21 @@ namespace Host
             camera.AddComponent<Camera>().orthographic = true;
 
             GameObject playBacker = Build.Obj("PlayBacker");
-            GamePlayback.Visual visuals = new GamePlayback.Visual
+            Build.Add<GamePlayback>(playBacker, "visuals", PlaybackVisuals());
+            GameObject canvas = Build.Obj("PlaybackCanvas", playBacker.transform);
+            canvas.AddComponent<RectTransform>();
+            canvas.AddComponent<Canvas>();
+            GameObject slider = MenuUI.Rect("PlaybackSlider", canvas.transform, 0, -320);
+            slider.GetComponent<RectTransform>().sizeDelta = new Vector2(1000, 20);
+            Slider s = slider.AddComponent<Slider>();
+            s.minValue = 0;
+            s.maxValue = 1;
+        }
+
+        // The replay's sprites (the PlayBacker scene's and each level's GamePlayback).
+        public static GamePlayback.Visual PlaybackVisuals()
+        {
+            return new GamePlayback.Visual
             {
                 bunnySprite = Resources.Load<Sprite>("Sprites/Playback/Bunny"),
                 soldierSprite = Resources.Load<Sprite>("Sprites/Playback/Soldier"),
@@ -58,15 +72,6 @@ namespace Host
                 queenSprite = Resources.Load<Sprite>("Sprites/Playback/Queen"),
                 carrotSprite = Resources.Load<Sprite>("Sprites/Playback/Carrot"),
             };
-            Build.Add<GamePlayback>(playBacker, "visuals", visuals);
-            GameObject canvas = Build.Obj("PlaybackCanvas", playBacker.transform);
-            canvas.AddComponent<RectTransform>();
-            canvas.AddComponent<Canvas>();
-            GameObject slider = MenuUI.Rect("PlaybackSlider", canvas.transform, 0, -320);
-            slider.GetComponent<RectTransform>().sizeDelta = new Vector2(1000, 20);
-            Slider s = slider.AddComponent<Slider>();
-            s.minValue = 0;
-            s.maxValue = 1;
         }
 
         // A canvas holding the list (its rows are laid out from the list's origin downwards).

@@ -111,6 +111,20 @@ namespace Game.Tests.Jobs
             Assert.Equal(b.x - 5, flags[1].transform.position.x, 1);
         }
 
+        // J10: in the tutorial with an old-style soldier (SoldierAI), a click on him selects him (his mark shows);
+        // Mouse1 orders him near the wizard, where the tutorial stops him just right of it.
+        [Fact]
+        public void ClickedSoldierIsSelectedAndMouse1OrdersHim()
+        {
+            GameRun.Start("Demo Soldier AI Tutorial");
+            GameRun.Script("0.3 key Return\n3.5 click 0.34 -3.6");
+            SoldierAI soldier = Object.FindObjectOfType<SoldierAI>();
+            Assert.Same(soldier, UnitControl.selected);
+            Assert.True(soldier.transform.GetChild(0).gameObject.activeSelf);
+            GameRun.Script("0.1 drag 0.34 -3.6 9.5 -3.6\n0.3 key Mouse1\n6 quit");
+            Assert.Equal(11f, soldier.transform.position.x, 1);
+        }
+
         // J11: a bunny near a soldier's flag is hunted down and killed by the sword.
         [Fact]
         public void SoldierKillsABunnyNearItsFlag()

@@ -256,8 +256,8 @@ namespace Game.Tests.Jobs
         }
 
         // J8: the music clip follows the scene and world (intro on the start screen, the first world's song in a
-        // level, the cave song in a cave world); a click plays through the effects pool at the saved volume; the
-        // pausable pools hold their pitch at 0 while paused.
+        // level, the cave and snow songs in levels on those worlds' quest-book pages); a click plays through the
+        // effects pool at the saved volume; the pausable pools hold their pitch at 0 while paused.
         [Fact]
         public void MusicFollowsTheSceneAndEffectsFollowThePause()
         {
@@ -285,13 +285,13 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.1 key Escape");
             Assert.Equal(pitch, pop.pitch);
 
-            GameObject cave = new GameObject("Cave");
-            cave.SetActive(false);
-            cave.AddComponent<BackgroundManager>().worldType = WorldType.CaveWorld;
-            BackgroundManager._editorInstance = cave.GetComponent<BackgroundManager>();
-            BackgroundMusic.OnLevelLoad();
-            GameRun.Script("0.1 dump");
+            // A level on the quest book's cave page plays the cave song, one on the snow page the snow song.
+            Start("Agustisne's Cave");
+            GameRun.Script("0.3 dump");
             Assert.Equal("CaveThemeSong", BackgroundMusic.audioSource.clip.name);
+            Start("Frost Fire");
+            GameRun.Script("0.3 dump");
+            Assert.Equal("Elfonk", BackgroundMusic.audioSource.clip.name);
         }
 
         // J8: loose clips: SoundEffects plays effects through the effects pool and unit lines through the voice pool

@@ -51,6 +51,8 @@ namespace Game.Tests.Jobs
             StatisticsManager.player_id = 0;
             GameRecording.intialised = false;
             GameRecording.instance = null;
+            GamePlayback.playbackReady = false;
+            GamePlayback.levelToLoadOnStart = null;
             SteamManager.steamIntialized = false;
             typeof(SteamManager).GetField("s_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             Steamworks.SteamUserStats.refused.Clear();
@@ -124,6 +126,25 @@ namespace Game.Tests.Jobs
                 Assert.Equal(LevelManager.levels[0].levelName, LevelManager.currentLevel.levelName);
                 GameRun.Script("0.5 key Return\n4 dump");
                 // The replayed camera follows the recorded one (moved right with D).
+                Assert.True(CameraScript.instance.transform.position.x > 1);
+                Assert.True(GamePlayback.instance.currentTime > 2);
+            }
+            finally { UnityEngine.Engine.IsEditor = false; }
+        }
+
+        // J26: in the editor each level holds a GamePlayback (later copies remove themselves); U replays the recording
+        // GameRecording holds: the level loads again and its camera follows the recorded one.
+        [Fact]
+        public void J26_KeyUInALevelReplaysTheRecording()
+        {
+            UnityEngine.Engine.IsEditor = true;
+            try
+            {
+                GameRun.Start("StartScreen");
+                GameRun.Script(playFirstLevel + "4 down D\n6 up D\n8 key U");
+                Assert.True(Until(() => GamePlayback.playbackReady));
+                Assert.Single(UnityEngine.Object.FindObjectsOfType<GamePlayback>());
+                GameRun.Script("0.5 key Return\n4 dump");
                 Assert.True(CameraScript.instance.transform.position.x > 1);
                 Assert.True(GamePlayback.instance.currentTime > 2);
             }
