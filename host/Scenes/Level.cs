@@ -35,6 +35,8 @@ namespace Host
         public const float groundY = -4.422376f;
         public const float castleX = 0f;
         public const float levelMin = -40f, levelMax = 40f;
+        // The level whose ends join: its camera loops (CameraScriptLoopable), and what crosses an end comes out at the other.
+        public const string loopedLevel = "Loopa";
 
         // Every level name, and the scenes a level loads additively, that no other builder claims by name.
         static string[] Names()
@@ -80,14 +82,23 @@ namespace Host
         {
             Layout l = new Layout();
 
-            // Camera: CameraScript needs OrthoSize and a Camera below it; UnitControl works through it.
-            l.camera = Build.Obj("Main Camera", null, 0, 0, CameraScript.camZPos);
-            l.camera.tag = "MainCamera";
-            Camera cam = l.camera.AddComponent<Camera>();
-            cam.orthographic = true;
-            Build.Add<OrthoSize>(l.camera);
-            Build.Add<CameraScript>(l.camera, "minXPosition", levelMin, "maxXPosition", levelMax,
-                "screenEdgeMouseScreenFactor", AnimationCurve.Linear(0, 0, 1, 1));
+            // Camera: the rig (CameraScript, in the looped level CameraScriptLoopable, which copies the camera below it;
+            // UnitControl works through it) moves along x at the height OrthoSize gives the view (the middle of its
+            // minDimensions); the view below it (Camera, OrthoSize) holds the ScreenShake that the bomb, the giant's
+            // stomp and the queen shake. The rig holds no Camera or OrthoSize of its own.
+            l.camera = Build.Obj("Main Camera", null, 0, 1, CameraScript.camZPos);
+            GameObject view = Build.Obj("Camera", l.camera.transform);
+            view.tag = "MainCamera";
+            view.AddComponent<Camera>().orthographic = true;
+            Build.Add<OrthoSize>(view);
+            Build.Add<ScreenShake>(view);
+            object[] scroll = { "minXPosition", levelMin, "maxXPosition", levelMax, "screenEdgeMouseScreenFactor", AnimationCurve.Linear(0, 0, 1, 1) };
+            if (sceneName == loopedLevel)
+                Build.Add<CameraScriptLoopable>(l.camera, scroll);
+            else
+                Build.Add<CameraScript>(l.camera, scroll);
+            Object.DestroyImmediate(l.camera.GetComponent<OrthoSize>());
+            Object.DestroyImmediate(l.camera.GetComponent<Camera>());
             Build.Add<UnitControl>(l.camera, "GUI", (LayerMask)LayerMasks.guiLayerMask, "SelectableObjects", (LayerMask)0);
 
             // Level state and its helpers.

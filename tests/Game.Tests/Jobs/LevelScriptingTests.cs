@@ -124,7 +124,7 @@ namespace Game.Tests.Jobs
         }
 
         // The wheel pans the camera, so does the mouse near a screen edge (faster closer to it); a shake moves the
-        // camera's shake child for its length only, in unscaled time.
+        // level's camera (its ScreenShake, under the camera rig) for its length only, in unscaled time.
         [Fact]
         public void WheelEdgeAndShakeMoveTheCamera()
         {
@@ -144,7 +144,7 @@ namespace Game.Tests.Jobs
             UnityEngine.Engine.RunSeconds(0.5f);
             Assert.True(CameraScript.instance.xPosition < wheeled);
             UnityEngine.Engine.MouseMove(new Vector3(640, 360));
-            Transform shake = Object.FindObjectOfType<ScreenShake>().transform;
+            Transform shake = Camera.main.transform;
             Time.timeScale = 0;
             ScreenShake.ShakeFor(0.5f);
             UnityEngine.Engine.RunFrames(3);
@@ -152,6 +152,23 @@ namespace Game.Tests.Jobs
             UnityEngine.Engine.RunSeconds(0.6f);
             Assert.Equal(Vector2.zero, (Vector2)shake.localPosition);
             Time.timeScale = 1;
+        }
+
+        // J19: in the looped level (CameraScriptLoopable) a flag dragged past the left end lands by the right one, the
+        // camera panned past the right end comes in at the left, and a bunny past an end comes out at the other.
+        [Fact]
+        public void LoopedLevelWrapsFlagsCameraAndBunnies()
+        {
+            GameRun.Start(Host.Level.loopedLevel);
+            GameRun.Script("0.2 key Return\n0.3 click -1.5 -2.92\n2.3 drag 0 -4.2 -45 -4.2\n2.5 quit");
+            Assert.InRange(Object.FindObjectOfType<DropScript>().transform.position.x, 30f, 40f);
+            float x = CameraScript.instance.xPosition;
+            string at = x.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            GameRun.Script("0.1 click " + at + " 5\n0.2 down LeftShift\n0.2 down D\n1.2 up D\n1.2 up LeftShift\n1.3 quit");
+            Assert.InRange(CameraScript.instance.xPosition, x + 75 - 80 - 2, x + 75 - 80 + 2);
+            Health bunny = BunnyManager.SpawnNew(new Vector2(41f, -3.9f));
+            GameRun.Script("0.1 quit");
+            Assert.InRange(bunny.transform.position.x, -40f, -38f);
         }
 
         // Tab zooms out over the whole level's centre; a click there returns to the clicked x.
