@@ -5,9 +5,8 @@ using UnityEngine.Events;
 /// Sizes the game camera pixel-perfectly: every sprite pixel covers a whole number of screen pixels
 /// (gameCameraMulti), the largest number that still shows all of minDimensions vertically. The
 /// camera is centred on minDimensions, and the shared sizes are refreshed whenever the screen
-/// size changes.
+/// size changes. The camera may sit on this object or below it (the level's camera rig).
 /// </summary>
-[RequireComponent(typeof(Camera))]
 public class OrthoSize : MonoBehaviour
 {
     public static OrthoSize instance;
@@ -54,7 +53,7 @@ public class OrthoSize : MonoBehaviour
     void Awake()
     {
         instance = this;
-        thisCamera = GetComponent<Camera>();
+        thisCamera = GetComponentInChildren<Camera>();
         Resize();
     }
 

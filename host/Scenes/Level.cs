@@ -82,23 +82,20 @@ namespace Host
         {
             Layout l = new Layout();
 
-            // Camera: the rig (CameraScript, in the looped level CameraScriptLoopable, which copies the camera below it;
-            // UnitControl works through it) moves along x at the height OrthoSize gives the view (the middle of its
-            // minDimensions); the view below it (Camera, OrthoSize) holds the ScreenShake that the bomb, the giant's
-            // stomp and the queen shake. The rig holds no Camera or OrthoSize of its own.
-            l.camera = Build.Obj("Main Camera", null, 0, 1, CameraScript.camZPos);
+            // Camera: the rig (CameraScript with its OrthoSize, in the looped level CameraScriptLoopable, which copies the
+            // camera below it; UnitControl works through it) moves along x at the height OrthoSize gives it (the middle of
+            // its minDimensions); the view below it (Camera) holds the ScreenShake that the bomb, the giant's stomp and
+            // the queen shake.
+            l.camera = Build.Obj("Main Camera", null, 0, 0, CameraScript.camZPos);
             GameObject view = Build.Obj("Camera", l.camera.transform);
             view.tag = "MainCamera";
             view.AddComponent<Camera>().orthographic = true;
-            Build.Add<OrthoSize>(view);
             Build.Add<ScreenShake>(view);
             object[] scroll = { "minXPosition", levelMin, "maxXPosition", levelMax, "screenEdgeMouseScreenFactor", AnimationCurve.Linear(0, 0, 1, 1) };
             if (sceneName == loopedLevel)
                 Build.Add<CameraScriptLoopable>(l.camera, scroll);
             else
                 Build.Add<CameraScript>(l.camera, scroll);
-            Object.DestroyImmediate(l.camera.GetComponent<OrthoSize>());
-            Object.DestroyImmediate(l.camera.GetComponent<Camera>());
             Build.Add<UnitControl>(l.camera, "GUI", (LayerMask)LayerMasks.guiLayerMask, "SelectableObjects", (LayerMask)0);
 
             // Level state and its helpers.
