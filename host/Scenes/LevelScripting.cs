@@ -124,9 +124,9 @@ namespace Host
             Build.Add<SpawnInvoker>(invoker, "secondsToSpawn", 3f);
 
             // One-shot events, each showing its flag: a soldier coming out by the castle (and saying a line), the
-            // population passing 6, the timer person's drop coming into the area above it, a crate falling below
-            // y 0, the camera seeing x 32-34, the castle's area being clear of bunnies (and that event object's end),
-            // and the start events: a coin toss, single player, arriving from the map (or in the editor).
+            // population passing 6, the timer person's drop coming into the area round its drop height (y 12), a crate
+            // falling below y 0, the camera seeing x 32-34, the castle's area being clear of bunnies (and that event
+            // object's end), and the start events: a coin toss, single player, arriving from the map (or in the editor).
             LineChooser soldierLine = new LineChooser { lineScanArea = new Rect(-10, -5, 20, 10), lines = new List<LineChooser.Line> { new LineChooser.Line {
                 allowedTypes = new List<MiniMapIcon.MiniMapIconType> { MiniMapIcon.MiniMapIconType.Soldier },
                 allowedStaticObjects = new List<GameObject>(), lines = new List<string> { "For the king!" }, appearFor = 3 } } };
@@ -134,7 +134,7 @@ namespace Host
                 new List<MiniMapIcon.MiniMapIconType> { MiniMapIcon.MiniMapIconType.Soldier }, "lineChooser", soldierLine).onTriggerd, Flag("UnitFlag", world, -6), "SetActive", true);
             Build.On(Build.Add<NEventOnPopulationOverUnder>(Build.Obj("PopulationEvent", world), "populationTrigger", 6, "triggerWhenOverPopulationTrigger", true).onTriggerd,
                 Flag("PopulationFlag", world, -4), "SetActive", true);
-            Build.On(Build.Add<NEventOnBunnyEnterExit>(Build.Obj("DropEvent", world, 15, 20, 0), "scanRect", new Rect(-5, -5, 10, 10)).onTriggerd,
+            Build.On(Build.Add<NEventOnBunnyEnterExit>(Build.Obj("DropEvent", world, 15, 12, 0), "scanRect", new Rect(-5, -5, 10, 10)).onTriggerd,
                 Flag("DropFlag", world, -2), "SetActive", true);
             GameObject crate = Build.Obj("Crate", world, -20, 10, 0);
             Build.Sprite(crate);

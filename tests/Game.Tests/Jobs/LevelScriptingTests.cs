@@ -20,7 +20,8 @@ namespace Game.Tests.Jobs
         }
 
         // J18: the waves start on time (a child without WaveSettings passes at once), the last wave's end line is
-        // said and the level is won; the timed event and the camera bound fire once; the timer person drops its bunnies.
+        // said and the level is won; the timed event and the camera bound fire once; the timer person drops its bunnies
+        // into the drop event's area.
         [Fact]
         public void WavesComeOnTimeAndEndTheLevel()
         {
@@ -38,6 +39,7 @@ namespace Game.Tests.Jobs
             Assert.True(Find("Wave 2").activeSelf);
             // The spawn invoker's 4 (once, at 3 s) and the timer person's 5.
             Assert.Equal(bunnies + 4 + 5, BunnyManager.numberOfBunniesOfAllTypes);
+            Assert.True(Find("DropFlag").activeSelf);
             Assert.True(PlayerScript.inGame);
             GameRun.Script("3 quit");
             Assert.Equal("The waves are over.", StoryTeller.text.text);
