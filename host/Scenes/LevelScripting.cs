@@ -218,11 +218,35 @@ namespace Host
         }
 
         // ---------------------------------------------------------------- tutorials, dialogue and story (J20)
+        // The story's fading canvas (its parent kept across loads): it fades in from black; the session's OnReach fires
+        // at the end.
+        static FadingCanvas.FadeSession StoryFade(out FadingCanvas canvas)
+        {
+            GameObject fadeRoot = Build.Obj("FadeRoot");
+            GameObject fade = Build.Obj("Fade", fadeRoot.transform);
+            fade.AddComponent<Canvas>();
+            fade.AddComponent<CanvasGroup>();
+            FadingCanvas.FadeSession fromBlack = new FadingCanvas.FadeSession { timeToFade = 1, targetAlpha = 0, OnReach = new UnityEngine.Events.UnityEvent() };
+            canvas = Build.Add<FadingCanvas>(fade, "fadeSessions", new List<FadingCanvas.FadeSession> { fromBlack });
+            return fromBlack;
+        }
+
+        // The end of the story before a tutorial level: its fading canvas switches the tutorial on (the game's story
+        // then loads the first level, FadingCanvas.LoadLevel; a demo level cannot be loaded that way, so the story is
+        // held here on top of it) and wakes the tutorial object, which the scene holds asleep so that it reads the
+        // switch once it is on.
+        static void TutorialStory(string enable, GameObject tutorial)
+        {
+            FadingCanvas canvas;
+            FadingCanvas.FadeSession fromBlack = StoryFade(out canvas);
+            Build.On(fromBlack.OnReach, canvas, enable);
+            tutorial.SetActive(false);
+            Build.On(fromBlack.OnReach, tutorial, "SetActive", true);
+        }
+
         [Scene("Demo Farmer Tutorial")]
         static void FarmerTutorialDemo(string sceneName)
         {
-            // Arriving from the intro story, whose FadingCanvas enabled the farmer tutorial before loading the level.
-            FarmerTutorial.enableTutorial = true;
             Level.Layout l = Level.Plain(sceneName);
             Transform world = l.world.transform;
 
@@ -243,10 +267,12 @@ namespace Host
             Build.On(seq.onFreeze, narrator, "PlayLineNumber", 0);
             Build.On(seq.onFreeze, seq, "HighlightButton");
 
-            GameObject farm = Build.Obj("Farm", world, 25, groundY + 2, 0);
+            // The farm (its house holds the farmer button and the marker) far right, with its wheat.
+            GameObject farm = Level.Farm(world);
+            farm.transform.localPosition = new Vector3(25, groundY, 0);
             GameObject marker = Build.Obj("FarmerTutorial", farm.transform);
             Build.Add<FarmerTutorial>(marker, "visibilityExtents", 2f);
-            Level.WorldButton<FarmerHigher>("FarmerHigher", farm.transform, 2, 0, 2f);
+            TutorialStory("EnableFarmerTutorial", marker);
         }
 
         // An old-style soldier (SoldierAI steered by SoldierHunt to its flag), as the tutorial levels hold it: child 0 is
@@ -289,8 +315,6 @@ namespace Host
         [Scene("Demo Soldier Tutorial")]
         static void SoldierTutorialDemo(string sceneName)
         {
-            // Arriving from the story, whose FadingCanvas enabled the soldier tutorial before loading the level.
-            SoldierTutorial.enableTutorial = true;
             Level.Layout l = Level.Plain(sceneName);
             Transform world = l.world.transform;
             Object.DestroyImmediate(GameObject.Find("RandomBunnySpawner"));
@@ -305,6 +329,7 @@ namespace Host
             Build.Sprite(arrows);
             SoldierTutorial tutorial = Build.Add<SoldierTutorial>(Build.Obj("SoldierTutorial"), "arrows", arrows);
             Build.On(tutorial.tutorialStart, narrator, "PlayLineNumber", 0);
+            TutorialStory("EnableSoldierTutorial", tutorial.gameObject);
 
             // The movement tutorial follows once the upgrade line is over (the highlight has put the flag back by then).
             GameObject ghost = Build.Obj("GhostFlag", world);
@@ -363,13 +388,7 @@ namespace Host
             // The story's fade from black (it opens the narration) and the voiced subtitles the camera's arrival starts,
             // the first one's end playing the second.
             LineQueue narrator = Narrator("Narrator", Lines("Long ago, the bunnies came."));
-            GameObject fadeRoot = Build.Obj("FadeRoot");
-            GameObject fade = Build.Obj("Fade", fadeRoot.transform);
-            fade.AddComponent<Canvas>();
-            fade.AddComponent<CanvasGroup>();
-            FadingCanvas.FadeSession fromBlack = new FadingCanvas.FadeSession { timeToFade = 1, targetAlpha = 0, OnReach = new UnityEngine.Events.UnityEvent() };
-            Build.On(fromBlack.OnReach, narrator, "PlayLineNumber", 0);
-            Build.Add<FadingCanvas>(fade, "fadeSessions", new List<FadingCanvas.FadeSession> { fromBlack });
+            Build.On(StoryFade(out _).OnReach, narrator, "PlayLineNumber", 0);
             GameObject voices = Build.Obj("AudioCinematics");
             AudioCinematicsSystem.CinematicAudioEvent first = Voice("first", "The castle stands alone.");
             AudioCinematicsSystem.CinematicAudioEvent second = Voice("second", "Only its soldiers can save it.");

@@ -170,11 +170,13 @@ namespace Game.Tests.Jobs
             Assert.Equal(-20f, CameraScript.instance.xPosition, 0);
         }
 
-        // J20: the farmer tutorial freezes the game with the button highlighted and the line shown once the camera
-        // sees its marker; Next ends the line and the game resumes.
+        // J20: the story's fading canvas switches the farmer tutorial on (a new program starts with it off); the tutorial
+        // freezes the game with the button highlighted and the line shown once the camera sees its marker; Next ends the
+        // line and the game resumes; a farmer bought at the farm harvests its wheat.
         [Fact]
         public void FarmerTutorialFreezesAndResumes()
         {
+            FarmerTutorial.enableTutorial = false;
             GameRun.Start("Demo Farmer Tutorial");
             GameRun.Script("0.2 key Return\n0.3 down D\n1.3 up D\n1.5 quit");
             Assert.Equal(0f, Time.timeScale);
@@ -184,6 +186,10 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.5 press NextButton\n1 quit");
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(StoryTeller.subtitles);
+            GameRun.Script("0.1 click 25 -1.92\n0.2 quit");
+            float afterBuying = PlayerScript.currentGold;
+            GameRun.Script("4 quit");
+            Assert.True(PlayerScript.currentGold > afterBuying, "gold " + PlayerScript.currentGold);
         }
 
         // The cinematic moves the camera to its end point, then the dialogue types its lines in order; holding the
@@ -205,12 +211,14 @@ namespace Game.Tests.Jobs
             Assert.True(DialogueCanvas.instance == null);
         }
 
-        // The old soldier tutorial freezes the game with the soldier's flag highlighted once it is in view; the end of
-        // its line resumes the game and starts the movement tutorial, whose ghost flag goes when the flag is dragged.
+        // The old soldier tutorial (switched on by the story's fading canvas) freezes the game with the soldier's flag
+        // highlighted once it is in view; the end of its line resumes the game and starts the movement tutorial, whose
+        // ghost flag goes when the flag is dragged.
         // The story's subtitles follow the camera's arrival in order.
         [Fact]
         public void SoldierTutorialFreezesResumesAndSubtitlesFollowInOrder()
         {
+            SoldierTutorial.enableTutorial = false;
             GameRun.Start("Demo Soldier Tutorial");
             GameRun.Script("0.2 key Return\n0.3 down D\n1.3 up D\n1.5 quit");
             Assert.Equal(0f, Time.timeScale);
