@@ -16,6 +16,9 @@ namespace Host
             // The player's gold while a level runs (the game shows it on its bottom bar).
             if (PlayerScript.instance)
                 output.WriteLine("gold " + PlayerScript.currentGold.ToString("0.##", CultureInfo.InvariantCulture));
+            // The sky (the camera's background) and the world's tint while a day/night control colours them.
+            if (DayNightControl.instance && Camera.main)
+                output.WriteLine("sky " + Format(Camera.main.backgroundColor) + " tint " + Format(DayNightControl.currentTint));
             for (int i = 0; i < SceneManager.sceneCount; i++)
             {
                 Scene scene = SceneManager.GetSceneAt(i);
@@ -59,6 +62,11 @@ namespace Host
             output.WriteLine(line);
             foreach (Transform child in t)
                 Print(output, child, depth + 1);
+        }
+
+        static string Format(Color c)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", c.r, c.g, c.b);
         }
 
         static string Format(Vector3 p)

@@ -438,6 +438,8 @@ namespace Host
 
             GameObject cycle = Build.Obj("DayNightCycle");
             Build.Add<SkirmishDayNightCycle>(cycle, "dayLength", 12f, "nightLength", 6f, "daySpawnScale", AnimationCurve.Linear(0, 1, 1, 1));
+            // The hour of the cycle turns the sky and the world's tint.
+            cycle.AddComponent<DayNightControl>();
             Build.Obj("GraphDataTracker").AddComponent<GraphDataTracker>();
 
             // A windmill slot (bought with gold) and one that starts with its windmill, with the purchase buttons

@@ -259,8 +259,9 @@ namespace Game.Tests.Jobs
         }
 
         // J24: a windmill is bought (70 G); a gold depot bought from its buttons (40 G) is placed inside its base, a
-        // second one placed outside every base is refused and its gold returned; the day clock passes a night into
-        // day 1, both towers launch bunnies, the miner cow brings the mine's gold to a depot; the tracker samples.
+        // second one placed outside every base is refused and its gold returned; the day clock passes a night (its sky
+        // dark) into day 1 (the world's tint light), both towers launch bunnies, the miner cow brings the mine's gold to
+        // a depot; the tracker samples.
         [Fact]
         public void SkirmishBaseBuildsAndRuns()
         {
@@ -274,6 +275,8 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.2 key Return\n0.4 click -15 -1.42\n0.5 quit");
             Assert.Equal(80f, PlayerScript.currentGold);
             Assert.Equal(2, SkirmishHomeBase.instances.Count);
+            // The cycle starts at midnight: a night sky.
+            Assert.True(Camera.main.backgroundColor.b < 0.3f, "sky " + Camera.main.backgroundColor);
             GameRun.Script("0.1 click -17 -0.92\n0.3 click -17 -3.42\n0.5 click -17 -0.92\n0.7 click -25 -3.42\n0.9 click -25 -3.42\n1 quit");
             Assert.Equal(40f, PlayerScript.currentGold);
             SkirmishHomeBase bought = SkirmishHomeBase.instances.Find(b => b.transform.position.x == -15f);
@@ -284,6 +287,7 @@ namespace Game.Tests.Jobs
             GameRun.Script("12 quit");
             Assert.True(PlayerScript.currentGold >= 40f + MinerCow.maxGoldPerTrip, "gold " + PlayerScript.currentGold);
             Assert.True(SkirmishDayNightCycle.dayNum > day);
+            Assert.True(DayNightControl.currentTint.r > 0.7f, "tint " + DayNightControl.currentTint);
             Assert.True(Object.FindObjectOfType<EnemySpawningTower>().spawnTypes[0].spawnedSoFar > 0);
             Assert.True(Object.FindObjectOfType<EnemyWaveSpawningTower>().currentDayWave.toSpawn[0].spawnedSoFar > 0);
             Assert.True(GraphDataTracker.timeStamps.Count >= 10);
