@@ -242,7 +242,7 @@ public class BackgroundManager : MonoBehaviour
 
     private void Update()
     {
-        
+        UpdateBackground();
     }
 
     /// <summary>

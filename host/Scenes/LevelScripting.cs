@@ -479,7 +479,8 @@ namespace Host
     
         // ---------------------------------------------------------------- edit-mode tools (J32)
         // A level as the editor holds it while being laid out (run with --edit: Application.isPlaying false): a tile
-        // group whose "tile up" box is ticked, sprites whose depth follows their height, and an editor-only event.
+        // group whose "tile up" box is ticked, sprites whose depth follows their height, an editor-only event, the
+        // background's scenery and a pair of portals.
         [Scene("Demo Editor")]
         static void Editor()
         {
@@ -501,6 +502,12 @@ namespace Host
             marker.SetActive(false);
             Build.On(Build.Add<EventOnEditor>(Build.Obj("EditorEvent")).onEditor, marker, "SetActive", true);
 
+            // The background manager (its children shown) with hills it spreads 40 apart along the editor's range.
+            GameObject background = Build.Obj("BackgroundManager");
+            Build.Add<BackgroundManager>(background, "seed", 7);
+            Build.Add<BackgroundElements>(Build.Obj("Hills", background.transform, 0, -3, 0), "sprites", new[] { Resources.Load<Sprite>("BGStuff/Hill") },
+                "seed", 3, "distanceBetweenObjects", 40f);
+
             // A pair of local portals whose pieces the portal manager lays out live from its inspector values
             // (width 5: borders at x -2.6/2.6 scaled 0.2, back border 5.4 wide).
             GameObject portals = Build.Obj("Portals", null, 10, 0, 0);
@@ -512,7 +519,9 @@ namespace Host
             GameObject holder = Build.Obj(name, parent, 0, y, 0);
             GameObject portal = Build.Obj("Portal", holder.transform);
             Build.Box(portal, 1, 1, true);
-            PortalManager.PortalSettings p = new PortalManager.PortalSettings { portal = portal.AddComponent<MeshRenderer>() };
+            // The portal's particles, whose trail material the play-time setup picks.
+            Build.Obj("Particles", portal.transform).AddComponent<ParticleSystemRenderer>();
+            PortalManager.PortalSettings p = new PortalManager.PortalSettings { portalHolder = holder.AddComponent<LocalPortalHolder>(), portal = portal.AddComponent<MeshRenderer>() };
             p.leftBorder = Build.Sprite(Build.Obj("LeftBorder", holder.transform));
             p.rightBorder = Build.Sprite(Build.Obj("RightBorder", holder.transform));
             p.backBorder = Build.Sprite(Build.Obj("BackBorder", holder.transform));

@@ -1,7 +1,7 @@
 // The makers' level builders and trailer helpers (J32), held the way a level laid out by the game's makers holds them,
-// on top of the plain level: a background manager with its scenery below it and its sun setting, a pit builder that
-// lays a pit with a bridge either side when play starts, a ring of bunnies orbiting a body, and the scared-peasants
-// shot (two ladies who panic, a bunny that jumps at them, then slow motion).
+// on top of the plain level: a background manager with its scenery below it and its sun setting, pit builders that lay
+// a pit with a bridge either side and a lava pit when play starts, a ring of bunnies orbiting a body, the
+// scared-peasants shot (two ladies who panic, a bunny that jumps at them, then slow motion) and the statistics tool.
 using System.Collections.Generic;
 using Builders;
 using Game.AI;
@@ -12,7 +12,7 @@ namespace Host
 {
     public static class MakerTools
     {
-        public const float pitX = 8f;
+        public const float pitX = 8f, lavaPitX = 30f;
 
         [Scene("Demo Builders")]
         static void Builders(string sceneName)
@@ -33,6 +33,9 @@ namespace Host
             GameObject pit = Build.Obj("PitCreator", l.world.transform, pitX, 0, 0);
             Build.Add<PitCreator>(pit, "size", 5, "bridgeType", PitCreator.BridgeType.DoubleBridge, "purchasable", true, "cost", 50,
                 "liquid", PitCreator.LiquidType.Water);
+            // A lava pit 1 tile long far east, with no bridge.
+            Build.Add<PitCreator>(Build.Obj("LavaPitCreator", l.world.transform, lavaPitX, 0, 0), "size", 1, "bridgeType", PitCreator.BridgeType.NoBridge,
+                "liquid", PitCreator.LiquidType.Lava);
 
             // Trailer: 12 bunnies orbit a body 5 units away; Space sends the middle one to the camera and shortens
             // the body's looped animation.
@@ -50,8 +53,8 @@ namespace Host
             // Trailer: the ladies west of the castle; 2.4 s into play both panic and a bunny jumps at them, the
             // yellow lady flees when her scare ends, the brunet falls where she crosses x -21.5, and 2.5 s after the
             // scare time slows and the title shows.
-            GameObject yellow = Lady("YellowLady", -20);
-            GameObject brunet = Lady("BrunetLady", -16);
+            GameObject yellow = Lady("YellowLady", l.world.transform, -20);
+            GameObject brunet = Lady("BrunetLady", l.world.transform, -16);
             GameObject drop = Build.Obj("DropOnEnter");
             EventOnBoundEnter dropOnEnter = Build.Add<EventOnBoundEnter>(drop, "bound", new Bound1D(-22, -21.5f), "targetTransform", brunet.transform);
             drop.SetActive(false);
@@ -75,12 +78,17 @@ namespace Host
             Build.On(peasants.onScared, jump, "Jump");
             Build.On(peasants.onSlowMo, title, "SetActive", true);
             Build.On(dropOnEnter.onEnter = new UnityEngine.Events.UnityEvent(), peasants, "DropBrunet");
+
+            // The makers' inspector tool for the statistics calls, with its new-id and id-check boxes ticked: each sends
+            // its request once.
+            Build.Add<ServerRequester>(Build.Obj("ServerRequester"), "requestID", true, "checkIfIDExists", true);
         }
 
-        // A villager walking to her (hidden) flag: the flag, movement and walk/stand frames the trailer drives.
-        static GameObject Lady(string name, float x)
+        // A villager walking to her (hidden) flag: the flag, movement and walk/stand frames the trailer drives. She stands
+        // in the level's world, with the ground that holds her flag.
+        static GameObject Lady(string name, Transform world, float x)
         {
-            GameObject lady = Build.Obj(name, null, x, Level.groundY, 0);
+            GameObject lady = Build.Obj(name, world, x, Level.groundY, 0);
             Build.Sprite(lady);
             Build.Box(lady, 0.5f, 1);
             lady.AddComponent<Rigidbody2D>().isKinematic = true;

@@ -70,13 +70,16 @@ namespace Builders
                 cliffs.backTexture = Build.Sprite(Build.Obj("BackTexture", root.transform), "Prefabs/Graphics/CliffBack");
             });
 
-            // Water poured into a pit: a quad whose texture repeats as it is stretched (WaterControl in the children).
-            Engine.RegisterPrefab("Prefabs/Graphics/Water", root =>
-            {
-                GameObject water = Build.Obj("Water", root.transform);
-                water.AddComponent<MeshRenderer>();
-                water.AddComponent<WaterControl>();
-            });
+            // Water or lava poured into a pit: a quad whose texture repeats as it is stretched (WaterControl in the children).
+            foreach (string liquid in new[] { "Water", "Lava" })
+                Engine.RegisterPrefab("Prefabs/Graphics/" + liquid, root =>
+                {
+                    GameObject quad = Build.Obj(liquid, root.transform);
+                    quad.AddComponent<MeshRenderer>();
+                    quad.AddComponent<WaterControl>();
+                });
+            // The glow above a lava pit.
+            Engine.RegisterPrefab("Prefabs/Graphics/LavaGlow", root => Build.Sprite(root));
         }
 
         // A bridge piece one unit long with its pivot at its left end, so each piece starts where the last one ends.

@@ -293,8 +293,9 @@ namespace Game.Tests.Jobs
             Assert.True(GraphDataTracker.timeStamps.Count >= 10);
         }
 
-        // J32: in edit mode the tile group snaps its children to tile centres once, the depth follows the height and
-        // the editor-only event fires; while playing the tile group does nothing.
+        // J32: in edit mode the tile group snaps its children to tile centres once, the depth follows the height, the
+        // background manager lays out its scenery; while playing the tile group does nothing, the editor-only event
+        // fires and the portal manager sets the portals up for play and removes itself.
         [Fact]
         public void EditModeBuildersAct()
         {
@@ -309,6 +310,7 @@ namespace Game.Tests.Jobs
                 Assert.False(Object.FindObjectOfType<TileManager>().tileUp);
                 Assert.Equal(Mathf.Lerp(-1.5f, 1.5f, 1500f / 2000f), Find("Tree").transform.position.z, 3);
                 Assert.Null(GameObject.Find("EditorMarker")); // EventOnEditor is no edit-mode script
+                Assert.True(Find("Hills").transform.childCount > 0);
 
                 // Playing in the editor: the tile group leaves its tiles, the editor-only event fires.
                 UnityEngine.Engine.IsPlaying = true;
@@ -316,6 +318,8 @@ namespace Game.Tests.Jobs
                 GameRun.Script("0.2 quit");
                 Assert.Equal(new Vector3(2.7f, 0.2f, 0), Find("Tile A").transform.localPosition);
                 Assert.True(Find("EditorMarker").activeSelf);
+                Assert.Null(Object.FindObjectOfType<PortalManager>());
+                Assert.NotNull(Find("Portal1").GetComponent<ShrinkOnDeath>());
             }
             finally
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,12 +12,14 @@ namespace Game.Tests.Jobs
         // Size 5 with a bridge either side: two start pieces of 2 plus 5 tiles make a pit 9 wide; the left bridge
         // gets the odd tile, both stand raised until the button (cost 50) is bought, then lie across: the left one ends
         // half a unit past the pit centre (its last piece starts at centre - 0.5), the right one reaches back to meet it.
+        // The lava pit far east holds its lava.
         [Fact]
         public void PitCreatorLaysPitWithBridgesThatTheButtonLowers()
         {
             GameRun.Start("Demo Builders");
             GameRun.Script("0.3 key Return\n0.6 dump");
-            Pit pit = Object.FindObjectOfType<Pit>();
+            Pit pit = GameObject.Find("PitCreator").GetComponentInChildren<Pit>();
+            Assert.NotNull(GameObject.Find("LavaPitCreator").GetComponentInChildren<WaterControl>());
             Assert.Equal(Host.MakerTools.pitX - 4.5f, pit.pitBound.min, 3);
             Assert.Equal(Host.MakerTools.pitX + 4.5f, pit.pitBound.max, 3);
             Assert.Null(Object.FindObjectOfType<PitCreator>());
@@ -50,6 +53,21 @@ namespace Game.Tests.Jobs
             Assert.True(seeker.enabled);
             Assert.True(seeker.transform.localScale.x > 1.2f);
             Assert.Equal(2, body.GetComponent<LoopedAnimation>().animationParts.Count);
+        }
+
+        // At quit the scared ladies' end events still find their flags (the ladies stand in the world with the ground
+        // their flags hang on): no errors.
+        [Fact]
+        public void ScaredLadiesQuitWithoutErrors()
+        {
+            GameRun.Start("Demo Builders");
+            GameRun.Script("0.3 key Return\n3.5 quit");
+            List<string> errors = new List<string>();
+            System.Action<LogType, string> log = (type, message) => { if (type == LogType.Exception) errors.Add(message); };
+            UnityEngine.Engine.LogReceived += log;
+            try { UnityEngine.Engine.Shutdown(); }
+            finally { UnityEngine.Engine.LogReceived -= log; }
+            Assert.Empty(errors);
         }
     }
 }

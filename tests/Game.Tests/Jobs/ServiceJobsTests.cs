@@ -102,6 +102,16 @@ namespace Game.Tests.Jobs
             Assert.Single(server.People);
         }
 
+        // J32: the makers' ServerRequester in "Demo Builders", its new-id and id-check boxes ticked: both requests reach
+        // the server (a second person beside the game's own, and a check).
+        [Fact]
+        public void J32_ServerRequesterBoxesReachTheServer()
+        {
+            GameRun.Start("Demo Builders");
+            Assert.True(Until(() => server.People.Length >= 2 && serverLog.Any(l => l.StartsWith("stats: person ") && (l.EndsWith(" exists") || l.EndsWith(" unknown")))),
+                string.Join("\n", serverLog));
+        }
+
         [Fact]
         public void J26_PlayedLevelIsRecordedListedAndPlayedBack()
         {
