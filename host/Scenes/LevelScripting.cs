@@ -124,9 +124,9 @@ namespace Host
             Build.Add<SpawnInvoker>(invoker, "secondsToSpawn", 3f);
 
             // One-shot events, each showing its flag: a soldier coming out by the castle (and saying a line), the
-            // population passing 6, the timer person's drop coming into the area above it, a crate falling below
-            // y 0, the camera seeing x 32-34, the castle's area being clear of bunnies (and that event object's end),
-            // and the start events: a coin toss, single player, arriving from the map (or in the editor).
+            // population passing 6, the timer person's drop coming into the area round its drop height (y 12), a crate
+            // falling below y 0, the camera seeing x 32-34, the castle's area being clear of bunnies (and that event
+            // object's end), and the start events: a coin toss, single player, arriving from the map (or in the editor).
             LineChooser soldierLine = new LineChooser { lineScanArea = new Rect(-10, -5, 20, 10), lines = new List<LineChooser.Line> { new LineChooser.Line {
                 allowedTypes = new List<MiniMapIcon.MiniMapIconType> { MiniMapIcon.MiniMapIconType.Soldier },
                 allowedStaticObjects = new List<GameObject>(), lines = new List<string> { "For the king!" }, appearFor = 3 } } };
@@ -134,7 +134,7 @@ namespace Host
                 new List<MiniMapIcon.MiniMapIconType> { MiniMapIcon.MiniMapIconType.Soldier }, "lineChooser", soldierLine).onTriggerd, Flag("UnitFlag", world, -6), "SetActive", true);
             Build.On(Build.Add<NEventOnPopulationOverUnder>(Build.Obj("PopulationEvent", world), "populationTrigger", 6, "triggerWhenOverPopulationTrigger", true).onTriggerd,
                 Flag("PopulationFlag", world, -4), "SetActive", true);
-            Build.On(Build.Add<NEventOnBunnyEnterExit>(Build.Obj("DropEvent", world, 15, 20, 0), "scanRect", new Rect(-5, -5, 10, 10)).onTriggerd,
+            Build.On(Build.Add<NEventOnBunnyEnterExit>(Build.Obj("DropEvent", world, 15, 12, 0), "scanRect", new Rect(-5, -5, 10, 10)).onTriggerd,
                 Flag("DropFlag", world, -2), "SetActive", true);
             GameObject crate = Build.Obj("Crate", world, -20, 10, 0);
             Build.Sprite(crate);
@@ -218,11 +218,35 @@ namespace Host
         }
 
         // ---------------------------------------------------------------- tutorials, dialogue and story (J20)
+        // The story's fading canvas (its parent kept across loads): it fades in from black; the session's OnReach fires
+        // at the end.
+        static FadingCanvas.FadeSession StoryFade(out FadingCanvas canvas)
+        {
+            GameObject fadeRoot = Build.Obj("FadeRoot");
+            GameObject fade = Build.Obj("Fade", fadeRoot.transform);
+            fade.AddComponent<Canvas>();
+            fade.AddComponent<CanvasGroup>();
+            FadingCanvas.FadeSession fromBlack = new FadingCanvas.FadeSession { timeToFade = 1, targetAlpha = 0, OnReach = new UnityEngine.Events.UnityEvent() };
+            canvas = Build.Add<FadingCanvas>(fade, "fadeSessions", new List<FadingCanvas.FadeSession> { fromBlack });
+            return fromBlack;
+        }
+
+        // The end of the story before a tutorial level: its fading canvas switches the tutorial on (the game's story
+        // then loads the first level, FadingCanvas.LoadLevel; a demo level cannot be loaded that way, so the story is
+        // held here on top of it) and wakes the tutorial object, which the scene holds asleep so that it reads the
+        // switch once it is on.
+        static void TutorialStory(string enable, GameObject tutorial)
+        {
+            FadingCanvas canvas;
+            FadingCanvas.FadeSession fromBlack = StoryFade(out canvas);
+            Build.On(fromBlack.OnReach, canvas, enable);
+            tutorial.SetActive(false);
+            Build.On(fromBlack.OnReach, tutorial, "SetActive", true);
+        }
+
         [Scene("Demo Farmer Tutorial")]
         static void FarmerTutorialDemo(string sceneName)
         {
-            // Arriving from the intro story, whose FadingCanvas enabled the farmer tutorial before loading the level.
-            FarmerTutorial.enableTutorial = true;
             Level.Layout l = Level.Plain(sceneName);
             Transform world = l.world.transform;
 
@@ -243,10 +267,12 @@ namespace Host
             Build.On(seq.onFreeze, narrator, "PlayLineNumber", 0);
             Build.On(seq.onFreeze, seq, "HighlightButton");
 
-            GameObject farm = Build.Obj("Farm", world, 25, groundY + 2, 0);
+            // The farm (its house holds the farmer button and the marker) far right, with its wheat.
+            GameObject farm = Level.Farm(world);
+            farm.transform.localPosition = new Vector3(25, groundY, 0);
             GameObject marker = Build.Obj("FarmerTutorial", farm.transform);
             Build.Add<FarmerTutorial>(marker, "visibilityExtents", 2f);
-            Level.WorldButton<FarmerHigher>("FarmerHigher", farm.transform, 2, 0, 2f);
+            TutorialStory("EnableFarmerTutorial", marker);
         }
 
         // An old-style soldier (SoldierAI steered by SoldierHunt to its flag), as the tutorial levels hold it: child 0 is
@@ -289,8 +315,6 @@ namespace Host
         [Scene("Demo Soldier Tutorial")]
         static void SoldierTutorialDemo(string sceneName)
         {
-            // Arriving from the story, whose FadingCanvas enabled the soldier tutorial before loading the level.
-            SoldierTutorial.enableTutorial = true;
             Level.Layout l = Level.Plain(sceneName);
             Transform world = l.world.transform;
             Object.DestroyImmediate(GameObject.Find("RandomBunnySpawner"));
@@ -307,6 +331,7 @@ namespace Host
             Build.Sprite(arrows);
             SoldierTutorial tutorial = Build.Add<SoldierTutorial>(Build.Obj("SoldierTutorial"), "arrows", arrows);
             Build.On(tutorial.tutorialStart, narrator, "PlayLineNumber", 0);
+            TutorialStory("EnableSoldierTutorial", tutorial.gameObject);
 
             // The movement tutorial follows once the upgrade line is over (the highlight has put the flag back by then).
             GameObject ghost = Build.Obj("GhostFlag", world);
@@ -367,13 +392,7 @@ namespace Host
             // The story's fade from black (it opens the narration) and the voiced subtitles the camera's arrival starts,
             // the first one's end playing the second.
             LineQueue narrator = Narrator("Narrator", Lines("Long ago, the bunnies came."));
-            GameObject fadeRoot = Build.Obj("FadeRoot");
-            GameObject fade = Build.Obj("Fade", fadeRoot.transform);
-            fade.AddComponent<Canvas>();
-            fade.AddComponent<CanvasGroup>();
-            FadingCanvas.FadeSession fromBlack = new FadingCanvas.FadeSession { timeToFade = 1, targetAlpha = 0, OnReach = new UnityEngine.Events.UnityEvent() };
-            Build.On(fromBlack.OnReach, narrator, "PlayLineNumber", 0);
-            Build.Add<FadingCanvas>(fade, "fadeSessions", new List<FadingCanvas.FadeSession> { fromBlack });
+            Build.On(StoryFade(out _).OnReach, narrator, "PlayLineNumber", 0);
             GameObject voices = Build.Obj("AudioCinematics");
             AudioCinematicsSystem.CinematicAudioEvent first = Voice("first", "The castle stands alone.");
             AudioCinematicsSystem.CinematicAudioEvent second = Voice("second", "Only its soldiers can save it.");
@@ -423,6 +442,8 @@ namespace Host
 
             GameObject cycle = Build.Obj("DayNightCycle");
             Build.Add<SkirmishDayNightCycle>(cycle, "dayLength", 12f, "nightLength", 6f, "daySpawnScale", AnimationCurve.Linear(0, 1, 1, 1));
+            // The hour of the cycle turns the sky and the world's tint.
+            cycle.AddComponent<DayNightControl>();
             Build.Obj("GraphDataTracker").AddComponent<GraphDataTracker>();
 
             // A windmill slot (bought with gold) and one that starts with its windmill, with the purchase buttons
@@ -462,7 +483,8 @@ namespace Host
     
         // ---------------------------------------------------------------- edit-mode tools (J32)
         // A level as the editor holds it while being laid out (run with --edit: Application.isPlaying false): a tile
-        // group whose "tile up" box is ticked, sprites whose depth follows their height, and an editor-only event.
+        // group whose "tile up" box is ticked, sprites whose depth follows their height, an editor-only event, the
+        // background's scenery and a pair of portals.
         [Scene("Demo Editor")]
         static void Editor()
         {
@@ -484,6 +506,12 @@ namespace Host
             marker.SetActive(false);
             Build.On(Build.Add<EventOnEditor>(Build.Obj("EditorEvent")).onEditor, marker, "SetActive", true);
 
+            // The background manager (its children shown) with hills it spreads 40 apart along the editor's range.
+            GameObject background = Build.Obj("BackgroundManager");
+            Build.Add<BackgroundManager>(background, "seed", 7);
+            Build.Add<BackgroundElements>(Build.Obj("Hills", background.transform, 0, -3, 0), "sprites", new[] { Resources.Load<Sprite>("BGStuff/Hill") },
+                "seed", 3, "distanceBetweenObjects", 40f);
+
             // A pair of local portals whose pieces the portal manager lays out live from its inspector values
             // (width 5: borders at x -2.6/2.6 scaled 0.2, back border 5.4 wide).
             GameObject portals = Build.Obj("Portals", null, 10, 0, 0);
@@ -495,7 +523,9 @@ namespace Host
             GameObject holder = Build.Obj(name, parent, 0, y, 0);
             GameObject portal = Build.Obj("Portal", holder.transform);
             Build.Box(portal, 1, 1, true);
-            PortalManager.PortalSettings p = new PortalManager.PortalSettings { portal = portal.AddComponent<MeshRenderer>() };
+            // The portal's particles, whose trail material the play-time setup picks.
+            Build.Obj("Particles", portal.transform).AddComponent<ParticleSystemRenderer>();
+            PortalManager.PortalSettings p = new PortalManager.PortalSettings { portalHolder = holder.AddComponent<LocalPortalHolder>(), portal = portal.AddComponent<MeshRenderer>() };
             p.leftBorder = Build.Sprite(Build.Obj("LeftBorder", holder.transform));
             p.rightBorder = Build.Sprite(Build.Obj("RightBorder", holder.transform));
             p.backBorder = Build.Sprite(Build.Obj("BackBorder", holder.transform));

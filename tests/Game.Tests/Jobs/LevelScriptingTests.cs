@@ -20,7 +20,8 @@ namespace Game.Tests.Jobs
         }
 
         // J18: the waves start on time (a child without WaveSettings passes at once), the last wave's end line is
-        // said and the level is won; the timed event and the camera bound fire once; the timer person drops its bunnies.
+        // said and the level is won; the timed event and the camera bound fire once; the timer person drops its bunnies
+        // into the drop event's area.
         [Fact]
         public void WavesComeOnTimeAndEndTheLevel()
         {
@@ -38,6 +39,7 @@ namespace Game.Tests.Jobs
             Assert.True(Find("Wave 2").activeSelf);
             // The spawn invoker's 4 (once, at 3 s) and the timer person's 5.
             Assert.Equal(bunnies + 4 + 5, BunnyManager.numberOfBunniesOfAllTypes);
+            Assert.True(Find("DropFlag").activeSelf);
             Assert.True(PlayerScript.inGame);
             GameRun.Script("3 quit");
             Assert.Equal("The waves are over.", StoryTeller.text.text);
@@ -185,11 +187,13 @@ namespace Game.Tests.Jobs
             Assert.Equal(-20f, CameraScript.instance.xPosition, 0);
         }
 
-        // J20: the farmer tutorial freezes the game with the button highlighted and the line shown once the camera
-        // sees its marker; Next ends the line and the game resumes.
+        // J20: the story's fading canvas switches the farmer tutorial on (a new program starts with it off); the tutorial
+        // freezes the game with the button highlighted and the line shown once the camera sees its marker; Next ends the
+        // line and the game resumes; a farmer bought at the farm harvests its wheat.
         [Fact]
         public void FarmerTutorialFreezesAndResumes()
         {
+            FarmerTutorial.enableTutorial = false;
             GameRun.Start("Demo Farmer Tutorial");
             GameRun.Script("0.2 key Return\n0.3 down D\n1.3 up D\n1.5 quit");
             Assert.Equal(0f, Time.timeScale);
@@ -199,6 +203,10 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.5 press NextButton\n1 quit");
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(StoryTeller.subtitles);
+            GameRun.Script("0.1 click 25 -1.92\n0.2 quit");
+            float afterBuying = PlayerScript.currentGold;
+            GameRun.Script("4 quit");
+            Assert.True(PlayerScript.currentGold > afterBuying, "gold " + PlayerScript.currentGold);
         }
 
         // The cinematic moves the camera to its end point, then the dialogue types its lines in order; holding the
@@ -220,12 +228,14 @@ namespace Game.Tests.Jobs
             Assert.True(DialogueCanvas.instance == null);
         }
 
-        // The old soldier tutorial freezes the game with the soldier's flag highlighted once it is in view; the end of
-        // its line resumes the game and starts the movement tutorial, whose ghost flag goes when the flag is dragged.
+        // The old soldier tutorial (switched on by the story's fading canvas) freezes the game with the soldier's flag
+        // highlighted once it is in view; the end of its line resumes the game and starts the movement tutorial, whose
+        // ghost flag goes when the flag is dragged.
         // The story's subtitles follow the camera's arrival in order.
         [Fact]
         public void SoldierTutorialFreezesResumesAndSubtitlesFollowInOrder()
         {
+            SoldierTutorial.enableTutorial = false;
             GameRun.Start("Demo Soldier Tutorial");
             GameRun.Script("0.2 key Return\n0.3 down D\n1.3 up D\n1.5 quit");
             Assert.Equal(0f, Time.timeScale);
@@ -266,8 +276,9 @@ namespace Game.Tests.Jobs
         }
 
         // J24: a windmill is bought (70 G); a gold depot bought from its buttons (40 G) is placed inside its base, a
-        // second one placed outside every base is refused and its gold returned; the day clock passes a night into
-        // day 1, both towers launch bunnies, the miner cow brings the mine's gold to a depot; the tracker samples.
+        // second one placed outside every base is refused and its gold returned; the day clock passes a night (its sky
+        // dark) into day 1 (the world's tint light), both towers launch bunnies, the miner cow brings the mine's gold to
+        // a depot; the tracker samples.
         [Fact]
         public void SkirmishBaseBuildsAndRuns()
         {
@@ -281,6 +292,8 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.2 key Return\n0.4 click -15 -1.42\n0.5 quit");
             Assert.Equal(80f, PlayerScript.currentGold);
             Assert.Equal(2, SkirmishHomeBase.instances.Count);
+            // The cycle starts at midnight: a night sky.
+            Assert.True(Camera.main.backgroundColor.b < 0.3f, "sky " + Camera.main.backgroundColor);
             GameRun.Script("0.1 click -17 -0.92\n0.3 click -17 -3.42\n0.5 click -17 -0.92\n0.7 click -25 -3.42\n0.9 click -25 -3.42\n1 quit");
             Assert.Equal(40f, PlayerScript.currentGold);
             SkirmishHomeBase bought = SkirmishHomeBase.instances.Find(b => b.transform.position.x == -15f);
@@ -291,13 +304,15 @@ namespace Game.Tests.Jobs
             GameRun.Script("12 quit");
             Assert.True(PlayerScript.currentGold >= 40f + MinerCow.maxGoldPerTrip, "gold " + PlayerScript.currentGold);
             Assert.True(SkirmishDayNightCycle.dayNum > day);
+            Assert.True(DayNightControl.currentTint.r > 0.7f, "tint " + DayNightControl.currentTint);
             Assert.True(Object.FindObjectOfType<EnemySpawningTower>().spawnTypes[0].spawnedSoFar > 0);
             Assert.True(Object.FindObjectOfType<EnemyWaveSpawningTower>().currentDayWave.toSpawn[0].spawnedSoFar > 0);
             Assert.True(GraphDataTracker.timeStamps.Count >= 10);
         }
 
-        // J32: in edit mode the tile group snaps its children to tile centres once, the depth follows the height and
-        // the editor-only event fires; while playing the tile group does nothing.
+        // J32: in edit mode the tile group snaps its children to tile centres once, the depth follows the height, the
+        // background manager lays out its scenery; while playing the tile group does nothing, the editor-only event
+        // fires and the portal manager sets the portals up for play and removes itself.
         [Fact]
         public void EditModeBuildersAct()
         {
@@ -312,6 +327,7 @@ namespace Game.Tests.Jobs
                 Assert.False(Object.FindObjectOfType<TileManager>().tileUp);
                 Assert.Equal(Mathf.Lerp(-1.5f, 1.5f, 1500f / 2000f), Find("Tree").transform.position.z, 3);
                 Assert.Null(GameObject.Find("EditorMarker")); // EventOnEditor is no edit-mode script
+                Assert.True(Find("Hills").transform.childCount > 0);
 
                 // Playing in the editor: the tile group leaves its tiles, the editor-only event fires.
                 UnityEngine.Engine.IsPlaying = true;
@@ -319,6 +335,8 @@ namespace Game.Tests.Jobs
                 GameRun.Script("0.2 quit");
                 Assert.Equal(new Vector3(2.7f, 0.2f, 0), Find("Tile A").transform.localPosition);
                 Assert.True(Find("EditorMarker").activeSelf);
+                Assert.Null(Object.FindObjectOfType<PortalManager>());
+                Assert.NotNull(Find("Portal1").GetComponent<ShrinkOnDeath>());
             }
             finally
             {
