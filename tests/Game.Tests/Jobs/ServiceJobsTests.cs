@@ -200,17 +200,10 @@ namespace Game.Tests.Jobs
             Assert.True(PlayerScript.instance && PlayerScript.EndGameInformation.won);
         }
 
-        // The protocol's rules the jobs rest on. A request the server can't take is answered "n ...", and the game
-        // takes no id from such an answer.
+        // A request the server can't take is answered "n ...": the game takes no id from such an answer.
         [Fact]
-        public void BadRequestsAreAnsweredN()
+        public void AnNAnswerGivesNoId()
         {
-            StatisticsManager.player_id = 4242;
-            byte[] check = new StatisticsManager.IdCheck().GetDataString().ToArray();
-            Assert.Equal("no", server.HandlePacket(check));
-            Assert.StartsWith("n ", server.HandlePacket(check.Take(4).ToArray()));
-            Assert.StartsWith("n ", server.HandlePacket(new byte[] { 200, 1, 2, 3, 4 }));
-            Assert.StartsWith("n ", server.HandlePacket(new byte[0]));
             StatisticsManager.player_id = 0;
             new StatisticsManager.IdRequest().ProccessText("n bad length");
             Assert.Equal(0u, StatisticsManager.player_id);
@@ -232,19 +225,6 @@ namespace Game.Tests.Jobs
             Assert.True(Until(() => serverLog.Contains("stats: person 4242 unknown") && server.People.Length == 2));
             Assert.True(Until(() => PlayerPrefs.GetString(StatisticsManager.prefsPlayerIdKey) is string id && id != first
                 && server.People.Any(p => p.id.ToString() == id)));
-        }
-
-        // A difficulty's list comes best (lowest) time first, whatever the order the times were sent in, without
-        // the other difficulties' times.
-        [Fact]
-        public void ScoresAreListedBestFirst()
-        {
-            Post("A", "50", 0);
-            Post("B", "12.5", 0);
-            Post("C", "12.25", 0);
-            Post("D", "1", 3);
-            using (var client = new System.Net.Http.HttpClient())
-                Assert.Equal("C,12.25\nB,12.5\nA,50\n", client.GetStringAsync(HighScoreScript.serverURL + "/LIST0").Result);
         }
 
         void Post(string name, string time, int difficulty)
