@@ -71,9 +71,11 @@ public class witchcontroler : MonoBehaviour
 
 			GiantController giantController = giantmoment.GetComponent<GiantController>();
 			giantController.instantiated = true;
-			giantController.StartFlyingTowardsFountainImmediate();
 			giantmoment.transform.parent = objectWithFountain.transform;
 			giantController.giantFountains = giantFountains;
+			// Started before it floats, so its animation keeps it at the end of the flight instead of destroying it.
+			giantController.Start();
+			giantController.StartFlyingTowardsFountainImmediate();
 			giantController.transform.SetX(localSpawnGiant.transform.position.x);
 			giantController.damageToFountainPerAttack = 100;
 

@@ -18,8 +18,9 @@ namespace Host
         static Dictionary<string, object> placed = new Dictionary<string, object>();
 
         // ---------------------------------------------------------------- upgrades and artillery (J14)
-        // The castle's soldier button buys soldiers whose flags carry the upgrade button (SoldierUpgrader); a catapult
-        // placed left of the castle fires a bomb at its flag when its flag's button is pressed (CatapultFire).
+        // The castle's soldier button buys soldiers whose flags carry the upgrade button (SoldierUpgrader; the archers' and
+        // carrot people's carry theirs); a catapult placed left of the castle, and a cannon left of it, fire a bomb at
+        // their flag when its flag's button is pressed (CatapultFire).
         [Scene("Demo Upgrades")]
         static void Upgrades(string sceneName)
         {
@@ -36,6 +37,16 @@ namespace Host
             Build.Add<Catapult>(catapult, "launchAngle", 70f, "carrier", carrier.transform, "catapultPoint", point.transform,
                 "accelerationCurve", new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 10, 0)));
             Build.Add<CatapultFire>(catapult, "cost", 50);
+            // A cannon behind it on its stand (BulletCannon, which turns the stand to face its flag): its flag's button
+            // fires a ball at the flag, and the button's animation runs over the ball's flight (CannonButtonUpgrader).
+            GameObject stand = Build.Obj("CannonStand", world, -14, groundY, 0);
+            GameObject cannon = Build.Obj("Cannon", stand.transform);
+            Build.Sprite(cannon);
+            Build.Add<OneTimeAnimation>(cannon, "animationParts", Build.Frames("Units/Catapult/CannonFire", 4, 0.1f), "playOnStart", false, "destroyOnEnd", false);
+            Build.Add<FlagManager>(cannon, "type", FlagManager.FlagType.Catapult);
+            GameObject firePoint = Build.Obj("FirePoint", cannon.transform, 0, 1, 0);
+            Build.Add<BulletCannon>(cannon, "firePoint", firePoint.transform, "cannonMirrorPoint", stand.transform);
+            Build.Add<CatapultFire>(cannon, "cost", 50);
 
             // The chobo (J11) right of the castle.
             Chobo(world, 6);
@@ -81,6 +92,9 @@ namespace Host
                 princess.AddComponent<JumpAttractor>().enabled = false;
                 Build.Add<EscortUnit>(princess, "escortArea", escortArea, "width", 0.5f);
                 Build.Set(escortArea, "escortUnit", princess.GetComponent<EscortUnit>());
+                // The castle's escort button buys another princess by the castle: a copy of this one, which holds the
+                // level's escort area (the copy becomes the area's escort unit).
+                Level.UnitButton<EscortPersonHigher>(l.castle, "EscortPersonHigher", 2.5f, "SoldierCost", 40f, "soldier", princess);
                 if (sceneName == "Demo Shaman")
                 {
                     // The shaman boss (J17) flies to the princess and fires bunnies at her in growing waves.
@@ -325,12 +339,12 @@ namespace Host
             Build.Add<UnitMovement>(witch, "speed", 4f);
             Build.Box(witch, 1, 2, true);
             Build.Add<witchhealth>(witch, "health", 20f);
-            WitchControl witchControl = Build.Add<WitchControl>(witch, "angerVariables", new WitchControl.AngerVariables { angerArea = new Bound1D(10, 14), hiddenArea = 25 },
+            Build.Add<WitchControl>(witch, "angerVariables", new WitchControl.AngerVariables { angerArea = new Bound1D(10, 14), hiddenArea = 25 },
                 "shopOwner", shopOwner);
             GameObject spawn = Build.Obj("GiantSpawningPoint", park.transform, 20, groundY + 4, 0);
-            Build.Add<WitchGiantSpawning>(Build.Obj("WitchGiantSpawning", park.transform), "witch", witchControl, "shopOwner", shopOwner,
-                "spawningPoint", spawn.transform, "fountains", new List<GiantFountain> { giantFountain }, "timeBeforeFirstAttack", 6f,
-                "timeBetweenGiantSpawns", 60f, "spawningPoints", new Transform[0]);
+            // The witch's giant spawner puts its giants in the park beside the fountain, so they outlive it and end the level.
+            Build.Add<witchcontroler>(witch, "timeBeforeStart", 6f, "secondsBetweenGiants", 60f, "localSpawnGiant", spawn, "objectWithFountain", park,
+                "witch", witch, "giantFountains", new List<GiantFountain> { giantFountain });
         }
 
         // The wizard: his books fly out one by one and circle him; a hit (here from a bought soldier) only makes him

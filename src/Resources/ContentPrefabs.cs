@@ -80,15 +80,19 @@ namespace Builders
                 root.AddComponent<Rigidbody2D>();
             });
 
-            // What is left of an eaten princess (EatableCarrotPerson.Eat with the queen death animation): a body dropping to the ground.
-            Engine.RegisterPrefab("Units/EscortPerson/QueenCorpse", root =>
+            // What is left of an eaten princess or carrot person (EatableCarrotPerson.Eat with the queen or carrot death
+            // animation): a body dropping to the ground.
+            foreach (string unit in new[] { "Units/EscortPerson/Queen", "Units/CarrotPerson/Carrot" })
             {
-                Build.Sprite(root, "Units/EscortPerson/QueenCorpse");
-                Build.Add<GroundDropAnimation>(root, "animationParts", Frames("Units/EscortPerson/QueenDeath", 6));
-            });
+                Engine.RegisterPrefab(unit + "Corpse", root =>
+                {
+                    Build.Sprite(root, unit + "Corpse");
+                    Build.Add<GroundDropAnimation>(root, "animationParts", Frames(unit + "Death", 6));
+                });
+            }
 
             // The dome showing which of a two-level stage is active (MultiLevelController.Start makes one when the level has none):
-            // its two sides, the orbiting planets and the display (which hides itself on waking).
+            // its two sides, the orbiting planets and the display (which hides itself on waking) with its material.
             Engine.RegisterPrefab("Structures/Switch/SwitchDome", root =>
             {
                 GameObject side1 = Build.Obj("Side1", root.transform);
@@ -99,8 +103,9 @@ namespace Builders
                 Build.Sprite(planet);
                 Build.Add<SwitchDomeOrbs>(Build.Obj("Orbs", root.transform), "planets", new[] { new SwitchDomeOrbs.Planet { planet = planet } });
                 GameObject display = Build.Obj("Display", root.transform);
-                Build.Sprite(display);
-                display.AddComponent<SwitchDomeDisplay>();
+                SpriteRenderer displayRend = Build.Sprite(display);
+                displayRend.sharedMaterial = Resources.Load<Material>("Materials/SwitchDomeDisplay");
+                Build.Add<SwitchDomeDisplay>(display, "mat", displayRend.sharedMaterial, "spriteRend", displayRend);
                 Build.Add<SwitchDome>(root, "side1", side1, "side2", side2);
             });
 
@@ -111,7 +116,7 @@ namespace Builders
                 Build.Sprite(root, "Units/Giant/Giant");
                 Rigidbody2D body = root.AddComponent<Rigidbody2D>();
                 body.bodyType = RigidbodyType2D.Kinematic;
-                Build.Box(root, 4, 8);
+                Build.Box(root, 4, 8, true);   // bunnies hop into it and eat it (EatableObject.OnTriggerStay2D)
                 Build.Add<GiantSurroundCandy>(root, "candySprites", Resources.LoadAll<Sprite>("Units/Giant/Candy"));
                 root.AddComponent<GiantHealth>();
                 Build.Add<GiantController>(root, "walkingAnimation", Frames("Units/Giant/Walk", 8),
@@ -120,6 +125,20 @@ namespace Builders
                     "stopFloatingAnimation", Frames("Units/Giant/StopFloat", 8), "attackAnimCurve", AnimationCurve.EaseInOut(0, 0, 1, 0),
                     "floatYPos", 2f);
             });
+
+            // The sweets a giant drops as it is eaten and when it melts (GiantHealth.CreateCandy), thrown up and shrunk away.
+            for (int i = 0; i < 3; i++)
+            {
+                Engine.RegisterPrefab("Units/Giant/Sweets/Sweet" + i, root =>
+                {
+                    Build.Sprite(root);
+                    root.AddComponent<Rigidbody2D>();
+                    root.AddComponent<CircleCollider2D>().radius = 0.25f;
+                });
+            }
+            // What shrinks a sweet away: the sweet is put under it, it shrinks over 0.9 s and is destroyed with it.
+            Engine.RegisterPrefab("Structures/Portal/GeneralStuff/ShrinkAndDestroy", root =>
+                Build.Add<ShrinkAndDestroy>(root, "animCurve", AnimationCurve.Linear(0, 1, 1, 0)));
 
             // What a fountain looks like (GiantFountain.Start), and the fireflies that fly off it when hit.
             Engine.RegisterPrefab("Units/Giant/FountainVisualsPrefab", root => Build.Sprite(root, "Units/Giant/Fountain"));

@@ -58,6 +58,12 @@ namespace Builders
                     }
                     else if (path == "Units/Builder/BuilderFlag")
                         upgrade.AddComponent<Game.AI.Upgrades.BuilderUpgraderButton>();
+                    else if (path == "Units/Catapult/CatapultFlag")
+                    {
+                        // The artillery's fire button: its own animation runs over the flight of a cannon's ball.
+                        Build.Add<OneTimeAnimation>(upgrade, "animationParts", Build.Frames("Sprites/MainUI/CannonButton", 6, 0.1f), "playOnStart", false, "destroyOnEnd", false);
+                        Build.Add<CannonButtonUpgrader>(upgrade, "doUpgradeAnimation", false);
+                    }
                     else
                         Build.Add<Game.AI.Upgrades.ButtonUpgrader>(upgrade, "firstBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.swordBoost,
                             "secondBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.speedBoost);
@@ -101,6 +107,10 @@ namespace Builders
                 ArcherAttackScript archer = Build.Add<ArcherAttackScript>(root, "bowOffset", new Vector3(0.3f, 0.7f, 0),
                     "arrow", Resources.Load<GameObject>("Units/Archer/Arrow"));
                 Build.On(shoot.onTimeReach.onTimeReach, archer, "Fire");
+                // Its flag's upgrade button buys these two steps.
+                Build.Add<Game.AI.Upgrades.ArcherUpgrader>(root, "upgrades", new[] {
+                    new Game.AI.Upgrades.ArcherUpgrader.ArcherUpgrade { cost = 40, increaseInSpeed = 0.5f, increaseInNumberOfArrows = 1, decreaseInTimeBetweenAttacks = 0.2f },
+                    new Game.AI.Upgrades.ArcherUpgrader.ArcherUpgrade { cost = 80, increaseInSpeed = 0.5f, increaseInNumberOfArrows = 1, decreaseInTimeBetweenAttacks = 0.2f } });
             });
 
             // The arrow: a body flying under gravity that sticks in what it hits and damages it (layer 24: the level's
@@ -115,7 +125,8 @@ namespace Builders
             });
 
             // The carrot person: walks to its flag; bunnies are drawn to it (JumpAttractor) and hop more often near it
-            // (JumpInducer); they can eat it (UnitHealth).
+            // (JumpInducer); they can attack it (UnitHealth) and eat it (EatableCarrotPerson, its health the flag's
+            // upgrade button raises with the rest).
             Engine.RegisterPrefab("Units/CarrotPerson/CarrotMan", root =>
             {
                 UnitBody(root, FlagManager.FlagType.CarrotPerson);
@@ -127,6 +138,10 @@ namespace Builders
                 root.AddComponent<UnitHealth>();
                 Build.Add<JumpAttractor>(root, "intialAttraction", 0.5f, "distanceForDropOff", 1f, "dropOff", 0.028f);
                 Build.Add<JumpInducer>(root, "intialJumpEffect", -2f, "distanceForDropOff", 1f, "dropOff", 0.2f);
+                Build.Add<EatableCarrotPerson>(root, "maxHealth", 20f);
+                Build.Add<CarrotUpgrader>(root, "upgrades", new[] {
+                    new CarrotUpgrader.CarrotUpgrades { cost = 20, increaseInSpeed = 0.5f, increaseInHealth = 10f, increaseInRangeBeforeDropOff = 0.5f },
+                    new CarrotUpgrader.CarrotUpgrades { cost = 40, increaseInSpeed = 0.5f, increaseInHealth = 10f, increaseInRangeBeforeDropOff = 0.5f } });
             });
 
             // The ground range shown around a flag: two end markers and the stretch between them.

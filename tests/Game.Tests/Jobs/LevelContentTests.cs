@@ -63,6 +63,31 @@ namespace Game.Tests.Jobs
             Assert.True(top > Host.Level.groundY + 1f, "thrown to " + top);
         }
 
+        // J14: the archer's and the carrot person's flag buttons buy their upgrades (more arrows; more health); the
+        // cannon's flag button fires a ball at its flag and runs its own animation over the ball's flight.
+        [Fact]
+        public void ArcherCarrotAndCannonButtons()
+        {
+            Start("Demo Upgrades");
+            BunnyManager.KillAll();
+            PlayerScript.instance.winOnBunniesKilled = false;
+            GameRun.Script("0.5 key Return\n1 click -0.5 -2.92\n2.5 click 0.9 -3.82\n3 drag 0 -4.2 4 -4.2\n3.5 click 0.5 -2.92\n5 click 0.9 -3.82\n" +
+                "5.5 drag -14 -4.2 -18 -4.2\n6.7 click -17.3 -3.82\n6.8 quit");
+            ArcherUpgrader archer = Object.FindObjectOfType<ArcherUpgrader>();
+            Assert.Equal(1, archer.level);
+            Assert.Equal(2, archer.archerAttackScript.numberOfArrows);
+            CarrotUpgrader carrot = Object.FindObjectOfType<CarrotUpgrader>();
+            Assert.Equal(1, carrot.level);
+            Assert.Equal(30f, carrot.carrotPerson.maxHealth);
+            Assert.Equal(200f - 30 - 40 - 15 - 20 - 50, PlayerScript.currentGold);
+            BulletCannon cannon = Object.FindObjectOfType<BulletCannon>();
+            Assert.True(((CannonButtonUpgrader)cannon.flagManager.flag.buttonUpgrader).oneTimeAnimation.isPlaying);
+            Bomb bomb = Object.FindObjectOfType<Bomb>();
+            for (int i = 0; i < 600 && bomb; i++)
+                UnityEngine.Engine.Step();
+            Assert.InRange(Object.FindObjectOfType<ExplosionAnimation>().transform.position.x, -22f, -16f);
+        }
+
         // J15: the princess dropped short of the escort area waits; dropped by it she walks in and the level is won.
         [Fact]
         public void EscortedPrincessWinsTheLevel()
@@ -74,6 +99,23 @@ namespace Game.Tests.Jobs
             Assert.False(PlayerScript.inGame);
             Assert.Equal(PlayerScript.GameEndReason.QueenArrived, PlayerScript.EndGameInformation.endReason);
             Assert.True(PlayerScript.EndGameInformation.won);
+        }
+
+        // J9/J15: the castle's escort button buys a princess by the castle (a copy of the level's, 40 gold); the escort
+        // area now waits for her, and dropped by it she walks in and wins the level.
+        [Fact]
+        public void BoughtPrincessIsTheOneEscorted()
+        {
+            Start("Demo Escort");
+            GameRun.Script("0.5 key Return\n1 click 2.5 -2.92\n1.5 quit");
+            Assert.Equal(100f - 40f, PlayerScript.currentGold);
+            Assert.Equal(1, EscortPersonHigher.numberOfEscortPeople);
+            EscortUnit bought = Object.FindObjectOfType<EscortArea>().escortUnit;
+            Assert.Equal("Princess(Clone)", bought.name);
+            Vector3 flag = bought.GetComponent<FlagManager>().flag.transform.position;
+            GameRun.Script(string.Format(System.Globalization.CultureInfo.InvariantCulture, "0.5 drag {0} -4.2 19 -4.2\n10 quit", flag.x));
+            Assert.False(PlayerScript.inGame);
+            Assert.Equal(PlayerScript.GameEndReason.QueenArrived, PlayerScript.EndGameInformation.endReason);
         }
 
         // The other objectives end their levels with their own reason: the calf reaching its mother wins, NomNom
@@ -222,9 +264,10 @@ namespace Game.Tests.Jobs
             Assert.Equal(PlayerScript.GameEndReason.GiantFountainDestroyed, PlayerScript.EndGameInformation.endReason);
         }
 
-        // J17: before the first giant the witch walks into her anger area and casts; then a boss giant floats in.
+        // J17: before the first giant the witch walks into her anger area and casts; then a boss giant floats in (her
+        // witchcontroler spawns it in the park), stomps the fountain and, with no fountain left, the level is lost.
         [Fact]
-        public void WitchCastsAndAGiantFloatsIn()
+        public void WitchCastsAndAGiantFloatsInAndStompsTheFountain()
         {
             Start("Demo Witch");
             GameRun.Script("0.5 key Return\n3.5 quit");
@@ -237,6 +280,26 @@ namespace Game.Tests.Jobs
             GameRun.Script("1.5 quit");
             GiantHealth giant = Assert.Single(Object.FindObjectsOfType<GiantHealth>());
             Assert.True(giant.boss);
+            GameRun.Script("12 quit");
+            Assert.False(PlayerScript.inGame);
+            Assert.Equal(PlayerScript.GameEndReason.GiantFountainDestroyed, PlayerScript.EndGameInformation.endReason);
+        }
+
+        // J17: bunnies hop into the giant and eat it: it drops sweets as it goes and melts into more, and the last giant's
+        // death wins the level.
+        [Fact]
+        public void GiantEatenByBunniesMeltsIntoSweets()
+        {
+            Start("Demo Bosses");
+            GameRun.Script("0.5 key Return\n1 quit");
+            float x = GameObject.Find("GiantPrefab(Clone)").transform.position.x;
+            for (int i = 0; i < 200; i++)
+                BunnyManager.SpawnNew(new Vector2(x + (i % 7 - 3) * 0.3f, Host.Level.groundY + 0.3f));
+            GameRun.Script("4 quit");
+            Assert.Empty(Object.FindObjectsOfType<GiantHealth>());
+            Assert.Contains(Object.FindObjectsOfType<Rigidbody2D>(), b => b.name.StartsWith("Sweet"));
+            Assert.Equal(PlayerScript.GameEndReason.KilledAllBunnies, PlayerScript.EndGameInformation.endReason);
+            Assert.True(PlayerScript.EndGameInformation.won);
         }
 
         // J17: the wizard's books fly out one by one around him; a soldier's hit makes him vanish upwards with them.
