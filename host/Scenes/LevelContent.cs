@@ -50,6 +50,10 @@ namespace Host
 
             // The chobo (J11) right of the castle.
             Chobo(world, 6);
+            // A pit right of it narrower than a builder's block is tall (J11): a block dropped on it lies across it as a bridge.
+            GameObject pit = Build.Obj("Pit", world, 12, groundY, 0);
+            pit.transform.localScale = new Vector3(2, 1, 1);
+            pit.AddComponent<Pit>();
         }
 
         // The chobo (BunnyMover): its flag's grab button swallows the bunnies near it, the release button spits them

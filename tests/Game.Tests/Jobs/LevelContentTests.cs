@@ -88,6 +88,23 @@ namespace Game.Tests.Jobs
             Assert.InRange(Object.FindObjectOfType<ExplosionAnimation>().transform.position.x, -22f, -16f);
         }
 
+        // J11: a builder's block dropped on a pit narrower than the block is tall lies across it as a bridge (its
+        // pieces on the default layer units walk on), and the pit stops acting as one while it stands.
+        [Fact]
+        public void BlockDroppedOnANarrowPitBecomesABridge()
+        {
+            Start("Demo Upgrades");
+            GameRun.Script("0.5 key Return\n1 click 1.5 -2.92\n3 quit");
+            Vector3 button = Object.FindObjectOfType<BuilderUpgraderButton>().transform.position;
+            GameRun.Script(string.Format(System.Globalization.CultureInfo.InvariantCulture, "0.1 drag {0} {1} 12 -4\n3 quit", button.x, button.y));
+            BuilderBlock block = Object.FindObjectOfType<BuilderBlock>();
+            Pit pit = Find<Pit>("Pit");
+            Assert.Same(pit, block.pit);
+            Assert.Equal(12f, block.transform.position.x, 1);
+            Assert.All(block.blocks, b => Assert.True(b.enabled && b.gameObject.layer == 0));
+            Assert.True(pit.enableAtTime > Time.time);
+        }
+
         // J15: the princess dropped short of the escort area waits; dropped by it she walks in and the level is won.
         [Fact]
         public void EscortedPrincessWinsTheLevel()
@@ -161,7 +178,8 @@ namespace Game.Tests.Jobs
             Assert.True(elevator.position.y > Host.Level.groundY + 3f, elevator.position.y.ToString());
         }
 
-        // J16: Space switches a two-level stage to its other level and back.
+        // J16: Space switches a two-level stage to its other level and back; the switch dome's display takes the
+        // other level's colour.
         [Fact]
         public void SpaceSwitchesTheLevel()
         {
@@ -171,6 +189,7 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.1 key Space\n0.3 quit");
             Assert.Null(GameObject.Find("Level1"));
             Assert.NotNull(GameObject.Find("Level2"));
+            Assert.Equal(new Color(0.2f, 0.1f, 0.3f), SwitchDome.instance.GetComponentInChildren<SwitchDomeDisplay>(true).mat.GetColor("_Color"));
             GameRun.Script("0.1 key Space\n0.3 quit");
             Assert.NotNull(GameObject.Find("Level1"));
         }
