@@ -122,6 +122,9 @@ namespace Host
             GameObject invoker = Build.Obj("SpawnInvoker", world, -30, groundY, 0);
             Build.Add<RandomBunnySpawn>(invoker, "numberOfBunnies", 4, "safeDistance", 2f);
             Build.Add<SpawnInvoker>(invoker, "secondsToSpawn", 3f);
+            // A squad of two grown bunnies with the wheat-eating and soldier-attack dna, one at each end of the level.
+            Build.Add<Game.Spawning.WaveSpawner>(Build.Obj("WaveSpawner", world), "waves", new List<Game.Spawning.WaveSpawner.Wave> {
+                new Game.Spawning.WaveSpawner.Wave { numberOfBunnies = 2, spawnOverTime = 0.5f, timeTillNextWave = 1000 } });
 
             // One-shot events, each showing its flag: a soldier coming out by the castle (and saying a line), the
             // population passing 6, the timer person's drop coming into the area round its drop height (y 12), a crate

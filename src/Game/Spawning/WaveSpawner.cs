@@ -30,12 +30,6 @@ public class WaveSpawner : MonoBehaviour {
     public int numberOfBunniesSpawnedThisWave;
 
     void Start() {
-        // The prefab is static and shared, so it is loaded only by the first spawner that finds it
-        // unset.
-        if (bunnyPrefab == null) {
-            bunnyPrefab = RESOURCE_PREFAB_CONSTANT_PATHS.GetBunny();
-        }
-
         StartWave(waves[0]);
     }
 
@@ -87,9 +81,10 @@ public class WaveSpawner : MonoBehaviour {
 
     public static GameObject GetBunny(int dna = 1) {
 
-        GameObject newSheep = GameObject.Instantiate(bunnyPrefab);
-        newSheep.GetComponent<BunnyAgeHandler>().stage = BunnyStage.Grown;
+        // From the pool: a copy of the prefab would replace itself with a pooled bunny that has no dna (Health.Start).
+        GameObject newSheep = BunnyManager.SpawnNew(Vector2.zero, BunnyStage.Grown).gameObject;
         newSheep.GetComponent<InheritnesManager>().dna = dna;
+        newSheep.GetComponent<InheritnesManager>().IntializeDNA();
 
         return newSheep;
     }

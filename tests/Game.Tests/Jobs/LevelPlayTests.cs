@@ -275,21 +275,17 @@ namespace Game.Tests.Jobs
             Assert.Equal(PlayerScript.GameEndReason.TooManyBunnies, PlayerScript.EndGameInformation.endReason);
         }
 
-        // A grown bunny with the soldier-attack DNA finds a soldier in front of it and lunges (the scan's layer
-        // mask was 0, so it never found one).
+        // The wave spawner's squad ("Demo Waves") has the soldier-attack DNA: such a bunny finds a soldier in front of it
+        // and lunges (the scan's layer mask was 0, so it never found one).
         [Fact]
         public void AttackingBunnyTargetsASoldier()
         {
-            StartLevel();
-            PlayerScript.instance.winOnBunniesKilled = false;
-            GameRun.Script(string.Format(System.Globalization.CultureInfo.InvariantCulture, "0.1 click {0} {1}\n0.5 quit", buyX, buyY));
+            GameRun.Start("Demo Waves");
+            GameRun.Script(Format("0.2 key Return\n0.3 click {0} {1}\n1 quit", buyX, buyY));
             GameObject soldier = Soldiers().Single();
             soldier.GetComponent<SoldierAttackScript>().enabled = false;
-            BunnyManager.KillAll();
-            Health bunny = BunnyManager.SpawnNew(new Vector2(soldier.transform.position.x, -3.9f), BunnyStage.Grown);
-            bunny.ageHandler.inheritanceManager.AddDNA(InheritnesManager.SOLDIER_ATTACK_BIT);
-            bunny.ageHandler.inheritanceManager.IntializeDNA();
-            AttackScript attack = bunny.GetComponent<AttackScript>();
+            AttackScript attack = Object.FindObjectOfType<AttackScript>();
+            attack.GetComponent<Rigidbody2D>().position = new Vector2(soldier.transform.position.x, -3.9f);
             for (int i = 0; i < 6 && !attack.target; i++)
                 GameRun.Script("0.25 quit");
             Assert.Equal(soldier.GetComponent<Collider2D>(), attack.target);
