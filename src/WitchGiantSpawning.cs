@@ -62,7 +62,7 @@ public class WitchGiantSpawning : MonoBehaviour
 			spawn = spawningPoints[giantsSpawned];
 		}
 		GameObject giantMoment = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetGiant();
-		giantMoment.transform.SetParent(fountains[0].transform);
+		giantMoment.transform.SetParent(fountains[0].transform.parent);
 		GiantController newGiant = giantMoment.GetComponent<GiantController>();
 		newGiant.instantiated = true;
 		newGiant.Start();

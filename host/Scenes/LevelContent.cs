@@ -319,7 +319,7 @@ namespace Host
         // The witch: shortly before each giant she walks out to her anger area and casts (the ice-cream man panics);
         // then a giant floats in at the spawning point and goes for the park's fountain. Bunnies that reach her eat her
         // (witchhealth); her death wins the level.
-        [Scene("Demo Witch")]
+        [Scene("Demo Witch", "Demo Witch Spawning")]
         static void WitchLevel(string sceneName)
         {
             Level.Layout l = Level.Plain(sceneName);
@@ -343,12 +343,18 @@ namespace Host
             Build.Add<UnitMovement>(witch, "speed", 4f);
             Build.Box(witch, 1, 2, true);
             Build.Add<witchhealth>(witch, "health", 20f);
-            Build.Add<WitchControl>(witch, "angerVariables", new WitchControl.AngerVariables { angerArea = new Bound1D(10, 14), hiddenArea = 25 },
+            WitchControl witchControl = Build.Add<WitchControl>(witch, "angerVariables", new WitchControl.AngerVariables { angerArea = new Bound1D(10, 14), hiddenArea = 25 },
                 "shopOwner", shopOwner);
             GameObject spawn = Build.Obj("GiantSpawningPoint", park.transform, 20, groundY + 4, 0);
-            // The witch's giant spawner puts its giants in the park beside the fountain, so they outlive it and end the level.
-            Build.Add<witchcontroler>(witch, "timeBeforeStart", 6f, "secondsBetweenGiants", 60f, "localSpawnGiant", spawn, "objectWithFountain", park,
-                "witch", witch, "giantFountains", new List<GiantFountain> { giantFountain });
+            // The witch's giant spawner (in "Demo Witch Spawning" the park's WitchGiantSpawning) puts its giants in the park
+            // beside the fountain, so they outlive it and end the level.
+            if (sceneName == "Demo Witch Spawning")
+                Build.Add<WitchGiantSpawning>(Build.Obj("WitchGiantSpawning", park.transform), "witch", witchControl, "shopOwner", shopOwner,
+                    "spawningPoint", spawn.transform, "fountains", new List<GiantFountain> { giantFountain }, "timeBeforeFirstAttack", 6f,
+                    "timeBetweenGiantSpawns", 60f, "spawningPoints", new Transform[0]);
+            else
+                Build.Add<witchcontroler>(witch, "timeBeforeStart", 6f, "secondsBetweenGiants", 60f, "localSpawnGiant", spawn, "objectWithFountain", park,
+                    "witch", witch, "giantFountains", new List<GiantFountain> { giantFountain });
         }
 
         // The wizard: his books fly out one by one and circle him; a hit (here from a bought soldier) only makes him

@@ -284,11 +284,14 @@ namespace Game.Tests.Jobs
         }
 
         // J17: before the first giant the witch walks into her anger area and casts; then a boss giant floats in (her
-        // witchcontroler spawns it in the park), stomps the fountain and, with no fountain left, the level is lost.
-        [Fact]
-        public void WitchCastsAndAGiantFloatsInAndStompsTheFountain()
+        // witchcontroler, or the park's WitchGiantSpawning, spawns it in the park), stomps the fountain and, with no
+        // fountain left, the level is lost (WitchGiantSpawning's giant does the prefab's damage, witchcontroler's 100).
+        [Theory]
+        [InlineData("Demo Witch", 12)]
+        [InlineData("Demo Witch Spawning", 24)]
+        public void WitchCastsAndAGiantFloatsInAndStompsTheFountain(string scene, int stompSeconds)
         {
-            Start("Demo Witch");
+            Start(scene);
             GameRun.Script("0.5 key Return\n3.5 quit");
             Assert.Empty(Object.FindObjectsOfType<GiantController>());
             // Her spot in the area is random (the level seeds Random from the clock) and she heads home once the giant
@@ -299,7 +302,7 @@ namespace Game.Tests.Jobs
             GameRun.Script("1.5 quit");
             GiantHealth giant = Assert.Single(Object.FindObjectsOfType<GiantHealth>());
             Assert.True(giant.boss);
-            GameRun.Script("12 quit");
+            GameRun.Script(stompSeconds + " quit");
             Assert.False(PlayerScript.inGame);
             Assert.Equal(PlayerScript.GameEndReason.GiantFountainDestroyed, PlayerScript.EndGameInformation.endReason);
         }
