@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine API: the Engine's Instantiate copier (our own host class, not Unity).
 // Built-in (UnityEngine assembly) classes: every instance field not [NonSerialized] is copied. Project classes: only
-// Unity-serialized fields (public or [SerializeField], not static/const/readonly/[NonSerialized], of a serializable type).
+// Unity-serialized fields (public or [SerializeField], not static/const/readonly/[NonSerialized], of a serializable type:
+// no .NET library type other than arrays and List<T>, so no Dictionary).
 // Object references inside the copied tree point at the copies; references outside it are kept. Plain .NET code, not Unity.
 #pragma warning disable SYSLIB0050 // FieldAttributes.NotSerialized is how [NonSerialized] shows
 using System;
@@ -190,8 +191,16 @@ namespace UnityEngine
             }
             if (t.IsPointer || t.IsByRef || typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsGenericParameter) return false;
             if (t.Assembly == s_EngineAssembly) return true;
-            if (t.IsAbstract) return false;
+            if (t.IsAbstract || IsLibraryType(t)) return false;
             return t.IsDefined(typeof(SerializableAttribute), false);
+        }
+
+        // .NET's own types (Dictionary, HashSet, StringBuilder... carry [Serializable]): Unity serializes none of them
+        // beyond the plain values, arrays and List<T>.
+        static bool IsLibraryType(System.Type t)
+        {
+            string name = t.Assembly.GetName().Name;
+            return t.Assembly == typeof(object).Assembly || name == "mscorlib" || name == "netstandard" || name.StartsWith("System.");
         }
 
         static void CopyFields(object src, object dst, CopyContext ctx)

@@ -119,6 +119,22 @@ namespace Game.Tests.Jobs
             Assert.True(elevator.position.y > Host.Level.groundY + 3f, elevator.position.y.ToString());
         }
 
+        // J16: a bunny in one portal comes out of the other and, the pair sharing one cooldown list, stays at that end
+        // for the cooldown instead of being sent straight back.
+        [Fact]
+        public void PortalSendsABunnyToTheOtherEnd()
+        {
+            Start("Demo Devices");
+            GameRun.Script("0.2 key Return\n0.3 quit");
+            Game.AI.Health bunny = Object.FindObjectOfType<BunnyManager>().GetComponentInChildren<Game.AI.Health>();
+            bunny.rigidBod.position = new Vector2(-35, Host.Level.groundY + 0.3f);
+            for (int i = 0; i < 30 && bunny.transform.position.x < 0; i++)
+                UnityEngine.Engine.Step();
+            Assert.InRange(bunny.transform.position.x, 33f, 37f);
+            for (float end = Time.fixedTime + LocalPortal.minTimeBetweenPortaling; Time.fixedTime < end; UnityEngine.Engine.Step())
+                Assert.InRange(bunny.transform.position.x, 33f, 37f);
+        }
+
         // J16: Space switches a two-level stage to its other level and back.
         [Fact]
         public void SpaceSwitchesTheLevel()
