@@ -52,6 +52,7 @@ namespace Host
                 case "type": Engine.Type(rest); break;
                 case "click": Click(Number(args[0]), Number(args[1])); break;
                 case "drag": Drag(Number(args[0]), Number(args[1]), Number(args[2]), Number(args[3])); break;
+                case "wheel": Wheel(Number(args[0])); break;
                 case "press": Press(rest); break;
                 case "slide": Control<Slider>(args[0]).value = Number(args[1]); break;
                 case "enter": Enter(rest); break;
@@ -90,6 +91,16 @@ namespace Host
             for (int i = 1; i <= 10; i++)
                 MoveTo(Mathf.Lerp(x1, x2, i / 10f), Mathf.Lerp(y1, y2, i / 10f));
             Engine.MouseUp(0);
+            Engine.Step();
+        }
+
+        // The scroll delta of one frame (Input.mouseScrollDelta, the "Mouse ScrollWheel" axis), given on the next frame
+        // with a physics step, so that what reads it in FixedUpdate (the camera) sees it too.
+        static void Wheel(float delta)
+        {
+            while (Time.timeScale > 0 && Time.fixedTime + Time.fixedDeltaTime > Time.time + Engine.FrameDeltaTime * Time.timeScale + 1e-6f)
+                Engine.Step();
+            Engine.Scroll(delta);
             Engine.Step();
         }
 

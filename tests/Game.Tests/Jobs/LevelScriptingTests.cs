@@ -132,14 +132,10 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.2 key Return\n0.3 quit");
             UnityEngine.Engine.MouseMove(new Vector3(640, 360));
             float x = CameraScript.instance.xPosition;
-            // The camera moves in FixedUpdate: a wheel turn over some frames.
-            for (int i = 0; i < 10; i++)
-            {
-                UnityEngine.Engine.Scroll(0.1f);
-                UnityEngine.Engine.Step();
-            }
+            // The camera moves in FixedUpdate: one wheel turn, "Mouse ScrollWheel" 0.1 times 600 for a 0.02 s step.
+            GameRun.Script("0.1 wheel 1");
             float wheeled = CameraScript.instance.xPosition;
-            Assert.True(wheeled > x);
+            Assert.Equal(x + 1.2f, wheeled, 2);
             UnityEngine.Engine.MouseMove(new Vector3(20, 360));
             UnityEngine.Engine.RunSeconds(0.5f);
             Assert.True(CameraScript.instance.xPosition < wheeled);

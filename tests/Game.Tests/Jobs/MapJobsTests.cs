@@ -129,7 +129,7 @@ namespace Game.Tests.Jobs
         }
 
         // J3: from the map into the book; a locked world doesn't open, Down can't pick a locked level, a locked row
-        // can't be clicked; Play loads the unlocked level selected.
+        // can't be clicked, the wheel scrolls the list; Play loads the unlocked level selected.
         [Fact]
         public void QuestBookPicksOnlyUnlockedLevels()
         {
@@ -145,6 +145,11 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.1 click -8 1\n1 key S\n1.2 click -6 -0.5\n1.5 dump");
             Assert.Equal("HumanWorld", book.currentPage.pageID);
             Assert.Equal("FarmLand", LevelWindow.level.levelName);
+            // The wheel scrolls the list (up to its last row).
+            Transform list = book.currentPage.GetComponentInChildren<LevelSelectionLevelSelector>().lvlList;
+            float listY = list.localPosition.y;
+            GameRun.Script("0.1 wheel 10\n0.6 dump");
+            Assert.Equal(listY + 1, list.localPosition.y, 2);
             GameRun.Script("0.1 click 4 -2\n1.5 dump");
             Assert.Equal("FarmLand", ActiveScene);
         }
