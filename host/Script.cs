@@ -1,12 +1,14 @@
 // The host's input script: one command a line, `<seconds> <command> [arguments]`, run when the game's unscaled time
 // reaches <seconds> (frames are stepped until then). Commands: key|down|up KEYCODE, type TEXT, click X Y,
-// drag X1 Y1 X2 Y2 (Mouse0 at world points), press NAME, slide NAME VALUE, enter NAME TEXT (the uGUI control on the
-// object of that name), dump, quit. Lines starting with # are comments. The run ends at Application.Quit, quit, or
-// the end of the script.
+// drag X1 Y1 X2 Y2 (Mouse0 at world points), wheel DELTA, press NAME [N], slide NAME VALUE, enter NAME TEXT (the uGUI
+// control on the object of that name, the Nth in the dump's order; a name not there is said and passed over), dump,
+// quit. Lines starting with # are comments. The run ends at Application.Quit, quit, or the end of the script.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Host
@@ -53,8 +55,8 @@ namespace Host
                 case "click": Click(Number(args[0]), Number(args[1])); break;
                 case "drag": Drag(Number(args[0]), Number(args[1]), Number(args[2]), Number(args[3])); break;
                 case "wheel": Wheel(Number(args[0])); break;
-                case "press": Press(rest); break;
-                case "slide": Control<Slider>(args[0]).value = Number(args[1]); break;
+                case "press": Press(args[0], args.Length > 1 ? int.Parse(args[1], CultureInfo.InvariantCulture) : 1); break;
+                case "slide": Slide(args[0], Number(args[1])); break;
                 case "enter": Enter(rest); break;
                 case "dump": Dump.Print(Console.Out); break;
                 case "quit": return false;
@@ -104,28 +106,53 @@ namespace Host
             Engine.Step();
         }
 
-        static T Control<T>(string name) where T : Component
+        // The loaded scenes' root objects, then those kept across loads: the order the dump lists them in.
+        static IEnumerable<Transform> Roots()
         {
-            GameObject go = GameObject.Find(name);
-            T control = go ? go.GetComponent<T>() : null;
-            if (!control)
-                throw new ArgumentException("no active " + typeof(T).Name + " named " + name);
-            return control;
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+                foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+                    yield return root.transform;
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+                if (t.parent == null && t.gameObject.scene.name == "DontDestroyOnLoad")
+                    yield return t;
         }
 
-        static void Press(string name)
+        // The nth (from 1) active control of that type and name in the dump's order; null, said in one line, if none.
+        static T Control<T>(string name, int n = 1) where T : Component
         {
-            UnityEngine.UI.Button button = Control<UnityEngine.UI.Button>(name.Trim());
+            int left = n;
+            foreach (Transform root in Roots())
+                foreach (Transform t in root.GetComponentsInChildren<Transform>())
+                    if (t.name == name && t.GetComponent<T>() && --left == 0)
+                        return t.GetComponent<T>();
+            Console.WriteLine("no active " + typeof(T).Name + " named " + name + (n > 1 ? " number " + n : ""));
+            return null;
+        }
+
+        static void Press(string name, int n)
+        {
+            UnityEngine.UI.Button button = Control<UnityEngine.UI.Button>(name, n);
+            if (!button)
+                return;
             if (button.IsInteractable())
                 button.onClick.Invoke();
             else
                 Console.WriteLine(name + " is not interactable");
         }
 
+        static void Slide(string name, float value)
+        {
+            Slider slider = Control<Slider>(name);
+            if (slider)
+                slider.value = value;
+        }
+
         static void Enter(string rest)
         {
             int space = rest.IndexOf(' ');
             InputField field = Control<InputField>(space < 0 ? rest : rest.Substring(0, space));
+            if (!field)
+                return;
             field.text = space < 0 ? "" : rest.Substring(space + 1);
             field.onEndEdit.Invoke(field.text);
         }

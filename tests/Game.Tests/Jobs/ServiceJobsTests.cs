@@ -109,6 +109,12 @@ namespace Game.Tests.Jobs
             string o = GameRun.Script(playFirstLevel + "4 down D\n6 up D\n8 type winwinwin");
             Assert.True(Until(() => server.Recordings.Length == 1), string.Join("\n", serverLog) + o);
             GameRecording.Recording recorded = GameRecording.instance.recording;
+            // Played again (from the map this time): a second recording of the level.
+            UnityEngine.Engine.Shutdown();
+            ResetServices();
+            GameRun.Start("StartScreen", prefs);
+            o = GameRun.Script("0.5 click 0 1.5\n3 key Return\n3.5 key Return\n4.5 key Return\n5 down D\n7 up D\n9 type winwinwin");
+            Assert.True(Until(() => server.Recordings.Length == 2), string.Join("\n", serverLog) + o);
 
             ResetServices();
             UnityEngine.Engine.IsEditor = true;
@@ -118,9 +124,12 @@ namespace Game.Tests.Jobs
                 Assert.True(Until(() => GameObject.Find("PersonButton(Clone)")));
                 GameRun.Script("0.1 press PersonButton(Clone)");
                 Assert.True(Until(() => GameObject.Find("LevelButton(Clone)")));
-                Assert.Equal("1", GameObject.Find("LevelButton(Clone)").transform.Find("TimesPlayed").GetComponent<UnityEngine.UI.Text>().text);
-                GameRun.Script("0.1 press LevelButton(Clone)\n0.5 press PlayButton(Clone)");
+                Assert.Equal("2", GameObject.Find("LevelButton(Clone)").transform.Find("TimesPlayed").GetComponent<UnityEngine.UI.Text>().text);
+                // The second play is picked by its row; a third, not there, is said and passed over.
+                o = GameRun.Script("0.1 press LevelButton(Clone)\n0.5 press PlayButton(Clone) 3\n0.6 press PlayButton(Clone) 2");
+                Assert.Contains("no active Button named PlayButton(Clone) number 3", o);
                 Assert.True(Until(() => GamePlayback.playbackReady && GamePlayback.instance));
+                Assert.Contains(serverLog, line => line.StartsWith("viewer: recording 1 of "));
                 Assert.Equal(LevelManager.levels[0].levelName, LevelManager.currentLevel.levelName);
                 GameRun.Script("0.5 key Return\n4 dump");
                 // The replayed camera follows the recorded one (moved right with D).
