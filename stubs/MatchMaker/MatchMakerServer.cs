@@ -7,6 +7,9 @@
 //   /drop?id&node&domain                         -> the host's node ends the match, another node leaves it
 //   /destroy?id&domain                           -> ends the match
 //   /attributes?id&advertise&domain              -> lists or unlists the match
+//   /alive?id                                    -> the host's program is still there (its NetworkMatch says so every
+//                                                   second); a match whose host has been quiet for HostTimeout (quit or
+//                                                   killed) is dropped, as Unity's drops it when the host's connection ends
 // "address" given to create is the host's "ip:port" where its game server listens.
 using System;
 using System.Collections.Generic;
@@ -35,6 +38,7 @@ namespace MatchMaker
             public int elo;
             public ushort hostNode;
             public ushort nextNode;
+            public DateTime seen = DateTime.UtcNow;
             public readonly HashSet<ushort> clients = new HashSet<ushort>();
         }
 
@@ -47,6 +51,7 @@ namespace MatchMaker
         public int Port { get; private set; }
         public Uri BaseUri { get { return new Uri("http://127.0.0.1:" + Port); } }
         public Action<string> Log;
+        public TimeSpan HostTimeout = TimeSpan.FromSeconds(3);
 
         // port 0: a free loopback port is chosen.
         public MatchMakerServer(int port)
@@ -109,7 +114,7 @@ namespace MatchMaker
             {
                 string op = ctx.Request.Url.AbsolutePath.Trim('/');
                 string body = Handle(op, ctx.Request.QueryString);
-                if (Log != null)
+                if (Log != null && op != "alive")
                     Log(op + ctx.Request.Url.Query + " -> " + body);
                 byte[] bytes = Encoding.UTF8.GetBytes(body);
                 ctx.Response.ContentType = "application/json";
@@ -167,6 +172,7 @@ namespace MatchMaker
         {
             lock (m_Lock)
             {
+                DropQuietHosts();
                 switch (op)
                 {
                     case "list": return List(q);
@@ -175,9 +181,29 @@ namespace MatchMaker
                     case "drop": return Drop(q);
                     case "destroy": return Destroy(q);
                     case "attributes": return Attributes(q);
+                    case "alive": return Alive(q);
                     default: return Fail("Unknown request '" + op + "'");
                 }
             }
+        }
+
+        void DropQuietHosts()
+        {
+            foreach (Match m in m_Matches.Values.Where(m => DateTime.UtcNow - m.seen > HostTimeout).ToList())
+            {
+                m_Matches.Remove(m.id);
+                if (Log != null)
+                    Log("match " + m.id + " dropped: its host is gone");
+            }
+        }
+
+        string Alive(NameValueCollection q)
+        {
+            Match m;
+            if (!m_Matches.TryGetValue(GetULong(q, "id"), out m))
+                return Fail("Match not found");
+            m.seen = DateTime.UtcNow;
+            return Ok();
         }
 
         string List(NameValueCollection q)

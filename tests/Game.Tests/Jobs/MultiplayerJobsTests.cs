@@ -123,6 +123,20 @@ namespace Game.Tests.Jobs
             Assert.Contains("text=\"Code not found :(\"", OtherOutput());
         }
 
+        // J29: the other program searches at random, finds nothing and hosts; it is killed (no drop sent). Its match is
+        // dropped once its host has gone quiet, so a random search here finds nothing and hosts, not the dead match.
+        [Fact]
+        public void J29_RandomSearchAfterAKilledHostFindsNoDeadMatch()
+        {
+            GameRun.Start("LoginScreen");
+            StartOther(string.Format(closeGuideAndName, "bob") + "3 click 3 1\n60 quit\n");
+            Assert.True(RunUntil(() => matchMaker.Handle("list", new System.Collections.Specialized.NameValueCollection()).Contains("networkId"), 30), OtherOutput());
+            other.Kill(true);
+            RunUntil(() => false, 4);
+            GameRun.Script(string.Format(closeGuideAndName, "alice") + "2 click 3 1");
+            Assert.True(RunUntil(() => NetworkServer.active, 15));
+        }
+
         // Random match: this program finds nothing and hosts, the other finds it and joins; the host's roll picks
         // the level (a ready before the roll ends is undone by it); both ready, the final countdown runs and both
         // load the level; play starts when both have loaded.

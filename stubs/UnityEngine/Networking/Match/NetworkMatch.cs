@@ -1,13 +1,16 @@
 // Stand-in for the Unity engine API: UNet NetworkMatch (client of the matchmaker service). Plain .NET code, not
 // Unity: it talks plain HTTP to the stand-in matchmaker (stubs/MatchMaker, default http://127.0.0.1:8090):
 // GET /list, /create, /join, /drop, /destroy with query parameters, JSON answers. The request is sent at once on a
-// background task; the returned coroutine waits for the answer and calls the callback on the main thread.
+// background task; the returned coroutine waits for the answer and calls the callback on the main thread. A created
+// match is kept alive (GET /alive every second, on a timer) while this program runs, as Unity's host keeps its
+// connection to the matchmaker; the matchmaker drops it once that stops.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine.Networking.Types;
 
@@ -52,7 +55,38 @@ namespace UnityEngine.Networking.Match
             Add(q, "elo", eloScoreForMatch.ToString());
             Add(q, "domain", requestDomain.ToString());
             var task = Request("create", q.ToString());
-            return StartCoroutine(Wait(task, (ok, info, root) => callback?.Invoke(ok, info, ok ? ReadMatchInfo(root) : null)));
+            return StartCoroutine(Wait(task, (ok, info, root) =>
+            {
+                if (ok)
+                    KeepAlive(root.GetProperty("networkId").GetUInt64());
+                callback?.Invoke(ok, info, ok ? ReadMatchInfo(root) : null);
+            }));
+        }
+
+        static readonly List<Timer> s_KeepAlives = new List<Timer>();
+
+        // Says the match alive every second until the matchmaker no longer has it (dropped, destroyed) or can't be reached.
+        void KeepAlive(ulong networkId)
+        {
+            Uri uri = new Uri(m_BaseUri, "/alive?id=" + networkId);
+            Timer timer = null;
+            timer = new Timer(_ => s_Http.GetStringAsync(uri).ContinueWith(t =>
+            {
+                if (t.Status != TaskStatus.RanToCompletion || !JsonDocument.Parse(t.Result).RootElement.GetProperty("success").GetBoolean())
+                    lock (s_KeepAlives) { s_KeepAlives.Remove(timer); timer.Dispose(); }
+            }), null, 1000, 1000);
+            lock (s_KeepAlives) s_KeepAlives.Add(timer);
+        }
+
+        // The program is gone (Engine.Reset): its matches are no longer kept alive, and no drop is sent, as at a kill.
+        internal static void StopKeepAlives()
+        {
+            lock (s_KeepAlives)
+            {
+                foreach (Timer timer in s_KeepAlives)
+                    timer.Dispose();
+                s_KeepAlives.Clear();
+            }
         }
 
         public Coroutine JoinMatch(NetworkID netId, string matchPassword, string publicClientAddress, string privateClientAddress, int eloScoreForClient, int requestDomain, DataResponseDelegate<MatchInfo> callback)
