@@ -1,8 +1,9 @@
 // The host's input script: one command a line, `<seconds> <command> [arguments]`, run when the game's unscaled time
 // reaches <seconds> (frames are stepped until then). Commands: key|down|up KEYCODE, type TEXT, click X Y,
 // drag X1 Y1 X2 Y2 (Mouse0 at world points), wheel DELTA, press NAME [N], slide NAME VALUE, enter NAME TEXT (the uGUI
-// control on the object of that name, the Nth in the dump's order; a name not there is said and passed over), dump,
-// quit. Lines starting with # are comments. The run ends at Application.Quit, quit, or the end of the script.
+// control on the object of that name, the first or press's Nth in the dump's order; a name not there is said and
+// passed over), dump, quit. Lines starting with # are comments. The run ends at Application.Quit, quit, or the end of
+// the script.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
