@@ -157,17 +157,9 @@ public class NetworkingPlayer : NetworkBehaviour
 
     void OnDestroy()
     {
+        // As in Unity, the static fields keep the destroyed object (it only compares equal to null).
         if (ReferenceEquals(localPlayer, this))
-        {
-            localPlayer = null;
             PlayerScript.RemoveOnLevelEnd(OnLocalLevelEnd);
-        }
-        if (ReferenceEquals(otherPlayer, this))
-            otherPlayer = null;
-        if (ReferenceEquals(serverPlayer, this))
-            serverPlayer = null;
-        if (ReferenceEquals(clientPlayer, this))
-            clientPlayer = null;
     }
 
     void Update()

@@ -136,9 +136,9 @@ public class NetworkingRoundSystem : MonoBehaviour
             }
         }
 
-        // Reaching bestOf ends the match and shows the final screen instead of counting down to
-        // another round.
-        if (NetworkingUI.thisPlayerScore >= bestOf || NetworkingUI.otherPlayerScore >= bestOf)
+        // Reaching bestOf, or the other player having left, ends the match and shows the final
+        // screen instead of counting down to another round.
+        if (NetworkingUI.thisPlayerScore >= bestOf || NetworkingUI.otherPlayerScore >= bestOf || !MultiplayerManager.isActive)
         {
             restartInitiated = true;
             StartEndScreen();

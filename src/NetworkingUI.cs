@@ -68,16 +68,6 @@ public class NetworkingUI : NetworkBehaviour
             serverPlayer = this;
     }
 
-    void OnDestroy()
-    {
-        if (ReferenceEquals(localPlayer, this))
-            localPlayer = null;
-        if (ReferenceEquals(otherPlayer, this))
-            otherPlayer = null;
-        if (ReferenceEquals(serverPlayer, this))
-            serverPlayer = null;
-    }
-
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         // Every new round starts without a decision.

@@ -280,7 +280,8 @@ namespace Host
             EventsOnEnd onEnd = Build.Add<EventsOnEnd>(final, "win", new UnityEngine.Events.UnityEvent(), "lose", new UnityEngine.Events.UnityEvent(), "onlyCheckAtStart", true);
             Build.On(onEnd.win, winner, "SetActive", true);
             Build.On(onEnd.lose, loser, "SetActive", true);
-            FinalMultiplayerScreenManager manager = final.AddComponent<FinalMultiplayerScreenManager>();
+            // The final screen's manager on the panel: set from the round screen on, so a disconnect there reaches it.
+            FinalMultiplayerScreenManager manager = panel.gameObject.AddComponent<FinalMultiplayerScreenManager>();
             ButtonEvent[] buttons = new ButtonEvent[6];
             string[] kinds = { "NewLevel", "Rematch", "Leave" };
             for (int i = 0; i < 6; i++)

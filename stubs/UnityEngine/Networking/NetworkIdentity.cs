@@ -28,6 +28,7 @@ namespace UnityEngine.Networking
         [NonSerialized] List<NetworkConnection> m_Observers;
         [NonSerialized] NetworkConnection m_ClientAuthorityOwner;
         [NonSerialized] bool m_Reset;
+        [NonSerialized] bool m_Quitting;
 
         static uint s_NextNetworkId = 1;
 
@@ -467,9 +468,16 @@ namespace UnityEngine.Networking
             m_ClientAuthorityOwner = null;
         }
 
+        // At quit Unity's transport is not pumped again, so the destroy messages of the objects destroyed then never
+        // reach the clients: they only lose the connection.
+        void OnApplicationQuit()
+        {
+            m_Quitting = true;
+        }
+
         void OnDestroy()
         {
-            if (m_IsServer && NetworkServer.active)
+            if (m_IsServer && NetworkServer.active && !m_Quitting)
                 NetworkServer.DestroyObject(this, false);
         }
     }

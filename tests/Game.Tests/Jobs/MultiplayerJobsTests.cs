@@ -118,9 +118,15 @@ namespace Game.Tests.Jobs
             // A wrong code first, then the right one.
             StartOther(string.Format(closeGuideAndName, "bob") + "2.5 click 3 -3\n3.5 click 43 1\n4.5 enter CustomLobbyField 99999\n5 click 43 -2\n"
                 + "6.5 dump\n8 enter CustomLobbyField " + code + "\n8.5 click 43 -2\n60 quit\n");
-            Assert.True(RunUntil(() => NetworkingPlayer.otherPlayer && NetworkingPlayer.otherPlayer.playerName == "bob"
-                && GameObject.Find("Player2Name").GetComponent<UnityEngine.UI.Text>().text == "bob", 40), OtherOutput());
+            Assert.True(RunUntil(() => OtherNamed("bob"), 40), OtherOutput());
             Assert.Contains("text=\"Code not found :(\"", OtherOutput());
+        }
+
+        // Connected: the other player's name has come, and the level selection shows it.
+        static bool OtherNamed(string name)
+        {
+            return NetworkingPlayer.otherPlayer && NetworkingPlayer.otherPlayer.playerName == name
+                && GameObject.Find("Player2Name").GetComponent<UnityEngine.UI.Text>().text == name;
         }
 
         // Random match: this program finds nothing and hosts, the other finds it and joins; the host's roll picks
@@ -132,6 +138,13 @@ namespace Game.Tests.Jobs
             GameRun.Script(string.Format(closeGuideAndName, "alice") + "2 click 3 1");
             Assert.True(RunUntil(() => NetworkServer.active, 15));
             StartOther(string.Format(closeGuideAndName, "bob") + "3 click 3 1\n12 click 80 -2\n" + Dumps(otherClicks));
+            ReadyAfterTheRollAndPlay();
+        }
+
+        // Both in the level selection: ready once the roll has landed; the other gets ready too, both load the level
+        // and play starts.
+        void ReadyAfterTheRollAndPlay()
+        {
             Assert.True(RunUntil(() => NetworkingPlayer.otherPlayer && LevelRoll.instance && LevelRoll.instance.timeAlongRoll >= 1
                 && Mathf.Abs(CameraScript.instance.transform.position.x - Host.Multiplayer.levelSelectionX) < 0.01f, 40), OtherOutput());
             GameRun.Script("0.2 click 80 -2");
@@ -199,7 +212,7 @@ namespace Game.Tests.Jobs
             // The second round goes the same way: the other has its two crowns, and the final screen offers the
             // choices. Both ask for a rematch: a new match of the same level starts on both, the crowns cleared.
             GameRun.Script("0.2 key Escape\n0.5 press SurrenderButton");
-            Assert.True(RunUntil(() => FinalMultiplayerScreenManager.instance && FinalMultiplayerScreenManager.instance.isActiveAndEnabled, 15));
+            Assert.True(RunUntil(() => GameObject.Find("LoserRematchButton"), 15));
             Assert.Equal(2, NetworkingUI.otherPlayerScore);
             Vector3 rematch = GameObject.Find("LoserRematchButton").transform.position;
             Portal secondRound = UnityEngine.Object.FindObjectOfType<Portal>();
@@ -208,11 +221,38 @@ namespace Game.Tests.Jobs
             Assert.Equal(0, NetworkingUI.otherPlayerScore);
             Assert.True(OtherPrinted("Rematch", 1), OtherOutput());
 
-            // The other program goes away: the match ends here, the round counted as ours.
+            // The other program goes away: the round counted as ours, the match ends here.
             other.Kill(true);
-            Assert.True(RunUntil(() => !NetworkingPlayer.otherPlayer, 10));
+            EndsWithTheOtherLeaving();
             Assert.Equal(1, NetworkingUI.thisPlayerScore);
             Assert.False(NetworkServer.connections.Any(c => c != null && c.connectionId != 0));
+        }
+
+        // The host quits mid-round (this program joined its match): the match ends here as when it is killed.
+        [Fact]
+        public void J31_HostQuittingMidRoundEndsTheMatchForTheJoiner()
+        {
+            bool hosting = false;
+            matchMaker.Log = request => hosting |= request.StartsWith("create");
+            GameRun.Start("LoginScreen");
+            StartOther(string.Format(closeGuideAndName, "alice") + "2 click 3 1\n16 click 80 -2\n45 quit\n");
+            Assert.True(RunUntil(() => hosting, 15), OtherOutput());
+            GameRun.Script(string.Format(closeGuideAndName, "bob") + "2 click 3 1");
+            ReadyAfterTheRollAndPlay();
+            EndsWithTheOtherLeaving();
+        }
+
+        // The other has gone mid-round: the game is over for us ("The enemy disconnected"), and the final screen shows
+        // the other leaving ("Got to go :(") with only leaving left; our leave button takes us back to the lobby.
+        void EndsWithTheOtherLeaving()
+        {
+            Assert.True(RunUntil(() => FinalMultiplayerScreenManager.enemyDisconnected, 30), State() + OtherOutput());
+            Assert.Equal("The enemy disconnected", PlayerScript.reasonOfEnd);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "Got to go :(");
+            Assert.False(FinalMultiplayerScreenManager.instance.winnerRematch.intractable);
+            Vector3 leave = FinalMultiplayerScreenManager.instance.winnerLeaveMatch.transform.position;
+            GameRun.Script("0.5 click " + leave.x + " " + leave.y);
+            Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "LoginScreen", 10));
         }
 
         // The level's spring, ship, windmill and elevator, mirrored: the copy of the other player's field behind ours
