@@ -53,6 +53,8 @@ namespace Host
             GameObject managerObject = Build.Obj("MultiplayerManager");
             Build.Add<MultiplayerManager>(managerObject, "m_PlayerPrefab", Resources.Load<GameObject>(MultiplayerPrefabs.playerPrefab),
                 "m_MatchHost", MatchMakerHost, "m_MatchPort", MatchMakerPort, "m_NetworkPort", NetworkingMenu.listenPort, "m_MaxConnections", 2);
+            // "Find local": finds a program on this machine through NetworkDiscovery.
+            managerObject.AddComponent<MultiplayerDiscovery>();
 
             // Messages on any disconnect (the main bubble, kept across scenes).
             BubbleMessage bubble = Bubble("BubbleMessage", true);

@@ -49,6 +49,9 @@ namespace Game.Tests.Jobs
         {
             if (other != null && !other.HasExited)
                 other.Kill(true);
+            // An engine reset sends no OnDestroy: a find-local broadcast would go on.
+            if (MultiplayerDiscovery.instance && MultiplayerDiscovery.instance.running)
+                MultiplayerDiscovery.instance.StopBroadcast();
             UnityEngine.Engine.Reset();
             matchMaker.Stop();
         }
@@ -127,6 +130,18 @@ namespace Game.Tests.Jobs
         {
             return NetworkingPlayer.otherPlayer && NetworkingPlayer.otherPlayer.playerName == name
                 && GameObject.Find("Player2Name").GetComponent<UnityEngine.UI.Text>().text == name;
+        }
+
+        // "Find local": this program hears nobody and hosts, broadcasting on this machine; the other's "Find local"
+        // hears it and joins.
+        [Fact]
+        public void J29_FindLocalConnectsTwoProgramsOnThisMachine()
+        {
+            GameRun.Start("LoginScreen");
+            GameRun.Script(string.Format(closeGuideAndName, "alice") + "2 click 0 -3");
+            Assert.True(RunUntil(() => NetworkServer.active, 15));
+            StartOther(string.Format(closeGuideAndName, "bob") + "3 click 0 -3\n60 quit\n");
+            Assert.True(RunUntil(() => OtherNamed("bob"), 30), OtherOutput());
         }
 
         // Random match: this program finds nothing and hosts, the other finds it and joins; the host's roll picks
