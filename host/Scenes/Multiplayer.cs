@@ -374,7 +374,8 @@ namespace Host
         // button (which marks the guide as read).
         static void Guide()
         {
-            // The strip of pages slides inside its holder; the titles row slides with it.
+            // The strip of pages slides inside its holder; the titles row slides with it, the page buttons and the back
+            // button stay where they are.
             GameObject holder = Build.Obj("Guide", null, guideX, 0);
             GameObject guideObject = Build.Obj("SlidingMultiplayerGuide", holder.transform);
             GameObject titles = Build.Obj("GuideTitles", holder.transform);
@@ -386,14 +387,14 @@ namespace Host
             {
                 GameObject page = Build.Obj(pageNames[i], guideObject.transform, i * 20, 0);
                 SlidingMultiplayerGuidePage guidePage = page.AddComponent<SlidingMultiplayerGuidePage>();
-                guidePage.selectionButton = Button(pageNames[i] + "Button", titles.transform, guideX - 4 + i * 4, 3.5f, guide, "SetPage", guidePage);
+                guidePage.selectionButton = Button(pageNames[i] + "Button", holder.transform, guideX - 4 + i * 4, 3.5f, guide, "SetPage", guidePage);
                 Label(pageNames[i] + "Text", page.transform, guideX + i * 20, 0, pageNames[i]);
                 if (first == null)
                     first = guidePage;
             }
             GameObject fireFly = Build.Obj("FireFly", holder.transform);
             Build.Sprite(fireFly, "Sprites/GUI/FireFly");
-            ButtonEvent back = Button("GuideBackButton", titles.transform, guideX + 6, -4, guide, "SetGuide", false);
+            ButtonEvent back = Button("GuideBackButton", holder.transform, guideX + 6, -4, guide, "SetGuide", false);
             Build.Set(guide, "currentGuidePage", first, "titlesRect", titlesRect, "fireFly", fireFly,
                 "backButtonText", Label("GuideBackText", back.transform, guideX + 6, -4.6f, ""), "firstTimeMessage", Bubble("GuideFirstTimeBubble", false));
         }

@@ -144,6 +144,23 @@ namespace Game.Tests.Jobs
             Assert.True(RunUntil(() => OtherNamed("bob"), 30), OtherOutput());
         }
 
+        // The first-time guide, paged to its last page: its page buttons and back button are still in view; the back
+        // button closes it and marks it read, and the next start with the same prefs does not show it.
+        [Fact]
+        public void J29_GuideClosedAfterPagingIsNotShownAgain()
+        {
+            GameSave.multiplayerTutorialAlreadyPassed = false;
+            string prefs = GameRun.Start("LoginScreen");
+            Assert.True(SlidingMultiplayerGuide.guideEnabled);
+            GameRun.Script("0.5 click -40 3.5\n1 click -36 3.5\n2.5 click -34 -4");
+            Assert.Equal(-40, GameObject.Find("SlidingMultiplayerGuide").transform.localPosition.x, 0);
+            Assert.False(SlidingMultiplayerGuide.guideEnabled);
+
+            GameSave.multiplayerTutorialAlreadyPassed = false;
+            GameRun.Start("LoginScreen", prefs);
+            Assert.False(SlidingMultiplayerGuide.guideEnabled);
+        }
+
         // Random match: this program finds nothing and hosts, the other finds it and joins; the host's roll picks
         // the level (a ready before the roll ends is undone by it); both ready, the final countdown runs and both
         // load the level; play starts when both have loaded.
