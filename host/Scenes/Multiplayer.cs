@@ -53,6 +53,8 @@ namespace Host
             GameObject managerObject = Build.Obj("MultiplayerManager");
             Build.Add<MultiplayerManager>(managerObject, "m_PlayerPrefab", Resources.Load<GameObject>(MultiplayerPrefabs.playerPrefab),
                 "m_MatchHost", MatchMakerHost, "m_MatchPort", MatchMakerPort, "m_NetworkPort", NetworkingMenu.listenPort, "m_MaxConnections", 2);
+            // "Find local": finds a program on this machine through NetworkDiscovery.
+            managerObject.AddComponent<MultiplayerDiscovery>();
 
             // Messages on any disconnect (the main bubble, kept across scenes).
             BubbleMessage bubble = Bubble("BubbleMessage", true);
@@ -280,7 +282,8 @@ namespace Host
             EventsOnEnd onEnd = Build.Add<EventsOnEnd>(final, "win", new UnityEngine.Events.UnityEvent(), "lose", new UnityEngine.Events.UnityEvent(), "onlyCheckAtStart", true);
             Build.On(onEnd.win, winner, "SetActive", true);
             Build.On(onEnd.lose, loser, "SetActive", true);
-            FinalMultiplayerScreenManager manager = final.AddComponent<FinalMultiplayerScreenManager>();
+            // The final screen's manager on the panel: set from the round screen on, so a disconnect there reaches it.
+            FinalMultiplayerScreenManager manager = panel.gameObject.AddComponent<FinalMultiplayerScreenManager>();
             ButtonEvent[] buttons = new ButtonEvent[6];
             string[] kinds = { "NewLevel", "Rematch", "Leave" };
             for (int i = 0; i < 6; i++)
@@ -371,7 +374,8 @@ namespace Host
         // button (which marks the guide as read).
         static void Guide()
         {
-            // The strip of pages slides inside its holder; the titles row slides with it.
+            // The strip of pages slides inside its holder; the titles row slides with it, the page buttons and the back
+            // button stay where they are.
             GameObject holder = Build.Obj("Guide", null, guideX, 0);
             GameObject guideObject = Build.Obj("SlidingMultiplayerGuide", holder.transform);
             GameObject titles = Build.Obj("GuideTitles", holder.transform);
@@ -383,14 +387,14 @@ namespace Host
             {
                 GameObject page = Build.Obj(pageNames[i], guideObject.transform, i * 20, 0);
                 SlidingMultiplayerGuidePage guidePage = page.AddComponent<SlidingMultiplayerGuidePage>();
-                guidePage.selectionButton = Button(pageNames[i] + "Button", titles.transform, guideX - 4 + i * 4, 3.5f, guide, "SetPage", guidePage);
+                guidePage.selectionButton = Button(pageNames[i] + "Button", holder.transform, guideX - 4 + i * 4, 3.5f, guide, "SetPage", guidePage);
                 Label(pageNames[i] + "Text", page.transform, guideX + i * 20, 0, pageNames[i]);
                 if (first == null)
                     first = guidePage;
             }
             GameObject fireFly = Build.Obj("FireFly", holder.transform);
             Build.Sprite(fireFly, "Sprites/GUI/FireFly");
-            ButtonEvent back = Button("GuideBackButton", titles.transform, guideX + 6, -4, guide, "SetGuide", false);
+            ButtonEvent back = Button("GuideBackButton", holder.transform, guideX + 6, -4, guide, "SetGuide", false);
             Build.Set(guide, "currentGuidePage", first, "titlesRect", titlesRect, "fireFly", fireFly,
                 "backButtonText", Label("GuideBackText", back.transform, guideX + 6, -4.6f, ""), "firstTimeMessage", Bubble("GuideFirstTimeBubble", false));
         }
