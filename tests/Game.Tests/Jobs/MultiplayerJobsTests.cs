@@ -34,6 +34,8 @@ namespace Game.Tests.Jobs
             NetworkingPlayer.localPlayer = NetworkingPlayer.otherPlayer = NetworkingPlayer.serverPlayer = NetworkingPlayer.clientPlayer = null;
             NetworkingUI.localPlayer = NetworkingUI.otherPlayer = NetworkingUI.serverPlayer = null;
             NetworkingUI.ResetScores();
+            // A new program has not read its count of games played (an earlier test's matches raised it past a beginner's).
+            GameSave.multiplayerGamesPlayed = -1;
             MultiplayerManager.instance = null;
             NetworkingMenu.customMatchMode = NetworkingMenu.customMatchJoiner = false;
             NetworkingMenu.reasonForDisconnect = string.Empty;
