@@ -65,6 +65,7 @@ namespace Host
             if (sceneName == LevelManager.levels[0].levelName)
             {
                 Services.Achievement(SteamManager.AchivementType.tutorial, true);
+                LevelScripting.FarmerTutorialAt(l.farm);
                 Build.Add<OverideBackgroundSize>(Build.Obj("BackgroundSize"), "backgroundBound", new Bound1D(levelMin, levelMax));
             }
         }

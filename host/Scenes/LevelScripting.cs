@@ -234,8 +234,8 @@ namespace Host
             return fromBlack;
         }
 
-        // The end of the story before a tutorial level: its fading canvas switches the tutorial on (the game's story
-        // then loads the first level, FadingCanvas.LoadLevel; a demo level cannot be loaded that way, so the story is
+        // The end of the story before the soldier tutorial's level: its fading canvas switches the tutorial on (the game's
+        // story then loads the first level, FadingCanvas.LoadLevel; a demo level cannot be loaded that way, so the story is
         // held here on top of it) and wakes the tutorial object, which the scene holds asleep so that it reads the
         // switch once it is on.
         static void TutorialStory(string enable, GameObject tutorial)
@@ -247,35 +247,38 @@ namespace Host
             Build.On(fromBlack.OnReach, tutorial, "SetActive", true);
         }
 
+        // The story before the first level: its fading canvas (kept across the load) switches the farmer tutorial on and
+        // loads the first level (FadingCanvas.LoadLevel), whose farm holds the tutorial.
         [Scene("Demo Farmer Tutorial")]
-        static void FarmerTutorialDemo(string sceneName)
+        static void FarmerTutorialStory()
         {
-            Level.Layout l = Level.Plain(sceneName);
-            Transform world = l.world.transform;
+            FadingCanvas canvas;
+            FadingCanvas.FadeSession fromBlack = StoryFade(out canvas);
+            Build.On(fromBlack.OnReach, canvas, "EnableFarmerTutorial");
+            Build.On(fromBlack.OnReach, canvas, "LoadLevel");
+        }
 
+        // The first level's farmer tutorial (Level.LevelScene), by its farm house: the overlay that highlights, and a
+        // marker by the farmer button (they share a parent) that freezes the game through FarmerTutorialSequence once
+        // the camera sees it. Unless the story has switched the tutorial on, the marker removes itself.
+        public static void FarmerTutorialAt(GameObject farmHouse)
+        {
             Subtitles farmerLine = Lines("Farmers harvest wheat for gold.", "Buy one with the farmer button.");
             farmerLine.addNext = true;
             LineQueue narrator = Narrator("Narrator", farmerLine);
 
-            // The overlay that highlights, and the farmer tutorial: a marker by the farmer button (they share a
-            // parent) that freezes the game through FarmerTutorialSequence once the camera sees it.
             GameObject highlight = Build.Obj("Highlight", null, 0, 0, -5);
             Build.Sprite(highlight);
             highlight.AddComponent<HighLightScript>();
             GameObject arrow = Build.Obj("Arrow", null, 0, 2, 0);
             SpriteRenderer arrowRend = Build.Sprite(arrow);
+            arrow.SetActive(false);
             GameObject sequence = Build.Obj("FarmerTutorialSequence");
             Build.Sprite(sequence);
             FarmerTutorialSequence seq = Build.Add<FarmerTutorialSequence>(sequence, "arrow", arrowRend);
             Build.On(seq.onFreeze, narrator, "PlayLineNumber", 0);
             Build.On(seq.onFreeze, seq, "HighlightButton");
-
-            // The farm (its house holds the farmer button and the marker) far right, with its wheat.
-            GameObject farm = Level.Farm(world);
-            farm.transform.localPosition = new Vector3(25, groundY, 0);
-            GameObject marker = Build.Obj("FarmerTutorial", farm.transform);
-            Build.Add<FarmerTutorial>(marker, "visibilityExtents", 2f);
-            TutorialStory("EnableFarmerTutorial", marker);
+            Build.Add<FarmerTutorial>(Build.Obj("FarmerTutorial", farmHouse.transform), "visibilityExtents", 2f);
         }
 
         // An old-style soldier (SoldierAI steered by SoldierHunt to its flag), as the tutorial levels hold it: child 0 is

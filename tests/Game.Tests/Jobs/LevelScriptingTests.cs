@@ -183,23 +183,25 @@ namespace Game.Tests.Jobs
             Assert.Equal(-20f, CameraScript.instance.xPosition, 0);
         }
 
-        // J20: the story's fading canvas switches the farmer tutorial on (a new program starts with it off); the tutorial
-        // freezes the game with the button highlighted and the line shown once the camera sees its marker; Next ends the
-        // line and the game resumes; a farmer bought at the farm harvests its wheat.
+        // J20: the story's fading canvas switches the farmer tutorial on (a new program starts with it off) and loads the
+        // first level; its tutorial freezes the game with the button highlighted and the line shown once the camera sees
+        // its marker by the farm; released and Next pressed, the line ends and the game resumes; a farmer bought at the
+        // farm harvests its wheat.
         [Fact]
         public void FarmerTutorialFreezesAndResumes()
         {
             FarmerTutorial.enableTutorial = false;
             GameRun.Start("Demo Farmer Tutorial");
-            GameRun.Script("0.2 key Return\n0.3 down D\n1.3 up D\n1.5 quit");
+            GameRun.Script("1.5 quit");
+            Assert.Equal(LevelManager.levels[0].levelName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal(0f, Time.timeScale);
             Assert.False(FarmerTutorial.enableTutorial);
             Assert.Equal("Farmers harvest wheat for gold.", StoryTeller.text.text);
             Assert.True(Find("Arrow").activeSelf);
-            GameRun.Script("0.5 press NextButton\n1 quit");
+            GameRun.Script("0.2 key Return\n0.5 press NextButton\n1 quit");
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(StoryTeller.subtitles);
-            GameRun.Script("0.1 click 25 -1.92\n0.2 quit");
+            GameRun.Script(string.Format(System.Globalization.CultureInfo.InvariantCulture, "0.1 click {0} -1.92\n0.2 quit", Host.Level.farmHouseX));
             float afterBuying = PlayerScript.currentGold;
             GameRun.Script("4 quit");
             Assert.True(PlayerScript.currentGold > afterBuying, "gold " + PlayerScript.currentGold);
@@ -259,7 +261,7 @@ namespace Game.Tests.Jobs
             Assert.Equal("a", s.SubtitlesAtTime(1.5f));
             Assert.Equal("b", s.SubtitlesAtTime(2.5f));
             Assert.Equal(6f, s.SubtitleLength());
-            GameRun.Start("Demo Farmer Tutorial");
+            GameRun.Start("FarmLand");
             GameRun.Script("0.2 key Return\n0.3 quit");
             s.eventAfterPlay = new UnityEvent();
             StoryTeller.Play(s);
