@@ -1,4 +1,5 @@
 // The plain renderer: prints the loaded scenes with their active objects, positions, texts, sprites and playing sounds.
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -26,17 +27,23 @@ namespace Host
                 foreach (GameObject root in scene.GetRootGameObjects())
                     Print(output, root.transform, 1);
             }
-            // The objects kept across scene loads (audio manager, transition, mute button), as the editor lists them.
             bool kept = false;
-            foreach (Transform t in Object.FindObjectsOfType<Transform>())
+            foreach (Transform t in KeptRoots())
             {
-                if (t.parent != null || t.gameObject.scene.name != "DontDestroyOnLoad")
-                    continue;
                 if (!kept)
                     output.WriteLine("scene DontDestroyOnLoad");
                 kept = true;
                 Print(output, t, 1);
             }
+        }
+
+        // The root objects kept across scene loads (audio manager, transition, mute button), listed after the scenes, as
+        // the editor lists them.
+        public static IEnumerable<Transform> KeptRoots()
+        {
+            foreach (Transform t in Object.FindObjectsOfType<Transform>())
+                if (t.parent == null && t.gameObject.scene.name == "DontDestroyOnLoad")
+                    yield return t;
         }
 
         static void Print(TextWriter output, Transform t, int depth)

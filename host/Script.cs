@@ -113,9 +113,8 @@ namespace Host
             for (int i = 0; i < SceneManager.sceneCount; i++)
                 foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
                     yield return root.transform;
-            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-                if (t.parent == null && t.gameObject.scene.name == "DontDestroyOnLoad")
-                    yield return t;
+            foreach (Transform t in Dump.KeptRoots())
+                yield return t;
         }
 
         // The nth (from 1) active control of that type and name in the dump's order; null, said in one line, if none.
@@ -124,8 +123,11 @@ namespace Host
             int left = n;
             foreach (Transform root in Roots())
                 foreach (Transform t in root.GetComponentsInChildren<Transform>())
-                    if (t.name == name && t.GetComponent<T>() && --left == 0)
-                        return t.GetComponent<T>();
+                {
+                    T control = t.name == name ? t.GetComponent<T>() : null;
+                    if (control && --left == 0)
+                        return control;
+                }
             Console.WriteLine("no active " + typeof(T).Name + " named " + name + (n > 1 ? " number " + n : ""));
             return null;
         }

@@ -186,8 +186,6 @@ namespace Host
             }
         }
 
-        // A unit placed in the level with its flag: sprite, trigger box, flag manager, movement and a sprite animation
-        // with standing, walking and the given parts.
         // A windmill (EatableObjectives) on the ground, its king (KingShake) on top.
         internal static KingShake Windmill(string name, Transform world, float x, float resources)
         {
@@ -203,6 +201,8 @@ namespace Host
             return kingShake;
         }
 
+        // A unit placed in the level with its flag: sprite, trigger box, flag manager, movement and a sprite animation
+        // with standing, walking and the given parts.
         static GameObject Unit(string name, Transform parent, float x, FlagManager.FlagType type, params Game.Animation.AnimationPart[] parts)
         {
             GameObject unit = Build.Obj(name, parent, x, groundY + 0.5f, 0);

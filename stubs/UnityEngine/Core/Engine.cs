@@ -19,6 +19,8 @@ namespace UnityEngine
         public static event Action<LogType, string> LogReceived;
 
         static bool s_QuitSent;
+        // OnApplicationQuit has been sent: the program is quitting.
+        internal static bool Quitting { get { return s_QuitSent; } }
 
         // ----- partial hooks implemented by the other parts -----
         static partial void InputNewFrame();

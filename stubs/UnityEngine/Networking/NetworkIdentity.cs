@@ -28,7 +28,6 @@ namespace UnityEngine.Networking
         [NonSerialized] List<NetworkConnection> m_Observers;
         [NonSerialized] NetworkConnection m_ClientAuthorityOwner;
         [NonSerialized] bool m_Reset;
-        [NonSerialized] bool m_Quitting;
 
         static uint s_NextNetworkId = 1;
 
@@ -470,14 +469,9 @@ namespace UnityEngine.Networking
 
         // At quit Unity's transport is not pumped again, so the destroy messages of the objects destroyed then never
         // reach the clients: they only lose the connection.
-        void OnApplicationQuit()
-        {
-            m_Quitting = true;
-        }
-
         void OnDestroy()
         {
-            if (m_IsServer && NetworkServer.active && !m_Quitting)
+            if (m_IsServer && NetworkServer.active && !Engine.Quitting)
                 NetworkServer.DestroyObject(this, false);
         }
     }
