@@ -40,6 +40,8 @@ namespace Host
                     default: scriptPath = args[i]; break;
                 }
             }
+            // Unity seeds Random differently at each start (the tests keep the reset engine's fixed seed).
+            UnityEngine.Random.InitState(Environment.TickCount);
             Boot(scene);
             TextReader input = scriptPath == null ? Console.In : new StreamReader(scriptPath);
             new Script(input).Run();

@@ -284,7 +284,7 @@ namespace UnityEngine
                 MonoBehaviour[] all = s_Behaviours.ToArray();
                 foreach (MonoBehaviour mb in all)
                 {
-                    if (mb.m_Started || mb.m_Destroyed || !mb.m_EnableCalled || !mb.enabled || !mb.m_GameObject.activeInHierarchy) continue;
+                    if (mb.m_Started || mb.m_Destroyed || !mb.m_EnableCalled || !mb.enabled || !mb.m_GameObject.activeInHierarchy || DestroyQueued(mb)) continue;
                     mb.m_Started = true;
                     any = true;
                     MethodInfo m = Message0(mb.GetType(), "Start");
@@ -295,6 +295,15 @@ namespace UnityEngine
                 }
                 if (!any) break;
             }
+        }
+
+        // Destroy (no delay) was called on the behaviour, its object or a parent: Unity never starts it.
+        static bool DestroyQueued(MonoBehaviour mb)
+        {
+            if (mb.m_DestroyQueued) return true;
+            for (Transform t = mb.m_GameObject.m_Transform; t != null; t = t.m_Parent)
+                if (t.m_GameObject.m_DestroyQueued) return true;
+            return false;
         }
 
         static void CallOnAll(string message)
@@ -465,6 +474,7 @@ namespace UnityEngine
                 Debug.LogError("Destroying the transform component is not allowed.");
                 return;
             }
+            if (t <= 0f) obj.m_DestroyQueued = true;
             s_PendingDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
         }
 

@@ -12,6 +12,8 @@ namespace UnityEngine
         readonly int m_InstanceID;
         // Set once the object is destroyed: it then compares equal to null.
         [NonSerialized] internal bool m_Destroyed;
+        // Set by Destroy with no delay: the object goes at the end of the frame; one not yet started is never started.
+        [NonSerialized] internal bool m_DestroyQueued;
         // An asset (prefab tree loaded by Resources, placeholder asset): never woken, Destroy refuses it.
         [NonSerialized] internal bool m_IsAsset;
 

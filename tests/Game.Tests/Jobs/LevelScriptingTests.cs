@@ -207,6 +207,20 @@ namespace Game.Tests.Jobs
             Assert.True(PlayerScript.currentGold > afterBuying, "gold " + PlayerScript.currentGold);
         }
 
+        // J20: the first level reached with no story before it (a new program starts with the tutorial off): its marker
+        // removes itself in Awake and is never started, so after Return the level runs with no line and no arrow.
+        [Fact]
+        public void FarmLandWithoutTheStoryRunsWithNoTutorial()
+        {
+            FarmerTutorial.enableTutorial = false;
+            GameRun.Start(LevelManager.levels[0].levelName);
+            GameRun.Script("0.5 key Return\n2 quit");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Null(Object.FindObjectOfType<FarmerTutorial>());
+            Assert.Null(StoryTeller.subtitles);
+            Assert.False(GameObject.Find("Arrow"));
+        }
+
         // The cinematic moves the camera to its end point, then the dialogue types its lines in order; holding the
         // skip bar ends the cinematic with the end screen.
         [Fact]
