@@ -73,7 +73,6 @@ public class witchcontroler : MonoBehaviour
 			giantController.instantiated = true;
 			giantmoment.transform.parent = objectWithFountain.transform;
 			giantController.giantFountains = giantFountains;
-			// Started before it floats, so its animation keeps it at the end of the flight instead of destroying it.
 			giantController.Start();
 			giantController.StartFlyingTowardsFountainImmediate();
 			giantController.transform.SetX(localSpawnGiant.transform.position.x);

@@ -81,7 +81,6 @@ public class WaveSpawner : MonoBehaviour {
 
     public static GameObject GetBunny(int dna = 1) {
 
-        // From the pool: a copy of the prefab would replace itself with a pooled bunny that has no dna (Health.Start).
         GameObject newSheep = BunnyManager.SpawnNew(Vector2.zero, BunnyStage.Grown).gameObject;
         newSheep.GetComponent<InheritnesManager>().dna = dna;
         newSheep.GetComponent<InheritnesManager>().IntializeDNA();

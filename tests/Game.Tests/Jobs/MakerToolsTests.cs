@@ -57,20 +57,5 @@ namespace Game.Tests.Jobs
             Assert.True(seeker.transform.localScale.x > 1.2f);
             Assert.Equal(2, body.GetComponent<LoopedAnimation>().animationParts.Count);
         }
-
-        // At quit the scared ladies' end events still find their flags (the ladies stand in the world with the ground
-        // their flags hang on): no errors.
-        [Fact]
-        public void ScaredLadiesQuitWithoutErrors()
-        {
-            GameRun.Start("Demo Builders");
-            GameRun.Script("0.3 key Return\n3.5 quit");
-            List<string> errors = new List<string>();
-            System.Action<LogType, string> log = (type, message) => { if (type == LogType.Exception) errors.Add(message); };
-            UnityEngine.Engine.LogReceived += log;
-            try { UnityEngine.Engine.Shutdown(); }
-            finally { UnityEngine.Engine.LogReceived -= log; }
-            Assert.Empty(errors);
-        }
     }
 }

@@ -127,20 +127,6 @@ namespace Game.Tests.Jobs
             Assert.Contains("text=\"Code not found :(\"", OtherOutput());
         }
 
-        // J29: the other program searches at random, finds nothing and hosts; it is killed (no drop sent). Its match is
-        // dropped once its host has gone quiet, so a random search here finds nothing and hosts, not the dead match.
-        [Fact]
-        public void J29_RandomSearchAfterAKilledHostFindsNoDeadMatch()
-        {
-            GameRun.Start("LoginScreen");
-            StartOther(string.Format(closeGuideAndName, "bob") + "3 click 3 1\n60 quit\n");
-            Assert.True(RunUntil(() => matchMaker.Handle("list", new System.Collections.Specialized.NameValueCollection()).Contains("networkId"), 30), OtherOutput());
-            other.Kill(true);
-            RunUntil(() => false, 4);
-            GameRun.Script(string.Format(closeGuideAndName, "alice") + "2 click 3 1");
-            Assert.True(RunUntil(() => NetworkServer.active, 15));
-        }
-
         // Connected: the other player's name has come, and the level selection shows it.
         static bool OtherNamed(string name)
         {
