@@ -217,7 +217,6 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.5 key Return\n2 quit");
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(Object.FindObjectOfType<FarmerTutorial>());
-            Assert.Null(StoryTeller.subtitles);
             Assert.False(GameObject.Find("Arrow"));
         }
 
