@@ -1,4 +1,5 @@
-// The plain renderer: prints the loaded scenes with their active objects, positions, texts, sprites and playing sounds.
+// The plain renderer: prints the loaded scenes with their active objects, positions, texts, sprites and playing sounds,
+// and how an object is drawn where that differs from plain (switched off, tinted, faded, scaled).
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -66,9 +67,29 @@ namespace Host
             foreach (AudioSource source in t.GetComponents<AudioSource>())
                 if (source.isPlaying && source.clip)
                     line.Append(" playing=").Append(source.clip.name);
+            Look(line, t, sprite);
             output.WriteLine(line);
             foreach (Transform child in t)
                 Print(output, child, depth + 1);
+        }
+
+        // How it is drawn, where that differs from plain: a UI graphic switched off or tinted, an alpha below 1 (a
+        // canvas group's, a UI graphic's, a sprite's or a mesh's material's; below 0 drawn as 0), a scale other than 1.
+        static void Look(StringBuilder line, Transform t, SpriteRenderer sprite)
+        {
+            Graphic graphic = t.GetComponent<Graphic>();
+            if (graphic && !graphic.enabled)
+                line.Append(" off");
+            else if (graphic && (graphic.color.r != 1 || graphic.color.g != 1 || graphic.color.b != 1))
+                line.Append(" color=").Append(Format(graphic.color));
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            MeshRenderer mesh = t.GetComponent<MeshRenderer>();
+            float alpha = group ? group.alpha : graphic ? graphic.color.a : sprite ? sprite.color.a : mesh && mesh.sharedMaterial ? mesh.sharedMaterial.color.a : 1;
+            if (alpha < 1)
+                line.Append(" alpha=").Append(Mathf.Max(alpha, 0).ToString("0.##", CultureInfo.InvariantCulture));
+            Vector3 scale = t.localScale;
+            if (scale.x != 1 || scale.y != 1)
+                line.Append(" scale=").Append(Format(scale));
         }
 
         static string Format(Color c)

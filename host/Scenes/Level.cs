@@ -99,9 +99,10 @@ namespace Host
                 Build.Add<CameraScript>(l.camera, scroll);
             Build.Add<UnitControl>(l.camera, "GUI", (LayerMask)LayerMasks.guiLayerMask, "SelectableObjects", (LayerMask)0);
 
-            // Level state and its helpers.
+            // Level state and its helpers; the pause script loads the UI scene, which holds the level's HUD
+            // (host/Scenes/Hud.cs), whose minimap marks up to 20 bunnies.
             l.player = Build.Obj("GameManager");
-            Build.Add<PlayerScript>(l.player, "intialGold", 100f);
+            Build.Add<PlayerScript>(l.player, "intialGold", 100f).levelStuff.bunniesToMarkOnMap = 20;
             Build.Add<PauseScript>(l.player);
             Build.Add<LoadBG>(l.player);
             Build.Add<CheatManager>(l.player);

@@ -94,6 +94,9 @@ namespace Host
                 GameObject princess = Unit("Princess", world, -5, FlagManager.FlagType.EscortPerson, UnitPrefabs.Part("party", true, 4, 0.1f, 99f));
                 Build.Add<EatableCarrotPerson>(princess, "maxHealth", 20f, "deathAnimation", EatableCarrotPerson.DeathAnimation.queenAnimation);
                 princess.AddComponent<JumpAttractor>().enabled = false;
+                // Two smell marks sweep to and fro over her attraction range, nearer then farther (PrincessSmellVisual).
+                HudPrefabs.SmellVisual<PrincessSmellVisual>(princess.transform, "smellVisuals", new List<PrincessSmellVisual.SmellVisual> {
+                    new PrincessSmellVisual.SmellVisual { normDistance = 0.5f }, new PrincessSmellVisual.SmellVisual { normDistance = 1f, travelDistance = 2f } });
                 Build.Add<EscortUnit>(princess, "escortArea", escortArea, "width", 0.5f);
                 Build.Set(escortArea, "escortUnit", princess.GetComponent<EscortUnit>());
                 // The castle's escort button buys another princess by the castle: a copy of this one, which holds the
@@ -149,12 +152,7 @@ namespace Host
                 LoopedAnimation mouthAnim = mouth.AddComponent<LoopedAnimation>();
                 GameObject bar = Build.Obj("NomNomHealthBar", pit.transform, 0, 4, 0);
                 Build.Sprite(bar);
-                GameObject fill = Build.Obj("Fill", bar.transform);
-                fill.AddComponent<MeshFilter>();
-                Material fillMaterial = new Material(Shader.Find("Sprites/Default"));
-                fillMaterial.mainTexture = new Texture2D(16, 16);
-                fill.AddComponent<MeshRenderer>().sharedMaterial = fillMaterial;
-                fill.AddComponent<ResizableMesh>();
+                Fill(bar.transform);
                 NomNomHealthBar healthBar = Build.Add<NomNomHealthBar>(bar, "goalReachedSprite", Resources.Load<Sprite>("Units/NomNom/Full"));
                 Build.Add<FoodPit>(pit, "bunniesToWin", 10f, "startBunnies", 3f, "bunniesDamagePerSecond", 1f, "healthBar", healthBar, "mouthAnim", mouthAnim,
                     "nomnomWinAnimation", new List<Game.Animation.SpriteFrame>(), "nomnomMouthWinAnimation", new List<Game.Animation.SpriteFrame>(), "pigmiTowerHeightOnEnd", 2);
@@ -186,7 +184,19 @@ namespace Host
             }
         }
 
-        // A windmill (EatableObjectives) on the ground, its king (KingShake) on top.
+        // A bar's fill: a mesh whose texture tiles as it is resized (ResizableMesh).
+        static GameObject Fill(Transform bar)
+        {
+            GameObject fill = Build.Obj("Fill", bar);
+            fill.AddComponent<MeshFilter>();
+            Material fillMaterial = new Material(Shader.Find("Sprites/Default"));
+            fillMaterial.mainTexture = new Texture2D(16, 16);
+            fill.AddComponent<MeshRenderer>().sharedMaterial = fillMaterial;
+            fill.AddComponent<ResizableMesh>();
+            return fill;
+        }
+
+        // A windmill (EatableObjectives) on the ground, its king (KingShake) on top, its health bar over it.
         internal static KingShake Windmill(string name, Transform world, float x, float resources)
         {
             GameObject windmill = Build.Obj(name, world, x, groundY + 1, 0);
@@ -198,6 +208,7 @@ namespace Host
             KingShake kingShake = king.AddComponent<KingShake>();
             Build.Add<EatableObjectives>(windmill, "resources", resources, "sprites", new List<Sprite> { Resources.Load<Sprite>("Structures/Windmill_0"), Resources.Load<Sprite>("Structures/Windmill_1") },
                 "deadSprite", Resources.Load<Sprite>("Structures/WindmillDead"), "spriteRenderer", rend);
+            Build.Add<AddHealthDisplayer>(windmill, "type", AddHealthDisplayer.healthDisplayerType.Building, "name", "Windmill");
             return kingShake;
         }
 
@@ -386,6 +397,29 @@ namespace Host
             Build.Add<WizardBookScript>(book, "movementForce", 40f);
             Build.Add<BookManager>(books, "bookCircles", new[] { new BookManager.BookCircle { numberOfBooks = 4, distFromWizard = 3 } },
                 "baseTimeBetweenBookSpawns", 0.5f, "bookSpawnCurve", AnimationCurve.Constant(0, 1, 1), "book", bookAnim);
+
+            // His level is timed: holding out 20 s wins it. Its clock (UITimer) gives way to the boss bar (WizardBossBar),
+            // whose fill grows with the time, its milestone sparkle at half time and its logo turning at the end; the
+            // crystal ball by the castle (CrystalAnimation) changes stage with the time too.
+            PlayerScript player = l.player.GetComponent<PlayerScript>();
+            player.levelStuff.timeToLose = 20f;
+            player.levelStuff.timerMeansLosing = false;
+            LevelScripting.Clock();
+            GameObject bar = Build.Obj("WizardBossBar", world, -6, groundY + 5, 0);
+            Build.Sprite(bar);
+            Fill(bar.transform).transform.localScale = new Vector3(0.5f, 4, 1);
+            SpriteRenderer logo = Build.Sprite(Build.Obj("Logo", bar.transform, 0, 2.5f, 0), "Sprites/Wizard/Logo");
+            GameObject halfway = Build.Obj("HalfwaySparkle", bar.transform);
+            Build.Sprite(halfway);
+            OneTimeAnimation sparkle = Build.Add<OneTimeAnimation>(halfway, "animationParts", Build.Frames("Sprites/Wizard/Sparkle", 4, 0.1f), "destroyOnEnd", false);
+            halfway.SetActive(false);
+            Build.Add<WizardBossBar>(bar, "logo", logo, "logoOnWin", Resources.Load<Sprite>("Sprites/Wizard/LogoOnWin"), "wizardBossPercentage",
+                new List<WizardBossBar.WizardBossPercentage> { new WizardBossBar.WizardBossPercentage { percentageForTrigger = 0.5f, oneTimeAnim = sparkle } });
+            GameObject crystal = Build.Obj("CrystalBall", world, 3, groundY + 1, 0);
+            Build.Sprite(crystal);
+            crystal.AddComponent<LoopedAnimation>();
+            Build.Add<CrystalAnimation>(crystal, "firstStage", Build.Frames("Sprites/Crystal/First", 2, 0.2f), "secondStange", Build.Frames("Sprites/Crystal/Second", 2, 0.2f),
+                "thirdStage", Build.Frames("Sprites/Crystal/Third", 2, 0.2f), "victoryStage", Build.Frames("Sprites/Crystal/Victory", 2, 0.2f));
         }
 
         // A two-level stage (J16): Space switches which level's objects are there, and bunnies left below the ground die.
@@ -448,6 +482,8 @@ namespace Host
             boss.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;   // moved by its animation only
             Build.Box(boss, 4, 4);
             Build.Add<QueenHealth>(boss, "maxHealth", 40f);
+            // Its named boss health bar, high over the level's middle (AddHealthDisplayer).
+            Build.Add<AddHealthDisplayer>(boss, "type", AddHealthDisplayer.healthDisplayerType.boss, "name", "Ultra Bunny");
             GameObject mouth = Build.Obj("MouthHole", boss.transform, -2, 2, 0);
             GameObject wizard = Build.Obj("UltraBunnyWizard", boss.transform, 0, 4, 0);
             Build.Sprite(wizard);

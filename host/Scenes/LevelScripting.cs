@@ -52,6 +52,21 @@ namespace Host
             return Build.Add<LineQueue>(queue, "subtitles", new List<Subtitles>(subtitles));
         }
 
+        // The clock: hands and gears the UITimer turns as the wave time (or a timed level's time) runs out.
+        public static UITimer Clock()
+        {
+            GameObject canvas = Build.Obj("TimerCanvas");
+            canvas.AddComponent<Canvas>();
+            GameObject clock = Build.Obj("Clock", canvas.transform);
+            clock.AddComponent<RectTransform>();
+            Image picture = Build.Obj("Picture", clock.transform).AddComponent<Image>();
+            return Build.Add<UITimer>(clock, "startRotation", 0f, "endRotation", -360f, "numberOfBellRings", 3,
+                "hinge", Rect("Hinge", clock.transform), "indicatorHinge", Rect("Indicator", clock.transform),
+                "leftGear", Rect("LeftGear", clock.transform), "rightGear", Rect("RightGear", clock.transform),
+                "shake", AnimationCurve.Linear(0, 1, 1, 0), "finalRing", AnimationCurve.Linear(0, 1, 1, 0),
+                "shakeLength", 0.5f, "shakeAngle", 10f, "picture", picture);
+        }
+
         // ---------------------------------------------------------------- waves, timers and events (J18)
         [Scene("Demo Waves")]
         static void Waves(string sceneName)
@@ -61,17 +76,7 @@ namespace Host
 
             LineQueue narrator = Narrator("Narrator", Lines("Wave one is coming!"), Lines("Wave two, hold the line!"), Lines("The waves are over."));
 
-            // The clock: hands and gears the UITimer turns as the wave time runs out.
-            GameObject canvas = Build.Obj("TimerCanvas");
-            canvas.AddComponent<Canvas>();
-            GameObject clock = Build.Obj("Clock", canvas.transform);
-            clock.AddComponent<RectTransform>();
-            Image picture = Build.Obj("Picture", clock.transform).AddComponent<Image>();
-            Build.Add<UITimer>(clock, "startRotation", 0f, "endRotation", -360f, "numberOfBellRings", 3,
-                "hinge", Rect("Hinge", clock.transform), "indicatorHinge", Rect("Indicator", clock.transform),
-                "leftGear", Rect("LeftGear", clock.transform), "rightGear", Rect("RightGear", clock.transform),
-                "shake", AnimationCurve.Linear(0, 1, 1, 0), "finalRing", AnimationCurve.Linear(0, 1, 1, 0),
-                "shakeLength", 0.5f, "shakeAngle", 10f, "picture", picture);
+            Clock();
 
             // The waves: children start in order; a child without WaveSettings passes at once.
             GameObject waves = Build.Obj("Waves", world);
@@ -382,7 +387,8 @@ namespace Host
         static void CinematicDemo(string sceneName)
         {
             Level.Plain(sceneName);
-            // The cinematic camera moves, a two-line dialogue, the skip bar and the subtitle box.
+            // The cinematic camera moves (its letterbox bars cutting off the action, ActionCutoff, and hiding the bottom
+            // bar), a two-line dialogue, the skip bar and the subtitle box.
             GameObject dialogueRoot = Build.Obj("Dialogue");
             dialogueRoot.SetActive(false);
             Build.Add<DialogueSystem>(dialogueRoot, "typingSpeed", 0.05f, "dialogues", new List<DialogueSystem.Dialogues> {
@@ -390,7 +396,7 @@ namespace Host
                 new DialogueSystem.Dialogues { setence = "Then we fight!", who = "Knight", totalLength = 3 } });
 
             GameObject director = Build.Obj("CinematicsDirector");
-            CinematicsDirector.CinematicPoint toRight = new CinematicsDirector.CinematicPoint { endPos = 25, length = 2, waitAfterwards = 1, disableUnitControl = true,
+            CinematicsDirector.CinematicPoint toRight = new CinematicsDirector.CinematicPoint { endPos = 25, length = 2, waitAfterwards = 1, disableUnitControl = true, actionCutoff = true,
                 onReach = new UnityEngine.Events.UnityEvent(), onOver = new UnityEngine.Events.UnityEvent() };
             CinematicsDirector cd = Build.Add<CinematicsDirector>(director, "cinematicPoints", new List<CinematicsDirector.CinematicPoint> { toRight });
             Build.On(toRight.onOver, dialogueRoot, "SetActive", true);

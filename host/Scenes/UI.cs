@@ -72,6 +72,9 @@ namespace Host
             Builders.Build.Obj("Snapshot", miniMap.transform).AddComponent<SpriteRenderer>();
 
             Builders.Build.Obj("MiniMapBounds", uiCamera.transform).AddComponent<MiniMapBounds>();
+
+            // The level's HUD on this camera, the bunnies' marks on the minimap (host/Scenes/Hud.cs).
+            Hud.Place(uiCamera.transform, miniMap.transform);
         }
     }
 

@@ -67,9 +67,13 @@ namespace Builders
                     else
                         Build.Add<Game.AI.Upgrades.ButtonUpgrader>(upgrade, "firstBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.swordBoost,
                             "secondBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.speedBoost);
-                    // Units whose reach is measured along the ground show it around their flag.
+                    // Units whose reach is measured along the ground show it around their flag; the catapult's flag shows
+                    // its bomb's reach as a circle, the carrot's the range its carrot person draws bunnies from.
                     if (path == "Units/Soldier/SoldierFlag" || path == "Units/Archer/ArcherFlag" || path == "Units/Builder/BuilderFlag")
                         Build.Obj("RangeHighlight", root.transform).AddComponent<RangeHighlight>();
+                    else if (path == "Units/Catapult/CatapultFlag" || path == "Units/CarrotPerson/CarrotFlag")
+                        Build.Add<RangeHighlight>(Build.Obj("RangeHighlight", root.transform), "indicatorType", path == "Units/Catapult/CatapultFlag"
+                            ? RangeHighlight.IndicatorType.circleIndicator : RangeHighlight.IndicatorType.attractorRangeIndicator);
                     root.AddComponent<DropScript>();
                 });
             }
@@ -139,6 +143,10 @@ namespace Builders
                 Build.Add<JumpAttractor>(root, "intialAttraction", 0.5f, "distanceForDropOff", 1f, "dropOff", 0.028f);
                 Build.Add<JumpInducer>(root, "intialJumpEffect", -2f, "distanceForDropOff", 1f, "dropOff", 0.2f);
                 Build.Add<EatableCarrotPerson>(root, "maxHealth", 20f);
+                // Its health bar over it (AddHealthDisplayer), and the smell marks that sweep its attraction range while
+                // its flag is carried (CarrotSmellVisual copies the two marks under the ground).
+                root.AddComponent<AddHealthDisplayer>();
+                HudPrefabs.SmellVisual<CarrotSmellVisual>(root.transform);
                 Build.Add<CarrotUpgrader>(root, "upgrades", new[] {
                     new CarrotUpgrader.CarrotUpgrades { cost = 20, increaseInSpeed = 0.5f, increaseInHealth = 10f, increaseInRangeBeforeDropOff = 0.5f },
                     new CarrotUpgrader.CarrotUpgrades { cost = 40, increaseInSpeed = 0.5f, increaseInHealth = 10f, increaseInRangeBeforeDropOff = 0.5f } });

@@ -20,6 +20,8 @@ namespace Game.Tests
             FlagManager.flagPrefabs = null;
             // The bottom bar's slide moves the minimap window; a new program starts with the bar in place.
             MiniMapBounds.offset = 0;
+            // Nor does it start in a cinematic's cut-off (which holds back the population alert).
+            ActionCutoff.cutOffTill = 0;
             // The sound pools are made once too (each Intialize runs while its pool is null): their sources died with the engine.
             foreach (Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
                 if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is FieldInfo pool && pool.IsStatic)

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine API: AnimationCurve and Keyframe (cubic Hermite between keys, clamped outside). Plain .NET code, not Unity.
+// Stand-in for the Unity engine API: AnimationCurve and Keyframe (cubic Hermite between keys; outside them clamped,
+// looped or ping-ponged by the curve's wrap modes), WrapMode. Plain .NET code, not Unity.
 using System;
 using System.Collections.Generic;
 
@@ -34,10 +35,26 @@ namespace UnityEngine
         public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
     }
 
+    public enum WrapMode
+    {
+        Once = 1,
+        Loop = 2,
+        PingPong = 4,
+        Default = 0,
+        ClampForever = 8,
+        Clamp = 1
+    }
+
     [Serializable]
     public class AnimationCurve : IEquatable<AnimationCurve>
     {
         private Keyframe[] m_Keys;
+        private WrapMode m_PreInfinity = WrapMode.ClampForever;
+        private WrapMode m_PostInfinity = WrapMode.ClampForever;
+
+        // How the curve goes on before its first key and after its last: held (the default), looped or ping-ponged.
+        public WrapMode preWrapMode { get { return m_PreInfinity; } set { m_PreInfinity = value; } }
+        public WrapMode postWrapMode { get { return m_PostInfinity; } set { m_PostInfinity = value; } }
 
         public AnimationCurve(params Keyframe[] keys) { SetKeys(keys); }
 
@@ -72,6 +89,12 @@ namespace UnityEngine
         {
             Keyframe[] k = m_Keys;
             if (k.Length == 0) return 0f;
+            float span = k[k.Length - 1].time - k[0].time;
+            WrapMode wrap = time < k[0].time ? m_PreInfinity : time > k[k.Length - 1].time ? m_PostInfinity : WrapMode.ClampForever;
+            if (span > 0f && wrap == WrapMode.Loop)
+                time = k[0].time + Mathf.Repeat(time - k[0].time, span);
+            else if (span > 0f && wrap == WrapMode.PingPong)
+                time = k[0].time + Mathf.PingPong(time - k[0].time, span);
             if (k.Length == 1 || time <= k[0].time) return k[0].value;
             if (time >= k[k.Length - 1].time) return k[k.Length - 1].value;
             int i = 0;
