@@ -1,6 +1,7 @@
 // The "UI" scene every level loads additively (PauseScript.Start -> PauseMenu.Intialize): the pause menu with its
 // confirm panels, the settings (volume sliders, difficulty) and the credits, all below the PauseMenu object, which
-// shows itself only while paused; and the mute button on a root of its own (it keeps itself across scenes).
+// shows itself only while paused; the mute button on a root of its own (it keeps itself across scenes); and the UI
+// camera with the minimap and the level's HUD (host/Scenes/Hud.cs).
 // MenuUI holds the uGUI pieces this scene and the start screen share.
 using Builders;
 using Game.Difficulty;
