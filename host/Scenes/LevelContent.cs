@@ -111,6 +111,8 @@ namespace Host
                         "playOnStart", false, "destroyOnEnd", false);
                     Build.Add<ShamanBossAI>(shaman, "escortUnit", princess.GetComponent<EscortUnit>(), "movementCurve", AnimationCurve.Constant(0, 1, 1),
                         "bunniesPerAttack", new[] { 20, 40 }, "rechargeLength", 2f, "wizardRechargeAnim", rechargeAnim);
+                    // His hundred and his curse, which a timed event of the level turns on.
+                    BossEvents.ShamanOpening(shaman);
                 }
             }
             else if (sceneName == "Demo Cow")
@@ -343,6 +345,8 @@ namespace Host
             Build.Add<UnitMovement>(witch, "speed", 4f);
             Build.Box(witch, 1, 2, true);
             Build.Add<witchhealth>(witch, "health", 20f);
+            // Her ball, sent off and back by timed and distance events (BossEvents.WitchBall).
+            BossEvents.WitchBall(witch, l.castle.transform);
             WitchControl witchControl = Build.Add<WitchControl>(witch, "angerVariables", new WitchControl.AngerVariables { angerArea = new Bound1D(10, 14), hiddenArea = 25 },
                 "shopOwner", shopOwner);
             GameObject spawn = Build.Obj("GiantSpawningPoint", park.transform, 20, groundY + 4, 0);
@@ -386,6 +390,8 @@ namespace Host
             Build.Add<WizardBookScript>(book, "movementForce", 40f);
             Build.Add<BookManager>(books, "bookCircles", new[] { new BookManager.BookCircle { numberOfBooks = 4, distFromWizard = 3 } },
                 "baseTimeBetweenBookSpawns", 0.5f, "bookSpawnCurve", AnimationCurve.Constant(0, 1, 1), "book", bookAnim);
+            // His bunny launcher (BossEvents.WizardLauncher).
+            BossEvents.WizardLauncher(wizard);
         }
 
         // A two-level stage (J16): Space switches which level's objects are there, and bunnies left below the ground die.
