@@ -1,4 +1,5 @@
-// The plain renderer: prints the loaded scenes with their active objects, positions, texts, sprites and playing sounds.
+// The plain renderer: prints the loaded scenes with their active objects, positions, texts (their font size when not
+// the default), sprites (their tint when not white), faded groups and playing sounds.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -53,10 +54,24 @@ namespace Host
             StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(t.name).Append(' ').Append(Format(t.position));
             SpriteRenderer sprite = t.GetComponent<SpriteRenderer>();
             if (sprite && sprite.enabled && sprite.sprite)
+            {
                 line.Append(" sprite=").Append(sprite.sprite.name);
+                // A tint or fade (the sprite's colour, when not plain white).
+                if (sprite.color != Color.white)
+                    line.Append(" color=").Append(Format(sprite.color)).Append(" alpha=").Append(sprite.color.a.ToString("0.##", CultureInfo.InvariantCulture));
+            }
             Text text = t.GetComponent<Text>();
             if (text && text.enabled)
+            {
                 line.Append(" text=\"").Append(text.text).Append('"');
+                // A font size other than the default 14.
+                if (text.fontSize != 14)
+                    line.Append(" fontSize=").Append(text.fontSize);
+            }
+            // How far a faded group (a hover bubble) shows.
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group)
+                line.Append(" alpha=").Append(group.alpha.ToString("0.##", CultureInfo.InvariantCulture));
             Slider slider = t.GetComponent<Slider>();
             if (slider)
                 line.Append(" value=").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));

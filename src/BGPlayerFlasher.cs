@@ -24,7 +24,7 @@ public class BGPlayerFlasher : MonoBehaviour {
         bgPlayerVisualizer = GetComponent<BGPlayerVisualizer>();
 
         startTextureColor = bgPlayerVisualizer.colorStuff.meshMaterial.color;
-        startSpriteColor = bgPlayerVisualizer.colorStuff.layerColor;
+        startSpriteColor = BGPlayerVisualizer.layerColor;
         startSpriteSingleShadeMaterialColor = bgPlayerVisualizer.colorStuff.spriteSingleShadeMaterial.color;
     }
 

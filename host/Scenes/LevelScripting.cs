@@ -518,6 +518,44 @@ namespace Host
             Build.Add<BackgroundElements>(Build.Obj("Hills", background.transform, 0, -3, 0), "sprites", new[] { Resources.Load<Sprite>("BGStuff/Hill") },
                 "seed", 3, "distanceBetweenObjects", 40f);
 
+            // The prefabs the makers' builders below copy, under a switched-off holder (the copies are switched on).
+            GameObject prefabs = Build.Obj("Prefabs", null, 0, -20, 0);
+            GameObject bush = Build.Obj("Bush", prefabs.transform);
+            Build.Sprite(bush, "BGStuff/Bush");
+            GameObject rock = Build.Obj("Rock", prefabs.transform);
+            Build.Sprite(rock, "BGStuff/Rock");
+            GameObject pine = Build.Obj("Pine", prefabs.transform);
+            Build.Sprite(pine, "BGStuff/Pine");
+            GameObject block = Build.Obj("GroundBlock", prefabs.transform);
+            Build.Sprite(block, "Ground/Dirt");
+            prefabs.SetActive(false);
+
+            // More scenery the manager rebuilds each frame in edit mode, by seed (both remove themselves in play): bushes
+            // and rocks at y -3.5, each its width plus 80 after the last (BackgroundGameobjectElement); pines every 100
+            // at y -2 give or take 1, every other one mirrored (BackgroundPrefabs).
+            Build.Add<BackgroundGameobjectElement>(Build.Obj("Bushes", background.transform), "gameObjects", new[] { bush, rock },
+                "distanceBetweenObjects", 80f, "yPos", -3.5f, "seed", 5);
+            Build.Add<BackgroundPrefabs>(Build.Obj("Pines", background.transform), "prefabs", new[] { pine }, "distanceBetweenObjects", 100f,
+                "randomVariation", new Vector3(0, 1, 0), "yPos", -2f, "flipType", BackgroundPrefabs.FlipType.AlternateFlip, "seed", 9);
+            // A row of 4 clouds from x -10, each overlapping the last by 0.25, every other one mirrored, to drift at 0.3:
+            // its update box ticked, BGCloudSpawner builds it in edit mode (and unticks the box).
+            Build.Add<Game.BackGround.BGCloudSpawner>(Build.Obj("Clouds", background.transform, -10, 6, 0), "numberOfClouds", 4, "bgCloudSpeed", 0.3f,
+                "cloudSprite", Resources.Load<Sprite>("BGStuff/Cloud"), "xOffset", 0.25f, "updateClouds", true);
+
+            // The ground tiler, its update box ticked: in edit mode it lays 8 blocks 2 deep from x -20 (0.625 apart, each
+            // with one of the two sprites, by its seed) and sizes its box over the top row.
+            GameObject ground = Build.Obj("Ground", null, -20, -5, 0);
+            Build.Box(ground, 1, 1);
+            Build.Add<Game.BackGround.GroundSpawners>(ground, "numberOfBlocks", 8, "groundDepth", 2, "groundPrefab", block,
+                "groundSprites", new[] { Resources.Load<Sprite>("Ground/Grass1"), Resources.Load<Sprite>("Ground/Grass2") }, "updateGround", true);
+
+            // A title being authored, its double-size box ticked: DoubleFontSizer doubles its font size (20) and its box
+            // and halves its scale.
+            Text title = MenuUI.Label("Title", MenuUI.Canvas("TitleCanvas").transform, 0, 200, "Bunny Castle");
+            title.fontSize = 20;
+            title.rectTransform.sizeDelta = new Vector2(300, 40);
+            Build.Add<DoubleFontSizer>(title.gameObject, "doubleSize", true);
+
             // A pair of local portals whose pieces the portal manager lays out live from its inspector values
             // (width 5: borders at x -2.6/2.6 scaled 0.2, back border 5.4 wide).
             GameObject portals = Build.Obj("Portals", null, 10, 0, 0);

@@ -2,10 +2,12 @@
 // on top of the plain level: a background manager with its scenery below it and its sun setting, pit builders that lay
 // a pit with a bridge either side and a lava pit when play starts, a ring of bunnies orbiting a body, the
 // scared-peasants shot (two ladies who panic, a bunny that jumps at them, then slow motion) and the statistics tool.
+// "Demo Base Layout": a level laid out at load from base objects, and a placement helper.
 using System.Collections.Generic;
 using Builders;
 using Game.AI;
 using Game.Animation;
+using Game.Spawning;
 using UnityEngine;
 
 namespace Host
@@ -83,6 +85,38 @@ namespace Host
             // its request once.
             Build.Add<ServerRequester>(Build.Obj("ServerRequester"), "requestID", true, "checkIfIDExists", true);
         }
+
+        // A level laid out at load from base objects (Game.Spawning.BaseSpawning), on top of the plain level: with its
+        // seed, it spreads across the camera's range (-40..40) the two farms it must place and as many huts (up to 3)
+        // as fit, each its own width apart plus a random gap; each farm's house and farm then move apart at random
+        // (FarmBaseObject). A signpost the maker parked above the castle stands at the left end once the level starts.
+        [Scene("Demo Base Layout")]
+        static void BaseLayout(string sceneName)
+        {
+            Level.Plain(sceneName);
+
+            // The base objects it copies, under a switched-off holder (the copies are switched on): a farm house (its
+            // farmer button and six wheats 8 to its left) that keeps 20 wide with its farm up to 10 either side, and a hut
+            // 8 wide.
+            GameObject baseObjects = Build.Obj("BaseObjects");
+            GameObject farmHouse = Level.Farm(baseObjects.transform);
+            Build.Sprite(farmHouse, "Structures/Farm/FarmHouse");
+            FarmBaseObject farm = Build.Add<FarmBaseObject>(farmHouse, "farm", farmHouse.GetComponentInChildren<Farm>(), "farmToHouseDistance", 20f, "areaWidth", 20f);
+            GameObject hut = Build.Obj("Hut", baseObjects.transform, 0, Level.groundY, 0);
+            Build.Sprite(hut, "Structures/Hut");
+            BaseObject hutBase = Build.Add<BaseObject>(hut, "areaWidth", 8f);
+            baseObjects.SetActive(false);
+            Build.Add<BaseSpawning>(Build.Obj("BaseSpawning"), "seed", baseLayoutSeed,
+                "priorityObjects", new List<SpawnObject> { new SpawnObject { baseObjectToSpawn = farm, maxToSpawn = 2 } },
+                "secondaryObjects", new List<SpawnObject> { new SpawnObject { baseObjectToSpawn = hutBase, maxToSpawn = 3 } });
+
+            GameObject sign = Build.Obj("Signpost", null, 0, 8, 0.5f);
+            Build.Sprite(sign);
+            Build.Add<TeleportTo>(sign, "targetPos", new Vector3(signpostX, Level.groundY + 1, 0));
+        }
+
+        public const int baseLayoutSeed = 5;
+        public const float signpostX = -36f;
 
         // A villager walking to her (hidden) flag: the flag, movement and walk/stand frames the trailer drives. She stands
         // in the level's world, with the ground that holds her flag.

@@ -1,11 +1,12 @@
 // The two-player scenes. LoginScreen: the camera (UnitControl clicks the in-world buttons, LoginScreenSlideManager
 // slides it from panel to panel), the MultiplayerManager (the NAT-traversal NetworkManager, its player prefab and the
 // matchmaker the program was told), the NetworkingMenu with its panels side by side - login (name field, portraits,
-// random match, cancel, custom match, back) at x 0, custom match (host, join with the code bubble, copy code, back)
-// at x 40, level selection (level picture and name, roll, ready/unready, shuffle, arrows, timers, loading gates)
-// at x 80 - and the first-time guide at x -40. The multiplayer levels (NetworkingMenu.levels): the plain level
-// layout plus what a two-player level adds (the load gate, the portal, the portal power-up's button, a spring, a
-// ship, an elevator and two windmills mirrored on the other player's screen, the opponent's copy behind the field).
+// the name label, random match, cancel, custom match, back) at x 0, custom match (host, join with the code bubble,
+// copy code, back) at x 40, level selection (level picture and name, its win-condition badges, roll, ready/unready,
+// shuffle, arrows, timers, loading gates) at x 80 - and the first-time guide at x -40. The multiplayer levels
+// (NetworkingMenu.levels): the plain level layout plus what a two-player level adds (the load gate, the portal, the
+// portal power-up's button and its drop zone, the players' names, a spring, a ship, an elevator, two windmills and a
+// signpost mirrored on the other player's screen, the opponent's copy behind the field and its tints).
 // The multiplayer panel of the end screen (rounds, crowns, final choices) is built here too, for EndScreen's scene.
 // Unity paces frames to real time; two programs on one machine must too, so these scenes carry a pacer.
 using System.Diagnostics;
@@ -79,6 +80,8 @@ namespace Host
             Transform l = login.loginScreen.transform;
             login.lobbyField = Field("NameField", canvas.transform, loginX, 3);
             Portrait("MyPortrait", l, loginX - 4, 1, SetSpriteToMultiplayerPortrait.PortraitOwner.thisPlayer);
+            // The name under the portrait: SetTextToPlayerName shows the name typed in the field while the menu is here.
+            NameLabel(Label("MyName", l, loginX - 4, 0, "").gameObject, SetTextToPlayerName.PortraitOwner.thisPlayer);
             login.previousPortraitButton = Button("PreviousPortraitButton", l, loginX - 6, 1, menu, "PreviousPortrait");
             login.nextPortraitButton = Button("NextPortraitButton", l, loginX - 2, 1, menu, "NextPortrait");
             login.startLobbyButton = Button("RandomMatchButton", l, loginX + 3, 1, menu, "StartSearch").gameObject;
@@ -140,6 +143,20 @@ namespace Host
             custom.copyMatchCodeButton = Button("CopyCodeButton", s, levelSelectionX + 6, 4, menu, "CopyCustomMatchNumber");
             Build.Set(menu, "customMatchMenu", custom);
 
+            // The chosen level's win conditions: LevelBadgeManager lays out three copies of the badge (1.5 apart from
+            // the template's place), hides the template, and shows a copy per win condition of the level (NetworkingMenu
+            // tells it the level): the condition's sprite, and its explanation in the bubble that fades in while the
+            // mouse is over the badge (MessageOnMouseOver, a button on the GUI layer).
+            GameObject badges = Build.Obj("LevelBadges", s);
+            GameObject badge = Build.Obj("Badge", badges.transform, -1.5f, 2.5f);
+            badge.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(badge);
+            Build.Box(badge, 1, 1);
+            GameObject hoverBubble = Build.Obj("Bubble", badge.transform, 0, -1.2f);
+            hoverBubble.AddComponent<CanvasGroup>().alpha = 0;
+            Label("Text", hoverBubble.transform, levelSelectionX - 1.5f, 1.3f, "");
+            Build.Add<LevelBadgeManager>(badges, "mouseOver", badge.AddComponent<MessageOnMouseOver>());
+
             // The roll through random levels and the bubbles of who asked for it.
             GameObject roll = Build.Obj("LevelRoll", s);
             Build.Add<LevelRoll>(roll, "rollAnimation", AnimationCurve.EaseInOut(0, 0, 1, 1), "numberOfLevelsToRollThrough", 12, "timeForRoll", 4f);
@@ -185,6 +202,18 @@ namespace Host
                 "offset", new Vector3(0, 1.5f), "alwaysOnText", true);
             Build.Add<PortalPowerUp>(powerUp, "cost", 50f, "coolDown", 20f);
 
+            // The drop zone over the castle's button row, shown while a power-up is held (NetworkingPowerUpButton): its
+            // sprites at their own alpha while the mouse is above its lower edge (its y less its y scale), at half below.
+            GameObject trash = Build.Obj("PowerUpTrash", l.castle.transform, 0, 1.5f, 0);
+            Build.Sprite(Build.Obj("TrashZone", trash.transform), "Sprites/GUI/Multiplayer/TrashZone").color = new Color(1, 1, 1, 0.6f);
+            Build.Sprite(Build.Obj("TrashIcon", trash.transform, powerUpX + 1, 0, 0), "Sprites/GUI/Multiplayer/Trash");
+            trash.AddComponent<NetworkingPowerUpTrash>();
+
+            // The players' names at the top of the screen: ours left, the other's right.
+            GameObject names = MenuUI.Canvas("PlayerNamesCanvas");
+            NameLabel(MenuUI.Label("ThisPlayerName", names.transform, -450, 320, "").gameObject, SetTextToPlayerName.PortraitOwner.thisPlayer);
+            NameLabel(MenuUI.Label("OtherPlayerName", names.transform, 450, 320, "").gameObject, SetTextToPlayerName.PortraitOwner.otherPlayer);
+
             // A spring raised above the ground, out of reach of the bunnies walking below (bunnies falling from above
             // pass its box): a bunny in its box is thrown back up the field. Its copy on the other player's field
             // behind theirs snaps its arm open whenever ours fires (NetworkingBGControl); the arm's tip shows the
@@ -226,6 +255,18 @@ namespace Host
                 LevelContent.Windmill("Windmill", l.world.transform, windmillX, 2000f) })
                 Build.Set(king, "releaseTorque", 360f, "releaseVel", new Vector2(2, 5));
 
+            // A signpost at the right end: copied to the other player's field behind theirs (CopyToBG); its arrow,
+            // pointing this player back to the portal, is left out of the copy (KillInBG).
+            GameObject sign = Build.Obj("Signpost", l.world.transform, signpostX, Level.groundY + 1, 0);
+            Build.Sprite(sign);
+            sign.AddComponent<CopyToBG>();
+            GameObject arrow = Build.Obj("SignArrow", sign.transform, -0.5f, 1, 0);
+            Build.Sprite(arrow);
+            arrow.AddComponent<KillInBG>();
+
+            // The tints of the opponent's field behind ours and of its bunnies in these levels (read when the copy is made).
+            Build.Add<BGPlayerColorOverride>(Build.Obj("BGPlayerColorOverride"), "bgLayerColor", bgLayerColor, "bgBunniesColor", bgBunniesColor);
+
             // The opponent's field behind ours: a smaller, tinted copy of this level's ground and buildings (made a
             // few frames in, when the level's objects are registered) that holds the other player's bunnies.
             GameObject bg = Build.Obj("BGPlayerVisualizer", null, 0, 0, 0);
@@ -237,6 +278,11 @@ namespace Host
                 layerColor = Color.clear, bunnyColor = Color.clear
             });
         }
+
+        // The tints of the opponent's field and bunnies behind ours.
+        public static readonly Color bgLayerColor = new Color(0.55f, 0.5f, 0.75f, 1), bgBunniesColor = new Color(0.35f, 0.25f, 0.55f, 1);
+
+        public const float signpostX = 35f;
 
         // The power-up button's x beside the castle.
         public const float powerUpX = 3f;
@@ -446,6 +492,11 @@ namespace Host
             go.transform.SetParent(parent, true);
             go.AddComponent<SpriteRenderer>();
             return go.AddComponent<LoopedPartAnimation>();
+        }
+
+        static void NameLabel(GameObject label, SetTextToPlayerName.PortraitOwner owner)
+        {
+            Build.Add<SetTextToPlayerName>(label, "portraitOwner", owner);
         }
 
         static void Portrait(string name, Transform parent, float x, float y, SetSpriteToMultiplayerPortrait.PortraitOwner owner)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Game.AI;
 using Game.Audio;
 using UnityEngine;
@@ -17,6 +18,11 @@ namespace Game.Tests.Jobs
             GameObject go = GameObject.Find(name);
             Assert.True(go != null, name + " not found");
             return go;
+        }
+
+        static Transform[] Children(string name)
+        {
+            return Find(name).transform.Cast<Transform>().ToArray();
         }
 
         // J18: the waves start on time (a child without WaveSettings passes at once), the last wave's end line is
@@ -323,8 +329,12 @@ namespace Game.Tests.Jobs
         }
 
         // J32: in edit mode the tile group snaps its children to tile centres once, the depth follows the height, the
-        // background manager lays out its scenery; while playing the tile group does nothing, the editor-only event
-        // fires and the portal manager sets the portals up for play and removes itself.
+        // background manager lays out its scenery; the makers' tools with their boxes ticked build: a row of four
+        // clouds each overlapping the last by 0.25, every other one mirrored; bushes and rocks their width plus 80 apart
+        // and pines every 100 across the range, the same each frame (their seeds); the ground tiler's 8 by 2 blocks with
+        // its box over the top row; the title's doubled font at half scale. While playing the tile group does nothing,
+        // the editor-only event fires, the portal manager sets the portals up for play and removes itself, the scenery
+        // builders remove themselves and nothing is built.
         [Fact]
         public void EditModeBuildersAct()
         {
@@ -340,6 +350,22 @@ namespace Game.Tests.Jobs
                 Assert.Equal(Mathf.Lerp(-1.5f, 1.5f, 1500f / 2000f), Find("Tree").transform.position.z, 3);
                 Assert.Null(GameObject.Find("EditorMarker")); // EventOnEditor is no edit-mode script
                 Assert.True(Find("Hills").transform.childCount > 0);
+                Transform[] clouds = Children("Clouds");
+                Assert.Equal(new[] { -9.5f, -8.75f, -8f, -7.25f }, clouds.Select(c => c.position.x));
+                Assert.Equal(new[] { 1f, -1f, 1f, -1f }, clouds.Select(c => c.localScale.x));
+                float[] bushes = Children("Bushes").Select(b => b.position.x).ToArray();
+                Assert.True(bushes.Length > 5);
+                Assert.All(bushes.Skip(1).Zip(bushes, (b, a) => b - a), d => Assert.Equal(81f, d, 3));
+                Assert.Equal(Enumerable.Range(-3, 8).Select(i => i * 100f), Children("Pines").Select(p => p.position.x));
+                GameRun.Script("0.2 quit");
+                Assert.Equal(bushes, Children("Bushes").Select(b => b.position.x));
+                Assert.Equal(16, Children("Ground").Length);
+                BoxCollider2D box = Find("Ground").GetComponent<BoxCollider2D>();
+                Assert.Equal(new Vector2(5, 0.625f), box.size);
+                Assert.Equal(2.1875f, box.offset.x, 4);
+                UnityEngine.UI.Text title = Find("Title").GetComponent<UnityEngine.UI.Text>();
+                Assert.Equal(40, title.fontSize);
+                Assert.Equal(0.5f, title.transform.localScale.x);
 
                 // Playing in the editor: the tile group leaves its tiles, the editor-only event fires.
                 UnityEngine.Engine.IsPlaying = true;
@@ -349,6 +375,9 @@ namespace Game.Tests.Jobs
                 Assert.True(Find("EditorMarker").activeSelf);
                 Assert.Null(Object.FindObjectOfType<PortalManager>());
                 Assert.NotNull(Find("Portal1").GetComponent<ShrinkOnDeath>());
+                Assert.Null(Object.FindObjectOfType<BackgroundGameobjectElement>());
+                Assert.Null(Object.FindObjectOfType<BackgroundPrefabs>());
+                Assert.Empty(new[] { "Bushes", "Pines", "Clouds", "Ground" }.SelectMany(Children));
             }
             finally
             {

@@ -5,7 +5,8 @@ using Xunit;
 
 namespace Game.Tests.Jobs
 {
-    // J32 (helper HH): the pit builder and a trailer helper in the "Demo Builders" level.
+    // J32 (helper HH): the pit builder and a trailer helper in the "Demo Builders" level; the layout "Demo Base Layout"
+    // makes at load.
     [Collection("Engine")]
     public class MakerToolsTests
     {
@@ -56,6 +57,28 @@ namespace Game.Tests.Jobs
             Assert.True(seeker.enabled);
             Assert.True(seeker.transform.localScale.x > 1.2f);
             Assert.Equal(2, body.GetComponent<LoopedAnimation>().animationParts.Count);
+        }
+
+        // At load the base spawner lays out, by its seed, the two farm houses and three huts in the camera's range, each
+        // house moved away from its farm: the same on every start. The signpost parked above the castle stands at its
+        // target, its z kept.
+        [Fact]
+        public void BaseLayoutBySeedAndSignpostAtItsTarget()
+        {
+            float[][] layouts = new float[2][];
+            for (int run = 0; run < 2; run++)
+            {
+                GameRun.Start("Demo Base Layout");
+                GameRun.Script("0.3 key Return\n0.5 quit");
+                BaseObject[] placed = Object.FindObjectsOfType<BaseObject>().OrderBy(b => b.transform.position.x).ToArray();
+                Assert.Equal(5, placed.Length);
+                Assert.Equal(2, placed.OfType<Game.AI.FarmBaseObject>().Count());
+                Assert.All(placed, b => Assert.InRange(b.transform.position.x, -40f, 40f));
+                Assert.All(placed.OfType<Game.AI.FarmBaseObject>(), f => Assert.True(Mathf.Abs(f.farm.centerXPosition - f.transform.position.x) > 5));
+                layouts[run] = placed.Select(b => b.transform.position.x).ToArray();
+            }
+            Assert.Equal(layouts[0], layouts[1]);
+            Assert.Equal(new Vector3(Host.MakerTools.signpostX, Host.Level.groundY + 1, 0.5f), GameObject.Find("Signpost").transform.position);
         }
     }
 }

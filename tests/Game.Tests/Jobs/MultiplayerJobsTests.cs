@@ -179,11 +179,17 @@ namespace Game.Tests.Jobs
         // and play starts.
         void ReadyAfterTheRollAndPlay()
         {
-            Assert.True(RunUntil(() => NetworkingPlayer.otherPlayer && LevelRoll.instance && LevelRoll.instance.timeAlongRoll >= 1
-                && Mathf.Abs(CameraScript.instance.transform.position.x - Host.Multiplayer.levelSelectionX) < 0.01f, 40), OtherOutput());
+            Assert.True(RunUntil(RollLanded, 40), OtherOutput());
             GameRun.Script("0.2 click 80 -2");
             Assert.True(RunUntil(() => NetworkingPlayer.localPlayer.readyStatus && NetworkingPlayer.otherPlayer.readyStatus, 20), OtherOutput());
             Assert.True(RunUntil(PlayStarted, 40), OtherOutput());
+        }
+
+        // Both in the level selection, the roll landed.
+        static bool RollLanded()
+        {
+            return NetworkingPlayer.otherPlayer && LevelRoll.instance && LevelRoll.instance.timeAlongRoll >= 1
+                && Mathf.Abs(CameraScript.instance.transform.position.x - Host.Multiplayer.levelSelectionX) < 0.01f;
         }
 
         // What this side shows, for a failure's message.
@@ -214,6 +220,50 @@ namespace Game.Tests.Jobs
             // The other's field behind ours, holding its bunnies.
             Assert.True(RunUntil(() => BGPlayerVisualizer.newGround && NetworkingPlayer.otherPlayer.bunnyRends[0].transform.parent == BGPlayerVisualizer.newGround.transform, 5));
             Assert.Contains("LevelName (80, 3.5) text=\"" + level + "\"", OtherOutput());
+        }
+
+        static string Label(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
+
+        // The names, the level's badges, the other's field and the power-up's drop zone: the name typed shows under our
+        // portrait; in the level selection the chosen level's badge shows, its explanation fading in while the mouse
+        // is over it; in the level both names show at the top, and the copy of the other's field behind ours holds
+        // its signpost without the arrow, in the level's tints once a beginner's flashing is over. The portal
+        // power-up held by its key shows the drop zone, at half its sprites' alpha with the mouse below its edge.
+        [Fact]
+        public void J30_NamesBadgesTheOthersFieldAndTheDropZone()
+        {
+            GameRun.Start("LoginScreen");
+            GameRun.Script(string.Format(closeGuideAndName, "alice") + "2 click 3 1");
+            Assert.Equal("alice", Label("MyName"));
+            Assert.True(RunUntil(() => NetworkServer.active, 15));
+            StartOther(string.Format(closeGuideAndName, "bob") + "3 click 3 1\n12 click 80 -2\n" + Dumps());
+            Assert.True(RunUntil(RollLanded, 40), OtherOutput());
+            MessageOnMouseOver[] badges = LevelBadgeManager.instance.useableMouseOvers;
+            Assert.Equal(new[] { true, false, false }, badges.Select(b => b.gameObject.activeSelf));
+            Assert.Equal(LevelBadgeManager.badgeExplenations[LevelBadgeManager.LevelBadges.BunnyPopulationBadge], badges[0].text.text);
+            CanvasGroup bubble = badges[0].GetComponentInChildren<CanvasGroup>();
+            Assert.Equal(0f, bubble.alpha);
+            GameRun.Script("0.1 click " + badges[0].transform.position.x + " " + badges[0].transform.position.y + "\n0.5 quit");
+            Assert.Equal(1f, bubble.alpha);
+
+            ReadyAfterTheRollAndPlay();
+            Assert.Equal("alice", Label("ThisPlayerName"));
+            Assert.Equal("bob", Label("OtherPlayerName"));
+            Assert.True(RunUntil(() => BGPlayerVisualizer.instance && BGPlayerVisualizer.instance.GetComponent<BGPlayerFlasher>() is BGPlayerFlasher f && !f.enabled, 30));
+            Transform sign = BGPlayerVisualizer.newGround.transform.Find("Signpost(Clone)");
+            Assert.Equal(0, sign.childCount);
+            Assert.Equal(1, GameObject.Find("Signpost").transform.childCount);
+            Assert.Equal(Host.Multiplayer.bgLayerColor, sign.GetComponent<SpriteRenderer>().color);
+            Assert.Equal(Host.Multiplayer.bgBunniesColor, NetworkingPlayer.otherPlayer.bunnyRends[0].color);
+
+            GameRun.Script("0.1 click -8 4\n0.2 down Alpha1\n0.4 quit");
+            NetworkingPowerUpTrash trash = NetworkingPowerUpTrash.instance;
+            Assert.True(trash.gameObject.activeSelf);
+            Assert.Equal(new[] { 0.6f, 1f }, trash.spriteRends.Select(r => r.color.a));
+            GameRun.Script("0.1 click -8 -8\n0.3 quit");
+            Assert.Equal(new[] { 0.3f, 0.5f }, trash.spriteRends.Select(r => r.color.a));
+            GameRun.Script("0.1 up Alpha1\n0.3 quit");
+            Assert.False(trash.gameObject.activeSelf);
         }
 
         // Where the winner's rematch button of the final screen is (before the camera of the level at (0, 1)).
