@@ -1,5 +1,5 @@
 // The plain renderer: prints the loaded scenes with their active objects, positions, texts, sprites and playing sounds,
-// and how an object is drawn where that differs from plain (switched off, tinted, faded, scaled).
+// and how an object is drawn where that differs from plain (switched off, tinted, faded, scaled, a text's font size).
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -57,7 +57,12 @@ namespace Host
                 line.Append(" sprite=").Append(sprite.sprite.name);
             Text text = t.GetComponent<Text>();
             if (text && text.enabled)
+            {
                 line.Append(" text=\"").Append(text.text).Append('"');
+                // A font size other than the default 14.
+                if (text.fontSize != 14)
+                    line.Append(" fontSize=").Append(text.fontSize);
+            }
             Slider slider = t.GetComponent<Slider>();
             if (slider)
                 line.Append(" value=").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
@@ -73,15 +78,17 @@ namespace Host
                 Print(output, child, depth + 1);
         }
 
-        // How it is drawn, where that differs from plain: a UI graphic switched off or tinted, an alpha below 1 (a
-        // canvas group's, a UI graphic's, a sprite's or a mesh's material's; below 0 drawn as 0), a scale other than 1.
+        // How it is drawn, where that differs from plain: a UI graphic switched off, a UI graphic or sprite tinted, an
+        // alpha below 1 (a canvas group's, a UI graphic's, a sprite's or a mesh's material's; below 0 drawn as 0), a
+        // scale other than 1.
         static void Look(StringBuilder line, Transform t, SpriteRenderer sprite)
         {
             Graphic graphic = t.GetComponent<Graphic>();
+            Color? tint = graphic ? graphic.color : sprite ? sprite.color : (Color?)null;
             if (graphic && !graphic.enabled)
                 line.Append(" off");
-            else if (graphic && (graphic.color.r != 1 || graphic.color.g != 1 || graphic.color.b != 1))
-                line.Append(" color=").Append(Format(graphic.color));
+            else if (tint.HasValue && (tint.Value.r != 1 || tint.Value.g != 1 || tint.Value.b != 1))
+                line.Append(" color=").Append(Format(tint.Value));
             CanvasGroup group = t.GetComponent<CanvasGroup>();
             MeshRenderer mesh = t.GetComponent<MeshRenderer>();
             float alpha = group ? group.alpha : graphic ? graphic.color.a : sprite ? sprite.color.a : mesh && mesh.sharedMaterial ? mesh.sharedMaterial.color.a : 1;
