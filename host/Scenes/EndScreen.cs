@@ -30,6 +30,7 @@ namespace Host
             GameObject single = Build.Obj("SingleplayerEndScreen", root.transform);
             GameObject canvas = MenuUI.Canvas("EndGameCanvas");
             canvas.transform.SetParent(single.transform, false);
+            canvas.AddComponent<EventSystemManager>(); // the event system its buttons need, if none is current
             GameObject buttonMenu = Build.Obj("ButtonMenu", canvas.transform);
             SpriteRenderer menuSprite = Build.Sprite(buttonMenu, "Sprites/GUI/EndScreen/ButtonMenu");
             Text levelName = MenuUI.Label("LevelName", canvas.transform, 0, 250, "");

@@ -59,6 +59,11 @@ namespace Host
             Layout l = Plain(sceneName);
             // The game's levels have a farm (the demo levels of other builders place their own where they need one).
             l.farm = Farm(l.world.transform);
+            // A world's last level (before the last world) leads back to the quest book, where the next world unlocks
+            // (EndGameCanvas.NextLevel).
+            List<string>[] worlds = Map.WorldLevels();
+            if (worlds.Take(worlds.Length - 1).Any(w => w.Count > 0 && w[w.Count - 1] == sceneName))
+                l.player.GetComponent<PlayerScript>().levelStuff.goToWorldSelectionOnEnd = true;
 
             // Outside services (helper HE, host/Scenes/Services.cs): the first level, the tutorial, grants its achievement when won,
             // and names its width (the recording places everything within it).

@@ -23,7 +23,7 @@ namespace Host
             return go.AddComponent<RectTransform>();
         }
 
-        static Subtitles Lines(params string[] texts)
+        public static Subtitles Lines(params string[] texts)
         {
             Subtitles s = new Subtitles { lines = new List<Game.Audio.Line>(), eventAfterPlay = new UnityEngine.Events.UnityEvent() };
             foreach (string t in texts)
@@ -283,7 +283,7 @@ namespace Host
 
         // An old-style soldier (SoldierAI steered by SoldierHunt to its flag), as the tutorial levels hold it: child 0 is
         // its selection mark; with an upgrader it also carries the parts SoldierUpgrader works through.
-        static T OldSoldier<T>(string name, Transform parent, float x, bool withUpgrader, params object[] fields) where T : SoldierAI
+        public static T OldSoldier<T>(string name, Transform parent, float x, bool withUpgrader, params object[] fields) where T : SoldierAI
         {
             GameObject go = Build.Obj(name, parent, x, groundY, 0.5f);
             go.layer = UnitPrefabs.soldierLayer;
@@ -353,7 +353,8 @@ namespace Host
 
         // The wizard tutorial: a highlighted soldier walks out of the castle gate; the first order near the wizard stops
         // him just right of it, releases and dims his flag (no more orders) and fires the event; he may attack 3 s later.
-        [Scene("Demo Soldier AI Tutorial")]
+        // In the story ("Demo Wizard Story", Story.WizardTalk) the wizard then talks and the soldier goes home.
+        [Scene("Demo Soldier AI Tutorial", "Demo Wizard Story")]
         static void SoldierAITutorialDemo(string sceneName)
         {
             Level.Layout l = Level.Plain(sceneName);
@@ -376,6 +377,8 @@ namespace Host
             soldier.gameObject.AddComponent<SoldierEnterence>();
             Build.On(soldier.OnNearWizardTargeted, narrator, "PlayLineNumber", 1);
             Build.On(Build.Add<EventOnStart>(Build.Obj("StartLine")).onStart, narrator, "PlayLineNumber", 0);
+            if (sceneName == "Demo Wizard Story")
+                Story.WizardTalk(wizard, soldier);
         }
 
         [Scene("Demo Cinematic")]

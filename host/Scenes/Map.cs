@@ -1,11 +1,14 @@
 // The world map ("Map"): a village per campaign level, linked along the levels' nextLevel chain in rows that wind
 // back and forth (right/left along a row, up to the next row), the person who walks the links (MapPerson), the camera
 // that follows them (MapFollowCamera, with UnitControl for clicks on the GUI layer), the level window with the three
-// medal goals, the play button, the cheat listener and a button to the quest book.
+// medal goals, the play button, the cheat listener, a button to the quest book, a help sign whose tooltip shows while
+// hovered and an animated button back to the start screen.
 // The quest book ("QuestBook"): LevelSelectionBook with its world buttons on the main page, a page per world whose
 // level list (LevelSelectionLevelSelector) and level window (LevelWindow + LoadWindowLevel) come from one template,
-// and the buttons and logo that drop away while the book is shown. It is a scene of its own because its LevelWindow
-// and keys would fight the walking person's (both write the static LevelWindow.level).
+// and the buttons and logo that drop away while the book is shown (with the settings button, shown while the book is
+// there), a locked entry for the world still to come, and the unlock played on the next world's lock after a world's
+// last level is won. It is a scene of its own because its LevelWindow and keys would fight the walking person's (both
+// write the static LevelWindow.level).
 using System.Collections.Generic;
 using Builders;
 using Game.Animation;
@@ -93,6 +96,28 @@ namespace Host
             Build.Box(book, 2f, 1f);
             Build.Add<GameStart>(book, Look("Sprites/Map/QuestBook", "levelToLoad", "QuestBook"));
 
+            // Back to the start screen: an animated in-world button (AnimatedButton swaps the looped frames on hover and
+            // press) whose release loads it through the circle transition (CanvasButtonScript.LoadLevel).
+            GameObject back = Build.Obj("BackButton", camera.transform, -6.5f, 3.3f, 10);
+            back.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(back, "Sprites/Map/Back");
+            Build.Box(back, 2f, 1f);
+            back.AddComponent<LoopedAnimation>();
+            CanvasButtonScript toStart = Build.Add<CanvasButtonScript>(back, "levelToLoad", LevelLoader.LevelName.StartScreen);
+            AnimatedButton backButton = Build.Add<AnimatedButton>(back, "unselected", Frames("Sprites/Map/Back", 2),
+                "mouseOver", Frames("Sprites/Map/BackHighlight", 2), "mouseDown", Frames("Sprites/Map/BackPressed", 1));
+            Build.On(backButton.onRelease, toStart, "LoadLevel");
+
+            // The help sign: its tooltip (the map's keys) shows only while the mouse is over it (EnableOnMouseOver).
+            GameObject help = Build.Obj("Help", camera.transform, 6.5f, 3.3f, 10);
+            help.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(help, "Sprites/Map/Help");
+            Build.Box(help, 1f, 1f);
+            Text tooltip = UIText("HelpTooltip", help.transform, -2.5f, -1f);
+            tooltip.text = "A/D/W/S: walk the roads\nReturn: play the level";
+            tooltip.gameObject.SetActive(false);
+            Build.Add<EnableOnMouseOver>(help, Look("Sprites/Map/Help", "toEnable", tooltip.gameObject));
+
             Build.Add<MapCheats>(Build.Obj("MapCheats"));
         }
 
@@ -153,6 +178,36 @@ namespace Host
             ButtonEvent toMap = MenuButton("Map", buttons.transform, 3, 0);
             Build.On(toMap.onClick, toMap, "OpenMap");
             Build.On(MenuButton("Back", root.transform, -11, 7).onClick, book, "Back");
+
+            // The settings button, among the buttons that drop away: SettingsInStartScreen shows it only while a book is
+            // there; it opens the settings panel on the menu canvas.
+            GameObject settings = Build.Obj("SettingsInStartScreen", buttons.transform);
+            settings.AddComponent<SettingsInStartScreen>();
+            ButtonEvent showSettings = MenuButton("Settings", settings.transform, 0, 0);
+            Build.On(showSettings.onClick, showSettings, "ShowSettings");
+            MenuUI.Settings(MenuUI.Canvas("MenuCanvas").transform);
+
+            // The world still to come, below the others on the main page: its entry stays locked ("LOCKED!", LockedButton).
+            GameObject comingSoon = Build.Obj("ComingSoon", mainPage.transform, 0, -3);
+            comingSoon.layer = LayerMasks.layerIndexOfGUI;
+            Build.Sprite(comingSoon, "Sprites/QuestBook/ComingSoon");
+            Build.Box(comingSoon, 2.5f, 1.5f);
+            Build.Add<LockedButton>(comingSoon, Look("Sprites/QuestBook/ComingSoon"));
+
+            // The unlock (LevelSelectionBook.Start, back from a world's last level won): placed over the next world's
+            // lock, whose place it takes, the animated lock turns its key and the chain (switched on 2.1 s in) grows and fades.
+            GameObject unlock = Build.Obj("WorldUnlockAnimation");
+            GameObject unlockLock = Build.Obj("UnlockLock", unlock.transform);
+            Build.Sprite(unlockLock, "Sprites/QuestBook/Lock");
+            OneTimeAnimation keyTurn = Build.Add<OneTimeAnimation>(unlockLock, "playOnStart", false, "destroyOnEnd", false,
+                "animationParts", Frames("Sprites/QuestBook/Unlock", 4));
+            unlockLock.SetActive(false);
+            GameObject chain = Build.Obj("ChainLock", unlock.transform);
+            Build.Sprite(chain, "Sprites/QuestBook/Chain");
+            Build.Add<ScaleOverTime>(chain, "animationCurve", AnimationCurve.Linear(0, 1, 1, 2), "speedMulti", 1f, "scaleMulti", 1f).enabled = false;
+            Build.Add<AlphaOverTime>(chain, "time", 1f, "tintCurve", AnimationCurve.Linear(0, 1, 1, 0)).enabled = false;
+            chain.SetActive(false);
+            Build.Add<WorldUnlockAnimation>(unlock, "unlockLock", keyTurn, "chainLock", chain);
         }
 
         // A world on the main page: its lock and open looks, the animation while hovered, the page it opens.

@@ -1,6 +1,7 @@
 // The start screen: a camera with UnitControl and the in-world menu buttons (ButtonEvent, on the GUI layer, their
 // onClick wired in the inspector): Play, Multiplayer, Map, Settings, Credits, Quit. The settings and credits panels
-// sit on a canvas (hidden until shown), and the mute button on a root of its own.
+// sit on a canvas (hidden until shown), with the version label and the credits' link to the makers' page; the canvas
+// asks for the event system its buttons need. The mute button sits on a root of its own.
 using Builders;
 using Game.Difficulty;
 using UnityEngine;
@@ -22,7 +23,15 @@ namespace Host
 
             GameObject overlay = MenuUI.Canvas("MenuCanvas");
             MenuUI.Settings(overlay.transform);
-            MenuUI.Credits(overlay.transform);
+            GameObject creditsPanel = MenuUI.Credits(overlay.transform).GetComponent<Credits>().creditsPanel;
+            overlay.AddComponent<EventSystemManager>(); // the event system its buttons need, if none is current
+            // The game's version in the corner (SetTextToVersionNumber writes it into the label).
+            MenuUI.Label("VersionNumber", overlay.transform, -560, -330, "").gameObject.AddComponent<SetTextToVersionNumber>();
+            // The credits' link (LinkOpener opens the address, a placeholder here), its click played through SoundEffectCaller.
+            UnityEngine.UI.Button site = MenuUI.Button("WebsiteButton", creditsPanel.transform, 0, -300, "Website",
+                overlay.AddComponent<LinkOpener>(), "OpenLink", "https://example.com/bunny-castle");
+            SoundEffectCaller sound = Builders.Build.Add<SoundEffectCaller>(overlay, "volumeOnButton", 0.8f);
+            Builders.Build.On(site.onClick, sound, "CallClip", Resources.Load<AudioClip>("Audio/Menus/LinkClick"));
             DifficultyExplainer explainer = overlay.GetComponentInChildren<DifficultyExplainer>(true);
 
             // Starting a game marks that the first game was played (the difficulty explainer shows from then on).

@@ -15,6 +15,8 @@ namespace Host
         static void Build()
         {
             GameObject canvas = MenuUI.Canvas("PauseCanvas");
+            // The event system its buttons need (EventSystemManager makes one, kept across loads, if none is current).
+            canvas.AddComponent<EventSystemManager>();
 
             GameObject menu = MenuUI.Rect("PauseMenu", canvas.transform, 0, 0);
             PauseMenu pauseMenu = menu.AddComponent<PauseMenu>();

@@ -1,6 +1,6 @@
 // Prefabs loaded by the menus and the scene flow (start screen, pause menu, restart, settings, sound): the circle
 // transition every level change goes through, the pieces each in-world button and UnitControl instantiate, and the
-// level objective's caption.
+// level objective's caption, and the event system the menu canvases ask for.
 // Art and sound stay blank placeholders.
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,6 +48,9 @@ namespace Builders
                 root.AddComponent<Canvas>();
                 Build.Obj("Text", root.transform).AddComponent<Text>().alignment = TextAnchor.MiddleCenter;
             });
+
+            // EventSystemManager.AddEventSystem (a menu canvas wakes with no event system current): kept across loads.
+            Engine.RegisterPrefab("Prefabs/GUI/EventSystem", root => root.AddComponent<UnityEngine.EventSystems.EventSystem>());
         }
     }
 }

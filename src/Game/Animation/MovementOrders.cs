@@ -58,7 +58,7 @@ namespace Game.Animation
 
         void SetMovementOrder()
         {
-            if(unitAnimation)
+            if(unitAnimation && unitAnimation.currentlyPlaying != null)
                 unitAnimation.ReleaseAnimation();
 
             // With no next order, the timer is pushed far out so it never fires again.

@@ -12,7 +12,7 @@ namespace Game.Tests.Jobs
     // tools (J32).
     public class LevelScriptingTests
     {
-        static GameObject Find(string name)
+        internal static GameObject Find(string name)
         {
             GameObject go = GameObject.Find(name);
             Assert.True(go != null, name + " not found");

@@ -13,7 +13,7 @@ namespace Game.Tests.Jobs
     public class MapJobsTests
     {
         // Statics these jobs rest on, as a fresh program has them (Engine.Reset sends no OnDestroy).
-        static string Start(string scene, string prefs = null)
+        internal static string Start(string scene, string prefs = null)
         {
             TransitionsManager.transitioningTill = 0;
             LevelManager._currentLevel = LevelManager.defaultLevel;
