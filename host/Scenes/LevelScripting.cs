@@ -444,13 +444,26 @@ namespace Host
         {
             Level.Layout l = Level.Plain(sceneName);
             Transform world = l.world.transform;
-            Build.Set(l.player.GetComponent<PlayerScript>(), "intialGold", 150f);
+            Build.Set(l.player.GetComponent<PlayerScript>(), "intialGold", 170f);
 
             GameObject cycle = Build.Obj("DayNightCycle");
-            Build.Add<SkirmishDayNightCycle>(cycle, "dayLength", 12f, "nightLength", 6f, "daySpawnScale", AnimationCurve.Linear(0, 1, 1, 1));
+            Build.Add<SkirmishDayNightCycle>(cycle, "dayLength", 18f, "nightLength", 6f, "daySpawnScale", AnimationCurve.Linear(0, 1, 1, 1));
             // The hour of the cycle turns the sky and the world's tint.
             cycle.AddComponent<DayNightControl>();
-            Build.Obj("GraphDataTracker").AddComponent<GraphDataTracker>();
+
+            // The skirmish's tuning, on the object named as its comment asks (it also starts the graph tracker): the
+            // buttons, windmills, miners and mine read their costs, health, speed, gold per trip, coins and caps from it.
+            Build.Add<SkirmishModeBalance>(Build.Obj("SkirmishModeBalance"), "balanceData", Balance());
+            // The Day/Hour canvas, which the HUD switches on in skirmish only (off elsewhere).
+            GameObject hud = Build.Obj("SkirmishHUD");
+            GameObject dayHour = Build.Obj("DayHourCanvas", hud.transform);
+            dayHour.AddComponent<Canvas>();
+            dayHour.SetActive(false);
+            Build.Add<dayHourCanvas>(dayHour, "day", Label("Day", dayHour.transform), "hour", Label("Hour", dayHour.transform),
+                "daysSurvived", Label("DaysSurvived", dayHour.transform), "inColor", Color.white);
+            IsSkirmishMode isSkirmish = hud.AddComponent<IsSkirmishMode>();
+            Build.On(isSkirmish.onSkirmish, dayHour, "SetActive", true);
+            Build.On(isSkirmish.onNotSkirmish, dayHour, "SetActive", false);
 
             // A windmill slot (bought with gold) and one that starts with its windmill, with the purchase buttons
             // that its buttons parent holds.
@@ -475,16 +488,51 @@ namespace Host
                 "animationParts", new List<Game.Animation.AnimationPart> { CowPart("happytosad"), CowPart("sadtohappy"), CowPart("frozen"), CowPart("feading") });
             Build.Add<MinerCow>(cow, "maxCowSpeed", 6f, "localSadnessArea", new Rect(0, 0, 0.1f, 0.1f));
 
-            // Enemy towers: one by time with a cap, one by daily waves.
-            GameObject tower = Build.Obj("EnemySpawningTower", world, -35, groundY + 2, 0);
+            // Enemy towers: one by time with a cap, one by daily waves. Each can be attacked and destroyed like a queen.
+            GameObject tower = EnemyTower("EnemySpawningTower", world, -35);
             GameObject point = Build.Obj("SpawnPoint", tower.transform, 0, 2, 0);
             Build.Add<EnemySpawningTower>(tower, "spawningPoint", point, "timeBetweenSpawns", 1f, "powerScaleCurve", AnimationCurve.Linear(0, 0, 1, 1),
                 "spawnTypes", new List<EnemySpawningTower.SpawnType> { new EnemySpawningTower.SpawnType { avgPerSecond = 1, maxSpawned = 3 } });
-            GameObject waveTower = Build.Obj("EnemyWaveSpawningTower", world, 35, groundY + 2, 0);
+            GameObject waveTower = EnemyTower("EnemyWaveSpawningTower", world, 35);
             GameObject wavePoint = Build.Obj("SpawnPoint", waveTower.transform, 0, 2, 0);
             Build.Add<EnemyWaveSpawningTower>(waveTower, "spawningPoint", wavePoint, "spawnsPerDay", 2,
                 "dailyWaves", new List<EnemyWaveSpawningTower.DayWave> { new EnemyWaveSpawningTower.DayWave {
                     toSpawn = new List<EnemyWaveSpawningTower.SpawnType> { new EnemyWaveSpawningTower.SpawnType { numbertoSpawn = 4 } } } });
+        }
+
+        // A tower on the bunny layer (soldiers and arrows hit it) that its body holds in place, drawn by its child.
+        static GameObject EnemyTower(string name, Transform world, float x)
+        {
+            GameObject tower = Build.Obj(name, world, x, groundY + 2, 0);
+            tower.layer = CreaturePrefabs.bunnyLayer;
+            Build.Sprite(Build.Obj("TowerSprite", tower.transform));
+            tower.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
+            Build.Box(tower, 2, 4, true);
+            Build.Add<EnemyTowerHealth>(tower, "maxHealth", 30f);
+            return tower;
+        }
+
+        static Text Label(string name, Transform canvas)
+        {
+            return Rect(name, canvas).gameObject.AddComponent<Text>();
+        }
+
+        static SkirmishModeBalance.BalanceData Balance()
+        {
+            return new SkirmishModeBalance.BalanceData
+            {
+                buildingBalance = new SkirmishModeBalance.BalanceData.BuildingBalance
+                {
+                    windmillVariables = new SkirmishModeBalance.BalanceData.BuildingBalance.WindmillVariables { cost = 75, expansionPrices = new[] { 50, 100 }, windmillHp = 300, unitsLimitPerWindmill = 1 },
+                    goldDepotVariables = new SkirmishModeBalance.BalanceData.BuildingBalance.GoldDepotVariables { miningLength = 3, cost = 35, cowSpeed = 6, maxGoldPerTrip = 30, health = 80, mineGoldPerVisualCoin = 20 },
+                    soldierHouseVariables = new SkirmishModeBalance.BalanceData.BuildingBalance.SoldierHouseVariables { cost = 45, health = 120 },
+                    archerHouseVariables = new SkirmishModeBalance.BalanceData.BuildingBalance.ArcherHouseVariables(),
+                    hayPileVariables = new SkirmishModeBalance.BalanceData.BuildingBalance.HayPileVariables(),
+                    springVariables = new SkirmishModeBalance.BalanceData.BuildingBalance.SpringVariables { cost = 30, springArmSize = 3, springAngle = 60, coolDown = 2 },
+                    archeryTowerVariables = new SkirmishModeBalance.BalanceData.BuildingBalance.ArcheryTower()
+                },
+                globalBalance = new SkirmishModeBalance.BalanceData.GlobalBalance { unitStuff = new SkirmishModeBalance.BalanceData.GlobalBalance.UnitStuff { maxNumberOfUnits = 2 } }
+            };
         }
     
         // ---------------------------------------------------------------- edit-mode tools (J32)

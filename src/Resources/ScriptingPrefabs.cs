@@ -1,6 +1,7 @@
 // Prefabs loaded by the scripted parts of a level (events, dialogue, cinematics) and by the skirmish base: the speech
 // bubble a LineChooser drops on its speaker, the dialogue canvas, the cinematic flash, the windmill town hall with its
-// purchase buttons, the buildings it sells, the placement ghost, the mine coins and the sun/moon of the day cycle.
+// purchase buttons, the buildings it sells (the spring among them), the placement ghost, the mine coins and the sun/moon
+// dial of the day cycle.
 // Art and sound stay blank placeholders.
 using System.Collections.Generic;
 using UnityEngine;
@@ -83,6 +84,7 @@ namespace Builders
                 GameObject buttons = Build.Obj("Buttons", root.transform, 0, 1.5f, 0);
                 Button<BuildingPurchaseButton>("BuyGoldDepot", buttons.transform, -2, 0, "buildingType", BuildingPurchaseButton.BuildingType.MinerDepot);
                 Button<BuildingPurchaseButton>("BuySoldierHouse", buttons.transform, 2, 0, "buildingType", BuildingPurchaseButton.BuildingType.SoldierHouse, "limitedByHousingLimit", true);
+                Button<BuildingPurchaseButton>("BuySpring", buttons.transform, 0, 0, "buildingType", BuildingPurchaseButton.BuildingType.Spring);
                 Build.Add<SkirmishHomeBase>(root, "leftBaseEdge", left.transform, "rightBaseEdge", right.transform, "buttonsParent", buttons);
             });
 
@@ -97,6 +99,24 @@ namespace Builders
                 root.AddComponent<UnitSpawningHouse>();
             });
 
+            // The spring building (the path GetSkirmishSpring loads): SkirmishSpringHandler turns its push away from the
+            // base it is built in. SpringCreator stacks the arm's pieces on the arm and sizes the ManualSpring's box (on
+            // the ground, beside the spring) to the arm's length; the ManualSpring turns the arm, throwing the bunnies in
+            // its box.
+            Engine.RegisterPrefab(town + "Prefabs/PurchaseableBuildings/SkirmishCatapult", root =>
+            {
+                Build.Sprite(root);
+                Build.Add<SkirmishBuilding>(root, "cost", 25f, "width", 2f, "houseType", SkirmishBuilding.HouseType.Spring, "buildingName", "Spring");
+                root.AddComponent<SkirmishSpringHandler>();
+                GameObject spring = Build.Obj("Spring", root.transform, 0, -1, 0);
+                GameObject manual = Build.Obj("ManualSpring", spring.transform);
+                Build.Box(manual, 1, 1.5f, true).offset = new Vector2(0, 0.75f);
+                GameObject arm = Build.Obj("Arm", manual.transform);
+                Build.Add<ManualSpring>(manual, "pushAngle", 45f, "pushSpeed", 12f, "cooldown", 3f, "arm", arm.transform);
+                Build.Add<SpringCreator>(spring, "repeated", Resources.Load<Sprite>("Structures/Spring/ArmPiece"), "end", Resources.Load<Sprite>("Structures/Spring/ArmEnd"),
+                    "size", 1, "springRend", Build.Sprite(spring), "arm", Build.Sprite(arm));
+            });
+
             // BuildingPurchaseSelect.StartBuilding: the ghost that follows the mouse until it is clicked in place.
             Engine.RegisterPrefab(town + "BuildingHue", root =>
             {
@@ -109,7 +129,15 @@ namespace Builders
             });
 
             Engine.RegisterPrefab(town + "Prefabs/Farm/MineCoin", root => Build.Sprite(root));
-            Engine.RegisterPrefab("LevelCreation/SkirmishMode/Level/DayNightSunMoonCycle", root => Build.Sprite(root));
+            // SkirmishDayNightCycle.Start: the sun/moon dial, turned once per day and night; the sun and the moon on
+            // opposite sides of it.
+            Engine.RegisterPrefab("LevelCreation/SkirmishMode/Level/DayNightSunMoonCycle", root =>
+            {
+                Build.Sprite(root);
+                Build.Sprite(Build.Obj("Sun", root.transform, 0, 3, 0));
+                Build.Sprite(Build.Obj("Moon", root.transform, 0, -3, 0));
+                root.AddComponent<SkirmishMoonSunController>();
+            });
         }
     }
 }

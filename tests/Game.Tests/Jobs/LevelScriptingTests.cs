@@ -287,10 +287,13 @@ namespace Game.Tests.Jobs
             Assert.Equal("b", StoryTeller.text.text);
         }
 
-        // J24: a windmill is bought (70 G); a gold depot bought from its buttons (40 G) is placed inside its base, a
-        // second one placed outside every base is refused and its gold returned; the day clock passes a night (its sky
-        // dark) into day 1 (the world's tint light), both towers launch bunnies, the miner cow brings the mine's gold to
-        // a depot; the tracker samples.
+        // J24: the skirmish's balance sets the prices (a windmill 75 G, a gold depot from its buttons 35 G), the bought
+        // windmill's health, the mine's coins (20 G each) and the miner's load (30 G). The depot is placed inside its
+        // base, a second one placed outside every base is refused and its gold returned; the day clock passes a night
+        // (its sky dark) into day 1 (the world's tint light), shown on the Day/Hour canvas and by the dial; both towers
+        // launch bunnies, the miner cow brings the mine's gold to a depot; the tracker samples. A soldier bought first and
+        // sent to the left tower destroys it; a spring bought from the windmill's buttons and placed left of it throws the bunnies
+        // that step into it away from the base.
         [Fact]
         public void SkirmishBaseBuildsAndRuns()
         {
@@ -301,25 +304,50 @@ namespace Game.Tests.Jobs
             EatableObjectives.instances = null;
             EatableObjectives.orderedInstances = null;
             GameRun.Start("Demo Skirmish");
-            GameRun.Script("0.2 key Return\n0.4 click -15 -1.42\n0.5 quit");
-            Assert.Equal(80f, PlayerScript.currentGold);
+            GameRun.Script("0.2 key Return\n0.3 click -1.5 -2.92\n0.4 click -15 -1.42\n0.5 quit");
+            Assert.Equal(75f, PlayerScript.currentGold);
             Assert.Equal(2, SkirmishHomeBase.instances.Count);
+            Assert.Equal(5, Object.FindObjectOfType<GoldMine>().transform.childCount);
             // The cycle starts at midnight: a night sky.
             Assert.True(Camera.main.backgroundColor.b < 0.3f, "sky " + Camera.main.backgroundColor);
-            GameRun.Script("0.1 click -17 -0.92\n0.3 click -17 -3.42\n0.5 click -17 -0.92\n0.7 click -25 -3.42\n0.9 click -25 -3.42\n1 quit");
+            int day = SkirmishDayNightCycle.dayNum;
+            GameRun.Script("2 drag 0 -4.2 -33 -4.2\n2.1 click -17 -0.92\n2.3 click -17 -3.42\n2.5 click -17 -0.92\n2.7 click -25 -3.42\n2.9 click -25 -3.42\n3 quit");
             Assert.Equal(40f, PlayerScript.currentGold);
             SkirmishHomeBase bought = SkirmishHomeBase.instances.Find(b => b.transform.position.x == -15f);
+            Assert.Equal(300f, bought.GetComponent<EatableObjectives>().resources);
             Assert.Equal(-17f, Assert.Single(bought.skirmishBuildings).transform.position.x, 0);
             Assert.Equal(2, SkirmishBuilding.instances.Count);
             Assert.Null(Object.FindObjectOfType<BuildingPurchaseSelect>());
-            int day = SkirmishDayNightCycle.dayNum;
-            GameRun.Script("12 quit");
-            Assert.True(PlayerScript.currentGold >= 40f + MinerCow.maxGoldPerTrip, "gold " + PlayerScript.currentGold);
+            GameRun.Script("10 quit");
+            Assert.Equal(30f, MinerCow.maxGoldPerTrip);
+            Assert.True(PlayerScript.currentGold >= 40f + 30f, "gold " + PlayerScript.currentGold);
             Assert.True(SkirmishDayNightCycle.dayNum > day);
             Assert.True(DayNightControl.currentTint.r > 0.7f, "tint " + DayNightControl.currentTint);
             Assert.True(Object.FindObjectOfType<EnemySpawningTower>().spawnTypes[0].spawnedSoFar > 0);
             Assert.True(Object.FindObjectOfType<EnemyWaveSpawningTower>().currentDayWave.toSpawn[0].spawnedSoFar > 0);
             Assert.True(GraphDataTracker.timeStamps.Count >= 10);
+
+            GameRun.Script("0.1 click -15 -0.92\n0.4 click -19.5 -3.42\n0.5 quit");
+            ManualSpring spring = Object.FindObjectOfType<ManualSpring>();
+            Bounds box = spring.box.bounds;
+            // The arm closes, then a bunny in its box is thrown away from the base (to the left) as the arm opens.
+            bool closed = false, thrown = false;
+            for (float end = Time.unscaledTime + 20; !thrown && Time.unscaledTime < end; UnityEngine.Engine.RunFrames(2))
+            {
+                bool open = Mathf.Abs(Mathf.DeltaAngle(spring.arm.eulerAngles.z, spring.closedRotation)) > 10;
+                closed |= !open;
+                thrown = closed && open && System.Array.Exists(Object.FindObjectsOfType<Health>(),
+                    h => h.rigidBod.velocity.x < -5 && box.min.x <= h.transform.position.x && h.transform.position.x <= box.max.x);
+            }
+            Assert.True(thrown);
+            GameRun.Script("15 quit");
+            Assert.Null(Object.FindObjectOfType<EnemySpawningTower>());
+            Assert.NotNull(Object.FindObjectOfType<EnemyWaveSpawningTower>());
+            Assert.True(SkirmishDayNightCycle.dayNumUI > 0);
+            Assert.Equal("Day:  " + SkirmishDayNightCycle.dayNumUI, Find("Day").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("Hour: " + SkirmishDayNightCycle.hour + "h", Find("Hour").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("Day: " + SkirmishDayNightCycle.dayNumUI, Find("DaysSurvived").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(SkirmishDayNightCycle.normTime * 180f, Object.FindObjectOfType<SkirmishMoonSunController>().transform.eulerAngles.z, 0);
         }
 
         // J32: in edit mode the tile group snaps its children to tile centres once, the depth follows the height, the
