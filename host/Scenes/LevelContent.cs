@@ -28,11 +28,13 @@ namespace Host
             Transform world = l.world.transform;
             Build.Set(l.player.GetComponent<PlayerScript>(), "intialGold", 200f);
 
-            GameObject catapult = Build.Obj("Catapult", world, -10, groundY, 0);
-            Build.Sprite(catapult);
-            Build.Add<FlagManager>(catapult, "type", FlagManager.FlagType.Catapult);
+            // The arm (Catapult) swings under its carrier, which Catapult turns to face the flag (x scale -1 for a flag
+            // on the right), mirroring the arm and its bomb's point with it.
             GameObject carrier = Build.Obj("Carrier", world, -10, groundY, 0);
             Build.Sprite(carrier);
+            GameObject catapult = Build.Obj("Catapult", carrier.transform);
+            Build.Sprite(catapult);
+            Build.Add<FlagManager>(catapult, "type", FlagManager.FlagType.Catapult);
             GameObject point = Build.Obj("CatapultPoint", catapult.transform, 0, 2, 0);
             Build.Add<Catapult>(catapult, "launchAngle", 70f, "carrier", carrier.transform, "catapultPoint", point.transform,
                 "accelerationCurve", new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 10, 0)));

@@ -60,9 +60,12 @@ namespace Builders
                         upgrade.AddComponent<Game.AI.Upgrades.BuilderUpgraderButton>();
                     else if (path == "Units/Catapult/CatapultFlag")
                     {
-                        // The artillery's fire button: its own animation runs over the flight of a cannon's ball.
+                        // The artillery's fire button: its own animation runs over the flight of a cannon's ball; at rest,
+                        // hovered and pressed it shows its own sprites (not the units' upgrade levels).
                         Build.Add<OneTimeAnimation>(upgrade, "animationParts", Build.Frames("Sprites/MainUI/CannonButton", 6, 0.1f), "playOnStart", false, "destroyOnEnd", false);
-                        Build.Add<CannonButtonUpgrader>(upgrade, "doUpgradeAnimation", false);
+                        Build.Add<CannonButtonUpgrader>(upgrade, "doUpgradeAnimation", false, "useUpgradeSprites", false,
+                            "unselected", Resources.Load<Sprite>("Sprites/MainUI/CannonButton5"), "selected", Resources.Load<Sprite>("Sprites/MainUI/CannonButtonPressed"),
+                            "mouseOver", Resources.Load<Sprite>("Sprites/MainUI/CannonButtonHighlight"));
                     }
                     else
                         Build.Add<Game.AI.Upgrades.ButtonUpgrader>(upgrade, "firstBenefitIcon", Game.AI.Upgrades.UpgradeBenefitType.swordBoost,

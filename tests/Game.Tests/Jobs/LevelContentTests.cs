@@ -61,6 +61,17 @@ namespace Game.Tests.Jobs
             for (int i = 0; i < 20; i++, UnityEngine.Engine.Step())
                 top = Mathf.Max(top, near.position.y);
             Assert.True(top > Host.Level.groundY + 1f, "thrown to " + top);
+
+            // With its flag on the right (cheat gold) the arm swings the other way and the bomb falls past that flag; the
+            // mouse resting on the fire button shows the button's own highlight.
+            GameRun.Script("0.1 type moneymoneymoney\n0.5 drag -20 -4.2 -3 -4.2\n1.7 click -2.3 -3.82\n1.8 quit");
+            Catapult catapult = Object.FindObjectOfType<Catapult>();
+            Assert.Equal("CannonButtonHighlight", catapult.flagManager.flag.buttonUpgrader.spritRend.sprite.name);
+            for (int i = 0; i < 600 && catapult.bomb; i++)
+                UnityEngine.Engine.Step();
+            for (int i = 0; i < 600 && Object.FindObjectOfType<Bomb>(); i++)
+                UnityEngine.Engine.Step();
+            Assert.Contains(Object.FindObjectsOfType<ExplosionAnimation>(), e => e.transform.position.x > -3f && e.transform.position.x < 1f);
         }
 
         // J14: the archer's and the carrot person's flag buttons buy their upgrades (more arrows; more health); the

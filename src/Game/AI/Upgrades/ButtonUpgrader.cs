@@ -127,6 +127,12 @@ namespace Game.AI.Upgrades
         }
         public virtual void SetLevel()
         {
+            if (unitUpgrader != null)
+            {
+                // Registers this button on the unit. CarrotUpgrader places its popups at
+                // buttonUpgrader.
+                unitUpgrader.buttonUpgrader = this;
+            }
             if (!useUpgradeSprites)
             {
                 return;
@@ -135,12 +141,6 @@ namespace Game.AI.Upgrades
             // A null unit gives a null sprite. A level beyond the table is clamped: with 4
             // sprites, level 5 uses index 3.
             Sprite sprite = unitUpgrader == null ? null : upgradeSprites[unitUpgrader.level >= upgradeSprites.Length ? upgradeSprites.Length - 1 : unitUpgrader.level];
-            if (unitUpgrader != null)
-            {
-                // Registers this button on the unit. CarrotUpgrader places its popups at
-                // buttonUpgrader.
-                unitUpgrader.buttonUpgrader = this;
-            }
             // Every state gets the same sprite, so hovering and selecting do not change the image.
             spritRend.sprite = sprite;
             unselected = sprite;
