@@ -163,9 +163,10 @@ namespace Host
             }
             else if (sceneName == "Demo Windmill")
             {
-                // The windmill the bunnies eat from (WheatEating); the level is lost when its resources run out.
+                // The windmill the bunnies eat from (WheatEating); the level is lost when its resources run out (200, as a
+                // level's small windmill: the bunnies eat through them in about 12 s).
                 player.maxNumberOfBunnies = 100000;
-                Windmill("Windmill", world, -15, 12f);
+                Windmill("Windmill", world, -15, 200f);
             }
             else if (sceneName == "Demo Objective Bunny")
             {

@@ -149,10 +149,11 @@ namespace Game.Tests.Jobs
         // The other objectives end their levels with their own reason: the calf reaching its mother wins, NomNom
         // starving and the eaten windmill lose, and so do the princess eaten by the bunnies the shaman boss (J17)
         // fires at her and the marked bunny killed by the player's soldier; the marked bunny carried to its chest by the
-        // chobo (grab, walk to the flag, release) wins.
+        // chobo (grab, walk to the flag, release) wins. Each shows the one-player end screen.
         [Theory]
         [InlineData("Demo Cow", "", PlayerScript.GameEndReason.CowArrived, true)]
         [InlineData("Demo NomNom", "", PlayerScript.GameEndReason.NomNomTooHungry, false)]
+        [InlineData("Demo Windmill", "", PlayerScript.GameEndReason.WindmillEaten, false)]
         [InlineData("Demo Shaman", "", PlayerScript.GameEndReason.QueenEaten, false)]
         [InlineData("Demo Objective Bunny", "1.2 click -1.5 -2.92\n2.5 drag 0 -4.2 8 -4.2\n", PlayerScript.GameEndReason.ObjectiveBunnyKilled, false)]
         [InlineData("Demo Objective Bunny", "1 click 8.9 -3.82\n1.5 drag 8 -4.2 -6 -4.2\n9.5 click -4.2 -3.82\n", PlayerScript.GameEndReason.ObjectiveBunnyReached, true)]
@@ -163,6 +164,7 @@ namespace Game.Tests.Jobs
             Assert.False(PlayerScript.inGame);
             Assert.Equal(reason, PlayerScript.EndGameInformation.endReason);
             Assert.Equal(won, PlayerScript.EndGameInformation.won);
+            Assert.True(GameObject.Find("SingleplayerEndScreen") != null, "no one-player end screen");
         }
 
         // J16: the electric button opens the expansion, the bridge button lowers the bridge, the timer runs the fan,
