@@ -307,6 +307,7 @@ namespace Host
             l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject.SetActive(false);
 
             // A giant placed at the right edge walks to the park's fountain and stomps it; its own prefab replaces it at start.
+            // Its health (600: a sweet drops at 500 eaten) is what the bunnies of two bunny rains eat through by the fountain.
             GameObject fountain = Build.Obj("GiantFountain", world, -10, groundY + 1, 0);
             Build.Sprite(fountain);
             Build.Add<GiantFountain>(fountain, "fountainHealth", 40f);
@@ -314,7 +315,7 @@ namespace Host
             Build.Sprite(giant);
             giant.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             Build.Box(giant, 4, 8);
-            Build.Add<GiantHealth>(giant, "health", 3000f);
+            Build.Add<GiantHealth>(giant, "health", 600f);
             Build.Add<GiantController>(giant, "speed", 5f, "damageToFountainPerAttack", 20f, "walkingTimeBetweenAttacks", 8f,
                 "fountainTimeBetweenAttacks", 1f, "attackLength", 2.5f, "giantFountains", new List<GiantFountain>());
         }

@@ -303,7 +303,7 @@ namespace Game.Tests.Jobs
             GiantFountain fountain = Find<GiantFountain>("GiantFountain");
             GameRun.Script("0.5 key Return\n1 quit");
             GiantHealth giant = Assert.Single(Object.FindObjectsOfType<GiantHealth>());
-            Assert.Equal(3000f, giant.health);
+            Assert.Equal(600f, giant.health);
             Assert.True(PlayerScript.inGame);
             GameRun.Script("9 quit");
             Assert.Equal(0.5f, fountain.NormalisedHealth(), 3);
@@ -336,17 +336,13 @@ namespace Game.Tests.Jobs
             Assert.Equal(PlayerScript.GameEndReason.GiantFountainDestroyed, PlayerScript.EndGameInformation.endReason);
         }
 
-        // J17: bunnies hop into the giant and eat it: it drops sweets as it goes and melts into more, and the last giant's
-        // death wins the level.
+        // J17: the bunnies of two bunny rains (cheat) hop into the giant by the fountain and eat it: it melts into sweets,
+        // and the last giant's death wins the level before the fountain falls.
         [Fact]
         public void GiantEatenByBunniesMeltsIntoSweets()
         {
             Start("Demo Bosses");
-            GameRun.Script("0.5 key Return\n1 quit");
-            float x = GameObject.Find("GiantPrefab(Clone)").transform.position.x;
-            for (int i = 0; i < 200; i++)
-                BunnyManager.SpawnNew(new Vector2(x + (i % 7 - 3) * 0.3f, Host.Level.groundY + 0.3f));
-            GameRun.Script("4 quit");
+            GameRun.Script("0.5 key Return\n1 type makeitrain\n1.5 type makeitrain\n12 quit");
             Assert.Empty(Object.FindObjectsOfType<GiantHealth>());
             Assert.Contains(Object.FindObjectsOfType<Rigidbody2D>(), b => b.name.StartsWith("Sweet"));
             Assert.Equal(PlayerScript.GameEndReason.KilledAllBunnies, PlayerScript.EndGameInformation.endReason);
