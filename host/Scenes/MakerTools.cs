@@ -19,10 +19,10 @@ namespace Host
         {
             Level.Layout l = Level.Plain(sceneName);
 
-            // The background: scenery the editor laid out and then hid (hideChildren), a large moon 5 right of the
-            // camera and 3 up.
-            GameObject background = Build.Obj("BackgroundManager");
-            Build.Add<BackgroundManager>(background, "worldType", WorldType.HumanWorld, "seed", 7, "hideChildren", true,
+            // The background, on the plain layout's manager (a second one would destroy itself): scenery the editor laid
+            // out and then hid (hideChildren), a large moon 5 right of the camera and 3 up.
+            GameObject background = GameObject.Find("BackgroundManager");
+            Build.Set(background.GetComponent<BackgroundManager>(), "worldType", WorldType.HumanWorld, "seed", 7, "hideChildren", true,
                 "levelStuff", new BackgroundManager.LevelSpecificStuff { sunType = BackgroundManager.LevelSpecificStuff.SunType.MoonLarge, sunOffset = 5, sunYOffset = 3 });
             GameObject hills = Build.Obj("Hills", background.transform, 0, -3, 0);
             Build.Add<BackgroundElements>(hills, "sprites", new[] { Resources.Load<Sprite>("BGStuff/Hill") }, "seed", 3);
