@@ -28,11 +28,13 @@ namespace Host
             Transform world = l.world.transform;
             Build.Set(l.player.GetComponent<PlayerScript>(), "intialGold", 200f);
 
-            GameObject catapult = Build.Obj("Catapult", world, -10, groundY, 0);
-            Build.Sprite(catapult);
-            Build.Add<FlagManager>(catapult, "type", FlagManager.FlagType.Catapult);
+            // The arm (Catapult) swings under its carrier, which Catapult turns to face the flag (x scale -1 for a flag
+            // on the right), mirroring the arm and its bomb's point with it.
             GameObject carrier = Build.Obj("Carrier", world, -10, groundY, 0);
             Build.Sprite(carrier);
+            GameObject catapult = Build.Obj("Catapult", carrier.transform);
+            Build.Sprite(catapult);
+            Build.Add<FlagManager>(catapult, "type", FlagManager.FlagType.Catapult);
             GameObject point = Build.Obj("CatapultPoint", catapult.transform, 0, 2, 0);
             Build.Add<Catapult>(catapult, "launchAngle", 70f, "carrier", carrier.transform, "catapultPoint", point.transform,
                 "accelerationCurve", new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 10, 0)));
@@ -161,9 +163,10 @@ namespace Host
             }
             else if (sceneName == "Demo Windmill")
             {
-                // The windmill the bunnies eat from (WheatEating); the level is lost when its resources run out.
+                // The windmill the bunnies eat from (WheatEating); the level is lost when its resources run out (200, as a
+                // level's small windmill: the bunnies eat through them in about 12 s).
                 player.maxNumberOfBunnies = 100000;
-                Windmill("Windmill", world, -15, 12f);
+                Windmill("Windmill", world, -15, 200f);
             }
             else if (sceneName == "Demo Objective Bunny")
             {
@@ -317,6 +320,7 @@ namespace Host
             l.world.GetComponentInChildren<Game.Spawning.RandomBunnySpawner>().gameObject.SetActive(false);
 
             // A giant placed at the right edge walks to the park's fountain and stomps it; its own prefab replaces it at start.
+            // Its health (600: a sweet drops at 500 eaten) is what the bunnies of two bunny rains eat through by the fountain.
             GameObject fountain = Build.Obj("GiantFountain", world, -10, groundY + 1, 0);
             Build.Sprite(fountain);
             Build.Add<GiantFountain>(fountain, "fountainHealth", 40f);
@@ -324,7 +328,7 @@ namespace Host
             Build.Sprite(giant);
             giant.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             Build.Box(giant, 4, 8);
-            Build.Add<GiantHealth>(giant, "health", 3000f);
+            Build.Add<GiantHealth>(giant, "health", 600f);
             Build.Add<GiantController>(giant, "speed", 5f, "damageToFountainPerAttack", 20f, "walkingTimeBetweenAttacks", 8f,
                 "fountainTimeBetweenAttacks", 1f, "attackLength", 2.5f, "giantFountains", new List<GiantFountain>());
         }

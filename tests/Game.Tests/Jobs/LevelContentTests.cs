@@ -61,6 +61,17 @@ namespace Game.Tests.Jobs
             for (int i = 0; i < 20; i++, UnityEngine.Engine.Step())
                 top = Mathf.Max(top, near.position.y);
             Assert.True(top > Host.Level.groundY + 1f, "thrown to " + top);
+
+            // With its flag on the right (cheat gold) the arm swings the other way and the bomb falls past that flag; the
+            // mouse resting on the fire button shows the button's own highlight.
+            GameRun.Script("0.1 type moneymoneymoney\n0.5 drag -20 -4.2 -3 -4.2\n1.7 click -2.3 -3.82\n1.8 quit");
+            Catapult catapult = Object.FindObjectOfType<Catapult>();
+            Assert.Equal("CannonButtonHighlight", catapult.flagManager.flag.buttonUpgrader.spritRend.sprite.name);
+            for (int i = 0; i < 600 && catapult.bomb; i++)
+                UnityEngine.Engine.Step();
+            for (int i = 0; i < 600 && Object.FindObjectOfType<Bomb>(); i++)
+                UnityEngine.Engine.Step();
+            Assert.Contains(Object.FindObjectsOfType<ExplosionAnimation>(), e => e.transform.position.x > -3f && e.transform.position.x < 1f);
         }
 
         // J14: the archer's and the carrot person's flag buttons buy their upgrades (more arrows; more health); the
@@ -138,10 +149,11 @@ namespace Game.Tests.Jobs
         // The other objectives end their levels with their own reason: the calf reaching its mother wins, NomNom
         // starving and the eaten windmill lose, and so do the princess eaten by the bunnies the shaman boss (J17)
         // fires at her and the marked bunny killed by the player's soldier; the marked bunny carried to its chest by the
-        // chobo (grab, walk to the flag, release) wins.
+        // chobo (grab, walk to the flag, release) wins. Each shows the one-player end screen.
         [Theory]
         [InlineData("Demo Cow", "", PlayerScript.GameEndReason.CowArrived, true)]
         [InlineData("Demo NomNom", "", PlayerScript.GameEndReason.NomNomTooHungry, false)]
+        [InlineData("Demo Windmill", "", PlayerScript.GameEndReason.WindmillEaten, false)]
         [InlineData("Demo Shaman", "", PlayerScript.GameEndReason.QueenEaten, false)]
         [InlineData("Demo Objective Bunny", "1.2 click -1.5 -2.92\n2.5 drag 0 -4.2 8 -4.2\n", PlayerScript.GameEndReason.ObjectiveBunnyKilled, false)]
         [InlineData("Demo Objective Bunny", "1 click 8.9 -3.82\n1.5 drag 8 -4.2 -6 -4.2\n9.5 click -4.2 -3.82\n", PlayerScript.GameEndReason.ObjectiveBunnyReached, true)]
@@ -152,6 +164,7 @@ namespace Game.Tests.Jobs
             Assert.False(PlayerScript.inGame);
             Assert.Equal(reason, PlayerScript.EndGameInformation.endReason);
             Assert.Equal(won, PlayerScript.EndGameInformation.won);
+            Assert.True(GameObject.Find("SingleplayerEndScreen") != null, "no one-player end screen");
         }
 
         // J16: the electric button opens the expansion, the bridge button lowers the bridge, the timer runs the fan,
@@ -290,7 +303,7 @@ namespace Game.Tests.Jobs
             GiantFountain fountain = Find<GiantFountain>("GiantFountain");
             GameRun.Script("0.5 key Return\n1 quit");
             GiantHealth giant = Assert.Single(Object.FindObjectsOfType<GiantHealth>());
-            Assert.Equal(3000f, giant.health);
+            Assert.Equal(600f, giant.health);
             Assert.True(PlayerScript.inGame);
             GameRun.Script("9 quit");
             Assert.Equal(0.5f, fountain.NormalisedHealth(), 3);
@@ -323,17 +336,13 @@ namespace Game.Tests.Jobs
             Assert.Equal(PlayerScript.GameEndReason.GiantFountainDestroyed, PlayerScript.EndGameInformation.endReason);
         }
 
-        // J17: bunnies hop into the giant and eat it: it drops sweets as it goes and melts into more, and the last giant's
-        // death wins the level.
+        // J17: the bunnies of two bunny rains (cheat) hop into the giant by the fountain and eat it: it melts into sweets,
+        // and the last giant's death wins the level before the fountain falls.
         [Fact]
         public void GiantEatenByBunniesMeltsIntoSweets()
         {
             Start("Demo Bosses");
-            GameRun.Script("0.5 key Return\n1 quit");
-            float x = GameObject.Find("GiantPrefab(Clone)").transform.position.x;
-            for (int i = 0; i < 200; i++)
-                BunnyManager.SpawnNew(new Vector2(x + (i % 7 - 3) * 0.3f, Host.Level.groundY + 0.3f));
-            GameRun.Script("4 quit");
+            GameRun.Script("0.5 key Return\n1 type makeitrain\n1.5 type makeitrain\n12 quit");
             Assert.Empty(Object.FindObjectsOfType<GiantHealth>());
             Assert.Contains(Object.FindObjectsOfType<Rigidbody2D>(), b => b.name.StartsWith("Sweet"));
             Assert.Equal(PlayerScript.GameEndReason.KilledAllBunnies, PlayerScript.EndGameInformation.endReason);
