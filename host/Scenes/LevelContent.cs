@@ -273,7 +273,8 @@ namespace Host
             ElevatorElectricController elevatorControl = Build.Add<ElevatorElectricController>(elevator, "listenerOutputs",
                 new List<ElectricReceiver.Listner> { new ElectricReceiver.Listner { listenerOutput = plate.GetComponent<ElectricPressureButton>() } }, "disableWireVisual", true);
 
-            // Bunny hazards along the ground: a spike, a killer laser, a trampoline and a pair of portals.
+            // Bunny hazards along the ground: a spike, a killer laser, a trampoline and a pair of portals (PortalA on the
+            // ground, PortalB raised and turned to face left, each with its rotator).
             GameObject spike = Build.Obj("Spike", world, -30, groundY, 0);
             Build.Sprite(spike);
             Build.Box(spike, 1, 1, true);
@@ -285,14 +286,7 @@ namespace Host
             GameObject trampoline = Build.Obj("Trampoline", world, -25, groundY, 0);
             Build.Box(trampoline, 3, 0.5f, true);
             Build.Add<Trampoline>(trampoline);
-            GameObject portalA = Build.Obj("PortalA", world, -35, groundY, 0);
-            GameObject portalB = Build.Obj("PortalB", world, 35, groundY + 5, 0);
-            Build.Box(portalA, 2, 1, true);
-            Build.Box(portalB, 2, 1, true);
-            LocalPortal a = Build.Add<LocalPortal>(portalA);
-            LocalPortal b = Build.Add<LocalPortal>(portalB);
-            Build.Set(a, "otherEnd", b);
-            Build.Set(b, "otherEnd", a);
+            LevelHazards.PortalPair(world, new Vector2(-35, groundY), 0, new Vector2(35, groundY + 5), 90);
         }
 
         // ---------------------------------------------------------------- bosses (J17)
@@ -489,8 +483,9 @@ namespace Host
 
         // A ship as the scene holds it: the controller at the lake's bottom (y -7.82, where its gizmo snaps it) with the
         // shore gates at the pit's edges, the pit (x scale = lake size), the water and the boat: movement, module (middle
-        // piece and crabs) and its own gate sides; the boat's deck is at ground height.
-        internal static ShipController Ship(string name, Transform parent, float x, bool slider)
+        // piece and crabs) and its own gate sides; the boat's deck is at ground height. It is steered by its button, its
+        // lever (slider) or, a flag ship, by the flag on its boat.
+        internal static ShipController Ship(string name, Transform parent, float x, bool slider, bool flag = false)
         {
             const float lakeSize = 16f, boatSize = 4f, shipY = -7.816967f;
             GameObject root = Build.Obj(name, parent, x, shipY, 0);
@@ -522,7 +517,12 @@ namespace Host
             BoxCollider2D rightGate = Build.Box(Build.Obj("RightGate", root.transform), 1, 2);
             ShipController ship = Build.Add<ShipController>(root, "leftGate", leftGate, "rightGate", rightGate, "lakeSize", lakeSize, "boatSize", boatSize, "cost", 30);
 
-            if (slider)
+            if (flag)
+            {
+                Build.Add<FlagManager>(boat, "type", FlagManager.FlagType.IslandShip);
+                boat.AddComponent<ShipFlagController>();
+            }
+            else if (slider)
             {
                 GameObject track = Build.Obj("SliderTrack", root.transform, 0, groundY + 3 - shipY, 0);
                 SpriteRenderer trackRend = Build.Sprite(track);

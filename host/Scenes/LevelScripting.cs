@@ -524,7 +524,7 @@ namespace Host
             Build.Add<PortalManager>(portals, "portalWidth", 5f, "portal1", PortalPieces("Portal1", portals.transform, 0), "portal2", PortalPieces("Portal2", portals.transform, 8));
         }
 
-        static PortalManager.PortalSettings PortalPieces(string name, Transform parent, float y)
+        internal static PortalManager.PortalSettings PortalPieces(string name, Transform parent, float y)
         {
             GameObject holder = Build.Obj(name, parent, 0, y, 0);
             GameObject portal = Build.Obj("Portal", holder.transform);

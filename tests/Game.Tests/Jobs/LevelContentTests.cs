@@ -12,7 +12,7 @@ namespace Game.Tests.Jobs
     {
         // The sound pools live for the whole program (their Intialize runs once); a fresh engine in the same test
         // process destroyed their sources, so they are made again. The difficulty other tests change is set back.
-        static void Start(string scene)
+        internal static void Start(string scene)
         {
             foreach (System.Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
                 if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is System.Reflection.FieldInfo pool && pool.IsStatic)
@@ -21,7 +21,7 @@ namespace Game.Tests.Jobs
             GameRun.Start(scene);
         }
 
-        static T Find<T>(string name) where T : Component
+        internal static T Find<T>(string name) where T : Component
         {
             GameObject go = GameObject.Find(name);
             Assert.True(go != null, name + " not found");
@@ -178,10 +178,10 @@ namespace Game.Tests.Jobs
             Assert.True(elevator.position.y > Host.Level.groundY + 3f, elevator.position.y.ToString());
         }
 
-        // J16: a bunny in one portal comes out of the other and, the pair sharing one cooldown list, stays at that end
-        // for the cooldown instead of being sent straight back.
+        // J16: a bunny in portal A comes out of portal B, which its rotator holds turned to face left: it flies out
+        // sideways and lands left of B, on that side, instead of falling back in. A drag on A's rotator ring turns A.
         [Fact]
-        public void PortalSendsABunnyToTheOtherEnd()
+        public void PortalSendsABunnyToTheOtherEndSideways()
         {
             Start("Demo Devices");
             GameRun.Script("0.2 key Return\n0.3 quit");
@@ -189,9 +189,15 @@ namespace Game.Tests.Jobs
             bunny.rigidBod.position = new Vector2(-35, Host.Level.groundY + 0.3f);
             for (int i = 0; i < 30 && bunny.transform.position.x < 0; i++)
                 UnityEngine.Engine.Step();
-            Assert.InRange(bunny.transform.position.x, 33f, 37f);
-            for (float end = Time.fixedTime + LocalPortal.minTimeBetweenPortaling; Time.fixedTime < end; UnityEngine.Engine.Step())
-                Assert.InRange(bunny.transform.position.x, 33f, 37f);
+            Assert.InRange(bunny.transform.position.x, 33f, 36f);
+            Assert.True(bunny.rigidBod.velocity.x < -5f, "out of B at " + bunny.rigidBod.velocity);
+            for (float end = Time.time + 2; Time.time < end; UnityEngine.Engine.Step())
+                Assert.InRange(bunny.transform.position.x, 20f, 36f);
+            Assert.InRange(bunny.transform.position.x, 25f, 33f);
+            Assert.InRange(bunny.transform.position.y, Host.Level.groundY, Host.Level.groundY + 0.5f);
+
+            GameRun.Script("0.1 drag -35 -1.92 -37.5 -4.42\n0.5 quit");
+            Assert.InRange(GameObject.Find("PortalA").transform.eulerAngles.z, 30f, 90f);
         }
 
         // J16: Space switches a two-level stage to its other level and back; the switch dome's display takes the
