@@ -22,6 +22,8 @@ namespace Game.Tests
             MiniMapBounds.offset = 0;
             // Nor does it start in a cinematic's cut-off (which holds back the population alert).
             ActionCutoff.cutOffTill = 0;
+            // Nor in a scene transition (a reset engine's clock starts at 0 again).
+            TransitionsManager.transitioningTill = 0;
             // The sound pools are made once too (each Intialize runs while its pool is null): their sources died with the engine.
             foreach (Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
                 if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is FieldInfo pool && pool.IsStatic)
