@@ -61,7 +61,7 @@ namespace Host
 
         // A timed event (EventAfterTime, scaled time from the level's start) calling each in turn: fours of time (s),
         // target, method and argument (null for none).
-        static EventAfterTime Timeline(GameObject holder, params object[] events)
+        internal static EventAfterTime Timeline(GameObject holder, params object[] events)
         {
             List<EventAfterTime.EventAfter> calls = new List<EventAfterTime.EventAfter>();
             for (int i = 0; i + 3 < events.Length; i += 4)
@@ -88,8 +88,7 @@ namespace Host
             Build.Sprite(tower);
             GameObject witch = Build.Obj("Witch", tower.transform, 0, 0.5f, 0);
             Build.Sprite(witch);
-            Build.Add<Game.Animation.SpriteAnimation>(witch, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
-                "animationParts", new List<Game.Animation.AnimationPart>());
+            UnitPrefabs.Animate(witch.AddComponent<Game.Animation.SpriteAnimation>());
             Build.Add<UnitMovement>(witch, "speed", 4f);
             Build.Box(witch, 1, 2, true);
             Build.Add<WitchControl1>(witch, "angerVariables", new WitchControl1.AngerVariables { angerArea = new Bound1D(-10, -6), hiddenArea = 0, triggerArea = new Bound1D(-12, 0) });

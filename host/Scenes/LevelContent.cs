@@ -136,10 +136,8 @@ namespace Host
                 GameObject calf = Build.Obj("Cow", world, -8, groundY + 0.5f, 0);
                 Build.Sprite(calf);
                 Build.Box(calf, 1.5f, 1f, true);
-                Game.Animation.SpriteAnimation anim = calf.AddComponent<Game.Animation.SpriteAnimation>();
-                Build.Set(anim, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
-                    "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("happytosad", false, 3, 0.1f, 99f),
-                        UnitPrefabs.Part("sadtohappy", false, 3, 0.1f, 99f), UnitPrefabs.Part("frozen", true, 1, 0.1f, 99f), UnitPrefabs.Part("feading", true, 4, 0.1f, 99f) });
+                UnitPrefabs.Animate(calf.AddComponent<Game.Animation.SpriteAnimation>(), UnitPrefabs.Part("happytosad", false, 3, 0.1f, 99f),
+                    UnitPrefabs.Part("sadtohappy", false, 3, 0.1f, 99f), UnitPrefabs.Part("frozen", true, 1, 0.1f, 99f), UnitPrefabs.Part("feading", true, 4, 0.1f, 99f));
                 Build.Add<UnitMovement>(calf, "speed", 3f);
                 Build.Add<CowControlScript>(calf, "motherCow", motherCow, "maxCowSpeed", 3f, "hideSign", true, "localSadnessArea", new Rect(-3, -1, 6, 3));
             }
@@ -225,9 +223,7 @@ namespace Host
             Build.Sprite(unit);
             Build.Box(unit, 0.5f, 1f, true);
             Build.Add<FlagManager>(unit, "type", type);
-            Game.Animation.SpriteAnimation anim = unit.AddComponent<Game.Animation.SpriteAnimation>();
-            Build.Set(anim, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
-                "animationParts", new List<Game.Animation.AnimationPart>(parts));
+            UnitPrefabs.Animate(unit.AddComponent<Game.Animation.SpriteAnimation>(), parts);
             unit.AddComponent<UnitMovement>();
             return unit;
         }
@@ -348,9 +344,7 @@ namespace Host
                 "panicAnimation", new List<Game.Animation.SpriteFrame> { new Game.Animation.SpriteFrame(0.2f, Resources.Load<Sprite>("Units/IceCream/Panic")) });
             GameObject witch = Build.Obj("Witch", park.transform, 25, groundY + 0.5f, 0);
             Build.Sprite(witch);
-            Game.Animation.SpriteAnimation anim = witch.AddComponent<Game.Animation.SpriteAnimation>();
-            Build.Set(anim, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
-                "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("cast", false, 6, 0.2f, 99f) });
+            UnitPrefabs.Animate(witch.AddComponent<Game.Animation.SpriteAnimation>(), UnitPrefabs.Part("cast", false, 6, 0.2f, 99f));
             Build.Add<UnitMovement>(witch, "speed", 4f);
             Build.Box(witch, 1, 2, true);
             Build.Add<witchhealth>(witch, "health", 20f);
@@ -384,9 +378,7 @@ namespace Host
             wizard.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             Build.Box(wizard, 1, 2);
             Build.Obj("Staff", wizard.transform, 0.5f, 0, 0);
-            Game.Animation.SpriteAnimation anim = wizard.AddComponent<Game.Animation.SpriteAnimation>();
-            Build.Set(anim, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
-                "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("Dissapear", false, 4, 0.1f, 99f) });
+            UnitPrefabs.Animate(wizard.AddComponent<Game.Animation.SpriteAnimation>(), UnitPrefabs.Part("Dissapear", false, 4, 0.1f, 99f));
             Build.Add<ArrowBounceScript>(wizard, "xCurve", AnimationCurve.Constant(0, 1, 0), "yCurve", AnimationCurve.Constant(0, 1, 0));
             WizardControlScript control = Build.Add<WizardControlScript>(wizard);
             WizardHealth health = Build.Add<WizardHealth>(wizard, "maxHealth", 10f, "OnGotHit", new UnityEngine.Events.UnityEvent(), "rabbit", new UnityEngine.Events.UnityEvent());

@@ -85,11 +85,7 @@ namespace Host
             rage.SetActive(false);
 
             // The level's events: the fart at 2 s, the rage at 6 s.
-            EventAfterTime events = Build.Add<EventAfterTime>(Build.Obj("LevelEvents", world), "eventsToCall", new List<EventAfterTime.EventAfter> {
-                new EventAfterTime.EventAfter { timeToCall = 2f, functionToCall = new UnityEvent() },
-                new EventAfterTime.EventAfter { timeToCall = 6f, functionToCall = new UnityEvent() } });
-            Build.On(events.eventsToCall[0].functionToCall, fart, "SetActive", true);
-            Build.On(events.eventsToCall[1].functionToCall, rage, "SetActive", true);
+            BossEvents.Timeline(Build.Obj("LevelEvents", world), 2f, fart, "SetActive", true, 6f, rage, "SetActive", true);
 
             // Killing water on the ground: any bunny or queen that touches it dies.
             KillingWater(world, -30);

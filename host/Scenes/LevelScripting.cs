@@ -210,9 +210,8 @@ namespace Host
             GameObject calf = Build.Obj("Calf", world, -33, groundY + 0.5f, 0);
             Build.Sprite(calf);
             Build.Box(calf, 1.5f, 1f, true);
-            Build.Add<Game.Animation.SpriteAnimation>(calf, "standing", Builders.UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", Builders.UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
-                "animationParts", new List<Game.Animation.AnimationPart> { Builders.UnitPrefabs.Part("happytosad", false, 3, 0.1f, 99f),
-                    Builders.UnitPrefabs.Part("sadtohappy", false, 3, 0.1f, 99f), Builders.UnitPrefabs.Part("frozen", true, 1, 0.1f, 99f), Builders.UnitPrefabs.Part("feading", true, 4, 0.1f, 99f) });
+            Builders.UnitPrefabs.Animate(calf.AddComponent<Game.Animation.SpriteAnimation>(), Builders.UnitPrefabs.Part("happytosad", false, 3, 0.1f, 99f),
+                Builders.UnitPrefabs.Part("sadtohappy", false, 3, 0.1f, 99f), Builders.UnitPrefabs.Part("frozen", true, 1, 0.1f, 99f), Builders.UnitPrefabs.Part("feading", true, 4, 0.1f, 99f));
             Build.Add<UnitMovement>(calf, "speed", 0.5f);
             CowControlScript cowControl = Build.Add<CowControlScript>(calf, "motherCow", motherCow, "maxCowSpeed", 0.5f, "hideSign", true, "localSadnessArea", new Rect(-3, -1, 6, 3));
             GameObject cloud = Build.Obj("Cloud", calf.transform, 1, 0, 0);
@@ -302,8 +301,7 @@ namespace Host
             go.AddComponent<SoldierHunt>();
             if (withUpgrader)
             {
-                Build.Add<Game.Animation.SpriteAnimation>(go, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
-                    "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("SoldierAttack", false, 4, 0.1f, 0.25f) });
+                UnitPrefabs.Animate(go.AddComponent<Game.Animation.SpriteAnimation>(), UnitPrefabs.Part("SoldierAttack", false, 4, 0.1f, 0.25f));
                 go.AddComponent<UnitMovement>();
                 go.AddComponent<SoldierAttackScript>();
                 Build.Add<Game.AI.Upgrades.SoldierUpgrader>(go, "upgrades", new[] {
@@ -468,8 +466,8 @@ namespace Host
             GameObject dayHour = Build.Obj("DayHourCanvas", hud.transform);
             dayHour.AddComponent<Canvas>();
             dayHour.SetActive(false);
-            Build.Add<dayHourCanvas>(dayHour, "day", Label("Day", dayHour.transform), "hour", Label("Hour", dayHour.transform),
-                "daysSurvived", Label("DaysSurvived", dayHour.transform), "inColor", Color.white);
+            Build.Add<dayHourCanvas>(dayHour, "day", MenuUI.Label("Day", dayHour.transform, 0, 0, ""), "hour", MenuUI.Label("Hour", dayHour.transform, 0, 0, ""),
+                "daysSurvived", MenuUI.Label("DaysSurvived", dayHour.transform, 0, 0, ""), "inColor", Color.white);
             IsSkirmishMode isSkirmish = hud.AddComponent<IsSkirmishMode>();
             Build.On(isSkirmish.onSkirmish, dayHour, "SetActive", true);
             Build.On(isSkirmish.onNotSkirmish, dayHour, "SetActive", false);
@@ -519,11 +517,6 @@ namespace Host
             Build.Box(tower, 2, 4, true);
             Build.Add<EnemyTowerHealth>(tower, "maxHealth", 30f);
             return tower;
-        }
-
-        static Text Label(string name, Transform canvas)
-        {
-            return Rect(name, canvas).gameObject.AddComponent<Text>();
         }
 
         static SkirmishModeBalance.BalanceData Balance()

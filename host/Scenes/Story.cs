@@ -177,8 +177,7 @@ namespace Host
 
             GameObject knight = Build.Obj("Knight", null, 18, groundY, 0);
             Build.Sprite(knight);
-            Build.Add<SpriteAnimation>(knight, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
-                "animationParts", new List<AnimationPart> { UnitPrefabs.Part("Wave", true, 2, 0.2f, 99f) });
+            UnitPrefabs.Animate(knight.AddComponent<SpriteAnimation>(), UnitPrefabs.Part("Wave", true, 2, 0.2f, 99f));
             Build.Add<UnitMovement>(knight, "autoGround", false);
             Build.Add<MovementOrders>(knight, "movementOrders", new List<MovementOrders.MovementOrder> {
                 new MovementOrders.MovementOrder { targetXPos = 23, animationToSetOnArrival = "", waitBefore = 1 },

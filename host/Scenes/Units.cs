@@ -65,8 +65,7 @@ namespace Host
                 GameObject villager = Build.Obj("Villager", world, x, groundY + 0.5f, 0);
                 Build.Sprite(villager);
                 Build.Box(villager, 0.5f, 1f, true);
-                Build.Add<Game.Animation.SpriteAnimation>(villager, "standing", UnitPrefabs.Part("Standing", true, 1, 1f, 99f), "walking", UnitPrefabs.Part("Walking", true, 4, 0.1f, 99f),
-                    "animationParts", new List<Game.Animation.AnimationPart> { UnitPrefabs.Part("panic", false, 4, 0.1f, 99f) });
+                UnitPrefabs.Animate(villager.AddComponent<Game.Animation.SpriteAnimation>(), UnitPrefabs.Part("panic", false, 4, 0.1f, 99f));
                 Build.Add<UnitMovement>(villager, "speed", 3f);
                 villager.AddComponent<MovementPanic>();
             }

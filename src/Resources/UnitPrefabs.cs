@@ -97,8 +97,7 @@ namespace Builders
                     new Game.AI.Upgrades.SoldierUpgrader.SoldierUpgrade { cost = 60, increaseInSpeed = 0.5f, increaseInDamage = 3f, increaseInPushPower = 1f, increaseInAttackSpeed = 0.2f } });
                 AnimationPart swing = Part("SoldierAttack", false, 4, 0.1f, 0.25f);
                 Build.On(swing.onTimeReach.onTimeReach, attack, "AttackDone");
-                Build.Set(animation, "standing", Part("Standing", true, 1, 1f, 99f), "walking", Part("Walking", true, 4, 0.1f, 99f),
-                    "animationParts", new System.Collections.Generic.List<AnimationPart> { swing });
+                Animate(animation, swing);
             });
 
             // The archer: walks to its flag, keeps its distance from bunnies near the flag and shoots; the "Shoot" part
@@ -109,8 +108,7 @@ namespace Builders
                 SpriteAnimation animation = root.AddComponent<SpriteAnimation>();
                 root.AddComponent<UnitMovement>();
                 AnimationPart shoot = Part("Shoot", false, 3, 0.1f, 0.3f);
-                Build.Set(animation, "standing", Part("Standing", true, 1, 1f, 99f), "walking", Part("Walking", true, 4, 0.1f, 99f),
-                    "animationParts", new System.Collections.Generic.List<AnimationPart> { shoot, Part("Recoil", false, 3, 0.1f, 99f) });
+                Animate(animation, shoot, Part("Recoil", false, 3, 0.1f, 99f));
                 ArcherAttackScript archer = Build.Add<ArcherAttackScript>(root, "bowOffset", new Vector3(0.3f, 0.7f, 0),
                     "arrow", Resources.Load<GameObject>("Units/Archer/Arrow"));
                 Build.On(shoot.onTimeReach.onTimeReach, archer, "Fire");
@@ -137,9 +135,7 @@ namespace Builders
             Engine.RegisterPrefab("Units/CarrotPerson/CarrotMan", root =>
             {
                 UnitBody(root, FlagManager.FlagType.CarrotPerson);
-                SpriteAnimation animation = root.AddComponent<SpriteAnimation>();
-                Build.Set(animation, "standing", Part("Standing", true, 1, 1f, 99f), "walking", Part("Walking", true, 4, 0.1f, 99f),
-                    "animationParts", new System.Collections.Generic.List<AnimationPart>());
+                Animate(root.AddComponent<SpriteAnimation>());
                 root.AddComponent<UnitMovement>();
                 root.AddComponent<CarrotPersonScript>();
                 root.AddComponent<UnitHealth>();
@@ -241,6 +237,14 @@ namespace Builders
             part.onTimeReach.onTimeReach = new UnityEvent();
             part.onTimeReach.timeToCall = eventTime;
             return part;
+        }
+
+        // A unit's sprite animation: standing (1 blank frame), walking (4 of 0.1 s) and the given parts.
+        public static SpriteAnimation Animate(SpriteAnimation animation, params AnimationPart[] parts)
+        {
+            Build.Set(animation, "standing", Part("Standing", true, 1, 1f, 99f), "walking", Part("Walking", true, 4, 0.1f, 99f),
+                "animationParts", new System.Collections.Generic.List<AnimationPart>(parts));
+            return animation;
         }
 
         // A unit's body: on the soldier layer, drawn standing on its pivot (the castle buys it at the ground's height),
