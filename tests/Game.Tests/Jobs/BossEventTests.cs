@@ -9,11 +9,6 @@ namespace Game.Tests.Jobs
     // bunny launcher, the shaman's hundred and curse, the witch's ball, the carrot missiles (J17) and the bunny rain (J18).
     public class BossEventTests
     {
-        static Health[] Bunnies()
-        {
-            return Object.FindObjectOfType<BunnyManager>().GetComponentsInChildren<Health>();
-        }
-
         // J17: the wizard fires a baby bunny up and to his right, then another; 2 s after the second it bursts into
         // 3 grown bunnies.
         [Fact]
@@ -21,12 +16,12 @@ namespace Game.Tests.Jobs
         {
             GameRun.Start("Demo Wizard");
             GameRun.Script("0.5 key Return\n2.2 quit");
-            Health launched = Assert.Single(Bunnies());
+            Health launched = Assert.Single(HazardTests.Bunnies());
             Assert.True(launched.rigidBod.velocity.x > 0 && launched.transform.position.x > 8.5f, launched.transform.position.ToString());
             Assert.Equal(BunnyStage.Baby, launched.ageHandler.stage);
             GameRun.Script("3.8 quit");
             Assert.Equal(4, BunnyManager.numberOfBunniesOfAllTypes);
-            Assert.Equal(3, Bunnies().Count(b => b.ageHandler.stage == BunnyStage.Grown));
+            Assert.Equal(3, HazardTests.Bunnies().Count(b => b.ageHandler.stage == BunnyStage.Grown));
         }
 
         // J17: from 1 s the shaman's hundred lights spawn effects one by one on a ring round him, each dropping a
@@ -36,13 +31,13 @@ namespace Game.Tests.Jobs
         {
             GameRun.Start("Demo Shaman");
             GameRun.Script("0.5 key Return\n1 click 3 2\n1.4 quit");
-            Assert.Empty(Bunnies());
+            Assert.Empty(HazardTests.Bunnies());
             GameRun.Script("1.2 quit");
             // The lit effects lie on one ring (6 round the spot he flew over at 1 s).
             Vector2[] effects = Object.FindObjectsOfType<OneTimeAnimation>().Where(a => a.name == "ShamanSpawnEffect(Clone)").Select(a => (Vector2)a.transform.position).ToArray();
             Assert.True(effects.Length >= 3, effects.Length + " effects");
             Assert.All(effects, e => Assert.All(effects, f => Assert.True(Vector2.Distance(e, f) <= 12)));
-            Health[] bunnies = Bunnies();
+            Health[] bunnies = HazardTests.Bunnies();
             Assert.InRange(bunnies.Count(b => Mathf.Abs(b.transform.position.x - 3) < 0.01f), 2, 4);
             Assert.True(bunnies.Count(b => Mathf.Abs(b.transform.position.x - 3) > 1) >= 3, bunnies.Length + " bunnies");
         }
@@ -96,10 +91,10 @@ namespace Game.Tests.Jobs
         {
             GameRun.Start("Demo Bunny Rain");
             GameRun.Script("0.5 key Return\n1.4 quit");
-            Assert.Empty(Bunnies());
+            Assert.Empty(HazardTests.Bunnies());
             Assert.Null(GameObject.Find("Archer(Clone)"));
             GameRun.Script("2 quit");
-            Health[] bunnies = Bunnies();
+            Health[] bunnies = HazardTests.Bunnies();
             Assert.InRange(bunnies.Length, 5, 8);
             Assert.All(bunnies, b => Assert.InRange(b.transform.position.x, 10f, 30f));
             Assert.Equal(new Vector2(12, Host.Level.groundY), (Vector2)GameObject.Find("Archer(Clone)").transform.position);

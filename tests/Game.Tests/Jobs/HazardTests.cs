@@ -9,7 +9,7 @@ namespace Game.Tests.Jobs
     // Special bunnies (J12) and level hazards (J16) on their demonstration levels (host/Scenes/LevelHazards.cs).
     public class HazardTests
     {
-        static Health[] Bunnies()
+        internal static Health[] Bunnies()
         {
             return Object.FindObjectOfType<BunnyManager>().GetComponentsInChildren<Health>();
         }

@@ -9,12 +9,6 @@ namespace Game.Tests.Jobs
     // smell marks of units and flags, the wizard's boss bar and crystal ball, and a cinematic's cut-off bars.
     public class HudTests
     {
-        static void Start(string scene)
-        {
-            Game.Difficulty.GameDifficulty.gameDifficulty = Game.Difficulty.DifficultyLevel.Story;   // the bunny count reads it
-            GameRun.Start(scene);
-        }
-
         // J12/J19/J21: the counter (hidden) and the meter follow the bunny count and the minimap marks each bunny; 100
         // more bunnies (makeitrain) pass half the cap: an alarm shows the counter, drops the alert arrow in and flashes
         // red, and the marks hide; 200 more lose the level: the meter flies up and left and bursts, and the bottom bar
@@ -22,7 +16,7 @@ namespace Game.Tests.Jobs
         [Fact]
         public void HudFollowsTheBunniesAlarmsAndBlowsUpOnTooMany()
         {
-            Start("FarmLand");
+            LevelContentTests.Start("FarmLand");
             GameRun.Script("0.3 key Return\n1 quit");
             RabitCounterIndicator counter = Object.FindObjectOfType<RabitCounterIndicator>();
             RabitIndicatorSlider meter = RabitIndicatorSlider.instance;
@@ -55,7 +49,7 @@ namespace Game.Tests.Jobs
         [Fact]
         public void FlagsShowTheirRangesAndTheCarrotManHisSmellAndHealth()
         {
-            Start("Demo Upgrades");
+            LevelContentTests.Start("Demo Upgrades");
             GameRun.Script("0.5 key Return\n1.2 click 0.5 -2.92\n2 drag 0 -4.2 4 -4.2\n2.2 quit");
             EatableCarrotPerson carrot = Object.FindObjectOfType<EatableCarrotPerson>();
             CarrotRangeIndicator arrows = carrot.GetComponent<FlagManager>().flag.GetComponentInChildren<CarrotRangeIndicator>();
@@ -87,7 +81,7 @@ namespace Game.Tests.Jobs
         [Fact]
         public void WizardBarAndCrystalFollowTheLevelTime()
         {
-            Start("Demo Wizard");
+            LevelContentTests.Start("Demo Wizard");
             GameRun.Script("0.5 key Return\n8.5 quit");
             Assert.Null(Object.FindObjectOfType<Game.UI.UITimer>());
             WizardBossBar bar = WizardBossBar.instnace;
@@ -111,7 +105,7 @@ namespace Game.Tests.Jobs
         [Fact]
         public void CinematicCutsOffTheActionAndHidesTheBottomBar()
         {
-            Start("Demo Cinematic");
+            LevelContentTests.Start("Demo Cinematic");
             GameRun.Script("0.3 key Return\n1.5 quit");
             Assert.All(ActionCutoff.instance.transform.Cast<Transform>(), t => Assert.Equal(ActionCutoff.maxScale, t.localScale.y));
             Assert.Equal(-100f, MiniMapBounds.offset, 0);

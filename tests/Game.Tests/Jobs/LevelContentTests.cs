@@ -10,13 +10,9 @@ namespace Game.Tests.Jobs
     // objectives (J15), devices (J16) and bosses (J17), driven by the player's input and the devices' own timers.
     public class LevelContentTests
     {
-        // The sound pools live for the whole program (their Intialize runs once); a fresh engine in the same test
-        // process destroyed their sources, so they are made again. The difficulty other tests change is set back.
+        // The difficulty other tests change is set back.
         internal static void Start(string scene)
         {
-            foreach (System.Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
-                if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is System.Reflection.FieldInfo pool && pool.IsStatic)
-                    pool.SetValue(null, null);
             Game.Difficulty.GameDifficulty.gameDifficulty = Game.Difficulty.DifficultyLevel.Story;   // the bunny count reads it
             GameRun.Start(scene);
         }

@@ -15,7 +15,6 @@ namespace Game.Tests.Jobs
         // Statics these jobs rest on, as a fresh program has them (Engine.Reset sends no OnDestroy).
         internal static string Start(string scene, string prefs = null)
         {
-            TransitionsManager.transitioningTill = 0;
             LevelManager._currentLevel = LevelManager.defaultLevel;
             LevelWindow.level = null;
             MapVillage.instances = null;
@@ -23,12 +22,6 @@ namespace Game.Tests.Jobs
             LevelSelectionBook.levelToLoad = LevelSelectionBook.loadWorldAfterLevel = string.Empty;
             PreGameScreen.onRelease = null;
             PauseScript._Pause = false;
-            foreach (Type t in typeof(AudioManager).Assembly.GetTypes().Where(t => t.Namespace == "Game.Audio"))
-            {
-                FieldInfo pool = t.GetField("audioPool", BindingFlags.Public | BindingFlags.Static);
-                if (pool != null)
-                    pool.SetValue(null, null);
-            }
             return GameRun.Start(scene, prefs);
         }
 

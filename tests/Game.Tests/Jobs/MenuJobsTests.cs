@@ -17,17 +17,10 @@ namespace Game.Tests.Jobs
         // Statics the menus rest on, as a fresh program has them.
         static void Fresh()
         {
-            foreach (Type t in typeof(AudioManager).Assembly.GetTypes().Where(t => t.Namespace == "Game.Audio"))
-            {
-                FieldInfo pool = t.GetField("audioPool", BindingFlags.Public | BindingFlags.Static);
-                if (pool != null)
-                    pool.SetValue(null, null);
-            }
             AudioManager._masterVolume = AudioManager._musicVolume = AudioManager.sfxVolume = 1;
             AudioPlayer.mute = false;
             GameDifficulty.gameDifficulty = DifficultyLevel.Story;
             PauseScript._Pause = false;
-            TransitionsManager.transitioningTill = 0;
             LevelManager._currentLevel = LevelManager.defaultLevel;
             BackgroundManager._editorInstance = null;
         }
