@@ -332,6 +332,9 @@ public class EatableObjectives : EatableObject
 		Destroy(GetComponent<JumpAttractor>());
 		Destroy(GetComponent<JumpInducer>());
 		DestroyImmediate(GetComponent<AddHealthDisplayer>());
+		UnitHealthDisplayer		healthInstance = GetComponentInChildren<UnitHealthDisplayer>();
+		if (healthInstance)
+			Destroy(healthInstance.gameObject);
 		Destroy(GetComponent<Collider2D>());
 		DistanceJoint2D		joint = GetComponentInChildren<DistanceJoint2D>();
 		if (joint)

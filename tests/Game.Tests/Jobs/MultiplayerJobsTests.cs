@@ -343,9 +343,13 @@ namespace Game.Tests.Jobs
         // holds a copy of its spring, whose arm snaps open when the other's spring fires (here, on a bunny sent through
         // to it), and only then, and of its small windmill, whose king is flung off when the other's is eaten up (by
         // bunnies sent through to it); the copies of our ship and elevator on the other's screen go where ours are sent.
+        // The windmills' copies come without their health bars, and nothing throws meanwhile.
         [Fact]
         public void J31_SpringShipWindmillAndElevatorMirroredOnTheOthersScreen()
         {
+            StringBuilder exceptions = new StringBuilder();
+            Action<LogType, string> log = (type, message) => { if (type == LogType.Exception) exceptions.AppendLine(message); };
+            UnityEngine.Engine.LogReceived += log;
             PlayRandomMatch();
             // Our windmills, ordered by x: the small one first. Its copy's king here sits still until bunnies of ours,
             // sent to the other field above its small windmill, have eaten that up.
@@ -357,6 +361,9 @@ namespace Game.Tests.Jobs
                 NetworkingPlayer.SpawnBunnyForOtherPlayer(new Vector2(Host.Multiplayer.smallWindmillX - 1.5f + 0.4f * i, 0), Vector2.zero);
             Assert.True(RunUntil(() => !king.rigidBod.isKinematic, 15), OtherOutput());
             Assert.True(BGPlayerVisualizer.bgKingShakes[1].rigidBod.isKinematic);
+            UnityEngine.Engine.LogReceived -= log;
+            Assert.Equal("", exceptions.ToString());
+            Assert.Empty(BGPlayerVisualizer.newGround.GetComponentsInChildren<Game.AI.UnitHealthDisplayer>());
 
             ManualSpring ours = Assert.Single(ManualSpring.orderedInstances);
             Assert.True(RunUntil(() => ours.networkingManualSpring, 10));
