@@ -93,17 +93,14 @@ namespace Host
                 Build.Sprite(Build.Obj("Glauber", area.transform));
                 EscortArea escortArea = Build.Add<EscortArea>(area, "width", 2f, "onReach", new UnityEngine.Events.UnityEvent(),
                     "endScreenSettings", new BadgePerson.EndScreenSettings());
-                GameObject princess = Unit("Princess", world, -5, FlagManager.FlagType.EscortPerson, UnitPrefabs.Part("party", true, 4, 0.1f, 99f));
-                Build.Add<EatableCarrotPerson>(princess, "maxHealth", 20f, "deathAnimation", EatableCarrotPerson.DeathAnimation.queenAnimation);
-                princess.AddComponent<JumpAttractor>().enabled = false;
-                // Two smell marks sweep to and fro over her attraction range, nearer then farther (PrincessSmellVisual).
-                HudPrefabs.SmellVisual<PrincessSmellVisual>(princess.transform, "smellVisuals", new List<PrincessSmellVisual.SmellVisual> {
-                    new PrincessSmellVisual.SmellVisual { normDistance = 0.5f }, new PrincessSmellVisual.SmellVisual { normDistance = 1f, travelDistance = 2f } });
-                Build.Add<EscortUnit>(princess, "escortArea", escortArea, "width", 0.5f);
+                GameObject princess = Princess(world, escortArea);
                 Build.Set(escortArea, "escortUnit", princess.GetComponent<EscortUnit>());
-                // The castle's escort button buys another princess by the castle: a copy of this one, which holds the
-                // level's escort area (the copy becomes the area's escort unit).
-                Level.UnitButton<EscortPersonHigher>(l.castle, "EscortPersonHigher", 2.5f, "SoldierCost", 40f, "soldier", princess);
+                // The castle's escort button buys another princess by the castle: a copy of one kept inactive, as a
+                // prefab is (never started, so each copy makes its own smell marks), which holds the level's escort
+                // area (the copy becomes the area's escort unit).
+                GameObject prefabs = Build.Obj("Prefabs", world);
+                prefabs.SetActive(false);
+                Level.UnitButton<EscortPersonHigher>(l.castle, "EscortPersonHigher", 2.5f, "SoldierCost", 40f, "soldier", Princess(prefabs.transform, escortArea));
                 if (sceneName == "Demo Shaman")
                 {
                     // The shaman boss (J17) flies to the princess and fires bunnies at her in growing waves.
@@ -217,6 +214,19 @@ namespace Host
 
         // A unit placed in the level with its flag: sprite, trigger box, flag manager, movement and a sprite animation
         // with standing, walking and the given parts.
+        // The escort princess at x -5, led by her flag to the escort area.
+        static GameObject Princess(Transform parent, EscortArea escortArea)
+        {
+            GameObject princess = Unit("Princess", parent, -5, FlagManager.FlagType.EscortPerson, UnitPrefabs.Part("party", true, 4, 0.1f, 99f));
+            Build.Add<EatableCarrotPerson>(princess, "maxHealth", 20f, "deathAnimation", EatableCarrotPerson.DeathAnimation.queenAnimation);
+            princess.AddComponent<JumpAttractor>().enabled = false;
+            // Two smell marks sweep to and fro over her attraction range, nearer then farther (PrincessSmellVisual).
+            HudPrefabs.SmellVisual<PrincessSmellVisual>(princess.transform, "smellVisuals", new List<PrincessSmellVisual.SmellVisual> {
+                new PrincessSmellVisual.SmellVisual { normDistance = 0.5f }, new PrincessSmellVisual.SmellVisual { normDistance = 1f, travelDistance = 2f } });
+            Build.Add<EscortUnit>(princess, "escortArea", escortArea, "width", 0.5f);
+            return princess;
+        }
+
         static GameObject Unit(string name, Transform parent, float x, FlagManager.FlagType type, params Game.Animation.AnimationPart[] parts)
         {
             GameObject unit = Build.Obj(name, parent, x, groundY + 0.5f, 0);

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using Game.AI;
 using Game.AI.Upgrades;
@@ -125,8 +126,8 @@ namespace Game.Tests.Jobs
             Assert.True(PlayerScript.EndGameInformation.won);
         }
 
-        // J9/J15: the castle's escort button buys a princess by the castle (a copy of the level's, 40 gold); the escort
-        // area now waits for her, and dropped by it she walks in and wins the level.
+        // J9/J15: the castle's escort button buys a princess by the castle (a copy of the level's, 40 gold) with her own
+        // smell marks; the escort area now waits for her, and dropped by it she walks in and wins the level.
         [Fact]
         public void BoughtPrincessIsTheOneEscorted()
         {
@@ -136,6 +137,7 @@ namespace Game.Tests.Jobs
             Assert.Equal(1, EscortPersonHigher.numberOfEscortPeople);
             EscortUnit bought = Object.FindObjectOfType<EscortArea>().escortUnit;
             Assert.Equal("Princess(Clone)", bought.name);
+            Assert.Equal(2, Object.FindObjectsOfType<PrincessSmellVisual>().Select(smell => smell.leftVisual).Distinct().Count());
             Vector3 flag = bought.GetComponent<FlagManager>().flag.transform.position;
             GameRun.Script(string.Format(System.Globalization.CultureInfo.InvariantCulture, "0.5 drag {0} -4.2 19 -4.2\n10 quit", flag.x));
             Assert.False(PlayerScript.inGame);
