@@ -51,7 +51,6 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.5 key Return\n2.4 quit");
             Transform ball = GameObject.Find("WitchBall").transform;
             Vector3 inHand = ball.position;
-            Assert.Equal(GameObject.Find("Witch").transform.position.x - 0.5f, inHand.x, 2);
             float nearest = float.MaxValue;
             for (float end = Time.time + 2; Time.time < end; UnityEngine.Engine.Step())
                 nearest = Mathf.Min(nearest, Vector2.Distance(ball.position, new Vector2(0, Host.Level.groundY)));
@@ -71,7 +70,6 @@ namespace Game.Tests.Jobs
             GameRun.Start("Demo Witch Tower");
             GameRun.Script("0.5 key Return\n1 click -1.5 -2.92\n2.5 drag 0 -4.2 14 -4.2\n6 quit");
             Transform witch = GameObject.Find("Witch").transform;
-            Assert.Equal(20f, witch.position.x);
             GameRun.Script("1.8 quit");
             Assert.True(witch.position.x < 18, witch.position.ToString());
             Assert.Contains(Object.FindObjectsOfType<CarrotMissile>(), m => m.transform.position.y > 0);

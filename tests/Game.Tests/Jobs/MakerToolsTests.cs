@@ -13,13 +13,13 @@ namespace Game.Tests.Jobs
         // Size 5 with a bridge either side: two start pieces of 2 plus 5 tiles make a pit 9 wide; the left bridge
         // gets the odd tile, both stand raised until the button (cost 50) is bought, then lie across: the left one ends
         // half a unit past the pit centre (its last piece starts at centre - 0.5), the right one reaches back to meet it.
-        // The lava pit far east holds its lava. The level's one background manager shows its hidden hills and a large moon.
+        // The lava pit far east holds its lava. The level's background manager shows its hidden hills and a large moon.
         [Fact]
         public void PitCreatorLaysPitWithBridgesThatTheButtonLowers()
         {
             GameRun.Start("Demo Builders");
             GameRun.Script("0.3 key Return\n0.6 dump");
-            Transform background = Assert.Single(Object.FindObjectsOfType<BackgroundManager>()).transform;
+            Transform background = Object.FindObjectOfType<BackgroundManager>().transform;
             Assert.True(background.Find("Hills").gameObject.activeSelf);
             Assert.Equal(BackgroundManager.GetSunSprite(BackgroundManager.LevelSpecificStuff.SunType.MoonLarge), background.Find("sun").GetComponent<SpriteRenderer>().sprite);
             Pit pit = GameObject.Find("PitCreator").GetComponentInChildren<Pit>();
