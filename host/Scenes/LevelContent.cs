@@ -212,8 +212,6 @@ namespace Host
             return kingShake;
         }
 
-        // A unit placed in the level with its flag: sprite, trigger box, flag manager, movement and a sprite animation
-        // with standing, walking and the given parts.
         // The escort princess at x -5, led by her flag to the escort area.
         static GameObject Princess(Transform parent, EscortArea escortArea)
         {
@@ -227,6 +225,8 @@ namespace Host
             return princess;
         }
 
+        // A unit placed in the level with its flag: sprite, trigger box, flag manager, movement and a sprite animation
+        // with standing, walking and the given parts.
         static GameObject Unit(string name, Transform parent, float x, FlagManager.FlagType type, params Game.Animation.AnimationPart[] parts)
         {
             GameObject unit = Build.Obj(name, parent, x, groundY + 0.5f, 0);
