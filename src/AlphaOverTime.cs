@@ -65,9 +65,8 @@ public class AlphaOverTime : MonoBehaviour {
 
     public void Restart()
     {
-        // Uses unscaled time even when unscaledTime is false, which shifts the restart point when
-        // the time scale is not 1.
-        startTime = Time.unscaledTime;
+        // Uses the same clock as Update, so the curve starts over from now.
+        startTime = currentTime;
     }
 
     public void CineFlash(float TimeFlash)
