@@ -68,9 +68,11 @@ public class AudioCinematicsSystem : MonoBehaviour
         // An interrupted event still gets its onEnd, so chained actions are not lost.
         if(currentlyPlaying != null)
         {
-            if (currentlyPlaying.onEnd != null)
+            var onEnd = currentlyPlaying.onEnd;
+            currentlyPlaying = null;
+            if (onEnd != null)
             {
-                currentlyPlaying.onEnd.Invoke();
+                onEnd.Invoke();
             }
         }
 
