@@ -23,7 +23,7 @@ public class BGPlayerFlasher : MonoBehaviour {
 
         bgPlayerVisualizer = GetComponent<BGPlayerVisualizer>();
 
-        startTextureColor = bgPlayerVisualizer.colorStuff.meshMaterial.color;
+        startTextureColor = BGPlayerVisualizer.layerColor;
         startSpriteColor = BGPlayerVisualizer.layerColor;
         startSpriteSingleShadeMaterialColor = bgPlayerVisualizer.colorStuff.spriteSingleShadeMaterial.color;
     }
@@ -47,7 +47,8 @@ public class BGPlayerFlasher : MonoBehaviour {
         Color flashColor = Color.Lerp(startSpriteColor, Color.white, normalizedSine);
 
 
-        bgPlayerVisualizer.colorStuff.meshMaterial.color = Color.Lerp(startTextureColor, Color.white, normalizedSine);
+        for (int j = 0; j < bgPlayerVisualizer.meshMaterials.Count; j++)
+            bgPlayerVisualizer.meshMaterials[j].color = Color.Lerp(startTextureColor, Color.white, normalizedSine);
         bgPlayerVisualizer.colorStuff.spriteSingleShadeMaterial.color = Color.Lerp(startSpriteSingleShadeMaterialColor, Color.white, normalizedSine);
 
         for (int j = 0; j < bgPlayerVisualizer.spriteRends.Length; j++)

@@ -166,6 +166,8 @@ public partial class BGPlayerVisualizer : MonoBehaviour {
 
     [HideInInspector]
     public SpriteRenderer[] spriteRends;
+    [HideInInspector]
+    public List<Material> meshMaterials = new List<Material>();
 
     void CreateEffect() {
         // Inspector colours with alpha at or below 0.1 are treated as unset, and the static
@@ -432,9 +434,10 @@ public partial class BGPlayerVisualizer : MonoBehaviour {
             if (!colorStuff.MatAlreadySet(meshRends[i].sharedMaterial)) {
                 // The source texture is read before the material is swapped.
                 var tex = meshRends[i].sharedMaterial.mainTexture;
-                meshRends[i].sharedMaterial = colorStuff.meshMaterial;
+                meshRends[i].sharedMaterial = new Material(colorStuff.meshMaterial);
                 meshRends[i].sharedMaterial.color = layerColor;
                 meshRends[i].sharedMaterial.mainTexture = tex;
+                meshMaterials.Add(meshRends[i].sharedMaterial);
             }
         }
 
