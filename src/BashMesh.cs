@@ -195,6 +195,7 @@ public partial class BashMesh : MonoBehaviour {
 
     public List<FireSettings> workingfireQueue;
     public List<FireSettings> fireQueue;
+    private readonly object fireQueueLock = new object();
     // Use this for initialization
 
     void Awake() {
@@ -287,7 +288,9 @@ public partial class BashMesh : MonoBehaviour {
 
             // Swaps the two queues so Shoot can keep adding to the fresh one while this thread
             // drains the other.
-            workingfireQueue = Interlocked.Exchange(ref fireQueue, workingfireQueue);
+            lock (fireQueueLock) {
+                workingfireQueue = Interlocked.Exchange(ref fireQueue, workingfireQueue);
+            }
 
             
 
@@ -381,7 +384,7 @@ public partial class BashMesh : MonoBehaviour {
             settings.pos = pos + (Vector3)UnityEngine.Random.insideUnitCircle * .1f;
             settings.rotation = UnityEngine.Random.rotation;
 
-            lock (fireQueue) {
+            lock (fireQueueLock) {
                 fireQueue.Add(settings);
             }
         }
