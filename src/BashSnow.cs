@@ -173,6 +173,7 @@ public partial class BashSnow : MonoBehaviour {
 
     public List<FireSettings> workingfireQueue;
     public List<FireSettings> fireQueue;
+    private readonly object fireQueueLock = new object();
     // Use this for initialization
 
     void Awake() {
@@ -307,7 +308,9 @@ public partial class BashSnow : MonoBehaviour {
 
             // Swaps the two queues so Shoot can keep adding to the fresh one while this thread
             // drains the other.
-            workingfireQueue = Interlocked.Exchange(ref fireQueue, workingfireQueue);
+            lock (fireQueueLock) {
+                workingfireQueue = Interlocked.Exchange(ref fireQueue, workingfireQueue);
+            }
 
             
 
@@ -389,7 +392,7 @@ public partial class BashSnow : MonoBehaviour {
             settings.pos = pos + (Vector3)UnityEngine.Random.insideUnitCircle * .1f;
             settings.rotation = UnityEngine.Random.rotation;
 
-            lock (fireQueue) {
+            lock (fireQueueLock) {
                 fireQueue.Add(settings);
             }
         }
