@@ -228,9 +228,8 @@ public class BuilderBlock : Button {
         float height = -size.y / 2 * (blocks.Length - 1);
 
         for (int x = 0; x < blocks.Length; x++) {
-            // Steps by size.x although height is measured in size.y; the two only agree for square
-            // pieces.
-            blocks[x].transform.SetLocalXY(new Vector2(0, height + x * size.x));
+            // Steps by size.y, the same measure the centring and drag collider use.
+            blocks[x].transform.SetLocalXY(new Vector2(0, height + x * size.y));
             blocks[x].enabled = false;
         }
 
