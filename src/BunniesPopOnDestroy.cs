@@ -40,7 +40,11 @@ public class BunniesPopOnDestroy : MonoBehaviour
 
                         // Each baby spawns one unit away along its launch direction and is
                         // launched at up to deathBunniesSpeed.
-                        BunnyManager.SpawnNew((Vector2)transform.position + dir.normalized, BunnyStage.Baby).rigidBod.velocity = dir;
+                        var bunny = BunnyManager.SpawnNew((Vector2)transform.position + dir.normalized, BunnyStage.Baby);
+                        if (bunny != null)
+                        {
+                            bunny.rigidBod.velocity = dir;
+                        }
                     }
 
                     AiHelper.AddExplosion(transform.position, 10, 10);    
