@@ -109,6 +109,17 @@ public class BunnyMover : UnitUpgrader
         if (heldBunnies != null)//happens when a player quits to main menu
         {
             ReleaseBunnies();
+            for (int i = heldBunnies.Count - 1; i >= 0; i--)
+            {
+                if (heldBunnies[i] != null)
+                {
+                    heldBunnies[i].transform.SetXY((Vector2)transform.position + Vector2.up * 2f + UnityEngine.Random.insideUnitCircle);
+                    heldBunnies[i].rigidBod.velocity = Vector2.up * 4.5f;
+                    heldBunnies[i].gameObject.SetActive(true);
+                    heldBunnies[i].onCopyMade.RemoveListener(GrabBunny);
+                }
+            }
+            heldBunnies.Clear();
         }
     }
 
