@@ -50,8 +50,12 @@ public class BunnySplitter : MonoBehaviour {
 			{
 				// Always takes the head of the queue, so bunnies are split in the order they
 				// entered.
-				SplitBunny(bunniesToSplit[0]);
+				Health head = bunniesToSplit[0];
 				bunniesToSplit.RemoveAt (0);
+				if (head != null)
+				{
+					SplitBunny(head);
+				}
 			}
 		}
 	}
@@ -74,6 +78,10 @@ public class BunnySplitter : MonoBehaviour {
 		for (int i = 0; i < bunnynumber; i ++)
 		{
 			Health newCopy = duplicatedBunny.MakeCopy ();
+			if (newCopy == null)
+			{
+				break;
+			}
 			newCopy.transform.position += (Vector3) UnityEngine.Random.insideUnitCircle * spawnRadius;
 
 			// Remove first so Add cannot throw on a key that is already present. Copies get a
