@@ -27,12 +27,12 @@ public partial class CREATEMANYBOXCOLLIDERS : MonoBehaviour
             {
                 var tempColider = new GameObject(string.Empty).AddComponent<BoxCollider2D>();   // create empty object with collider
                 tempColider.size = singleExtend * 2;
-                tempColider.transform.SetParent(transform);                                     // set parent to the original object
+                tempColider.transform.SetParent(transform, false);                              // set parent to the original object
                 var calculatedLocalPos = (Vector3)tempColider.size;                             
-                // Cell (i, j) sits i cell widths right and j cell heights up from the parent
-                // origin.
+                // Cell (i, j) sits i cell widths right and j cell heights up from the bottom-left
+                // corner of the area, which is centred on the parent origin.
                 calculatedLocalPos.Scale(new Vector3(i, j));                                    
-                tempColider.transform.localPosition += calculatedLocalPos;                      
+                tempColider.transform.localPosition += calculatedLocalPos - (Vector3)extents + (Vector3)singleExtend;
             }
         }
     }
