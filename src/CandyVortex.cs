@@ -28,8 +28,8 @@ public class CandyVortex : MonoBehaviour
     {
         // timeAlong reaches 1 after timeToReachMaxSpawning seconds, e.g. 3 seconds at the default.
         timeAlong += Time.deltaTime / timeToReachMaxSpawning;
-        // Accumulated every frame, so the sweep speed depends on frame rate, not elapsed time.
-        alongAngleCurve += angleChangeSpeedCurve.Evaluate(timeAlong) * maxAngleChangeSpeed;
+        // Accumulated by elapsed time, so the sweep speed does not depend on frame rate.
+        alongAngleCurve += angleChangeSpeedCurve.Evaluate(timeAlong) * maxAngleChangeSpeed * Time.deltaTime;
         if (Time.time > timeForNextCandy)
         {
             timeForNextCandy = Time.time + timeBetweenCandiesCurve.Evaluate(timeAlong) * maxTimeBetweenSpawns;
