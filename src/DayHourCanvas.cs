@@ -66,6 +66,7 @@ public class dayHourCanvas : MonoBehaviour {
 
 			yield return null;
 			} 
+			daysSurvived.color = inColor;
 
 	}
 
@@ -82,6 +83,7 @@ public class dayHourCanvas : MonoBehaviour {
 			yield return null;
 	
 			}
+			daysSurvived.color = Color.clear;
 	}
 
 	}
