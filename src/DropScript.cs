@@ -385,7 +385,7 @@ public class DropScript : Button
         base.SetIntractable(intractable);
         if (shadowButton)
         {
-            shadowButton.shadowedButton.collider2D.enabled = (intractable);
+            shadowButton.collider2D.enabled = (intractable);
         }
     }
 
