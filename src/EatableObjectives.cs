@@ -186,7 +186,8 @@ public class EatableObjectives : EatableObject
 			{
 				// do tutorial bit...
 				GetComponent<BoxCollider2D>().enabled = false;
-				kingShake.Release();
+				if (kingShake)
+					kingShake.Release();
 
 				// Destroy JumpAttractor
 				JumpAttractor	jumpAtract = GetComponent<JumpAttractor>();
@@ -220,7 +221,8 @@ public class EatableObjectives : EatableObject
 				spriteRenderer.sprite = deadSprite;
 
 				// Release if shaking
-				kingShake.Release();
+				if (kingShake)
+					kingShake.Release();
 
 				// Destroy JumpAttractor
 				JumpAttractor	jumpAtract = GetComponent<JumpAttractor>();
