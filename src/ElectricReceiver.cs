@@ -51,7 +51,7 @@ public abstract class ElectricReceiver : MonoBehaviour
             if (listenerOutputs[i] == null) listenerOutputs.RemoveAt(i);
             else
             {
-                listenerOutputs[i].listenerOutput.AddReciever(this);
+                listenerOutputs[i].electricPlugin = listenerOutputs[i].listenerOutput.AddReciever(this);
             }
 
         }
