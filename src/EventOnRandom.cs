@@ -5,7 +5,7 @@ public class EventOnRandom : MonoBehaviour
 {
     [Range(0,1)] //1 is 100%, 0.2 is 20%
     [Header("1 is 100%, 0.2 is 20%")]
-    float chanceOfHappening = .5f;
+    [SerializeField] float chanceOfHappening = .5f;
     public UnityEvent ifAboveChance;
     public UnityEvent ifBelowChance;
 
