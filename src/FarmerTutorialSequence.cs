@@ -76,6 +76,7 @@ public class FarmerTutorialSequence : MonoBehaviour {
 
 		farmerHigherButton.onfarmerBought.RemoveListener(FarmerBought);
 		HighLightScript.instance.UnHighlight();
+		gameObject.SetActive(false);
 
 		// Unity's null check on this stays true until the destroy goes through.
 		if(this != null) {
