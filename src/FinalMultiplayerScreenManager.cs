@@ -94,7 +94,7 @@ public class FinalMultiplayerScreenManager : MonoBehaviour
         PreAnyDecision();
         // The opponent's current choice is passed so the bubble can ask or answer depending on
         // whether both already match.
-        SetDecision(true, thisButtonIndicator, decision, NetworkingUI.otherPlayer.currentEndscreenDecision);
+        SetDecision(true, thisButtonIndicator, decision, NetworkingUI.otherPlayer != null ? NetworkingUI.otherPlayer.currentEndscreenDecision : EndScreenDecision.dontMakeDecisionYet);
     }
 
     public void PreAnyDecision()
@@ -119,7 +119,7 @@ public class FinalMultiplayerScreenManager : MonoBehaviour
     public void SetEnemyDecision(EndScreenDecision decision)
     {
         PreAnyDecision();
-        SetDecision(false, otherButtonIndicator, decision, NetworkingUI.localPlayer.currentEndscreenDecision);
+        SetDecision(false, otherButtonIndicator, decision, NetworkingUI.localPlayer != null ? NetworkingUI.localPlayer.currentEndscreenDecision : EndScreenDecision.dontMakeDecisionYet);
     }
 
     public static void DecisionChange(bool thisPlayer, EndScreenDecision decision)
