@@ -169,9 +169,9 @@ public class FoodPit : MonoBehaviour
         float yy = -4.422376f;
         float xx = transform.position.x + towerDistanceFromNom;
 
-        // Delay before the end screen scales with the factorial of the tower height; height 4
-        // gives 24 times 0.05, 1.2 seconds.
-        float endWaitTime = GameMath.Factorial(pigmiTowerHeightOnEnd) * timeBetweenPigmies;
+        // Delay before the end screen scales with the pigmy count of the pyramid, n(n+1)/2; height 4
+        // gives 10 times 0.05, 0.5 seconds.
+        float endWaitTime = (pigmiTowerHeightOnEnd * (pigmiTowerHeightOnEnd + 1) / 2) * timeBetweenPigmies;
 
         endScreenSettings.timePreSlowMo = endWaitTime + 2f;
         endScreenSettings.timePreVictory = endWaitTime + 5f;
