@@ -53,7 +53,7 @@ namespace Game.AI
 			float num2 = (flag ? (0f - num) : num);
 			// Full strength inside distanceForDropOff, then linear fall-off reaching zero at
 			// 0.5/0.028 + 1, about 18.9 units by default.
-			float num3 = intialAttraction / dropOff + distanceForDropOff;
+			float num3 = Mathf.Abs(intialAttraction) / dropOff + distanceForDropOff;
 			float num4;
 			if (num2 > num3)
 			{
@@ -64,7 +64,7 @@ namespace Game.AI
 				num4 = intialAttraction;
 				if (num2 > distanceForDropOff)
 				{
-					num4 -= (num2 - distanceForDropOff) * dropOff;
+					num4 -= (num2 - distanceForDropOff) * dropOff * Mathf.Sign(intialAttraction);
 				}
 			}
 			// The sign follows which side the bunny is on, and repulse flips it.
