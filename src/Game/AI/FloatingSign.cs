@@ -54,9 +54,9 @@ namespace Game.AI
             bool visible = cam.Intersects(posx);
 
 
-            // Rises while the target is off screen and falls while it is visible; it has no lower
-            // bound.
-            normalizedVisible += visible ? -Time.deltaTime : Time.deltaTime;
+            // Rises while the target is off screen and falls while it is visible; it does not go
+            // below zero.
+            normalizedVisible = Mathf.Max(0f, normalizedVisible + (visible ? -Time.deltaTime : Time.deltaTime));
 
 
             if (normalizedVisible > 2)
