@@ -213,9 +213,12 @@ public class Health : MonoBehaviour, Attackable
 
     public virtual Health Double()
     {
-        // Listeners receive the new copy. It may be null when the pool is full.
+        // Listeners receive the new copy; with the pool full none is made and they are not told.
         Health bunny = MakeCopy();
-        onCopyMade.Invoke(bunny);
+        if(bunny != null)
+        {
+            onCopyMade.Invoke(bunny);
+        }
 
         return bunny;
     }
@@ -238,7 +241,10 @@ public class Health : MonoBehaviour, Attackable
         Health bunny = BunnyManager.SpawnNew(position,ageHandler.stage);
 
         // The copy takes over the original's momentum.
-        bunny.rigidBod.velocity = crntVelocity;
+        if(bunny != null)
+        {
+            bunny.rigidBod.velocity = crntVelocity;
+        }
 
         return bunny;
     }
