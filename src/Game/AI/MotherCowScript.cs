@@ -119,7 +119,7 @@ namespace Game.AI
             toCopy.transform.position = transform.position;
             toCopy.transform.rotation = transform.rotation;
 
-            Destroy(toCopy.GetComponent<MotherCowScript>());
+            DestroyImmediate(toCopy.GetComponent<MotherCowScript>());
 
             toCopy.gameObject.SetActive(true);
 
