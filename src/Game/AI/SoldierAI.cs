@@ -121,6 +121,7 @@ using Game.Animation;
         }
         public virtual void Start(){
             SetSpriteToGround.CallOnSprite(spriteRend);
+            _targetPoint=transform.position.x;
             targetPoint=transform.position;
             PlaySound();
             soldierHunt.enabled=true;
