@@ -318,7 +318,7 @@ namespace Game.Animation
             currentlyUpdating = UpdateWalk;
             // Fires the event if its time was reached but it had not fired yet, e.g. a very short
             // part.
-            cachedAnimPart.TryInvoke(currentTime);
+            cachedAnimPart?.TryInvoke(currentTime);
 
             //update current frame
             UpdateWalk();
