@@ -47,6 +47,13 @@ namespace Game.Audio
 
         public static void PlayBuilderHoldingBlock(ContinuousAudioHelper contAudio)
         {
+            int index = GetAvailableIndexInContAudios();
+
+            // When a playing helper is replaced, its loop is stopped first; otherwise it would
+            // keep looping with nothing left to stop it.
+            if (continousAudios[index] != null)
+                continousAudios[index].TerminateIfPlaying();
+
             // The clip plays at 0 and only moves to xPos on the next Update. loop = true means
             // nothing stops it except Update or Terminate.
             AudioSource source = audioPool.PlayClip(builderHoldingBlock, 0);
@@ -58,12 +65,6 @@ namespace Game.Audio
             // counts as oldest.
             contAudio.startTime = Time.unscaledTime;
 
-            int index = GetAvailableIndexInContAudios();
-
-            // When a playing helper is replaced, its loop is stopped first; otherwise it would
-            // keep looping with nothing left to stop it.
-            if (continousAudios[index] != null)
-                continousAudios[index].TerminateIfPlaying();
             continousAudios[index] = contAudio;
         }
 
@@ -132,10 +133,11 @@ namespace Game.Audio
                 }
 
                 // The Unity bool check on belongingMono skips the living test once the owner is
-                // destroyed. In that case the loop keeps playing at its last xPos.
-                if (livingStatus != null && belongingMono)
+                // destroyed. In that case the loop is stopped as well.
+                bool ownerDestroyed = !ReferenceEquals(belongingMono, null) && !belongingMono;
+                if (ownerDestroyed || (livingStatus != null && belongingMono))
                 {
-                    if (!livingStatus())
+                    if (ownerDestroyed || !livingStatus())
                     {
                         audioSource.Stop();
                         audioSource = null;
