@@ -19,21 +19,21 @@ namespace Game.Audio
 
         public static void PlayChickenLayingEgg(float xPos)
         {
-            // The xPos argument is ignored and every chicken sound plays at position 0.
-            var source = audioPool.PlayRandomClip(chickenLayingEgg, 0);
+            // Every chicken sound plays at the caller's xPos.
+            var source = audioPool.PlayRandomClip(chickenLayingEgg, xPos);
             // Egg and startle clips play at half volume; the purchase sound plays at full volume.
             source.volume = baseVolume * AudioManager.sfxVolume * .5f;
         }
 
         public static void PlayChickenStartled(float xPos)
         {
-            var source = audioPool.PlayRandomClip(chickenStartled, 0);
+            var source = audioPool.PlayRandomClip(chickenStartled, xPos);
             source.volume = baseVolume * AudioManager.sfxVolume * .5f;
         }
 
         public static void PlayChickenBought(float xPos)
         {
-            var source = audioPool.PlayRandomClip(chickenBought, 0);
+            var source = audioPool.PlayRandomClip(chickenBought, xPos);
             source.volume = baseVolume * AudioManager.sfxVolume * 1f;
         }
 
