@@ -48,8 +48,7 @@ namespace Game.EndScreen
 
         public static void SlapPoint(Slap slap)
         {
-            // Re-enables the component, but an object already deactivated by an empty queue stays
-            // inactive.
+            // Re-enables the component, which an empty queue disables.
             instance.enabled = true; 
             slapQueue.Add(slap);
         }
@@ -116,8 +115,9 @@ namespace Game.EndScreen
             {
                 if (slapQueue.Count == 0)
                 {
-                    // Deactivating ends Update for good unless something reactivates the object.
-                    gameObject.SetActive(false);
+                    // Disabling ends Update until SlapPoint re-enables the component.
+                    spriteRend.enabled = false;
+                    enabled = false;
                     return;
                 }
                 NextSlap();
