@@ -601,8 +601,8 @@ public class GameRecording : MonoBehaviour
         public IEnumerator RecordingLoop()
         {
             recording = true;
-            // The default level has no name here, so levelName is still null at PadRight after the
-            // one-frame wait.
+            // The default level has no name here, so levelName is still null after the one-frame
+            // wait and is padded from an empty name.
             if (LevelManager.currentLevel != LevelManager.defaultLevel)
             {
                 levelName = LevelManager.currentLevel.levelName;
@@ -613,7 +613,7 @@ public class GameRecording : MonoBehaviour
             }
 
             // Padding to 15 matches the fixed name field in the header.
-            levelName = levelName.PadRight(15, '_');
+            levelName = (levelName ?? string.Empty).PadRight(15, '_');
             while (recording && frames.Count < maxFramesLength)
             {
                 // At 5 per second this waits 0.2 s; a rate of 0 would divide by zero to infinity.
