@@ -18,8 +18,8 @@ public abstract class GameUnit : MonoBehaviour, SelectableUnit
         {
             var unitClips = clips();
 
-            // A null clip list yields no clip; an empty one is not guarded.
-            if (unitClips == null)
+            // A null or empty clip list yields no clip.
+            if (unitClips == null || unitClips.Length == 0)
                 return null;
 
             if (clipIndexes == null || currentIndex >= clipIndexes.Length)
