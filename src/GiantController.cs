@@ -299,7 +299,7 @@ public class GiantController : MonoBehaviour
     {
         // Uses Time.deltaTime inside FixedUpdate, which Unity reports as the fixed step.
         timeSincePreviousAttack += Time.deltaTime;
-        updateFunction.Invoke();
+        updateFunction?.Invoke();
         // Attack requests last one physics step; they must be set again before each FixedUpdate.
         attackRequested = false;
 
