@@ -25,7 +25,7 @@ public class GiantHealth : EatableObject
     {
         if (instances == null)
             return;
-        for (int i = 0; i < instances.Count; i++)
+        for (int i = instances.Count - 1; i >= 0; i--)
         {
             // Eating 999999 goes beyond maxHealth, so any giant whose health is at or below that
             // melts.
