@@ -13,7 +13,7 @@ public class GrassCreator : MonoBehaviour
 
 	void Awake () 
 	{
-		if (grassObjects == null)
+		if (grassObjects == null || grassObjects.Length == 0)
 		{
 			print("Loaded");
 			grassObjects = Resources.LoadAll<Sprite>("Sprites/NewAssets/Grass");
@@ -39,9 +39,9 @@ public class GrassCreator : MonoBehaviour
 			SpriteRenderer spriteRend = new GameObject("G").AddComponent<SpriteRenderer>();
 			spriteRend.sprite = sprite;
 
-			// Lowers the sprite by half its height so its base sits on the ray hit, then raises it
+			// Raises the sprite by half its height so its base sits on the ray hit, then raises it
 			// by yOffset.
-			pos.y = hit.point.y - spriteRend.bounds.extents.y + yOffset;
+			pos.y = hit.point.y + spriteRend.bounds.extents.y + yOffset;
 			spriteRend.transform.position = pos;
 			spriteRend.transform.SetParent(transform);
 
