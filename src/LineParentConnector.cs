@@ -59,6 +59,7 @@ public class LineParentConnector : MonoBehaviour {
 
             // Only this component is removed; the wire object is re-shown so its collapse
             // animation can play on its own.
+            this.enabled = false;
             Destroy(this);
             this.lineRend.gameObject.SetActive(true);
         }
