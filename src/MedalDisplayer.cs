@@ -101,7 +101,7 @@ public class MedalDisplayer : MonoBehaviour
         // else sets it.
         if (!medalSlamDeserved) { return; }
 
-        medal.gameObject.SetActive(true);
+        if (medal != null) { medal.gameObject.SetActive(true); }
         IntiateAward();
     }
 
