@@ -84,8 +84,11 @@ using UnityEngine;
                 }
             }
            
-            // selectionRenderer is null-checked above but not here.
-            selectionRenderer.enabled = false;
+            // selectionRenderer is null-checked here as above.
+            if (selectionRenderer)
+            {
+                selectionRenderer.enabled = false;
+            }
             transform.SetZ(-9.79f);
         }
 
