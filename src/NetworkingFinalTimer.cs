@@ -45,9 +45,9 @@ public class NetworkingFinalTimer : MonoBehaviour
 		timeLeft = Mathf.Clamp(timeLeft, 0, visualCountdownLength + 1);
 		
 		// Fires once per whole-number drop; the 0 step gets the longer sound.
-		if ((int)timeLeft < timeOfLastReset - 1)
+		if ((int)timeLeft < timeOfLastReset)
 		{
-			timeOfLastReset = (int)timeLeft + 1;
+			timeOfLastReset = (int)timeLeft;
 			text.text = ((int)timeLeft).ToString();
 			if ((int)timeLeft == 0)
 				OtherSFX.PlayLoginScreenLongerCountdown(CameraScript.instance.transform.position.x);
