@@ -78,19 +78,19 @@ public class NetworkingHealthDisplayer : MonoBehaviour {
             activeBars = this.healthBars;
         }
         if (this.currentActiveBars < activeBars) {
-            // Runs one step past the target, so the count ends one above activeBars.
-            while(this.currentActiveBars <= activeBars) {
+            // Lights each segment above the current count, so the count ends at activeBars.
+            while(this.currentActiveBars < activeBars) {
+                this.currentActiveBars++;
                 if (this.currentActiveBars != 0) {
                     StartCoroutine(this.DoBarAnimation(this.bars[this.currentActiveBars - 1], (this.currentActiveBars - 1f) / bars.Length, doAnimation));
 
                     
                 }
-                this.currentActiveBars++;
             }
         }
         else if (this.currentActiveBars > activeBars) {
             while (this.currentActiveBars > activeBars) {
-                // The length check keeps the index in range after that overshoot.
+                // The length check keeps the index in range.
                 if (this.currentActiveBars != 0 && this.bars.Length > this.currentActiveBars - 1) {
                     StartCoroutine(this.DoBarAnimation(this.bars[this.currentActiveBars - 1], (this.currentActiveBars - 1f) / bars.Length, doAnimation));
                 }
