@@ -888,6 +888,9 @@ public class NetworkingMenu : MonoBehaviour
 
     public void OnMatchList(bool success, string extendedInfo, List<MatchInfoSnapshot> matches)
     {
+        // A random search cancelled before the listing arrived neither joins nor hosts.
+        if (!searching && !customMatchMode)
+            return;
         // e.g. "RMM-bob4821". The random suffix separates this player's hosted matches so
         // createdIDs can skip them.
         lobbyName = matchMakingSearchStart + "-" + loginMenu.lobbyField.text.ToLower() + Random.Range(0, 10000);
