@@ -195,6 +195,7 @@ public class NetworkingRoundSystem : MonoBehaviour
             return;
 
         finalEndscreenEnabled = true;
+        restartInitiated = true;
         finalEndscreen.gameObject.SetActive(true);
         // The guard above keeps the games played count to one increment per match, even when a
         // disconnect and a final score both happen.
