@@ -17,6 +17,9 @@ public class ObjectiveBunnyChest : MonoBehaviour
     {
         Rect localRect = localDetectionRect.TransformToWorld(transform);
 
+        if (ObjectiveBunny.instances == null)
+            return;
+
         if (ObjectiveBunny.instances.Count == 0 )
         {
             PlayerScript.EndScreenGameOver(PlayerScript.GameEndReason.ObjectiveBunnyKilled);
