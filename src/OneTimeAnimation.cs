@@ -69,11 +69,13 @@ public class OneTimeAnimation : MonoBehaviour
                 Update();
                 FixedUpdate();
             }
+            float delayedStart = startTime;
             Play();
+            startTime = delayedStart;
         }
         else
         {
-            Disable();
+            this.enabled = false;
         }
     }
 
@@ -141,7 +143,7 @@ public class OneTimeAnimation : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        if (onEnd != null)
+        if (destroyOnEnd && onEnd != null)
         {
             onEnd.Invoke();
         }
@@ -200,7 +202,7 @@ public class OneTimeAnimation : MonoBehaviour
     {
         normTime = Mathf.Clamp01(normTime);
         // Moves startTime back so the requested fraction of the length has already passed.
-        startTime = time - length * normTime;
+        startTime = time - length * normTime / speedMulti;
 
         Update();
         FixedUpdate();
