@@ -56,7 +56,7 @@ public partial class PanicHideableUnit : PanicableUnit
     {
         float currentPos = transform.position.x;
         actionOnReach = StartHiding;
-        hidingPos = hidingLocation.parent.TransformPoint(hidingLocation.localHidingPos);
+        hidingPos = GetWorldHidingLocation();
         walkingTarget = hidingPos.x;
         // The unit stops distToJump short of the hiding spot on its own side; the jump animation
         // covers the rest.
