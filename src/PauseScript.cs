@@ -90,6 +90,11 @@ public class PauseScript : MonoBehaviour
         AddOnPauseChange(PauseChanged);
     }
 
+    private void OnDestroy()
+    {
+        RemoveOnPauseChange(PauseChanged);
+    }
+
     public void Start()
     {
         if (Paused)
