@@ -306,9 +306,10 @@ public class PitCreator : MonoBehaviour
 		// if no bridge...
 		if (bridgeType == BridgeType.NoBridge)
 		{
-			DestroyImmediate(bridgeInstancePrefab.gameObject);
 			// With no bridge the width is only the repeated tiles, with no start pieces.
-			return (size * bridgeInstancePrefab.SizeOfRepeatedSprite());
+			width = size * bridgeInstancePrefab.SizeOfRepeatedSprite();
+			DestroyImmediate(bridgeInstancePrefab.gameObject);
+			return (width);
 		}
 
 		float		bridgeStartWidth = bridgeInstancePrefab.WidthWithXRepeated(0);
