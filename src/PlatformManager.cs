@@ -70,10 +70,10 @@ public class PlatformManager : MultiplayerCopyable {
                     space.transform.SetSiblingIndex(index);
                     space.width = bound.width;
 
-                    float left = platformBound.max - bound.max;
+                    float left = Mathf.Max(0, platformBound.max - bound.max);
                     // The gap is inserted before this platform, so the whole row is shifted left
-                    // by the amount it grew to keep the right edge in place.
-                    transform.SetX(transform.position.x - ((space.width + left) - A[i].width));
+                    // by how far the bound sticks out on the left, so the gap lines up with it.
+                    transform.SetX(transform.position.x - (platformBound.min - bound.min));
                     A[i].width = left;
                 }
                 else if(boundMaxStickingOut)
