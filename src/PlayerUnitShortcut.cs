@@ -13,7 +13,7 @@ public class PlayerUnitShortcut : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Six buttons are created, all at the local origin; the array is left empty.
+		// Six buttons are created and stacked vertically; each is stored in the array.
 		unitsShortcuts = new GameObject[6];
 
 		float yPos = -0.5f;
@@ -23,7 +23,9 @@ public class PlayerUnitShortcut : MonoBehaviour {
 
 		for (int i = 0; i < unitsShortcuts.Length; i++) {
 			GameObject button = Instantiate(buttonPrefab, transform);
-			button.transform.localPosition = default(Vector3);
+			button.transform.localPosition = new Vector3(0, yPos, 0);
+			yPos -= yDelta;
+			unitsShortcuts[i] = button;
 			}
 		}
 	
