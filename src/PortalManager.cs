@@ -182,6 +182,10 @@ public class PortalManager : MonoBehaviour
             // Added only at play time so the shrink effect never runs in the editor.
             portalHolder.gameObject.AddComponent<ShrinkOnDeath>();
 
+            left.tag = "IL";
+            right.tag = "IL";
+            center.tag = "IL";
+            bck.tag = "IL";
             IgnoreLight();
         }
 
@@ -225,6 +229,7 @@ public class PortalManager : MonoBehaviour
             portal1.PostPlaySetup(portalWidth, rotatorExtraSize, backBorderThickness, sideBorderThickness, portalsSidesSizeDiff, portalMatType);
             portal2.PostPlaySetup(portalWidth, rotatorExtraSize, backBorderThickness, sideBorderThickness, portalsSidesSizeDiff, portalMatType);
             // Removed after setup so Update cannot undo the runtime layout.
+            enabled = false;
             Destroy(this);
         }
     }
