@@ -14,8 +14,8 @@ public partial class ResizableMesh : MonoBehaviour
 
 
 	/// <summary>
-	/// Accessing .material gives this renderer its own material copy, and the given scale is
-	/// written as its tiling.
+	/// Accessing .material gives this renderer its own material copy, and the tiling computed
+	/// from the given scale is written to it.
 	/// </summary>
 	public static void SetTextureDimensions(MeshRenderer meshRend , Vector2 scale)
 	{
@@ -29,7 +29,7 @@ public partial class ResizableMesh : MonoBehaviour
 		newMeshDimensions.x = ppu * newMeshDimensions.x / textureDimensions.x * scale.x;
 		newMeshDimensions.y = ppu * newMeshDimensions.y / textureDimensions.y * scale.y;
 
-		mat.mainTextureScale = scale;
+		mat.mainTextureScale = newMeshDimensions;
 
 	}
 	/// <summary>
