@@ -21,7 +21,7 @@ public class SetSpriteToGround : MonoBehaviour
         float yPos = platformManager ? platformManager.transform.position.y : -4.422376f;
         var localPos = trans.transform.position.y;
 
-        trans.transform.SetY(yPos + localPos - pixelsDown * pixelSize);
+        trans.transform.SetY(yPos - pixelsDown * pixelSize);
     }
 
     public static void CallOnSprite(SpriteRenderer spriteRend, int pixelsDown = 0)
