@@ -29,8 +29,10 @@ public class SetSpriteToMultiplayerPortrait : MonoBehaviour
             // In the menu, the name comes from the lobby field before a networked player exists.
             if (NetworkingMenu.instance)
                 playerName = NetworkingMenu.instance.loginMenu.lobbyField.text;
-            else
+            else if (NetworkingPlayer.localPlayer)
                 playerName = NetworkingPlayer.localPlayer.playerName;
+            else
+                return;
         }
         else if (portraitOwner == PortraitOwner.otherPlayer)
         {
@@ -42,11 +44,17 @@ public class SetSpriteToMultiplayerPortrait : MonoBehaviour
         }
         else if (portraitOwner == PortraitOwner.clientPlayer)
         {
-            playerName = NetworkingPlayer.clientPlayer.playerName;
+            if (NetworkingPlayer.clientPlayer)
+                playerName = NetworkingPlayer.clientPlayer.playerName;
+            else
+                return;
         }
         else if (portraitOwner == PortraitOwner.serverPlayer)
         {
-            playerName = NetworkingPlayer.serverPlayer.playerName;
+            if (NetworkingPlayer.serverPlayer)
+                playerName = NetworkingPlayer.serverPlayer.playerName;
+            else
+                return;
         }
         // The portrait is reloaded by name every frame, so it follows name changes as they happen.
         spriteRend.sprite = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetMultiplayerPortrait(playerName);
