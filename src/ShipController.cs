@@ -177,7 +177,8 @@ public class ShipController : MultiplayerCopyable
         rightGate.transform.SetX(pitBound.max);
 
         shipMovement.SetSailTarget(seekingLeft);
-        waveControl.UpdateWaterValues();
+        if (waveControl)
+            waveControl.UpdateWaterValues();
     }
 
 
