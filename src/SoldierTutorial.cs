@@ -55,6 +55,7 @@ public class SoldierTutorial : MonoBehaviour {
 
 							// Now we don't need this bro
 							enableTutorial				=	false;
+							break;
 						}
 					}
 				}
