@@ -50,9 +50,9 @@ public class Spring : MonoBehaviour
         Rigidbody2D body = coll.attachedRigidbody;
         if (body != null)
         {
-            // Velocity is scaled by mass squared, so a body of mass 2 leaves four times faster
-            // than one of mass 1, and only a mass of 1 follows the gizmo arc.
-            body.velocity = pushVector() * body.mass * body.mass;
+            // Velocity is set directly regardless of mass, so every body leaves at the same
+            // speed and follows the gizmo arc.
+            body.velocity = pushVector();
         }
     }
 }
