@@ -55,10 +55,11 @@ public class SpriteTinter : MonoBehaviour
             // tint takes about 50 steps.
             time = Mathf.MoveTowards(time, maxTime, Time.deltaTime);
             renderer.color = Color.Lerp(originalColor, targetColor, time / maxTime);
-            // Finishing within 0.05 of the end leaves the last step short of the exact target
+            // Finishing within 0.05 of the end snaps the renderer to the exact target
             // color.
             if (Mathf.Abs(time - maxTime) < .05f)
             {
+                renderer.color = targetColor;
                 if (destroyOnEnd)
                     Destroy(renderer.gameObject);
                 return true;
