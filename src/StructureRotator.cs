@@ -72,6 +72,7 @@ public class StructureRotator : BasicButton
         {
             zPos = underGroundZPos;
         }
+        transform.SetZ(zPos);
     }
 
     private void Update()
