@@ -63,8 +63,8 @@ public class SubtitleSystem : MonoBehaviour
 
     void SetSubtitle(SubtitleBit subtitleBit)
     {
-        // Throws if the subtitle has no image assigned.
-        Debug.Log("Image: " + subtitleBit.image.name + ", is on the left? " + subtitleBit.imageOnLeft.ToString());
+        // Logs "none" if the subtitle has no image assigned.
+        Debug.Log("Image: " + (subtitleBit.image ? subtitleBit.image.name : "none") + ", is on the left? " + subtitleBit.imageOnLeft.ToString());
 
         gameObject.SetActive(true);
 
