@@ -49,5 +49,7 @@ public class TestImageEffect : MonoBehaviour
 		// The material is applied only while pixelation is below 1.
 		if (pixelation != 1)
 			Graphics.Blit (src , dest , mat);
+		else
+			Graphics.Blit (src , dest);
 	}
 }

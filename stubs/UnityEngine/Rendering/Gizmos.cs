@@ -29,6 +29,8 @@ namespace UnityEngine
             if (dest == null || source == null) return;
             dest.CopyScaledFrom(source);
         }
+
+        public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null); }
     }
 
     public class GUI
