@@ -223,7 +223,10 @@ using System.Collections.Generic;
 				{
 					// A copy of this whole object, including its TextTyper, so each child repeats
 					// SetNewText on its single letter.
-					Text t=Instantiate(gameObject, transform).GetComponent<Text>();
+					GameObject copy=Instantiate(gameObject, transform);
+					foreach(Transform child in copy.transform)
+						Destroy(child.gameObject);
+					Text t=copy.GetComponent<Text>();
 					t.transform.localScale = Vector3.one;
 
 					//We find a specific location for the swinging text, taken from the original text.
