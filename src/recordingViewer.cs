@@ -39,10 +39,13 @@ public class recordingViewer : MonoBehaviour {
         for(int i = 0; i < players.Length; i++){
             players[i] = new Player();
             string[] fields = peopleLines[i].Split(',');
-            // A line with fewer than four fields is only logged; the field reads below then throw
-            // and stop the coroutine before any buttons are built.
+            // A line with fewer than four fields is logged and skipped, leaving that player's
+            // fields unset.
             if(fields.Length != 4){
                 Debug.LogError("Unexpected person info at index: " + i.ToString());
+                if(fields.Length < 4){
+                    continue;
+                }
             }
             players[i].name = fields[0];
             players[i].age = fields[1];
