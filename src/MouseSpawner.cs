@@ -47,7 +47,8 @@ public class MouseSpawner : MonoBehaviour
             // Race is randomised before each spawn so a burst mixes races.
             BunnyManager.SetRandomRace();
 
-            BunnyManager.SpawnNew(UnitControl.mousePos, BunnyManager.GetRandomAge()).rigidBod.velocity = Random.insideUnitCircle * 2;
+            Game.AI.Health bunny = BunnyManager.SpawnNew(UnitControl.mousePos, BunnyManager.GetRandomAge());
+            if (bunny) bunny.rigidBod.velocity = Random.insideUnitCircle * 2;
 
 
 
