@@ -139,7 +139,7 @@ namespace Game.Animal
                 {
                     Health bunny = BunnyManager.SpawnNew(spawnPoint, BunnyStage.Baby);
 
-                    bunny.rigidBod.velocity = GameMath.AClockWiseRotate( spriteRend.flipX? Vector2.left : Vector2.right, Random.Range(-breedingAngle, breedingAngle)) * breedingVel;
+                    if (bunny) bunny.rigidBod.velocity = GameMath.AClockWiseRotate( spriteRend.flipX? Vector2.left : Vector2.right, Random.Range(-breedingAngle, breedingAngle)) * breedingVel;
 
                     yield return new WaitForSeconds(timeBetweenIndividualBreeds);
                 }
