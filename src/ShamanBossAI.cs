@@ -236,7 +236,7 @@ public partial class ShamanBossAI : MonoBehaviour
             {
                 BunnyManager.SetRandomRace();
                 Game.AI.Health bunny = BunnyManager.SpawnNew(transform.position, BunnyManager.GetRandomAge());
-                bunny.rigidBod.velocity = GameMath.AClockWiseRotate(delta.normalized * bunnyFireSpeed, Random.Range(-randomFireAngle, randomFireAngle));
+                if (bunny) bunny.rigidBod.velocity = GameMath.AClockWiseRotate(delta.normalized * bunnyFireSpeed, Random.Range(-randomFireAngle, randomFireAngle));
                 bunnyCounter += 1;
             }
             if (bunnyCounter >= amountPerAttack)
