@@ -26,7 +26,7 @@ public class BunnyRainSpawner : MonoBehaviour
             BunnyManager.SetRandomRace();
             Health bunny = BunnyManager.SpawnNew((Vector2)transform.position + 
                 new Vector2(Random.Range(-spawnAreaWidth, spawnAreaWidth),0), BunnyManager.GetRandomAge());
-            bunny.rigidBod.velocity = Random.insideUnitCircle * 2;
+            if (bunny) bunny.rigidBod.velocity = Random.insideUnitCircle * 2;
 
 
         }
