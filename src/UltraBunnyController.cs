@@ -162,7 +162,7 @@ public partial class UltraBunnyController : MonoBehaviour
     {
       BunnyManager.SetRandomRace();
       var newBunny = BunnyManager.SpawnNew(mouthPosition + Random.insideUnitCircle*bunnyRandomArea, BunnyManager.GetRandomAge());
-      newBunny.rigidBod.velocity = bunnyVel;
+      if (newBunny) newBunny.rigidBod.velocity = bunnyVel;
       bunniesSpawnedSoFar++;
     }
 
@@ -194,7 +194,7 @@ public partial class UltraBunnyController : MonoBehaviour
     {
       BunnyManager.SetRandomRace();
       var newBunny = BunnyManager.SpawnNew(mouthPosition + Random.insideUnitCircle*bunnyRandomArea, BunnyManager.GetRandomAge());
-      newBunny.rigidBod.velocity = bunnyVel;
+      if (newBunny) newBunny.rigidBod.velocity = bunnyVel;
       bunniesSpawnedSoFar++;
     }
 
