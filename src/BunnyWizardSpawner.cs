@@ -97,7 +97,7 @@ public class BunnyWizardSpawner : MonoBehaviour
                 Health splitObj = BunnyManager.SpawnNew(currentlyLaunched.transform.position + (Vector3)Random.insideUnitCircle / 4f, BunnyStage.Grown);
                 // Each piece keeps 80 to 120 percent of the parent's velocity plus a random push
                 // of up to splitSpeed.
-                splitObj.rigidBod.velocity = velocity * Random.Range(.8f, 1.2f) + Random.insideUnitCircle * splitSpeed;
+                if (splitObj) splitObj.rigidBod.velocity = velocity * Random.Range(.8f, 1.2f) + Random.insideUnitCircle * splitSpeed;
             }
             BunnyManager.KillIndex(currentlyLaunched.bunnyIndex);
 
