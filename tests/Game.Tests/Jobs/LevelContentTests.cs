@@ -211,6 +211,18 @@ namespace Game.Tests.Jobs
             Assert.InRange(GameObject.Find("PortalA").transform.eulerAngles.z, 30f, 90f);
         }
 
+        // J16: a portal keeps the layout its play-time setup gives it (the trigger moved down to -0.3), and its new
+        // border sprites are left out of lighting ("IL") like the portal.
+        [Fact]
+        public void PortalKeepsItsPlayLayout()
+        {
+            Start("Demo Devices");
+            GameRun.Script("0.2 quit");
+            Transform holder = GameObject.Find("PortalA").transform;
+            Assert.Equal(-0.3f, holder.Find("Portal").GetComponent<BoxCollider2D>().offset.y, 4);
+            Assert.All(new[] { "left", "right", "center", "back" }, n => Assert.Equal("IL", holder.Find(n).tag));
+        }
+
         // J16: Space switches a two-level stage to its other level and back; the switch dome's display takes the
         // other level's colour.
         [Fact]
