@@ -12,6 +12,11 @@ public class AudioSourceControl : MonoBehaviour
         PauseScript.AddOnPauseChange(OnPauseChanged);
     }
 
+    void OnDestroy()
+    {
+        PauseScript.RemoveOnPauseChange(OnPauseChanged);
+    }
+
     void OnPauseChanged()
     {
         // Remembers whether the object was active when pausing and restores that state on unpause.
