@@ -56,6 +56,11 @@ public class SoundTrackController : MonoBehaviour
         fadeOut = false;
     }
 
+    private void OnDestroy()
+    {
+        PauseScript.RemoveOnPauseChange(OnPause);
+    }
+
     private void Update()
     {
         // While muted, fading is skipped so the volume stays at 0.
