@@ -161,12 +161,11 @@ namespace Game.Audio
         }
 
         /// <summary>
-        /// This ignores xPos and plays at 0 instead, so the sound does not follow the caller's
-        /// position.
+        /// Plays the clip at the caller's xPos.
         /// </summary>
         public static void PlayRandomSfx(AudioClip randomsfx, float xPos)
         {
-            var source = audioPool.PlayClip(randomsfx, 0);
+            var source = audioPool.PlayClip(randomsfx, xPos);
             source.volume = baseVolume * AudioManager.sfxVolume;
         }
 
