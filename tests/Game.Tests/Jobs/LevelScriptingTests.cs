@@ -213,6 +213,19 @@ namespace Game.Tests.Jobs
             Assert.True(PlayerScript.currentGold > afterBuying, "gold " + PlayerScript.currentGold);
         }
 
+        // J20: once the farmer tutorial's line ends and the game resumes, its overlay is gone from the screen.
+        [Fact]
+        public void FarmerTutorialOverlayGoesWhenTheGameResumes()
+        {
+            FarmerTutorial.enableTutorial = false;
+            GameRun.Start("Demo Farmer Tutorial");
+            GameRun.Script("1.5 quit");
+            Assert.True(Find("FarmerTutorialSequence").GetComponent<SpriteRenderer>().enabled);
+            GameRun.Script("0.2 key Return\n0.5 press NextButton\n1 quit");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(GameObject.Find("FarmerTutorialSequence"));
+        }
+
         // J20: the first level reached with no story before it (a new program starts with the tutorial off): its marker
         // removes itself in Awake and is never started, so after Return the level runs with no line and no arrow.
         [Fact]
