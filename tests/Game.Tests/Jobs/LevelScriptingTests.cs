@@ -368,6 +368,31 @@ namespace Game.Tests.Jobs
             Assert.Equal(SkirmishDayNightCycle.normTime * 180f, Object.FindObjectOfType<SkirmishMoonSunController>().transform.eulerAngles.z, 0);
         }
 
+        // J24: on a machine running at about 38 frames per second (a soldier and a second windmill bought, as in the
+        // test above, so the base lasts the night) the "Day: 1" banner past midnight fades in and out again, as at 60.
+        [Fact]
+        public void SkirmishDayBannerFadesAtLowFrameRate()
+        {
+            try
+            {
+                UnityEngine.Engine.FrameDeltaTime = 0.026f;
+                GameRun.Start("Demo Skirmish");
+                GameRun.Script("0.2 key Return\n0.3 click -1.5 -2.92\n0.4 click -15 -1.42\n2 drag 0 -4.2 -33 -4.2\n2.1 quit");
+                UnityEngine.UI.Text banner = Find("DaysSurvived").GetComponent<UnityEngine.UI.Text>();
+                for (float end = Time.unscaledTime + 40; banner.text == "" && Time.unscaledTime < end; )
+                    UnityEngine.Engine.Step();
+                Assert.Equal("Day: 1", banner.text);
+                GameRun.Script("1.5 quit");
+                Assert.True(banner.color.a > 0.5f, "alpha " + banner.color.a);
+                GameRun.Script("4 quit");
+                Assert.Equal(0f, banner.color.a);
+            }
+            finally
+            {
+                UnityEngine.Engine.FrameDeltaTime = 1f / 60f;
+            }
+        }
+
         // J32: in edit mode the tile group snaps its children to tile centres once, the depth follows the height, the
         // background manager lays out its scenery; the makers' tools with their boxes ticked build: a row of four
         // clouds each overlapping the last by 0.25, every other one mirrored; bushes and rocks their width plus 80 apart
