@@ -111,6 +111,29 @@ namespace Game.Tests.Jobs
             Assert.NotNull(Object.FindObjectOfType<MoneyAndBunnyMultiplierWithAnimation.FlyingStickBehaviour>());
         }
 
+        // The doubler with every slot of the bunny pool alive: gold doubles, no bunny copy can be made, nothing throws.
+        [Fact]
+        public void DoublerWithTheBunnyPoolFullDoublesGoldOnly()
+        {
+            GameRun.Start("Demo Gold");
+            GameRun.Script("0.2 key Return\n0.3 quit");
+            Object.Destroy(GameObject.Find("CrystalMine"));
+            PlayerScript.instance.winOnBunniesKilled = false;
+            PlayerScript.instance.maxNumberOfBunnies = BunnyManager.totalNumberOfBunnies + 1;
+            BunnyManager.KillAll();
+            for (int i = 0; i < BunnyManager.totalNumberOfBunnies; i++)
+                BunnyManager.SpawnNew(new Vector2(-16f + i % 6, -3.9f));
+            PlayerScript.currentGold = 50f;
+            System.Text.StringBuilder exceptions = new System.Text.StringBuilder();
+            System.Action<LogType, string> log = (type, message) => { if (type == LogType.Exception) exceptions.AppendLine(message); };
+            UnityEngine.Engine.LogReceived += log;
+            try { GameRun.Script("0.1 click 3 -0.42\n0.15 quit"); }
+            finally { UnityEngine.Engine.LogReceived -= log; }
+            Assert.Equal("", exceptions.ToString());
+            Assert.InRange(PlayerScript.currentGold, 100f, 105f);
+            Assert.Equal(BunnyManager.totalNumberOfBunnies, BunnyManager.numberOfBunnies);
+        }
+
         // ------------------------------------------------------------------ J21
         [Fact]
         public void LosingShowsTheEndScreenWithReasonAdviceAndNoNextLevel()
