@@ -285,6 +285,25 @@ namespace Game.Tests.Jobs
             Assert.Equal("Only its soldiers can save it.", SubtitleSystem.instance.subtitleBit.text);
         }
 
+        // With two soldiers in view the soldier tutorial picks one: only its flag is highlighted.
+        [Fact]
+        public void SoldierTutorialHighlightsOneOfTwoSoldiersInView()
+        {
+            SoldierTutorial.enableTutorial = false;
+            GameRun.Start("Demo Soldier Tutorial");
+            // Built inactive, as a scene builds it, so its components wake together.
+            GameObject holder = new GameObject("Holder");
+            holder.SetActive(false);
+            Host.LevelScripting.OldSoldier<SoldierAI>("SecondSoldier", holder.transform, 20, true);
+            holder.SetActive(true);
+            GameRun.Script("0.2 key Return\n0.3 down D\n1.3 up D\n1.5 quit");
+            Assert.Equal(0f, Time.timeScale);
+            float highlightZ = Find("Highlight").transform.position.z - 1;
+            SoldierAI chosen = Object.FindObjectOfType<SoldierTutorial>().tutorialSoldier;
+            Assert.Single(SoldierAI.instances, s => s.flagManager.flag.transform.position.z == highlightZ);
+            Assert.Equal(highlightZ, chosen.flagManager.flag.transform.position.z);
+        }
+
         // Subtitles show the line at a time; skipping a line moves to the next without ending the scene later.
         [Fact]
         public void StoryLinesInOrderAndSkipKeepsTheEnd()
