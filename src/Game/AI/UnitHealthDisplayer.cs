@@ -116,19 +116,17 @@ namespace Game.AI{
                 numberOfActiveBars=healthBars;
             }
             if(currentActiveBars < numberOfActiveBars){
-                // Uses <= so the count ends one past the target. Bar index currentActiveBars-1 is
-                // animated at each step, so the newly gained bars light up.
-                while(currentActiveBars <= numberOfActiveBars){
+                // Lights each bar above the current count, so the count ends at the target.
+                while(currentActiveBars < numberOfActiveBars){
+                    currentActiveBars++;
                     if(currentActiveBars!=0){
                         StartCoroutine(DoBarAnimation(bars[currentActiveBars-1], true));
                     }
-                    currentActiveBars++;
                 }
             }else if(currentActiveBars > numberOfActiveBars){
                 while(currentActiveBars > numberOfActiveBars){
                     if(currentActiveBars!=0){
-                        // Guards the index when the count is above the array length, which can
-                        // happen after the increase loop overshoots.
+                        // Guards the index when the count is above the array length.
                         if(bars.Length > currentActiveBars-1)
                             StartCoroutine(DoBarAnimation(bars[currentActiveBars-1], false));
                     }
