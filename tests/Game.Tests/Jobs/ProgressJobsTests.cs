@@ -91,6 +91,30 @@ namespace Game.Tests.Jobs
             Assert.Equal(right.maxResources, right.currentResource);
         }
 
+        // A crystal grown back (its regrowth played at double speed) shows its damage as the first time: a third
+        // drained shows the second damage frame.
+        [Fact]
+        public void RegrownCrystalShowsItsDamageFrameAsTheFirstTime()
+        {
+            GameRun.Start("Demo Gold");
+            GameRun.Script("0.2 key Return\n0.3 quit");
+            PlayerScript.instance.winOnBunniesKilled = false;
+            BunnyManager.KillAll();
+            GenericWheatInstance left = GameObject.Find("CrystalLeft").GetComponent<GenericWheatInstance>();
+            Sprite second = left.damageAnimation[1].sprite;
+            System.Func<Sprite> aThirdDrained = () =>
+            {
+                for (int i = 0; i < 400 && !(left.coll.enabled && left.NormalisedHealth() <= 0.7f); i++)
+                    GameRun.Script("0.05 quit");
+                Assert.InRange(left.NormalisedHealth(), 0.55f, 0.7f);
+                return left.animator.spriteRend.sprite;
+            };
+            Assert.Equal(second, aThirdDrained());
+            GameRun.Script("3 quit");
+            Assert.False(left.coll.enabled);
+            Assert.Equal(second, aThirdDrained());
+        }
+
         // The animated doubler doubles gold and the bunnies too, lets its coin rain fall and throws a stick.
         [Fact]
         public void AnimatedDoublerDoublesGoldAndBunniesWithCoinRain()
