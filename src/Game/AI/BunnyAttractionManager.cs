@@ -54,48 +54,48 @@ namespace Game.AI
 		public static float GetAttractionToRight(float xPos)
 		{
 			// 0.5 is the neutral base before attractors add their pull.
-			float num = 0.5f;
+			float attraction = 0.5f;
 			// The loop runs backwards so destroyed entries can be removed during the walk.
-			for (int num2 = attractors.Count - 1; num2 >= 0; num2--)
+			for (int i = attractors.Count - 1; i >= 0; i--)
 			{
-				if (attractors[num2] == null)
+				if (attractors[i] == null)
 				{
-					attractors.RemoveAt(num2);
+					attractors.RemoveAt(i);
 				}
 				else
 				{
-					num += attractors[num2].AttractingModifier(xPos);
+					attraction += attractors[i].AttractingModifier(xPos);
 				}
 			}
-			return num;
+			return attraction;
 		}
 
 		public static float GetJumpModifier(float xPos)
 		{
-			float num = 0f;
-			float num2 = -1.4f;
-			for (int num3 = jumpInducers.Count - 1; num3 >= 0; num3--)
+			float jumpModifier = 0f;
+			float floor = -1.4f;
+			for (int i = jumpInducers.Count - 1; i >= 0; i--)
 			{
-				if (jumpInducers[num3] == null)
+				if (jumpInducers[i] == null)
 				{
-					jumpInducers.RemoveAt(num3);
+					jumpInducers.RemoveAt(i);
 				}
 				else
 				{
 					// A single unclamped inducer lowers the floor from -1.4 to -2.6 for the whole
 					// sum.
-					if (!jumpInducers[num3].clamped)
+					if (!jumpInducers[i].clamped)
 					{
-						num2 = -2.6f;
+						floor = -2.6f;
 					}
-					num += jumpInducers[num3].JumpModifier(xPos);
+					jumpModifier += jumpInducers[i].JumpModifier(xPos);
 				}
 			}
-			if (num < num2)
+			if (jumpModifier < floor)
 			{
-				num = num2;
+				jumpModifier = floor;
 			}
-			return num;
+			return jumpModifier;
 		}
 
 		private void Awake()
