@@ -73,7 +73,7 @@ namespace Game.AI
 		public static float GetJumpModifier(float xPos)
 		{
 			float jumpModifier = 0f;
-			float floor = -1.4f;
+			float floor = minJumpMod;
 			for (int i = jumpInducers.Count - 1; i >= 0; i--)
 			{
 				if (jumpInducers[i] == null)
@@ -86,7 +86,7 @@ namespace Game.AI
 					// sum.
 					if (!jumpInducers[i].clamped)
 					{
-						floor = -2.6f;
+						floor = unclampedJumpMod;
 					}
 					jumpModifier += jumpInducers[i].JumpModifier(xPos);
 				}
