@@ -48,27 +48,27 @@ namespace Game.AI
 		public override float AttractingModifier(float xPos)
 		{
 			// Distance comes from AiHelper.FastestDeltaToPoint, not a plain subtraction.
-			float num = AiHelper.FastestDeltaToPoint(xPos, this.xPos);
-			bool flag = num < 0f;
-			float num2 = (flag ? (0f - num) : num);
+			float delta = AiHelper.FastestDeltaToPoint(xPos, this.xPos);
+			bool attractorToLeft = delta < 0f;
+			float distance = (attractorToLeft ? (0f - delta) : delta);
 			// Full strength inside distanceForDropOff, then linear fall-off reaching zero at
 			// 0.5/0.028 + 1, about 18.9 units by default.
-			float num3 = Mathf.Abs(intialAttraction) / dropOff + distanceForDropOff;
-			float num4;
-			if (num2 > num3)
+			float fadeEndDistance = Mathf.Abs(intialAttraction) / dropOff + distanceForDropOff;
+			float modifier;
+			if (distance > fadeEndDistance)
 			{
-				num4 = 0f;
+				modifier = 0f;
 			}
 			else
 			{
-				num4 = intialAttraction;
-				if (num2 > distanceForDropOff)
+				modifier = intialAttraction;
+				if (distance > distanceForDropOff)
 				{
-					num4 -= (num2 - distanceForDropOff) * dropOff * Mathf.Sign(intialAttraction);
+					modifier -= (distance - distanceForDropOff) * dropOff * Mathf.Sign(intialAttraction);
 				}
 			}
 			// The sign follows which side the bunny is on, and repulse flips it.
-			return (flag == repulse) ? (0f - num4) : num4;
+			return (attractorToLeft == repulse) ? (0f - modifier) : modifier;
 		}
 
 		public void OnDrawGizmosSelected()
@@ -83,15 +83,15 @@ namespace Game.AI
 			Gizmos.DrawLine(new Vector3(xPos - distanceForDropOff - 1f, 1f), new Vector3(xPos + distanceForDropOff + 1f, 1f));
 			// Draws one line per unit within 70 units, skipping the flat zone, with alpha equal to
 			// twice the strength.
-			for (float num = -70f; num < 70f; num += 1f)
+			for (float offset = -70f; offset < 70f; offset += 1f)
 			{
-				if (num != 0f)
+				if (offset != 0f)
 				{
-					float num2 = num + xPos;
-					num2 += ((num < 0f) ? (0f - distanceForDropOff) : distanceForDropOff);
-					color.a = Mathf.Abs(AttractingModifier(num2) * 2f);
+					float lineX = offset + xPos;
+					lineX += ((offset < 0f) ? (0f - distanceForDropOff) : distanceForDropOff);
+					color.a = Mathf.Abs(AttractingModifier(lineX) * 2f);
 					Gizmos.color = color;
-					Gizmos.DrawLine(new Vector3(num2, 5000f), new Vector3(num2, -5000f));
+					Gizmos.DrawLine(new Vector3(lineX, 5000f), new Vector3(lineX, -5000f));
 				}
 			}
 		}
@@ -119,31 +119,31 @@ namespace Game.AI
 		public override float JumpModifier(float xPos)
 		{
 			// Unlike the attractor, this uses a plain x difference.
-			float num = this.xPos - xPos;
-			bool flag = num < 0f;
-			float num2 = (flag ? (0f - num) : num);
-			float num3 = dropOff;
-			float num4 = intialJumpEffect;
+			float delta = this.xPos - xPos;
+			bool inducerToLeft = delta < 0f;
+			float distance = (inducerToLeft ? (0f - delta) : delta);
+			float signedDropOff = dropOff;
+			float effectSize = intialJumpEffect;
 			// For a negative effect the drop-off is negated, so the effect shrinks toward zero
 			// either way.
-			if (num4 < 0f)
+			if (effectSize < 0f)
 			{
-				num3 = 0f - num3;
-				num4 = 0f - num4;
+				signedDropOff = 0f - signedDropOff;
+				effectSize = 0f - effectSize;
 			}
 			// The default -4 effect with 0.2 drop-off fades over 4/0.2 + 1 = 21 units.
-			float num5 = num4 / dropOff + distanceForDropOff;
+			float fadeEndDistance = effectSize / dropOff + distanceForDropOff;
 			float result;
-			if (num2 > num5)
+			if (distance > fadeEndDistance)
 			{
 				result = 0f;
 			}
 			else
 			{
 				result = intialJumpEffect;
-				if (num2 > distanceForDropOff)
+				if (distance > distanceForDropOff)
 				{
-					result -= (num2 - distanceForDropOff) * num3;
+					result -= (distance - distanceForDropOff) * signedDropOff;
 				}
 			}
 			return result;
@@ -159,16 +159,16 @@ namespace Game.AI
 			Color color = Color.green;
 			Gizmos.color = color;
 			Gizmos.DrawLine(new Vector3(xPos - distanceForDropOff - 1f, 1f), new Vector3(xPos + distanceForDropOff + 1f, 1f));
-			for (float num = -70f; num < 70f; num += 1f)
+			for (float offset = -70f; offset < 70f; offset += 1f)
 			{
-				if (num != 0f)
+				if (offset != 0f)
 				{
-					float num2 = num + xPos;
-					num2 += ((num < 0f) ? (0f - distanceForDropOff) : distanceForDropOff);
+					float lineX = offset + xPos;
+					lineX += ((offset < 0f) ? (0f - distanceForDropOff) : distanceForDropOff);
 					// Dividing by intialJumpEffect gives NaN alpha when it is zero.
-					color.a = Mathf.Abs(JumpModifier(num2) / intialJumpEffect);
+					color.a = Mathf.Abs(JumpModifier(lineX) / intialJumpEffect);
 					Gizmos.color = color;
-					Gizmos.DrawLine(new Vector3(num2, 5000f), new Vector3(num2, -5000f));
+					Gizmos.DrawLine(new Vector3(lineX, 5000f), new Vector3(lineX, -5000f));
 				}
 			}
 		}
