@@ -25,13 +25,13 @@ namespace Game.AI
 			distanceForDropOff = distanceForDropoff;
 			// Below 0.4 strength the range is just the flat zone. Otherwise it runs until the pull
 			// falls to 0.4: with 0.5, 1 and 0.028 it is 1 + 0.1/0.028, about 4.57.
-			if (Mathf.Abs(intialAttraction) < 0.4f)
+			if (Mathf.Abs(intialAttraction) < minForEffectiveRange)
 			{
 				effectiveRange = distanceForDropOff;
 			}
 			else
 			{
-				effectiveRange = distanceForDropOff + (Mathf.Abs(intialAttraction) - 0.4f) / dropOff;
+				effectiveRange = distanceForDropOff + (Mathf.Abs(intialAttraction) - minForEffectiveRange) / dropOff;
 			}
 		}
 
