@@ -103,10 +103,10 @@ namespace Game.AI
 			base.gameObject.SetActive(false);
 			// Disables the pop so a quiet kill spawns no extra bunnies when the object is
 			// destroyed.
-			BunniesPopOnDestroy component = GetComponent<BunniesPopOnDestroy>();
-			if ((bool)component)
+			BunniesPopOnDestroy popOnDestroy = GetComponent<BunniesPopOnDestroy>();
+			if ((bool)popOnDestroy)
 			{
-				component.disablePop = true;
+				popOnDestroy.disablePop = true;
 			}
 		}
 
@@ -118,12 +118,12 @@ namespace Game.AI
 			Object.Destroy(base.gameObject);
 			BunnyAudio.PlayBunnyPop(base.transform.position.x);
 			// Shake strength falls from 0.15 to 0 as the camera-bound delta grows to 4.
-			Vector2 vector = rigidBod.velocity * 3f;
-			Vector2 vector2 = base.transform.position;
+			Vector2 shotVelocity = rigidBod.velocity * 3f;
+			Vector2 position = base.transform.position;
 			Bound1D cameraBound = CameraScript.cameraBound;
-			float num = cameraBound.Delta(vector2.x);
-			ScreenShake.ShakeFor(Mathf.Lerp(0.15f, 0f, num / 4f), 0.5f);
-			BashMesh.BunnyShoot(base.transform.position + new Vector3(0f, 1.5f), vector + new Vector2(0f, 5f));
+			float cameraDelta = cameraBound.Delta(position.x);
+			ScreenShake.ShakeFor(Mathf.Lerp(0.15f, 0f, cameraDelta / 4f), 0.5f);
+			BashMesh.BunnyShoot(base.transform.position + new Vector3(0f, 1.5f), shotVelocity + new Vector2(0f, 5f));
 		}
 
 		public override Health MakeCopy()
@@ -132,9 +132,9 @@ namespace Game.AI
 			Vector2 vector = base.transform.position;
 			// The copy is cloned at the same pose and gets the current velocity, so it keeps
 			// moving with the original.
-			Health component = Object.Instantiate(base.gameObject, base.transform.position, base.transform.rotation).GetComponent<Health>();
-			component.rigidBod.velocity = velocity;
-			return component;
+			Health copy = Object.Instantiate(base.gameObject, base.transform.position, base.transform.rotation).GetComponent<Health>();
+			copy.rigidBod.velocity = velocity;
+			return copy;
 		}
 
 		public override void RetrunToDefaultZ()
