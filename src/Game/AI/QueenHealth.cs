@@ -129,7 +129,6 @@ namespace Game.AI
 		public override Health MakeCopy()
 		{
 			Vector2 velocity = rigidBod.velocity;
-			Vector2 vector = base.transform.position;
 			// The copy is cloned at the same pose and gets the current velocity, so it keeps
 			// moving with the original.
 			Health copy = Object.Instantiate(base.gameObject, base.transform.position, base.transform.rotation).GetComponent<Health>();
