@@ -42,22 +42,22 @@ public class WaveController : MonoBehaviour, TimerObject
 		}
 		if (currentTargetChildIndex < base.transform.childCount)
 		{
-			WaveSettings component = base.transform.GetChild(currentTargetChildIndex).GetComponent<WaveSettings>();
+			WaveSettings waveSettings = base.transform.GetChild(currentTargetChildIndex).GetComponent<WaveSettings>();
 			// The previous child's end event fires just before the next child starts.
-			int num = currentTargetChildIndex - 1;
-			if (num >= 0)
+			int previousChildIndex = currentTargetChildIndex - 1;
+			if (previousChildIndex >= 0)
 			{
-				WaveSettings component2 = base.transform.GetChild(num).GetComponent<WaveSettings>();
-				if ((bool)component2)
+				WaveSettings previousWaveSettings = base.transform.GetChild(previousChildIndex).GetComponent<WaveSettings>();
+				if ((bool)previousWaveSettings)
 				{
-					component2.eventOnWaveEnd.Invoke();
+					previousWaveSettings.eventOnWaveEnd.Invoke();
 				}
 			}
-			if ((bool)component)
+			if ((bool)waveSettings)
 			{
-				timerLength = component.waveLength;
+				timerLength = waveSettings.waveLength;
 				timeTillNextWave = timerLength;
-				component.eventOnWaveStart.Invoke();
+				waveSettings.eventOnWaveStart.Invoke();
 			}
 			else
 			{
