@@ -15,17 +15,17 @@ public class BunnyShield : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		Health component = GetComponentInParent<Health>();
-		OnTriggerEnter2D(component.boxColl);
+		Health parentBunny = GetComponentInParent<Health>();
+		OnTriggerEnter2D(parentBunny.boxColl);
 	}
 
 	private void OnTriggerEnter2D(Collider2D coll)
 	{
 		if (coll.CompareTag("Rabbit"))
 		{
-			Health component = coll.GetComponent<Health>();
-			component.AddShield(this);
-			shieldedBunnies.Add(component);
+			Health bunny = coll.GetComponent<Health>();
+			bunny.AddShield(this);
+			shieldedBunnies.Add(bunny);
 		}
 	}
 
@@ -33,9 +33,9 @@ public class BunnyShield : MonoBehaviour
 	{
 		if (coll.CompareTag("Rabbit"))
 		{
-			Health component = coll.GetComponent<Health>();
-			component.RemoveShield(this);
-			shieldedBunnies.Remove(component);
+			Health bunny = coll.GetComponent<Health>();
+			bunny.RemoveShield(this);
+			shieldedBunnies.Remove(bunny);
 		}
 	}
 
