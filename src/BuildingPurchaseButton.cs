@@ -29,18 +29,18 @@ public class BuildingPurchaseButton : Button
 	{
 		// Stays null for any enum value not handled below, and Start then fails on
 		// buildingPrefab.GetComponent.
-		GameObject gameObject = null;
+		GameObject prefab = null;
 		bool flag = buildingType == BuildingType.MinerDepot;
 		if (flag)
 		{
-			gameObject = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishGoldDepot();
-			SkirmishBuilding component = gameObject.GetComponent<SkirmishBuilding>();
-			HouseHealth component2 = gameObject.GetComponent<HouseHealth>();
+			prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishGoldDepot();
+			SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
+			HouseHealth houseHealth = prefab.GetComponent<HouseHealth>();
 			bool flag2 = SkirmishModeBalance.instance;
 			if (flag2)
 			{
-				component.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.goldDepotVariables.cost;
-				component2.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.goldDepotVariables.health);
+				building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.goldDepotVariables.cost;
+				houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.goldDepotVariables.health);
 			}
 		}
 		else
@@ -48,14 +48,14 @@ public class BuildingPurchaseButton : Button
 			bool flag3 = buildingType == BuildingType.SoldierHouse;
 			if (flag3)
 			{
-				gameObject = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishSoldierHouse();
-				SkirmishBuilding component3 = gameObject.GetComponent<SkirmishBuilding>();
-				HouseHealth component4 = gameObject.GetComponent<HouseHealth>();
+				prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishSoldierHouse();
+				SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
+				HouseHealth houseHealth = prefab.GetComponent<HouseHealth>();
 				bool flag4 = SkirmishModeBalance.instance;
 				if (flag4)
 				{
-					component3.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.soldierHouseVariables.cost;
-					component4.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.soldierHouseVariables.health);
+					building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.soldierHouseVariables.cost;
+					houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.soldierHouseVariables.health);
 				}
 			}
 			else
@@ -63,14 +63,14 @@ public class BuildingPurchaseButton : Button
 				bool flag5 = buildingType == BuildingType.ArcherHouse;
 				if (flag5)
 				{
-					gameObject = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishArcherHouse();
-					SkirmishBuilding component5 = gameObject.GetComponent<SkirmishBuilding>();
-					HouseHealth component6 = gameObject.GetComponent<HouseHealth>();
+					prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishArcherHouse();
+					SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
+					HouseHealth houseHealth = prefab.GetComponent<HouseHealth>();
 					bool flag6 = SkirmishModeBalance.instance;
 					if (flag6)
 					{
-						component5.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.archerHouseVariables.cost;
-						component6.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.archerHouseVariables.health);
+						building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.archerHouseVariables.cost;
+						houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.archerHouseVariables.health);
 					}
 				}
 				else
@@ -78,14 +78,14 @@ public class BuildingPurchaseButton : Button
 					bool flag7 = buildingType == BuildingType.HayPile;
 					if (flag7)
 					{
-						gameObject = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishHayPile();
-						SkirmishBuilding component7 = gameObject.GetComponent<SkirmishBuilding>();
-						HouseHealth component8 = gameObject.GetComponent<HouseHealth>();
+						prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishHayPile();
+						SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
+						HouseHealth houseHealth = prefab.GetComponent<HouseHealth>();
 						bool flag8 = SkirmishModeBalance.instance;
 						if (flag8)
 						{
-							component7.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.hayPileVariables.cost;
-							component8.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.hayPileVariables.health);
+							building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.hayPileVariables.cost;
+							houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.hayPileVariables.health);
 						}
 					}
 					else
@@ -93,30 +93,30 @@ public class BuildingPurchaseButton : Button
 						bool flag9 = buildingType == BuildingType.Spring;
 						if (flag9)
 						{
-							gameObject = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishSpring();
+							prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishSpring();
 							// The spring prefab carries no HouseHealth, so only arm size,
 							// cooldown, angle and cost are balanced.
-							SpringCreator componentInChildren = gameObject.GetComponentInChildren<SpringCreator>();
-							SkirmishBuilding component9 = gameObject.GetComponent<SkirmishBuilding>();
+							SpringCreator springCreator = prefab.GetComponentInChildren<SpringCreator>();
+							SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
 							bool flag10 = SkirmishModeBalance.instance;
 							if (flag10)
 							{
 								// Arm size goes on the SpringCreator before the ManualSpring
 								// lookup, and UpdateSpringValues runs only after cooldown and
 								// angle are set.
-								componentInChildren.size = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.springArmSize;
-								ManualSpring componentInChildren2 = componentInChildren.GetComponentInChildren<ManualSpring>();
-								bool flag11 = componentInChildren2;
+								springCreator.size = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.springArmSize;
+								ManualSpring manualSpring = springCreator.GetComponentInChildren<ManualSpring>();
+								bool flag11 = manualSpring;
 								if (flag11)
 								{
-									componentInChildren2.cooldown = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.coolDown;
-									componentInChildren2.pushAngle = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.springAngle;
-									componentInChildren2.UpdateSpringValues();
+									manualSpring.cooldown = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.coolDown;
+									manualSpring.pushAngle = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.springAngle;
+									manualSpring.UpdateSpringValues();
 								}
-								bool flag12 = component9;
+								bool flag12 = building;
 								if (flag12)
 								{
-									component9.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.cost;
+									building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.cost;
 								}
 							}
 						}
@@ -125,23 +125,23 @@ public class BuildingPurchaseButton : Button
 							bool flag13 = buildingType == BuildingType.ArcheryTower;
 							if (flag13)
 							{
-								gameObject = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishArcheryTower();
-								SkirmishBuilding component10 = gameObject.GetComponent<SkirmishBuilding>();
+								prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishArcheryTower();
+								SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
 								// The tower keeps its health and attack script on child objects,
 								// hence the InChildren lookups.
-								HouseHealth componentInChildren3 = gameObject.GetComponentInChildren<HouseHealth>();
-								Game.AI.ArcherAttackScript componentInChildren4 = gameObject.GetComponentInChildren<Game.AI.ArcherAttackScript>();
+								HouseHealth houseHealth = prefab.GetComponentInChildren<HouseHealth>();
+								Game.AI.ArcherAttackScript archerAttack = prefab.GetComponentInChildren<Game.AI.ArcherAttackScript>();
 								bool flag14 = SkirmishModeBalance.instance;
 								if (flag14)
 								{
-									componentInChildren3.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.health);
-									component10.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.cost;
-									bool flag15 = componentInChildren4;
+									houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.health);
+									building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.cost;
+									bool flag15 = archerAttack;
 									if (flag15)
 									{
-										componentInChildren4.spread = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.spread;
-										componentInChildren4.numberOfArrows = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.arrowsPerAttack;
-										componentInChildren4.timeBetweenAttacks = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.timeBetweenAttacks;
+										archerAttack.spread = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.spread;
+										archerAttack.numberOfArrows = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.arrowsPerAttack;
+										archerAttack.timeBetweenAttacks = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.timeBetweenAttacks;
 									}
 								}
 							}
@@ -150,7 +150,7 @@ public class BuildingPurchaseButton : Button
 				}
 			}
 		}
-		return gameObject;
+		return prefab;
 	}
 
 	public override void Awake()
@@ -198,8 +198,8 @@ public class BuildingPurchaseButton : Button
 		{
 			// Gold is taken at purchase, before placement; CancelBuild returns it.
 			PlayerScript.currentGold -= cost;
-			GameObject gameObject = Object.Instantiate(buildingPrefab);
-			SkirmishBuilding skirmishBuilding = gameObject.GetComponent<SkirmishBuilding>();
+			GameObject building = Object.Instantiate(buildingPrefab);
+			SkirmishBuilding skirmishBuilding = building.GetComponent<SkirmishBuilding>();
 			BuildingPurchaseSelect.StartBuilding(skirmishBuilding, skirmishHomeBase);
 		}
 		else
