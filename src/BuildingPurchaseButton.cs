@@ -30,14 +30,12 @@ public class BuildingPurchaseButton : Button
 		// Stays null for any enum value not handled below, and Start then fails on
 		// buildingPrefab.GetComponent.
 		GameObject prefab = null;
-		bool flag = buildingType == BuildingType.MinerDepot;
-		if (flag)
+		if (buildingType == BuildingType.MinerDepot)
 		{
 			prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishGoldDepot();
 			SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
 			HouseHealth houseHealth = prefab.GetComponent<HouseHealth>();
-			bool flag2 = SkirmishModeBalance.instance;
-			if (flag2)
+			if (SkirmishModeBalance.instance)
 			{
 				building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.goldDepotVariables.cost;
 				houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.goldDepotVariables.health);
@@ -45,14 +43,12 @@ public class BuildingPurchaseButton : Button
 		}
 		else
 		{
-			bool flag3 = buildingType == BuildingType.SoldierHouse;
-			if (flag3)
+			if (buildingType == BuildingType.SoldierHouse)
 			{
 				prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishSoldierHouse();
 				SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
 				HouseHealth houseHealth = prefab.GetComponent<HouseHealth>();
-				bool flag4 = SkirmishModeBalance.instance;
-				if (flag4)
+				if (SkirmishModeBalance.instance)
 				{
 					building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.soldierHouseVariables.cost;
 					houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.soldierHouseVariables.health);
@@ -60,14 +56,12 @@ public class BuildingPurchaseButton : Button
 			}
 			else
 			{
-				bool flag5 = buildingType == BuildingType.ArcherHouse;
-				if (flag5)
+				if (buildingType == BuildingType.ArcherHouse)
 				{
 					prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishArcherHouse();
 					SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
 					HouseHealth houseHealth = prefab.GetComponent<HouseHealth>();
-					bool flag6 = SkirmishModeBalance.instance;
-					if (flag6)
+					if (SkirmishModeBalance.instance)
 					{
 						building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.archerHouseVariables.cost;
 						houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.archerHouseVariables.health);
@@ -75,14 +69,12 @@ public class BuildingPurchaseButton : Button
 				}
 				else
 				{
-					bool flag7 = buildingType == BuildingType.HayPile;
-					if (flag7)
+					if (buildingType == BuildingType.HayPile)
 					{
 						prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishHayPile();
 						SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
 						HouseHealth houseHealth = prefab.GetComponent<HouseHealth>();
-						bool flag8 = SkirmishModeBalance.instance;
-						if (flag8)
+						if (SkirmishModeBalance.instance)
 						{
 							building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.hayPileVariables.cost;
 							houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.hayPileVariables.health);
@@ -90,31 +82,27 @@ public class BuildingPurchaseButton : Button
 					}
 					else
 					{
-						bool flag9 = buildingType == BuildingType.Spring;
-						if (flag9)
+						if (buildingType == BuildingType.Spring)
 						{
 							prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishSpring();
 							// The spring prefab carries no HouseHealth, so only arm size,
 							// cooldown, angle and cost are balanced.
 							SpringCreator springCreator = prefab.GetComponentInChildren<SpringCreator>();
 							SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
-							bool flag10 = SkirmishModeBalance.instance;
-							if (flag10)
+							if (SkirmishModeBalance.instance)
 							{
 								// Arm size goes on the SpringCreator before the ManualSpring
 								// lookup, and UpdateSpringValues runs only after cooldown and
 								// angle are set.
 								springCreator.size = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.springArmSize;
 								ManualSpring manualSpring = springCreator.GetComponentInChildren<ManualSpring>();
-								bool flag11 = manualSpring;
-								if (flag11)
+								if (manualSpring)
 								{
 									manualSpring.cooldown = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.coolDown;
 									manualSpring.pushAngle = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.springAngle;
 									manualSpring.UpdateSpringValues();
 								}
-								bool flag12 = building;
-								if (flag12)
+								if (building)
 								{
 									building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.springVariables.cost;
 								}
@@ -122,8 +110,7 @@ public class BuildingPurchaseButton : Button
 						}
 						else
 						{
-							bool flag13 = buildingType == BuildingType.ArcheryTower;
-							if (flag13)
+							if (buildingType == BuildingType.ArcheryTower)
 							{
 								prefab = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishArcheryTower();
 								SkirmishBuilding building = prefab.GetComponent<SkirmishBuilding>();
@@ -131,13 +118,11 @@ public class BuildingPurchaseButton : Button
 								// hence the InChildren lookups.
 								HouseHealth houseHealth = prefab.GetComponentInChildren<HouseHealth>();
 								Game.AI.ArcherAttackScript archerAttack = prefab.GetComponentInChildren<Game.AI.ArcherAttackScript>();
-								bool flag14 = SkirmishModeBalance.instance;
-								if (flag14)
+								if (SkirmishModeBalance.instance)
 								{
 									houseHealth.SetHP(SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.health);
 									building.cost = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.cost;
-									bool flag15 = archerAttack;
-									if (flag15)
+									if (archerAttack)
 									{
 										archerAttack.spread = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.spread;
 										archerAttack.numberOfArrows = SkirmishModeBalance.instance.balanceData.buildingBalance.archeryTowerVariables.arrowsPerAttack;
@@ -166,8 +151,7 @@ public class BuildingPurchaseButton : Button
 		// SkirmishModeBalance.
 		buildingPrefab = GetPrefabFromBuildingType(buildingType);
 		SkirmishBuilding skirmishBuilding = buildingPrefab.GetComponent<SkirmishBuilding>();
-		bool flag = !skirmishBuilding;
-		if (flag)
+		if (!skirmishBuilding)
 		{
 			skirmishBuilding = buildingPrefab.AddComponent<SkirmishBuilding>();
 		}
@@ -181,8 +165,7 @@ public class BuildingPurchaseButton : Button
 
 	public void Update()
 	{
-		bool flag = skirmishHomeBase && limitedByHousingLimit;
-		if (flag)
+		if (skirmishHomeBase && limitedByHousingLimit)
 		{
 			// Interactability follows the home base housing check every frame, overriding any
 			// state set elsewhere.
@@ -193,8 +176,7 @@ public class BuildingPurchaseButton : Button
 	public override void Clicked()
 	{
 		base.Clicked();
-		bool flag = PlayerScript.currentGold >= cost;
-		if (flag)
+		if (PlayerScript.currentGold >= cost)
 		{
 			// Gold is taken at purchase, before placement; CancelBuild returns it.
 			PlayerScript.currentGold -= cost;
