@@ -56,10 +56,10 @@ namespace Game.AI
 		{
 			if (Time.fixedTime > timeOfNextJump)
 			{
-				Vector2 vector = hopVector;
+				Vector2 hop = hopVector;
 				if (Random.value > 0.5f)
 				{
-					vector.x = 0f - vector.x;
+					hop.x = 0f - hop.x;
 					LookTowards(right: true);
 				}
 				else
@@ -68,7 +68,7 @@ namespace Game.AI
 				}
 				// The default hop vector (1, 2) is normalised, so hopPower alone sets the impulse
 				// size.
-				rigid.AddForce(vector.normalized * hopPower, ForceMode2D.Impulse);
+				rigid.AddForce(hop.normalized * hopPower, ForceMode2D.Impulse);
 				timeOfNextJump = Time.fixedTime + timeBetweenHops + Random.Range(-1f, 1f);
 			}
 		}
@@ -80,19 +80,19 @@ namespace Game.AI
 
 		public void HopInDirection(bool left)
 		{
-			Vector2 vector = hopVector;
+			Vector2 hop = hopVector;
 			// With left true, x is negated and the sprite is told to look right, the same pairing
 			// HopHandeling uses.
 			if (left)
 			{
-				vector.x = 0f - vector.x;
+				hop.x = 0f - hop.x;
 				LookTowards(right: true);
 			}
 			else
 			{
 				LookTowards(right: false);
 			}
-			rigid.AddForce(vector.normalized * hopPower, ForceMode2D.Impulse);
+			rigid.AddForce(hop.normalized * hopPower, ForceMode2D.Impulse);
 		}
 	}
 }
