@@ -141,12 +141,12 @@ namespace Game.Difficulty {
 		
 		public void Left () {
 			// C# % keeps the sign, so Easy (0) gives -1, which is corrected to 3.
-			int num = ((int) currentDiffcultyLevel - 1) % 4;
+			int previousLevel = ((int) currentDiffcultyLevel - 1) % 4;
 			
-			if (num < 0)
-				num = 4 + num;
+			if (previousLevel < 0)
+				previousLevel = 4 + previousLevel;
 			
-			currentDiffcultyLevel = (DifficultyLevel)num;
+			currentDiffcultyLevel = (DifficultyLevel)previousLevel;
 			
 			OnChange.Invoke ();
 		}
