@@ -22,10 +22,10 @@ public class BuildingPurchaseSelect : Button
 	{
 		currentlyBuildingHomeBase = skirmishBase;
 		GameObject skirmishBuildingHue = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetSkirmishBuildingHue();
-		BuildingPurchaseSelect component = skirmishBuildingHue.GetComponent<BuildingPurchaseSelect>();
+		BuildingPurchaseSelect buildingHue = skirmishBuildingHue.GetComponent<BuildingPurchaseSelect>();
 		// Kept hidden while the hue sprite follows the cursor; Clicked activates it on placement.
 		building.gameObject.SetActive(false);
-		component.skirmishBuilding = building;
+		buildingHue.skirmishBuilding = building;
 	}
 
 	public override void Start()
