@@ -31,18 +31,18 @@ public partial class QueenBunnyPopOnDestroy : MonoBehaviour
 				BunnyManager.SetRandomRace();
 				// Directions fan from -90 to +90 degrees around up, jittered by 5 degrees. With 8
 				// bunnies, i=0 gives -67.5 and i=7 gives +90, so -90 itself is never used.
-				Vector2 vector = GameMath.AClockWiseRotate(Vector2.up, Mathf.Lerp(-90f, 90f, (float)(i + 1) / (float)bunniesToPopOnDeath) + Random.Range(-5f, 5f)) * deathBunniesSpeed;
+				Vector2 launchVelocity = GameMath.AClockWiseRotate(Vector2.up, Mathf.Lerp(-90f, 90f, (float)(i + 1) / (float)bunniesToPopOnDeath) + Random.Range(-5f, 5f)) * deathBunniesSpeed;
 				// Jitter can push an edge direction below horizontal; flipping y keeps every
 				// launch upward.
-				if (vector.y < 0f)
+				if (launchVelocity.y < 0f)
 				{
-					vector.y *= -1f;
+					launchVelocity.y *= -1f;
 				}
 				Health health = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetQueenBunny().GetComponent<Health>();
 				// Each spawn starts 6 units out along its launch direction so the new bodies do
 				// not overlap.
-				health.transform.position = @base + (Vector3)vector.normalized * 6f;
-				health.rigidBod.velocity = vector;
+				health.transform.position = @base + (Vector3)launchVelocity.normalized * 6f;
+				health.rigidBod.velocity = launchVelocity;
 			}
 			AiHelper.AddExplosion(base.transform.position, 10f, 10f);
 		}
