@@ -201,18 +201,18 @@ public partial class Furnace : MultiplayerCopyable
 				UnitSFXAudio.PlayFurnaceGold (health.transform.position.x);
 				// The first coin is always spawned; the loop adds one more coin for each whole
 				// unit of the multiplier above 1.
-				float num = health.ValueMulti ();
+				float valueMulti = health.ValueMulti ();
 
 				// Vals and Graphics:
 				PopupSprite.SpawnCoinAtPoint(coll.transform.position + transform.up*0.7f, -transform.up*3);
-				for (int i = 1; i < num; i ++)
+				for (int i = 1; i < valueMulti; i ++)
 				{
 					PopupSprite.SpawnCoinAtPoint(coll.transform.position + (Vector3) UnityEngine.Random.insideUnitCircle*0.2f +transform.up*0.7f, -transform.up*3 + (Vector3) UnityEngine.Random.insideUnitCircle*0.4f);
 				}
 				// The rabbit is killed before gold is added, so the same rabbit cannot pay out
 				// again on a later stay callback.
 				health.QuiteKill ();
-				PlayerScript.currentGold += goldPerKill*num;
+				PlayerScript.currentGold += goldPerKill*valueMulti;
 
 
 				for (int i = 0; i < oneTimeAnimChildren.Length; i ++)
