@@ -45,15 +45,15 @@ namespace Game.AI
 			{
 				return;
 			}
-			Collider2D[] array = Physics2D.OverlapCircleAll(bunnyAgeHandler.transform.position, distanceToBreed, rabbits);
-			for (int i = 0; i < array.Length; i++)
+			Collider2D[] nearbyRabbits = Physics2D.OverlapCircleAll(bunnyAgeHandler.transform.position, distanceToBreed, rabbits);
+			for (int i = 0; i < nearbyRabbits.Length; i++)
 			{
 				// This bunny's own collider is skipped.
-				if (array[i].gameObject == bunnyAgeHandler.gameObject)
+				if (nearbyRabbits[i].gameObject == bunnyAgeHandler.gameObject)
 				{
 					continue;
 				}
-				BunnyAgeHandler otherHandler = array[i].transform.GetComponent<BunnyAgeHandler>();
+				BunnyAgeHandler otherHandler = nearbyRabbits[i].transform.GetComponent<BunnyAgeHandler>();
 				// The partner runs Breed, so the baby spawns at the midpoint in the partner's race
 				// and both enter cooldown.
 				if ((bool)otherHandler && otherHandler.stage == BunnyStage.Grown && otherHandler.bunnyBreeding.Breed(this))
@@ -70,9 +70,9 @@ namespace Game.AI
 			{
 				return false;
 			}
-			Vector3 vector = with.bunnyAgeHandler.transform.position - bunnyAgeHandler.transform.position;
+			Vector3 toPartner = with.bunnyAgeHandler.transform.position - bunnyAgeHandler.transform.position;
 			BunnyManager.spawningRace = bunnyAgeHandler.race;
-			Health health = BunnyManager.SpawnNew(bunnyAgeHandler.transform.position + vector / 2f, BunnyStage.Baby);
+			Health health = BunnyManager.SpawnNew(bunnyAgeHandler.transform.position + toPartner / 2f, BunnyStage.Baby);
 			// A failed spawn still returns true so the caller backs off.
 			if (!health)
 			{
