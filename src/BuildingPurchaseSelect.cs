@@ -42,8 +42,7 @@ public class BuildingPurchaseSelect : Button
 		// The building footprint is centred on the cursor with its own width; a null result means
 		// no base allows building there.
 		currentlyBuildingHomeBase = SkirmishHomeBase.GlobalAllowedToBuild(Bound1D.PosWidth(x, skirmishBuilding.width));
-		bool flag = currentlyBuildingHomeBase;
-		if (flag)
+		if (currentlyBuildingHomeBase)
 		{
 			transform.SetX(x);
 			// This branch only runs when a base was found, so the allowed material is always
@@ -55,8 +54,7 @@ public class BuildingPurchaseSelect : Button
 		{
 			// Once a valid spot was found, the ghost stays there until the cursor moves more than
 			// 5 units away, which stops flicker near edges.
-			bool flag2 = !previousAllowedToBuildInSpot || Mathf.Abs(x - transform.position.x) > 5f;
-			if (flag2)
+			if (!previousAllowedToBuildInSpot || Mathf.Abs(x - transform.position.x) > 5f)
 			{
 				transform.SetX(x);
 				spriteRend.material = notAllowedToBuildMat;
@@ -64,8 +62,7 @@ public class BuildingPurchaseSelect : Button
 				previousAllowedToBuildInSpot = currentlyBuildingHomeBase;
 			}
 		}
-		bool keyDown = Input.GetKeyDown(KeyCode.Mouse1);
-		if (keyDown)
+		if (Input.GetKeyDown(KeyCode.Mouse1))
 		{
 			// A right click refunds and removes both the ghost and the pending building.
 			CancelBuild();
@@ -78,8 +75,7 @@ public class BuildingPurchaseSelect : Button
 		// Checked again at the ghost's own position, which may lag behind the cursor after the 5
 		// unit hold.
 		currentlyBuildingHomeBase = SkirmishHomeBase.GlobalAllowedToBuild(Bound1D.PosWidth(transform.position.x, skirmishBuilding.width));
-		bool flag = currentlyBuildingHomeBase != null;
-		if (flag)
+		if (currentlyBuildingHomeBase != null)
 		{
 			skirmishBuilding.gameObject.transform.SetXY(transform.position);
 			skirmishBuilding.gameObject.SetActive(true);
@@ -97,8 +93,7 @@ public class BuildingPurchaseSelect : Button
 
 	public void CancelBuild()
 	{
-		bool flag = skirmishBuilding != null;
-		if (flag)
+		if (skirmishBuilding != null)
 		{
 			Object.Destroy(gameObject);
 			Object.Destroy(skirmishBuilding.gameObject);
