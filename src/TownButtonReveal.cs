@@ -29,12 +29,12 @@ public partial class TownButtonReveal : Button
 	public override void Start()
 	{
 		base.Start();
-		Button[] componentInImmediateChildren = buttonsParent.GetComponentInImmediateChildren<Button>();
+		Button[] buttons = buttonsParent.GetComponentInImmediateChildren<Button>();
 		childButtons = new List<ChildButton>();
-		for (int i = 0; i < componentInImmediateChildren.Length; i++)
+		for (int i = 0; i < buttons.Length; i++)
 		{
 			ChildButton childButton = new ChildButton();
-			childButton.button = componentInImmediateChildren[i].gameObject;
+			childButton.button = buttons[i].gameObject;
 			childButton.localPos = childButton.button.transform.localPosition;
 			childButtons.Add(childButton);
 		}
