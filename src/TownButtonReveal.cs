@@ -43,8 +43,7 @@ public partial class TownButtonReveal : Button
 	private void Update()
 	{
 		// The hide timer only counts down while the cursor is more than 4.5 units away.
-		bool flag = Vector2.Distance(UnitControl.mousePos, transform.position) > 4.5f;
-		if (flag)
+		if (Vector2.Distance(UnitControl.mousePos, transform.position) > 4.5f)
 		{
 			timeToHide -= Time.deltaTime;
 		}
@@ -68,8 +67,7 @@ public partial class TownButtonReveal : Button
 	{
 		// A click toggles the buttons: opening gives 5 seconds after the cursor leaves, and
 		// closing sets -1 so they fold at once.
-		bool flag = timeToHide > 0f;
-		if (flag)
+		if (timeToHide > 0f)
 		{
 			timeToHide = -1f;
 		}
