@@ -25,7 +25,7 @@ public partial class QueenBunnyPopOnDestroy : MonoBehaviour
 		{
 			// Spawn point is the queen's position plus spawnOffset; the gizmo below draws the same
 			// point.
-			Vector3 @base = base.transform.position + (Vector3)spawnOffset;
+			Vector3 spawnPoint = base.transform.position + (Vector3)spawnOffset;
 			for (int i = 0; i < bunniesToPopOnDeath; i++)
 			{
 				BunnyManager.SetRandomRace();
@@ -41,7 +41,7 @@ public partial class QueenBunnyPopOnDestroy : MonoBehaviour
 				Health health = Game.STATICS.RESOURCE_PREFAB_CONSTANT_PATHS.GetQueenBunny().GetComponent<Health>();
 				// Each spawn starts 6 units out along its launch direction so the new bodies do
 				// not overlap.
-				health.transform.position = @base + (Vector3)launchVelocity.normalized * 6f;
+				health.transform.position = spawnPoint + (Vector3)launchVelocity.normalized * 6f;
 				health.rigidBod.velocity = launchVelocity;
 			}
 			AiHelper.AddExplosion(base.transform.position, 10f, 10f);
