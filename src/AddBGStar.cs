@@ -17,7 +17,7 @@ public class AddBGStar : MonoBehaviour {
         tempStar.transform.SetParent(transform);
         tempStar.transform.SetY(sunYOffset);
         tempStar.tag = "IL";
-        tempStar.layer = 20;
+        tempStar.layer = LayerMasks.layerIndexOfBackground;
         SpriteRenderer starRenderer = tempStar.AddComponent<SpriteRenderer>();
         starRenderer.sprite = BackgroundManager.GetSunSprite(sunType);
         sun = tempStar.AddComponent<Paralax>();

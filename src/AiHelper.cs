@@ -14,7 +14,7 @@ public static class AiHelper
     /// 7.5 added to velocity.
     /// </summary>
     public static void AddExplosion(Vector2 pos,float radius,float power){
-        Collider2D [] cols = Physics2D.OverlapCircleAll(pos,radius,256);
+        Collider2D [] cols = Physics2D.OverlapCircleAll(pos,radius,LayerMasks.bunnyLayerMask);
 
         for(int i = 0; i < cols.Length;i++){
 
@@ -110,8 +110,8 @@ public static class AiHelper
 
         BunnyScan toRet = new BunnyScan
         {
-            leftScan = Physics2D.OverlapAreaAll(botPos,botPos + new Vector2(-searchExtents,scanHeight),256),
-            rightScan = Physics2D.OverlapAreaAll(botPos,botPos + new Vector2(searchExtents,scanHeight),256)
+            leftScan = Physics2D.OverlapAreaAll(botPos,botPos + new Vector2(-searchExtents,scanHeight),LayerMasks.bunnyLayerMask),
+            rightScan = Physics2D.OverlapAreaAll(botPos,botPos + new Vector2(searchExtents,scanHeight),LayerMasks.bunnyLayerMask)
         };
 
         return toRet;
@@ -123,8 +123,8 @@ public static class AiHelper
     /// </summary>
     public static Game.AI.UnitMovement FindUnitNearestTo(float point, float maxRange = 999999)
     {
-        RaycastHit2D scanRight = Physics2D.Raycast(new Vector2(point, -4.422376f),Vector2.right,maxRange,1024);
-        RaycastHit2D scanLeft = Physics2D.Raycast(new Vector2(point, -4.422376f),Vector2.left, maxRange, 1024);
+        RaycastHit2D scanRight = Physics2D.Raycast(new Vector2(point, -4.422376f),Vector2.right,maxRange,LayerMasks.soldierMask);
+        RaycastHit2D scanLeft = Physics2D.Raycast(new Vector2(point, -4.422376f),Vector2.left, maxRange, LayerMasks.soldierMask);
 
         if(scanLeft && scanRight){
             if(scanRight.distance < scanLeft.distance){
@@ -152,7 +152,7 @@ public static class AiHelper
     /// it returns true.
     /// </summary>
     public static bool ForceUnitsOutOF(Bound1D bound, float yPos=-4.422376f){
-        Collider2D [] units = bound.CheckForObjects(268440576, yPos + 2f, yPos);
+        Collider2D [] units = bound.CheckForObjects(LayerMasks.normalUnitsAndCowLayers, yPos + 2f, yPos);
         if(units.Length != 0){            
             for(int i = 0; i < units.Length; i++){
                 UnitMovement checkMovement;
@@ -191,7 +191,7 @@ public static class AiHelper
     }
 
     public static List<UnitMovement> GetUnitsInArea(Bound1D bound, float yPos = -4.422376f){
-        Collider2D [] units = bound.CheckForObjects(5120, yPos + 0.5f, yPos);
+        Collider2D [] units = bound.CheckForObjects(LayerMasks.normalUnitsLayers, yPos + 0.5f, yPos);
         List<UnitMovement> toRet = new List<UnitMovement>();
         for(int i = 0; i < units.Length; i++){
             UnitMovement checkMovement = units[i].GetComponent<UnitMovement>();
@@ -205,7 +205,7 @@ public static class AiHelper
     }
 
     public static List<UnitMovement> GetUnitsInAreaIncludingCow(Bound1D bound, float yPos = -4.422376f){
-        Collider2D [] units = bound.CheckForObjects(268440576, yPos + 2f, yPos);
+        Collider2D [] units = bound.CheckForObjects(LayerMasks.normalUnitsAndCowLayers, yPos + 2f, yPos);
         List<UnitMovement> toRet = new List<UnitMovement>();
         for(int i = 0; i < units.Length; i++){
             UnitMovement checkMovement = units[i].GetComponent<UnitMovement>();
@@ -243,7 +243,7 @@ public static class AiHelper
     /// DropScript.
     /// </summary>
     public static DropScript [] GetDropScriptsInArea(Bound1D bound){
-        Collider2D [] cols = bound.CheckForObjects(524288);
+        Collider2D [] cols = bound.CheckForObjects(LayerMasks.flagMask);
         DropScript [] drops = new DropScript[cols.Length];
         for(int i = 0; i < drops.Length; i++){
             drops[i] = cols[i].GetComponent<DropScript>();
@@ -254,7 +254,7 @@ public static class AiHelper
 
 
     public static List<DropScript> GetDropScriptsInArea(Bound1D bound, FlagManager.FlagType flagType){
-        Collider2D [] cols = bound.CheckForObjects(524288);
+        Collider2D [] cols = bound.CheckForObjects(LayerMasks.flagMask);
         List<DropScript> drops = new List<DropScript>();
         for(int i = 0; i < cols.Length; i++){
             DropScript checkDrop = cols[i].GetComponent<DropScript>();
@@ -368,7 +368,7 @@ public static class AiHelper
     {
         BoxCollider2D toRet = new GameObject("block").AddComponent<BoxCollider2D>();
 
-        toRet.gameObject.layer = 26;
+        toRet.gameObject.layer = LayerMasks.layerIndexOfMovementBlock;
 
         toRet.size = movementBlockerSize;
         toRet.offset = movementBlockerOffset;

@@ -481,7 +481,7 @@ public partial class BGPlayerVisualizer : MonoBehaviour {
         }
 
         // This runs after the bunny renderers are re-parented, so they also get the layer.
-        Extentions.SetChildrenLayers(gameObject.transform, 11);
+        Extentions.SetChildrenLayers(gameObject.transform, LayerMasks.layerIndexOfGUI);
         if (onPostCreateEffect != null) {
             onPostCreateEffect.Invoke();
         }

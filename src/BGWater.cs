@@ -42,7 +42,7 @@ public class BGWater : MonoBehaviour
     void Awake()
     {
         instance = this;
-        gameObject.layer = 20;
+        gameObject.layer = LayerMasks.layerIndexOfBackground;
     }
 
     // Start is called before the first frame update
@@ -59,7 +59,7 @@ public class BGWater : MonoBehaviour
         MiniMapCamera.AddOnPostSnapshot(OnPostSnapshot);
         MiniMapCamera.AddOnPreSnapshot(OnPreSnapshot);
         MiniMapCamera.AddOnPostFireRender(OnPostFirstRender);
-        gameObject.layer = 20;
+        gameObject.layer = LayerMasks.layerIndexOfBackground;
     }
 
 

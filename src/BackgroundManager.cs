@@ -130,7 +130,7 @@ public class BackgroundManager : MonoBehaviour
             foreach (var t in GetComponentsInChildren<Transform>())
             {
                 // Layer 20 is also used by the sun and the water.
-                t.gameObject.layer = 20;
+                t.gameObject.layer = LayerMasks.layerIndexOfBackground;
             }
         }
 
@@ -149,7 +149,7 @@ public class BackgroundManager : MonoBehaviour
             sunObject.transform.SetParent(transform);
             sunObject.transform.SetY(levelStuff.sunYOffset);
             sunObject.tag = "IL";
-            sunObject.layer = 20;
+            sunObject.layer = LayerMasks.layerIndexOfBackground;
 
             SpriteRenderer sr = sunObject.AddComponent<SpriteRenderer>();
 

@@ -182,7 +182,7 @@ public class BunnyMover : UnitUpgrader
         Bound1D grabBound = Bound1D.PosWidth(transform.position.x, grabDistance);
         float yPos = transform.position.y;
         Collider2D[] col2Ts = grabBound.CheckForObjects(
-                      layerToCheck: (LayerMask)256,
+                      layerToCheck: (LayerMask)LayerMasks.bunnyLayerMask,
                       max: yPos + 64 * 0.1f,
                       min: yPos);
 

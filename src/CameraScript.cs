@@ -208,8 +208,8 @@ public class CameraScript : MonoBehaviour {
             rightQuad = new GameObject("rightQuad").AddComponent<BoxCollider2D>();
         }
 
-        leftQuad.gameObject.layer = 21;
-        rightQuad.gameObject.layer = 21;
+        leftQuad.gameObject.layer = LayerMasks.layerIndexOfAllObsticle;
+        rightQuad.gameObject.layer = LayerMasks.layerIndexOfAllObsticle;
 
         leftQuad.transform.SetParent(quadsParent);
         rightQuad.transform.SetParent(quadsParent);

@@ -56,7 +56,7 @@ public class CarrotMissile : MonoBehaviour
             min += transform.position;
             max += transform.position;
 
-            Collider2D[] cols = Physics2D.OverlapAreaAll(min, max, 1024);
+            Collider2D[] cols = Physics2D.OverlapAreaAll(min, max, LayerMasks.soldierMask);
 
             for (int i = 0; i < cols.Length; i++)
             {

@@ -161,7 +161,7 @@ public class ChickenFarmer : MonoBehaviour
         Bounds bounds = oneTimeAnim.spriteRend.bounds;
         // Layer mask 256 is bit 8. While anything on that layer overlaps the sprite, the chicken
         // is scared and its countdown pauses.
-        Collider2D unit = Physics2D.OverlapArea(bounds.min, bounds.max, 256);
+        Collider2D unit = Physics2D.OverlapArea(bounds.min, bounds.max, LayerMasks.bunnyLayerMask);
 
         scared = (bool)unit;
 

@@ -54,7 +54,7 @@ public class ConfettiCreator : MonoBehaviour
         conffettiExplosion.transform.SetParent(transform);
         // Layer 5 matches the other end screen objects, so the confetti is drawn by the camera
         // that shows them.
-        conffettiExplosion.gameObject.layer = 5;
+        conffettiExplosion.gameObject.layer = LayerMasks.layerIndexOfUI;
         conffettiExplosion.transform.SetZ(zPos - 1);
 
         bashMesh = RESOURCE_PREFAB_CONSTANT_PATHS.GetConfettiHandler().GetComponent<BashMesh>();
@@ -62,7 +62,7 @@ public class ConfettiCreator : MonoBehaviour
         Transform[] cList = bashMesh.GetComponentsInChildren<Transform>();
         foreach (Transform t in cList)
         {
-            t.gameObject.layer = 5;
+            t.gameObject.layer = LayerMasks.layerIndexOfUI;
         }
 
         if(colorPallet != null)

@@ -199,7 +199,7 @@ public class DropScript : Button
         shadowButton.transform.localEulerAngles = Vector3.zero;
         shadowButton.transform.localPosition = new Vector3(0, 0, 2);
         shadowButton.transform.localScale = Vector3.one;
-        shadowButton.gameObject.layer = 11;
+        shadowButton.gameObject.layer = LayerMasks.layerIndexOfGUI;
         var collider = shadowButton.gameObject.AddComponent<BoxCollider2D>();
         shadowButton.collider2D = collider;
         collider.size = boxColl.size + new Vector2(shadowButtonExtraSize, 0);
@@ -245,7 +245,7 @@ public class DropScript : Button
                     // Layer 13 is cast against; a hit within 1 unit of the target height puts the
                     // flag on that point, but only counts as landing when landable areas are
                     // respected.
-                    RaycastHit2D hit2D = Physics2D.Raycast(transform.position, Vector2.down, toDrop, 1 << 13);
+                    RaycastHit2D hit2D = Physics2D.Raycast(transform.position, Vector2.down, toDrop, LayerMasks.groundLayerMask);
                     if (hit2D && Mathf.Abs(hit2D.point.y - maxDrop) < 1f)
                     {
                         transform.SetXY(hit2D.point);

@@ -30,7 +30,7 @@ public partial class EventOnAreaCleared : MonoBehaviour {
     IEnumerator AreaCheck() {
         // Layer mask 1 << 8 (256) checks layer 8 only. The area is checked at once, then every
         // checkEvery seconds while anything overlaps.
-        while(Physics2D.OverlapArea(min, max, 1 << 8)) {
+        while(Physics2D.OverlapArea(min, max, LayerMasks.bunnyLayerMask)) {
             yield return new WaitForSeconds(checkEvery);
         }
 

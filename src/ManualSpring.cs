@@ -266,7 +266,7 @@ public class ManualSpring : MultiplayerCopyable
         {
             Bounds bounds = box.bounds;
             // 256 is a layer mask with only layer 8 set.
-            Collider2D[] overlaps = Physics2D.OverlapAreaAll(bounds.min, bounds.max, 256);
+            Collider2D[] overlaps = Physics2D.OverlapAreaAll(bounds.min, bounds.max, LayerMasks.bunnyLayerMask);
             if (overlaps.Length > 0)
             {
                 StartFiring();
@@ -295,7 +295,7 @@ public class ManualSpring : MultiplayerCopyable
         arm.SetLocalZRot(openRotation);
 
         Bounds bounds = box.bounds;
-        Collider2D[] overlaps = Physics2D.OverlapAreaAll(bounds.min, bounds.max, 256);
+        Collider2D[] overlaps = Physics2D.OverlapAreaAll(bounds.min, bounds.max, LayerMasks.bunnyLayerMask);
 
         if (pointTargettingMode)
         {

@@ -23,7 +23,7 @@ public class MiniMapBunnyMarker : MonoBehaviour {
             spriteRends[n].enabled = false;
             spriteRends[n].sprite = RESOURCE_PREFAB_CONSTANT_PATHS.GetBunnyMapMarkerSprite();
             spriteRends[n].transform.SetZ(MiniMapCamera.miniMapCamZ + 1);
-            spriteRends[n].gameObject.layer = 29;
+            spriteRends[n].gameObject.layer = LayerMasks.layerIndexOfMiniMapGUI;
         }
     }
     void Update() {

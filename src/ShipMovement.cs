@@ -134,7 +134,7 @@ public class ShipMovement : MonoBehaviour
 
         // Layer 19 hits in the path of the deck; dropping ones are parented to the boat so they
         // ride along.
-        RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction, Mathf.Abs(finalDelta) + rect.width, 1 << 19);
+        RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction, Mathf.Abs(finalDelta) + rect.width, LayerMasks.flagMask);
 
         for (int i = 0; i < hits.Length; i++)
         {
@@ -145,7 +145,7 @@ public class ShipMovement : MonoBehaviour
         xPos += finalDelta;
         // Units on layer 8 inside the deck area are carried by the same delta, and their speed is
         // eased toward the boat's by frictionForce.
-        Collider2D[] carried = Physics2D.OverlapAreaAll(rect.min, rect.max, 1 << 8);
+        Collider2D[] carried = Physics2D.OverlapAreaAll(rect.min, rect.max, LayerMasks.bunnyLayerMask);
 
         if (Mathf.Abs(finalDelta) > 0.01f)
         {

@@ -68,7 +68,7 @@ public class UnitJump : MonoBehaviour
 		{
 			// Starts 1.5 units left of the current target so the object already panned to is not
 			// hit again.
-			hit = Physics2D.BoxCast(new Vector2(currentXPos - 1.5f, 0), new Vector2(.1f,5000), 0, Vector2.left, 5000, 1<<19);
+			hit = Physics2D.BoxCast(new Vector2(currentXPos - 1.5f, 0), new Vector2(.1f,5000), 0, Vector2.left, 5000, LayerMasks.flagMask);
 
 			if(hit)
 			{
@@ -78,7 +78,7 @@ public class UnitJump : MonoBehaviour
 
 		if(Input.GetKeyDown(KeyCode.E))
 		{
-			hit = Physics2D.BoxCast(new Vector2(currentXPos + 1.5f, 0), new Vector2(.1f,5000), 0, Vector2.right, 5000, 1<<19);
+			hit = Physics2D.BoxCast(new Vector2(currentXPos + 1.5f, 0), new Vector2(.1f,5000), 0, Vector2.right, 5000, LayerMasks.flagMask);
 
 			if(hit)
 			{

@@ -52,7 +52,7 @@ public class VariableShipGate : MonoBehaviour
             {
                 // A unit leaving the area gets layer 31 added back to its block mask, loses the
                 // gate as parent and frees its slot.
-                allowedUnits[i].blockMask = (1 << 21) | (1 << BuildingLayer) | (1 << MostTransparentLayer);
+                allowedUnits[i].blockMask = LayerMasks.allObsticleMask | (1 << BuildingLayer) | (1 << MostTransparentLayer);
                 allowedUnits[i].transform.SetParent(null);
                 allowedUnits.RemoveAt(i);
             }
@@ -89,7 +89,7 @@ public class VariableShipGate : MonoBehaviour
         unit.transform.SetParent(transform);
         // Units inside omit layer 31 from their block mask, so they can pass through a side that
         // OpenSide has moved to that layer.
-        unit.blockMask = (1 << 21) | (1 << BuildingLayer);
+        unit.blockMask = LayerMasks.allObsticleMask | (1 << BuildingLayer);
         
         return true;
     }

@@ -37,7 +37,7 @@ public class WitchControl1 : MonoBehaviour
     void FixedUpdate()
     {
         // Checks layer mask 1024 inside the trigger area every physics step.
-        bool col = worldTriggerArea.CheckForObject(1024) != null;
+        bool col = worldTriggerArea.CheckForObject(LayerMasks.soldierMask) != null;
 
         if (col)
         {

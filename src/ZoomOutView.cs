@@ -37,7 +37,7 @@ public class ZoomOutView : MonoBehaviour
 
 		Camera cam = CameraScript.instance.thisCamera;
 
-		cam.cullingMask = zoomingOut ? camOriginalCullingMask | 1<<29 : camOriginalCullingMask;
+		cam.cullingMask = zoomingOut ? camOriginalCullingMask | LayerMasks.miniMapGUIMask : camOriginalCullingMask;
 
 		// While not zoomed, keep recording the camera x so zooming out starts from where the
 		// player is.

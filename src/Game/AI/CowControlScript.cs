@@ -176,7 +176,7 @@ namespace Game.AI
             Rect worldRect = worldSadArea;
 
             // Layer mask 256 is bit 8, so only colliders on layer 8 count as clouds.
-            Collider2D sadColl = Physics2D.OverlapArea(worldRect.min, worldRect.max, 256);
+            Collider2D sadColl = Physics2D.OverlapArea(worldRect.min, worldRect.max, LayerMasks.bunnyLayerMask);
 
             // The sad and happy transitions play only when the overlap state changes.
             if ((previousColl == null) != (sadColl == null))

@@ -253,7 +253,7 @@ namespace Game.AI
         void FixedUpdate()
         {
             // Layer mask 256 is bit 8, so only colliders on layer 8 make the cow sad.
-            Collider2D currentColl = Physics2D.OverlapArea(worldSadArea.min, worldSadArea.max, 256);
+            Collider2D currentColl = Physics2D.OverlapArea(worldSadArea.min, worldSadArea.max, LayerMasks.bunnyLayerMask);
             #region Animation
             //if change of state occurred, play animation accordingly
             if ((previousColl == null) != (currentColl == null))

@@ -114,7 +114,7 @@ namespace Game.AI{
                 attackPos.x=-attackPos.x;
             }
             // Hits physics layers 8 and 23. The offset is mirrored when the sprite is flipped.
-            Collider2D[] targets=Physics2D.OverlapCircleAll((Vector2)transform.position+attackPos, attackRadius,(1<<8)|(1<<23));
+            Collider2D[] targets=Physics2D.OverlapCircleAll((Vector2)transform.position+attackPos, attackRadius,LayerMasks.attackableByUnitsLayers);
             SoundEffects.PlaySwordSFX(transform.position);
             for(int i=targets.Length-1;i>=0;i--){
                 if(!targets[i].attachedRigidbody) continue;

@@ -75,7 +75,7 @@ namespace Game.Animal
             }
             else
             {
-                Collider2D col = Physics2D.OverlapPoint(transform.position, 1024);
+                Collider2D col = Physics2D.OverlapPoint(transform.position, LayerMasks.faceEaterAttackable);
 
                 if (col)
                 {
