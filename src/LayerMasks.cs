@@ -66,6 +66,6 @@ public static class LayerMasks
     /// <summary>
     /// Layer 31 is the sign bit, so this mask and variableBlockerMask are negative ints.
     /// </summary>
-    public const int defaultUnitBlockLayer = (int)variableBlockerMask | movementBlockLayer | allObsticleMask;
+    public const int defaultUnitBlockLayer = variableBlockerMask | movementBlockLayer | allObsticleMask;
     public const int attackableByUnitsLayers = rabbitNoColliderMask | bunnyLayerMask;
 }
