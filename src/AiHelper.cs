@@ -42,7 +42,7 @@ public static class AiHelper
         // Splits the band between the top cast point and -4.422376 into numberOfCasts slices; the
         // box height is heightOfRay*20, so the box spans the whole band only while numberOfCasts
         // is 20.
-        float heightOfRay = (topRayCast - (-4.422376f)) / numberOfCasts;
+        float heightOfRay = (topRayCast - (GroundSpriteCreator.groundYPosition)) / numberOfCasts;
 
         botPos.x -= split;
 
@@ -123,8 +123,8 @@ public static class AiHelper
     /// </summary>
     public static Game.AI.UnitMovement FindUnitNearestTo(float point, float maxRange = 999999)
     {
-        RaycastHit2D scanRight = Physics2D.Raycast(new Vector2(point, -4.422376f),Vector2.right,maxRange,LayerMasks.soldierMask);
-        RaycastHit2D scanLeft = Physics2D.Raycast(new Vector2(point, -4.422376f),Vector2.left, maxRange, LayerMasks.soldierMask);
+        RaycastHit2D scanRight = Physics2D.Raycast(new Vector2(point, GroundSpriteCreator.groundYPosition),Vector2.right,maxRange,LayerMasks.soldierMask);
+        RaycastHit2D scanLeft = Physics2D.Raycast(new Vector2(point, GroundSpriteCreator.groundYPosition),Vector2.left, maxRange, LayerMasks.soldierMask);
 
         if(scanLeft && scanRight){
             if(scanRight.distance < scanLeft.distance){
@@ -151,7 +151,7 @@ public static class AiHelper
     /// each unit toward the nearer side of the bound and returns false, so callers repeat it until
     /// it returns true.
     /// </summary>
-    public static bool ForceUnitsOutOF(Bound1D bound, float yPos=-4.422376f){
+    public static bool ForceUnitsOutOF(Bound1D bound, float yPos=GroundSpriteCreator.groundYPosition){
         Collider2D [] units = bound.CheckForObjects(LayerMasks.normalUnitsAndCowLayers, yPos + 2f, yPos);
         if(units.Length != 0){            
             for(int i = 0; i < units.Length; i++){
@@ -171,7 +171,7 @@ public static class AiHelper
         return true;
     }
 
-    public static void TeleportUnitsOutOfArea(Bound1D bound, float yPos = -4.422376f){
+    public static void TeleportUnitsOutOfArea(Bound1D bound, float yPos = GroundSpriteCreator.groundYPosition){
         List<UnitMovement> unitMovements = GetUnitsInArea(bound, yPos);
         for(int i = 0; i < unitMovements.Count; i++){
             Bound1D movingBox = unitMovements[i].box.GetBound1D();
@@ -190,7 +190,7 @@ public static class AiHelper
         }
     }
 
-    public static List<UnitMovement> GetUnitsInArea(Bound1D bound, float yPos = -4.422376f){
+    public static List<UnitMovement> GetUnitsInArea(Bound1D bound, float yPos = GroundSpriteCreator.groundYPosition){
         Collider2D [] units = bound.CheckForObjects(LayerMasks.normalUnitsLayers, yPos + 0.5f, yPos);
         List<UnitMovement> toRet = new List<UnitMovement>();
         for(int i = 0; i < units.Length; i++){
@@ -204,7 +204,7 @@ public static class AiHelper
         return toRet;
     }
 
-    public static List<UnitMovement> GetUnitsInAreaIncludingCow(Bound1D bound, float yPos = -4.422376f){
+    public static List<UnitMovement> GetUnitsInAreaIncludingCow(Bound1D bound, float yPos = GroundSpriteCreator.groundYPosition){
         Collider2D [] units = bound.CheckForObjects(LayerMasks.normalUnitsAndCowLayers, yPos + 2f, yPos);
         List<UnitMovement> toRet = new List<UnitMovement>();
         for(int i = 0; i < units.Length; i++){

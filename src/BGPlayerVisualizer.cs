@@ -83,7 +83,7 @@ public partial class BGPlayerVisualizer : MonoBehaviour {
 
         // The same constant is used in YInBG and in anchorPoint, so these three must change
         // together.
-        BGPlayerGroundYPos = -4.422376f + BGYOffset;
+        BGPlayerGroundYPos = GroundSpriteCreator.groundYPosition + BGYOffset;
 
         // Each material is copied so that the tint and texture writes below change these copies,
         // not the shared material assets that other scenes also use.
@@ -132,7 +132,7 @@ public partial class BGPlayerVisualizer : MonoBehaviour {
     }
 
     public static float YInBG(float yPos) {
-        return yPos + -4.422376f;
+        return yPos + GroundSpriteCreator.groundYPosition;
     }
 
     void Start() {
@@ -203,7 +203,7 @@ public partial class BGPlayerVisualizer : MonoBehaviour {
         // plus BGYOffset. So InLocalBGSpace lifts copies by BGYOffset. With BGYOffset 3.5, a world
         // point (levelBound.center, -4.422376) maps to (levelBound.center, -0.922376) before
         // scaling.
-        anchorPoint = new Vector2(levelBound.center, -4.422376f);
+        anchorPoint = new Vector2(levelBound.center, GroundSpriteCreator.groundYPosition);
 
         NetworkingBGControl.networkShips = null;
         NetworkingBGControl.networkElevators = null;

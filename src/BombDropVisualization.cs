@@ -27,7 +27,7 @@ public class BombDropVisualization : MonoBehaviour
 
 
 		// Fixed ground height; the bomb explodes and is removed once it falls below it.
-		if (transform.position.y < -4.422376f)
+		if (transform.position.y < GroundSpriteCreator.groundYPosition)
         {
             OtherSFX.PlayBombExplosion(transform.position.x);
 

@@ -46,7 +46,7 @@ public class Bridge : MonoBehaviour {
     void Start() {
         if (fixedToGround) {
             Vector3 pos = transform.position;
-            pos.y = -4.422376f;
+            pos.y = GroundSpriteCreator.groundYPosition;
             transform.position = pos;
         }
 

@@ -108,7 +108,7 @@ public class BuilderBlock : Button {
 
             // Ground level is a literal here and below; the mouse counts as "on ground" when it is
             // less than minHeightToVerticale above it.
-            var isOnGround = mPos.y - -4.422376f - minHeightToVerticale < 0;
+            var isOnGround = mPos.y - GroundSpriteCreator.groundYPosition - minHeightToVerticale < 0;
             if (isOnGround) {
                 pit = Pit.GetPitAtX(mPos.x);
                 bool morePeopleCanMakeBridge = true;
@@ -123,14 +123,14 @@ public class BuilderBlock : Button {
                     mPos.x = pit.transform.position.x;
                     // With a 90 degree rotation the local x extent becomes vertical, so the bridge
                     // top sits at ground level.
-                    mPos.y = -4.422376f - boxBounds.extents.x;
+                    mPos.y = GroundSpriteCreator.groundYPosition - boxBounds.extents.x;
                     buildType = BuildType.Bridge;
                 } else {
                     pit = null;
                     rotation = 0;
 
                     // Ground walls stand upright with their bottom on the ground.
-                    mPos.y = -4.422376f + boxBounds.extents.y;
+                    mPos.y = GroundSpriteCreator.groundYPosition + boxBounds.extents.y;
                     buildType = BuildType.VerticleWall;
                 }
             } else {
@@ -238,7 +238,7 @@ public class BuilderBlock : Button {
     }
 
     public void OnDrawGizmosSelected() {
-        var y = -4.422376f + minHeightToVerticale;
+        var y = GroundSpriteCreator.groundYPosition + minHeightToVerticale;
         Gizmos.DrawLine(new Vector3(-5000, y), new Vector3(5000, y));
 
         if (!Application.isPlaying) {

@@ -86,7 +86,7 @@ public class BulletCannon : MonoBehaviour, Game.AI.Upgrades.Fireable
 
         Vector2 firePos = firePoint.transform.position;
         // The target y is a fixed ground height, so only the flag's x position steers the shot.
-        Vector2 point = new Vector2(flagManager.flag.transform.position.x, -4.422376f);
+        Vector2 point = new Vector2(flagManager.flag.transform.position.x, GroundSpriteCreator.groundYPosition);
 
         Vector2 launchVector = point - firePos;
 

@@ -27,9 +27,9 @@ public class BunnyPickup : MonoBehaviour
             Vector3 previousPos = transform.position;
             previousPos.y -= fall;
             // Clamped to a fixed ground height so loose pickups come to rest.
-            if (previousPos.y < -4.422376f)
+            if (previousPos.y < GroundSpriteCreator.groundYPosition)
             {
-                previousPos.y = -4.422376f;
+                previousPos.y = GroundSpriteCreator.groundYPosition;
             }
             transform.position = previousPos;
         }

@@ -44,7 +44,7 @@ public class CarrotMissile : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (-4.422376f > transform.position.y && !reachedGround)
+        if (GroundSpriteCreator.groundYPosition > transform.position.y && !reachedGround)
         {
             reachedGround = true;
             velocity = 0;

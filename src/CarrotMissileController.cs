@@ -75,7 +75,7 @@ public class CarrotMissileController : MonoBehaviour
             Bound1D tempArea = triggerArea;
             tempArea.center += transform.position.x;
 
-            Collider2D col = Physics2D.OverlapArea(new Vector2(tempArea.min, -4.422376f), new Vector2(tempArea.max, 5.577624f), LayerMasks.soldierMask);
+            Collider2D col = Physics2D.OverlapArea(new Vector2(tempArea.min, GroundSpriteCreator.groundYPosition), new Vector2(tempArea.max, 5.577624f), LayerMasks.soldierMask);
 
             if (col)
             {

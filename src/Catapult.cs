@@ -100,7 +100,7 @@ public class Catapult : MonoBehaviour, Fireable
 
 
         Vector2 firePos = (Vector2)transform.position + GameMath.AClockWiseRotate(launcherOffset, fireAngle);
-        Vector2 point = new Vector2(flagManager.flag.transform.position.x, -4.422376f);
+        Vector2 point = new Vector2(flagManager.flag.transform.position.x, GroundSpriteCreator.groundYPosition);
 
         Vector2 launchVector = point - firePos;
 

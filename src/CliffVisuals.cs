@@ -103,7 +103,7 @@ public class CliffVisuals : MonoBehaviour
 		visuals.rightDock.SetX(bound.max);
 
         visuals.centerCliff.SetX(bound.center);
-        visuals.transform.SetY(-4.422376f);
+        visuals.transform.SetY(GroundSpriteCreator.groundYPosition);
 
         Transform left, right;
 		if(gapType == GapType.Dock)

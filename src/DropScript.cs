@@ -213,7 +213,7 @@ public class DropScript : Button
 
         // Flags that ignore landable areas fall to the fixed ground height; all others fall to the
         // height of their manager.
-        maxDrop = ignoreLandableAreas ? -4.422376f : flagManager.transform.position.y;
+        maxDrop = ignoreLandableAreas ? GroundSpriteCreator.groundYPosition : flagManager.transform.position.y;
 
         if (dropping)
         { //the flag will descend and eventually land on the ground:
@@ -362,7 +362,7 @@ public class DropScript : Button
     {
         // Exact float comparison with the ground height that FixToGround and SetFlagOnEnable also
         // use.
-        return transform.position.y == -4.422376f;
+        return transform.position.y == GroundSpriteCreator.groundYPosition;
     }
 
     public void ArtificalHold(bool held)

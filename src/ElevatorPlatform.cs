@@ -183,7 +183,7 @@ public class ElevatorPlatform : PlatformBase
                 {                    
                     // With no target platform, the lower stop is the ground height, and ground
                     // gets no absent gates.
-                    stoppingPoints.Add(new StoppingPoint(true, true, -4.422376f, false));
+                    stoppingPoints.Add(new StoppingPoint(true, true, GroundSpriteCreator.groundYPosition, false));
                 }
                 else
                 {
@@ -306,7 +306,7 @@ public class ElevatorPlatform : PlatformBase
                 rigidBod.MovePosition(currentPos);
             }
         }
-        else if (bottomPit && (Mathf.Abs(currentPos.y - -4.422376f) < .001f))
+        else if (bottomPit && (Mathf.Abs(currentPos.y - GroundSpriteCreator.groundYPosition) < .001f))
         {
             bottomPit.DisableForSeconds(.4f);
         }

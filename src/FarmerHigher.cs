@@ -85,7 +85,7 @@ public class FarmerHigher : Button
         Vector3 pos = instance.transform.position;
         pos.x = farmHouse.transform.position.x + Random.Range(-1f, 1f);
         // Fixed ground height for farmers, whatever the prefab's y.
-        pos.y = -4.422376f;
+        pos.y = GroundSpriteCreator.groundYPosition;
         instance = GameObject.Instantiate(instance, pos, Quaternion.identity) as GameObject;
 
         FarmerAI ai = instance.GetComponent<FarmerAI>();

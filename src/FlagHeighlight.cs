@@ -32,7 +32,7 @@ public class FlagHeighlight : MonoBehaviour
     {
         instance.soldierFlag = flag;
         Vector3 pos = flag.transform.position;
-        pos.y = -4.422376f;
+        pos.y = GroundSpriteCreator.groundYPosition;
         instance.transform.position = pos;
         instance.startX = flag.transform.position.x;
     }

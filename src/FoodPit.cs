@@ -166,7 +166,7 @@ public class FoodPit : MonoBehaviour
         bodyAnim.SetAnimationParts(nomnomWinAnimation);
         mouthAnim.SetAnimationParts(nomnomMouthWinAnimation);
 
-        float yy = -4.422376f;
+        float yy = GroundSpriteCreator.groundYPosition;
         float xx = transform.position.x + towerDistanceFromNom;
 
         // Delay before the end screen scales with the pigmy count of the pyramid, n(n+1)/2; height 4
@@ -210,7 +210,7 @@ public class FoodPit : MonoBehaviour
         bodyAnim.SetAnimationParts(nomnomWinAnimation);
         mouthAnim.SetAnimationParts(nomnomMouthWinAnimation);
 
-        float yy = -4.422376f;
+        float yy = GroundSpriteCreator.groundYPosition;
         float xx = transform.position.x + towerDistanceFromNom;
 
         BadgePerson.pointOfInterest = transform.position.x;

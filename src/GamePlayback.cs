@@ -118,7 +118,7 @@ public partial class GamePlayback : MonoBehaviour {
                 spriteRenderers[i].transform.SetParent(GamePlayback.instance.transform);
                 // All units of every type are drawn on one shared ground height. Only X comes from
                 // the recording.
-                spriteRenderers[i].transform.SetY(-4.422376f);
+                spriteRenderers[i].transform.SetY(GroundSpriteCreator.groundYPosition);
                 spriteRenderers[i].sprite = sprite;
             }
         }

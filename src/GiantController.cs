@@ -471,7 +471,7 @@ public class GiantController : MonoBehaviour
         // Finds colliders across ±attackKillWidth of the giant using the layer mask 256 and fixed
         // vertical limits. Every hit must have a Health component or GetComponent returns null and
         // Kill throws.
-        Collider2D[] collidedWith = bound.CheckForObjects(LayerMasks.bunnyLayerMask, 4.5f, -4.422376f);
+        Collider2D[] collidedWith = bound.CheckForObjects(LayerMasks.bunnyLayerMask, 4.5f, GroundSpriteCreator.groundYPosition);
         for (int i = 0; i < collidedWith.Length; i++)
         {
             Game.AI.Health health = collidedWith[i].GetComponent<Game.AI.Health>();

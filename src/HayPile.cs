@@ -19,7 +19,7 @@ public class HayPile : HouseHealth {
     {
         // The pile sinks as health drops. At full health it sits at the base height, and at zero
         // health it is lowered by the collider height minus 0.5.
-        float yLerp = -4.422376f + Mathf.Lerp(-boxColl.size.y + 0.5f, 0, NormalisedHealth());
+        float yLerp = GroundSpriteCreator.groundYPosition + Mathf.Lerp(-boxColl.size.y + 0.5f, 0, NormalisedHealth());
         // Snaps the height to 1/16 unit steps so it moves in pixel increments instead of sliding
         // smoothly.
         yLerp -= (yLerp % (1.0f/16.0f));

@@ -255,7 +255,7 @@ public class Pit : MonoBehaviour
         }
         // Units left inside the pit area are moved out once the blocker comes back, so none end up
         // stuck in it.
-        AiHelper.TeleportUnitsOutOfArea(pitBound, -4.422376f);
+        AiHelper.TeleportUnitsOutOfArea(pitBound, GroundSpriteCreator.groundYPosition);
     }
 
     /// <summary>

@@ -95,7 +95,7 @@ public class PitCreator : MonoBehaviour
 	{
 		// destroy the bridge
 		transform.DestroyAllChildrenImmideate();
-		transform.SetY(-4.422376f);
+		transform.SetY(GroundSpriteCreator.groundYPosition);
 
 		// Width has to be known before the pit is scaled, because the pit's bound decides where
 		// each bridge is anchored.

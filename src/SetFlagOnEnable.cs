@@ -35,7 +35,7 @@ public class SetFlagOnEnable : MonoBehaviour
         flagManager.flag.transform.SetX(currentLocalPos);
         if (startOnTheGround)
         {
-            flagManager.flag.transform.SetY(-4.422376f);
+            flagManager.flag.transform.SetY(GroundSpriteCreator.groundYPosition);
         }
         // Syncs realXPos so the drop logic uses the new x.
         flagManager.flag.UpdatePosition();

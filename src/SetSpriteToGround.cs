@@ -18,7 +18,7 @@ public class SetSpriteToGround : MonoBehaviour
         }
         var platformManager = trans.gameObject.GetComponentInParent<PlatformManager>();
         // With no PlatformManager parent a fixed ground height is used.
-        float yPos = platformManager ? platformManager.transform.position.y : -4.422376f;
+        float yPos = platformManager ? platformManager.transform.position.y : GroundSpriteCreator.groundYPosition;
         var localPos = trans.transform.position.y;
 
         trans.transform.SetY(yPos - pixelsDown * pixelSize);
@@ -32,7 +32,7 @@ public class SetSpriteToGround : MonoBehaviour
         }
 
         var platformManager = spriteRend.gameObject.GetComponentInParent<PlatformManager>();
-        float yPos = platformManager ? platformManager.transform.position.y : -4.422376f;
+        float yPos = platformManager ? platformManager.transform.position.y : GroundSpriteCreator.groundYPosition;
         // Distance from the pivot to the sprite's bottom edge, so the bottom lands on the ground.
         var localPos = spriteRend.transform.position.y - spriteRend.bounds.min.y;
 
@@ -53,7 +53,7 @@ public class SetSpriteToGround : MonoBehaviour
         if (usePivot || spriteRend == null)
         {
             var platformManager = GetComponentInParent<PlatformManager>();
-            float yPos = platformManager ? platformManager.transform.position.y : -4.422376f;
+            float yPos = platformManager ? platformManager.transform.position.y : GroundSpriteCreator.groundYPosition;
 
             transform.SetY(yPos - pixelOffset * pixelSize);
         }

@@ -90,7 +90,7 @@ public class ShipController : MultiplayerCopyable
         boundary.width += 0.2f;
 
         // -4.422376 is the ground height that the gate blockers also start from below.
-        return AiHelper.ForceUnitsOutOF(boundary, -4.422376f);
+        return AiHelper.ForceUnitsOutOF(boundary, GroundSpriteCreator.groundYPosition);
     }
 
     public void OnDrawGizmosSelected()
@@ -111,8 +111,8 @@ public class ShipController : MultiplayerCopyable
         ShipModule module = GetComponentInChildren<ShipModule>();
         module.UpdateBoatSize(boatSize);
 
-        leftGate.SetVerticleBound(new Bound1D(-4.422376f, -4.422376f + AiHelper.movementBlockerSize.y));
-        rightGate.SetVerticleBound(new Bound1D(-4.422376f, -4.422376f + AiHelper.movementBlockerSize.y));
+        leftGate.SetVerticleBound(new Bound1D(GroundSpriteCreator.groundYPosition, GroundSpriteCreator.groundYPosition + AiHelper.movementBlockerSize.y));
+        rightGate.SetVerticleBound(new Bound1D(GroundSpriteCreator.groundYPosition, GroundSpriteCreator.groundYPosition + AiHelper.movementBlockerSize.y));
 
         leftGate.transform.localScale = Vector3.one;
         rightGate.transform.localScale = Vector3.one;

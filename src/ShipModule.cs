@@ -83,8 +83,8 @@ public class ShipModule : MonoBehaviour
 
         if (gate)
         {
-            gate.leftSide.SetVerticleBound(new Bound1D(-4.422376f, -4.422376f + AiHelper.movementBlockerSize.y));
-            gate.rightSide.SetVerticleBound(new Bound1D(-4.422376f, -4.422376f + AiHelper.movementBlockerSize.y));
+            gate.leftSide.SetVerticleBound(new Bound1D(GroundSpriteCreator.groundYPosition, GroundSpriteCreator.groundYPosition + AiHelper.movementBlockerSize.y));
+            gate.rightSide.SetVerticleBound(new Bound1D(GroundSpriteCreator.groundYPosition, GroundSpriteCreator.groundYPosition + AiHelper.movementBlockerSize.y));
 
             gate.leftSide.transform.localScale = Vector3.one;
             gate.rightSide.transform.localScale = Vector3.one;

@@ -24,7 +24,7 @@ public class SnowParticleManager : MonoBehaviour {
 	/// <summary>
 	/// Y range is fixed; X is random within the level bound.
 	/// </summary>
-	Vector2 randomPointInLevel { get { return new Vector2(lvlBound.RandomPoint (), UnityEngine.Random.Range(-4.422376f, 15.577623f)); } }
+	Vector2 randomPointInLevel { get { return new Vector2(lvlBound.RandomPoint (), UnityEngine.Random.Range(GroundSpriteCreator.groundYPosition, 15.577623f)); } }
 
 	private void Start() {
 		lvlBound = CameraScript.levelBound;

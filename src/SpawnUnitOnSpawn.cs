@@ -14,7 +14,7 @@ public class SpawnUnitOnSpawn : MonoBehaviour {
         newPos.z = unitToSpawn.transform.position.z;
         // Units are placed on the fixed ground height, keeping their prefab depth and taking x
         // from this object.
-        newPos.y = -4.422376f;
+        newPos.y = GroundSpriteCreator.groundYPosition;
         clone.transform.position = newPos;
         spawnedUnit = clone.GetComponent<Game.AI.UnitMovement>();
     }

@@ -31,7 +31,7 @@ public class SpringVisualiser : MonoBehaviour
         Vector2 currentVel = manualSpring.pushVector();
         Vector2 gravity = Physics2D.gravity;
         // Hard-coded ground height; ElevatorPlatform uses the same value for its ground stop.
-        float yTargetPlatform = -4.422376f;
+        float yTargetPlatform = GroundSpriteCreator.groundYPosition;
         float timeToReachTarget = GameMath.TimeToReachY(yTargetPlatform - transform.position.y, currentVel.y);
         var lines = new List<Vector3>();
         // The flight time to the target height is split into 70 steps, so the curve has the same

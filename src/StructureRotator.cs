@@ -68,7 +68,7 @@ public class StructureRotator : BasicButton
 
         zPos = aboveGroundZPos;
         // Handles below this height use the underground depth.
-        if (-4.422376f > transform.position.y)
+        if (GroundSpriteCreator.groundYPosition > transform.position.y)
         {
             zPos = underGroundZPos;
         }

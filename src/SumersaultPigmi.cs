@@ -78,12 +78,12 @@ public partial class SumersaultPigmi : MonoBehaviour {
 		if(crash)
 		{
 			//time to land on the ground
-			float time = GameMath.TimeToReachY(-4.422376f - startPos.y, vel.y);
+			float time = GameMath.TimeToReachY(GroundSpriteCreator.groundYPosition - startPos.y, vel.y);
 
 			landingTime = Time.time + time;
 
 			targetPos.x = startPos.x + (time * vel.x);
-			targetPos.y = -4.422376f;
+			targetPos.y = GroundSpriteCreator.groundYPosition;
 		}
 		else
 		{

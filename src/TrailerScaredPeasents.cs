@@ -96,7 +96,7 @@ public class TrailerScaredPeasents : MonoBehaviour
 
         // Yellow lady's height follows the curve of the horizontal gap to the brunet, shifted by
         // 4.
-        yellowLady.transform.SetY(-4.422376f + animCurve.Evaluate(brunetLady.transform.position.x - yellowLady.transform.position.x - 4));
+        yellowLady.transform.SetY(GroundSpriteCreator.groundYPosition + animCurve.Evaluate(brunetLady.transform.position.x - yellowLady.transform.position.x - 4));
     }
 
     public void DropBrunet()

@@ -128,9 +128,9 @@ public partial class UltraBunnyAnimation : MonoBehaviour {
         
         nPos += (Vector3)vel * Time.deltaTime;
         // This is the ground height; landing snaps y to it and ends the hop.
-        if (nPos.y < -4.422376f)
+        if (nPos.y < GroundSpriteCreator.groundYPosition)
         {
-            nPos.y = -4.422376f;
+            nPos.y = GroundSpriteCreator.groundYPosition;
             if (requestingAttack)
             {
                 MakeDecision();

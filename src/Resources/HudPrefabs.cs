@@ -66,7 +66,7 @@ namespace Builders
         {
             Engine.RegisterPrefab(health + name, root =>
             {
-                root.transform.position = new Vector3(0, -4.422376f + height, 0);
+                root.transform.position = new Vector3(0, GroundSpriteCreator.groundYPosition + height, 0);
                 Build.Sprite(root, "Sprites/Health/Frame");
                 GameObject segment = Build.Obj("HealthSegment", root.transform, -(segments - 1) * spacing / 2, 0, -0.0001f);
                 Build.Sprite(segment, "Sprites/Health/Segment");

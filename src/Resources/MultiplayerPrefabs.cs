@@ -28,7 +28,7 @@ namespace Builders
             Engine.RegisterPrefab("Structures/NetworkingStructures/Portal", root =>
             {
                 // Standing on the ground (whose top is at y -4.42); the portal power-up places it at the chosen x.
-                root.transform.position = new Vector3(0, -4.422376f + 3f, 0);
+                root.transform.position = new Vector3(0, GroundSpriteCreator.groundYPosition + 3f, 0);
                 Build.Sprite(root, "Sprites/SolvovelSprites/Game/Portal/portal_middle");
                 Build.Box(root, 3.6f, 6f, true);
                 OneTimeAnimation[] particles = new OneTimeAnimation[3];
@@ -60,7 +60,7 @@ namespace Builders
             // stretched to the lake, the boat (its middle piece and crabs) sized to the ship's.
             Engine.RegisterPrefab("Units/Ship/NetworkingShipPit", root =>
             {
-                GameObject water = Build.Obj("Water", root.transform, 0, -4.422376f + 7.816967f - 1, 0);
+                GameObject water = Build.Obj("Water", root.transform, 0, GroundSpriteCreator.groundYPosition + 7.816967f - 1, 0);
                 Build.Sprite(water);
                 water.AddComponent<WaterControl>();
                 GameObject boat = Build.Obj("Boat", root.transform);

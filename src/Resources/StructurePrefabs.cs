@@ -44,7 +44,7 @@ namespace Builders
             // the ground like the castle's buttons (the builder keeps the prefab's height).
             Engine.RegisterPrefab("Structures/PitStuff/Bridge_Button", root =>
             {
-                GameObject button = Build.Obj("Button", root.transform, 0, -4.422376f + 1.5f, 0);
+                GameObject button = Build.Obj("Button", root.transform, 0, GroundSpriteCreator.groundYPosition + 1.5f, 0);
                 button.layer = LayerMasks.layerIndexOfGUI;
                 Build.Sprite(button, "Structures/PitStuff/BridgeButton");
                 Build.Box(button, 0.9f, 0.9f);
@@ -52,7 +52,7 @@ namespace Builders
             });
             Engine.RegisterPrefab("Structures/PitStuff/BridgeUnpurchasableButton", root =>
             {
-                Build.Sprite(Build.Obj("Sign", root.transform, 0, -4.422376f + 1.5f, 0), "Structures/PitStuff/BridgeUnpurchasable");
+                Build.Sprite(Build.Obj("Sign", root.transform, 0, GroundSpriteCreator.groundYPosition + 1.5f, 0), "Structures/PitStuff/BridgeUnpurchasable");
             });
 
             // The cliffs either side of a gap (CliffVisuals.GetCliffVisuals): each edge piece is a sprite; the edges start

@@ -200,7 +200,7 @@ namespace Builders
             // The fading mark on the ground where a flag was dropped (DropScript.OnRelease -> HighlightArea.HighlightPoint).
             Engine.RegisterPrefab(HighlightArea.ObjectPath, root =>
             {
-                root.transform.position = new Vector3(0, -4.422376f, HighlightArea.zPos);
+                root.transform.position = new Vector3(0, GroundSpriteCreator.groundYPosition, HighlightArea.zPos);
                 Build.Sprite(root);
                 root.AddComponent<HighlightArea>();
             });

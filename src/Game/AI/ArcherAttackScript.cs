@@ -103,7 +103,7 @@ namespace Game.AI{
             recoilPart = spriteAnimation.GetID("Recoil");
 
             float checkAngle = Mathf.Deg2Rad * 45f;
-            Vector2 checkVect = new Vector2(archerRange, -4.422376f);
+            Vector2 checkVect = new Vector2(archerRange, GroundSpriteCreator.groundYPosition);
 
             // The fastest arrow speed is fixed from archerRange before detectionDistance is added
             // to archerRange below.
@@ -138,7 +138,7 @@ namespace Game.AI{
 
             if(!arrowHit){
                 // If the first search misses, it tries again from ground height.
-                arrowHit = AiHelper.FindBunnyNearX(new Vector2(detectionScan.center, -4.422376f), detectionScan.width, false);
+                arrowHit = AiHelper.FindBunnyNearX(new Vector2(detectionScan.center, GroundSpriteCreator.groundYPosition), detectionScan.width, false);
             }
 
             // A miss leaves the previous target in place; FixedUpdate clears it when it strays

@@ -24,7 +24,7 @@ namespace Game.Audio
             {
                 Bound1D bound = Bound1D.PosWidth(transform.position.x, 0.5f);
                 // Bottom of the search area below the bound.
-                float bottom = -4.422376f;
+                float bottom = GroundSpriteCreator.groundYPosition;
                 List<UnitMovement> nestedUnits = AiHelper.GetUnitsInArea(bound, bottom);
                 foreach (var item in nestedUnits)
                 {
