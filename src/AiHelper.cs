@@ -42,7 +42,7 @@ public static class AiHelper
         // Splits the band between the top cast point and -4.422376 into numberOfCasts slices; the
         // box height is heightOfRay*20, so the box spans the whole band only while numberOfCasts
         // is 20.
-        float heightOfRay = (topRayCast - (GroundSpriteCreator.groundYPosition)) / numberOfCasts;
+        float heightOfRay = (topRayCast - GroundSpriteCreator.groundYPosition) / numberOfCasts;
 
         botPos.x -= split;
 
