@@ -24,8 +24,9 @@ namespace Game.Tests
             ActionCutoff.cutOffTill = 0;
             // Nor in a scene transition (a reset engine's clock starts at 0 again).
             TransitionsManager.transitioningTill = 0;
-            // Nor has it played a two-player match (an earlier test's match time would make the end screen a two-player one).
-            MultiplayerManager.timeOfLastMultiplayerActive = 0;
+            // Nor has it played a two-player match (an earlier test's match time, or the 0 of a program that has not,
+            // within the first 3 s of a reset clock, would make the end screen a two-player one).
+            MultiplayerManager.timeOfLastMultiplayerActive = float.NegativeInfinity;
             // The sound pools are made once too (each Intialize runs while its pool is null): their sources died with the engine.
             foreach (Type t in typeof(Game.Audio.AudioManager).Assembly.GetTypes())
                 if (t.Namespace == "Game.Audio" && t.GetField("audioPool") is FieldInfo pool && pool.IsStatic)
