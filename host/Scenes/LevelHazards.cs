@@ -274,7 +274,7 @@ namespace Host
         }
 
         // ---------------------------------------------------------------- portals (J16)
-        // A pair of local portals under their portal manager, which lays out their borders at start. Each holder is the
+        // A pair of local portals under their portal manager, which gives them new border pieces at start. Each holder is the
         // structure its rotator turns and carries the LocalPortal that its mesh's trigger reports to (through the
         // holder's body); mesh and trigger are as the manager's editor layout leaves them for width 3.6: the mesh turned
         // over below the holder, the trigger a thin strip across the holder's pivot. A bunny in one end comes out of
@@ -292,15 +292,11 @@ namespace Host
 
         static PortalManager.PortalSettings Portal(string name, Transform parent, Vector2 position, float angle, float width, float margin)
         {
-            PortalManager.PortalSettings portal = LevelScripting.PortalPieces(name, parent, 0);
+            PortalManager.PortalSettings portal = LevelScripting.PortalPieces(name, parent, 0, width);
             Transform holder = portal.portalHolder.transform;
             holder.position = position;
             holder.eulerAngles = new Vector3(0, 0, angle);
-            Transform mesh = portal.portal.transform;
-            mesh.localPosition = new Vector3(0, -0.5069f, 0);
-            mesh.localEulerAngles = new Vector3(0, 0, 180);
-            mesh.localScale = new Vector3(width, 1.617f, 1);
-            BoxCollider2D trigger = mesh.GetComponent<BoxCollider2D>();
+            BoxCollider2D trigger = portal.portal.GetComponent<BoxCollider2D>();
             trigger.size = new Vector2(1, 0.0896f);
             trigger.offset = new Vector2(0, -0.3851f);
             holder.gameObject.AddComponent<LocalPortal>();

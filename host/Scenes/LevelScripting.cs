@@ -609,13 +609,18 @@ namespace Host
             // A pair of local portals whose pieces the portal manager lays out live from its inspector values
             // (width 5: borders at x -2.6/2.6 scaled 0.2, back border 5.4 wide).
             GameObject portals = Build.Obj("Portals", null, 10, 0, 0);
-            Build.Add<PortalManager>(portals, "portalWidth", 5f, "portal1", PortalPieces("Portal1", portals.transform, 0), "portal2", PortalPieces("Portal2", portals.transform, 8));
+            Build.Add<PortalManager>(portals, "portalWidth", 5f, "portal1", PortalPieces("Portal1", portals.transform, 0, 5f), "portal2", PortalPieces("Portal2", portals.transform, 8, 5f));
         }
 
-        internal static PortalManager.PortalSettings PortalPieces(string name, Transform parent, float y)
+        // The portal mesh stands as the manager's edit-mode layout leaves it in a saved scene: below the holder, turned
+        // over, as wide as the portal.
+        internal static PortalManager.PortalSettings PortalPieces(string name, Transform parent, float y, float width)
         {
             GameObject holder = Build.Obj(name, parent, 0, y, 0);
             GameObject portal = Build.Obj("Portal", holder.transform);
+            portal.transform.localPosition = new Vector3(0, -0.5069f, 0);
+            portal.transform.localEulerAngles = new Vector3(0, 0, 180);
+            portal.transform.localScale = new Vector3(width, 1.617f, 1);
             Build.Box(portal, 1, 1, true);
             // The portal's particles, whose trail material the play-time setup picks.
             Build.Obj("Particles", portal.transform).AddComponent<ParticleSystemRenderer>();
