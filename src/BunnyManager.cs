@@ -259,8 +259,8 @@ public class BunnyManager : MonoBehaviour
 
     public static Health SpawnNew(Vector2 position,BunnyStage stage = BunnyStage.Baby)
     {
-        // When all 1200 slots are alive the spawn fails and returns null, which callers such as
-        // MakeCopy check for.
+        // When all 1200 slots are alive the spawn fails and returns null. MakeCopy checks for this;
+        // the spawning towers do not.
         if(lastLivingIndex < bunnies.Length-1)
         {
             lastLivingIndex++;
