@@ -92,16 +92,21 @@ public class BunnyMover : UnitUpgrader
             int leftIndex = heldBunnies.Count - numberToReleasePerFrame;
             for (int i = heldBunnies.Count - 1; i >= 0 && i > leftIndex; i--)
             {
-                // Each bunny reappears within one unit of a point 2 above the creature and is sent
-                // upward at 4.5.
-                heldBunnies[i].transform.SetXY((Vector2)transform.position + Vector2.up * 2f + UnityEngine.Random.insideUnitCircle);
-                heldBunnies[i].rigidBod.velocity = Vector2.up * 4.5f;
-                heldBunnies[i].gameObject.SetActive(true);
-                // Once released, copies of this bunny are no longer pulled back in.
-                heldBunnies[i].onCopyMade.RemoveListener(GrabBunny);
+                Release(heldBunnies[i]);
                 heldBunnies.RemoveAt(i);
             }
         }
+    }
+
+    void Release(Health bunny)
+    {
+        // Each bunny reappears within one unit of a point 2 above the creature and is sent
+        // upward at 4.5.
+        bunny.transform.SetXY((Vector2)transform.position + Vector2.up * 2f + UnityEngine.Random.insideUnitCircle);
+        bunny.rigidBod.velocity = Vector2.up * 4.5f;
+        bunny.gameObject.SetActive(true);
+        // Once released, copies of this bunny are no longer pulled back in.
+        bunny.onCopyMade.RemoveListener(GrabBunny);
     }
 
     public void OnDestroy()
@@ -113,10 +118,7 @@ public class BunnyMover : UnitUpgrader
             {
                 if (heldBunnies[i] != null)
                 {
-                    heldBunnies[i].transform.SetXY((Vector2)transform.position + Vector2.up * 2f + UnityEngine.Random.insideUnitCircle);
-                    heldBunnies[i].rigidBod.velocity = Vector2.up * 4.5f;
-                    heldBunnies[i].gameObject.SetActive(true);
-                    heldBunnies[i].onCopyMade.RemoveListener(GrabBunny);
+                    Release(heldBunnies[i]);
                 }
             }
             heldBunnies.Clear();
