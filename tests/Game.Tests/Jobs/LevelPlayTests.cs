@@ -140,7 +140,8 @@ namespace Game.Tests.Jobs
             Assert.True(BunnyManager.bunniesKilledCounter > killed);
         }
 
-        // J11: an archer shoots arrows at a bunny near its flag; they fly, stick in it and hurt it.
+        // J11: an archer shoots arrows at a bunny near its flag; they fly, stick in it and hurt it, and its hurt tint
+        // passes.
         [Fact]
         public void ArcherArrowsFlyAndHitABunny()
         {
@@ -160,22 +161,7 @@ namespace Game.Tests.Jobs
             Assert.True(arrowFlew);
             Assert.True(bunny.health < health);
             Assert.Contains(bunny.transform.Cast<Transform>(), t => t.name == "Arrow(Clone)");
-        }
-
-        // J11: a bunny hurt by an arrow flashes red and, once its 1 s tint is over, is white again.
-        [Fact]
-        public void HurtBunnyTurnsWhiteAgainAfterItsTint()
-        {
-            StartLevel();
-            PlayerScript.instance.winOnBunniesKilled = false;
-            GameRun.Script(Format("0.1 click -0.5 {0}\n0.5 quit", buyY));
-            BunnyManager.KillAll();
-            Health bunny = BunnyManager.SpawnNew(new Vector2(7f, -3.9f), BunnyStage.Baby);
-            bunny.GetComponent<Game.Animal.BunnyRandomMovement>().timeOfNextJump = float.MaxValue;
-            float health = bunny.health;
-            for (int i = 0; i < 20 && bunny.health == health; i++)
-                GameRun.Script("0.25 quit");
-            Assert.True(bunny.health < health);
+            // With the archer gone, the bunny's 1 s hurt tint runs out: it is white again.
             Object.Destroy(Object.FindObjectOfType<ArcherAttackScript>().gameObject);
             GameRun.Script("3 quit");
             Assert.True(bunny != null && bunny.gameObject.activeSelf);
