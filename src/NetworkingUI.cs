@@ -152,6 +152,8 @@ public class NetworkingUI : NetworkBehaviour
     [Command]
     void CmdLoadScene(string sceneName)
     {
+        // The decision is carried out: a late click on the closing final screen can't run it again.
+        localPlayer.currentEndscreenDecision = otherPlayer.currentEndscreenDecision = EndScreenDecision.dontMakeDecisionYet;
         CallRpcLoadScene(sceneName);
     }
 
