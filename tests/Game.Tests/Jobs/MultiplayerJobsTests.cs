@@ -323,6 +323,8 @@ namespace Game.Tests.Jobs
             Assert.True(RunUntil(() => hosting, 15), OtherOutput());
             GameRun.Script(string.Format(closeGuideAndName, "bob") + "2 click 3 1");
             ReadyAfterTheRollAndPlay();
+            // The host's program quits by its own clock, which started later than ours (later still on a slow machine).
+            Assert.True(RunUntil(() => other.HasExited, 60), OtherOutput());
             EndsWithTheOtherLeaving();
         }
 
