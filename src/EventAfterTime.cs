@@ -47,8 +47,8 @@ public class EventAfterTime : MonoBehaviour
     }
     private void Update()
     {
-        // disableOnLose set to true stops the scaled-time path entirely, not only on a loss.
-        if (disableOnLose || CinematicTime)
+        // With disableOnLose, no scaled-time event fires once the level is lost.
+        if ((disableOnLose && !PlayerScript.inGame && !PlayerScript.EndGameInformation.won) || CinematicTime)
             return;
 
         

@@ -100,5 +100,21 @@ namespace Game.Tests.Jobs
             int count = BunnyManager.numberOfBunniesOfAllTypes;
             Assert.True(count > 20, count + " bunnies");
         }
+
+        // J18: a timed event set to stop on a loss (disableOnLose) fires in play: the rain starts at 1 s. Once the level
+        // is lost (the end's slow motion still runs the clock), the archer's post does not come on at 2 s.
+        [Fact]
+        public void TimedEventSetToStopOnALossFiresUntilTheLoss()
+        {
+            GameRun.Start("Demo Bunny Rain");
+            Object.FindObjectOfType<EventAfterTime>().disableOnLose = true;
+            GameRun.Script("0.5 key Return\n1.8 quit");
+            Assert.NotNull(GameObject.Find("BunnyRain"));
+            GameRun.Script("0.1 type loseloselose\n0.2 quit");
+            Assert.False(PlayerScript.inGame);
+            GameRun.Script("8 quit");
+            Assert.True(Time.time > 2.5f, Time.time.ToString());
+            Assert.Null(GameObject.Find("Archer(Clone)"));
+        }
     }
 }
