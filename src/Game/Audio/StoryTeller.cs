@@ -128,13 +128,17 @@ namespace Game.Audio
         }
 
         /// <summary>
-        /// Creates the teller on demand; its Awake sets audioSource, text and instance at once.
+        /// Creates the teller on demand, with the picture and text a scene's teller holds; its
+        /// Awake sets audioSource, text and instance at once.
         /// </summary>
         public static void Play(Subtitles clip)
         {
             if (audioSource == null)
             {
-                new GameObject("Story teller").AddComponent<StoryTeller>();
+                GameObject teller = new GameObject("Story teller");
+                new GameObject("Picture", typeof(Image)).transform.SetParent(teller.transform);
+                new GameObject("Line", typeof(Text)).transform.SetParent(teller.transform);
+                teller.AddComponent<StoryTeller>();
             }
 
             // Uses the clip length when audio exists, otherwise the sum of line times plus the

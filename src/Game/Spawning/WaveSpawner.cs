@@ -31,6 +31,7 @@ public class WaveSpawner : MonoBehaviour {
 
     void Start() {
         StartWave(waves[0]);
+        waves.RemoveAt(0);
     }
 
     private void FixedUpdate() {

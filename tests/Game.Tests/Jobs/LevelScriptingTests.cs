@@ -76,6 +76,26 @@ namespace Game.Tests.Jobs
             Assert.Equal(1, ends);
         }
 
+        // J18: a wave spawner runs each of its waves once, paying a wave's bonus when the next one starts.
+        [Fact]
+        public void WaveSpawnerRunsEachWaveOnce()
+        {
+            GameRun.Start("FarmLand");
+            GameRun.Script("0.2 key Return\n0.5 quit");
+            PlayerScript.instance.winOnBunniesKilled = false;
+            BunnyManager.KillAll();
+            float gold = PlayerScript.currentGold;
+            GameObject spawner = new GameObject("WaveSpawner");
+            spawner.SetActive(false);
+            spawner.AddComponent<Game.Spawning.WaveSpawner>().waves = new List<Game.Spawning.WaveSpawner.Wave> {
+                new Game.Spawning.WaveSpawner.Wave { numberOfBunnies = 2, spawnOverTime = 0.5f, beatWaveBounce = 10, timeTillNextWave = 1 },
+                new Game.Spawning.WaveSpawner.Wave { numberOfBunnies = 1, spawnOverTime = 0.5f, beatWaveBounce = 5, timeTillNextWave = 1 } };
+            spawner.SetActive(true);
+            GameRun.Script("3 quit");
+            Assert.Equal(3, BunnyManager.numberOfBunnies);
+            Assert.Equal(gold + 10, PlayerScript.currentGold);
+        }
+
         // A one-shot timer person with an offset longer than a second still spawns before it removes itself.
         [Fact]
         public void OneShotTimerPersonLivesUntilItsCall()
@@ -187,6 +207,23 @@ namespace Game.Tests.Jobs
             GameRun.Script("0.1 click -20 0\n1 quit");
             Assert.False(ZoomOutView.zoomingOut);
             Assert.Equal(-20f, CameraScript.instance.xPosition, 0);
+        }
+
+        // J20: a line played in a scene that holds no narration panel is shown by a teller made on demand, and
+        // hidden when it ends.
+        [Fact]
+        public void LineWithNoNarrationPanelIsToldByATellerMadeOnDemand()
+        {
+            GameRun.Start(LevelManager.levels[1].levelName);
+            GameRun.Script("0.2 key Return\n0.3 quit");
+            LineQueue queue = new GameObject("Lines").AddComponent<LineQueue>();
+            queue.subtitles = new List<Subtitles> { Host.LevelScripting.Lines("Hold the castle!") };
+            queue.PlayLineNumber(0);
+            GameRun.Script("0.5 quit");
+            Assert.Equal("Hold the castle!", StoryTeller.text.text);
+            GameRun.Script("1.5 quit");
+            Assert.Null(StoryTeller.subtitles);
+            Assert.False(StoryTeller.text.gameObject.activeSelf);
         }
 
         // J20: the story's fading canvas switches the farmer tutorial on (a new program starts with it off) and loads the
