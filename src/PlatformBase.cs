@@ -46,8 +46,8 @@ public class PlatformBase : PlatformAbstract
 
     public override void UpdatePlatform(float xPos, PlatformAbstract leftNeighbour, PlatformAbstract rightNeighbour)
     {
-        base.UpdatePlatform(xPos, leftNeighbour, rightNeighbour);
         TryIntialise();
+        base.UpdatePlatform(xPos, leftNeighbour, rightNeighbour);
         UpdateSize();
         UpdatePosition();
     }

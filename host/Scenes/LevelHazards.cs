@@ -256,10 +256,11 @@ namespace Host
             GameObject spawner = l.world.GetComponentInChildren<RandomBunnySpawner>().gameObject;
             Build.Add<SpawnAvoidanceArea>(Build.Obj("SpawnAvoidanceArea", spawner.transform, 10, 0, 0), "avoidanceExtent", 12f);
             GameObject row = Build.Obj("LandingRow", world, 3.5f, groundY + 4, 0);
-            // The landing holds its sprite and box as the scene saves them (the elevator cuts its shaft in it at Awake,
-            // before the landing's own Start would look them up).
+            // (the elevator cuts its shaft in the landing at Awake, before the landing's own Start)
             GameObject landing = Build.Obj("Landing", row.transform);
-            Build.Add<PlatformBase>(landing, "width", 15f, "spriteRend", Build.Sprite(landing), "boxColl", Build.Box(landing, 15, 0.5f));
+            Build.Sprite(landing);
+            Build.Box(landing, 15, 0.5f);
+            Build.Add<PlatformBase>(landing, "width", 15f);
             PlatformManager rowManager = row.AddComponent<PlatformManager>();
             GameObject elevator = Build.Obj("SpeedyElevator", world, 10, groundY, 0);
             SpriteRenderer elevatorRend = Build.Sprite(elevator);
