@@ -84,14 +84,14 @@ namespace Game.AI{
             // and the soldier to the right of the enemy, it aims 0.45 to the enemy's right.
             if(Mathf.Abs(distanceFromY) > distanceForDirectionRestriction){
                 if(flagX > bunnyX){
-                    bunnyX+=swordOffset.x;
+                    bunnyX+=Mathf.Abs(swordOffset.x);
                 }else{
-                    bunnyX-=swordOffset.x;
+                    bunnyX-=Mathf.Abs(swordOffset.x);
                 }
             }else if(distanceFromY < 0){
-                bunnyX+=swordOffset.x;
+                bunnyX+=Mathf.Abs(swordOffset.x);
             }else{
-                bunnyX-=swordOffset.x;
+                bunnyX-=Mathf.Abs(swordOffset.x);
             }
             float distFromBunny=bunnyX-myX;
             // Inside the leeway, the soldier turns toward the enemy and swings instead of moving

@@ -138,6 +138,15 @@ namespace Game.Tests.Jobs
                 GameRun.Script("0.5 quit");
             Assert.Equal(0, BunnyManager.numberOfBunnies);
             Assert.True(BunnyManager.bunniesKilledCounter > killed);
+            // A soldier drawn facing left, his sword at the script's default offset, takes the near side of a bunny
+            // close by and kills it too.
+            SoldierAttackScript soldier = Object.FindObjectOfType<SoldierAttackScript>();
+            soldier.swordOffset = new Vector2(-0.45f, 0.2f);
+            soldier.spriteAnimation.walking.flip = true;
+            KeepOnlyBunnyAt(soldier.transform.position.x - 1.5f);
+            for (int i = 0; i < 16 && BunnyManager.numberOfBunnies > 0; i++)
+                GameRun.Script("0.5 quit");
+            Assert.Equal(0, BunnyManager.numberOfBunnies);
         }
 
         // J11: an archer shoots arrows at a bunny near its flag; they fly, stick in it and hurt it, and its hurt tint
