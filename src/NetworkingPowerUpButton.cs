@@ -30,9 +30,9 @@ public class NetworkingPowerUpButton : Button
         {
             if (instances[i].tintHueWithBGColor)
             {
-                // Takes only the first SpriteRenderer under hueObject, and hueObject must be
-                // assigned on every button that tints.
-                var sprite = instances[i].hueObject.GetComponentInChildren<SpriteRenderer>();
+                // Takes only the first SpriteRenderer under hueObject (hidden until a drag), and
+                // hueObject must be assigned on every button that tints.
+                var sprite = instances[i].hueObject.GetComponentInChildren<SpriteRenderer>(true);
                 if (sprite)
                 {
                     Debug.Log(sprite.sprite.name, sprite.gameObject);

@@ -445,6 +445,11 @@ namespace Game.Tests.Jobs
             Assert.Contains(portals, p => p.transform.position.x == -8);
             Assert.Equal(70, PlayerScript.currentGold);
             Assert.Equal(0f, GameObject.Find("CoolDownBar").transform.localScale.y, 1);
+            // A button set to tint its hue with the other field's colour tints it while the hue is hidden.
+            NetworkingPowerUpButton button = UnityEngine.Object.FindObjectOfType<NetworkingPowerUpButton>();
+            button.tintHueWithBGColor = true;
+            NetworkingPowerUpButton.TryToTintHues(Color.red);
+            Assert.Equal(Color.red, button.hueObject.GetComponentInChildren<SpriteRenderer>(true).color);
         }
     }
 }
