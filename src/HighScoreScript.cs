@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Difficulty;
@@ -240,9 +241,9 @@ public class HighScoreScript : MonoBehaviour {
         var url = serverURL + "/TIME";
         WWW timeRequest = new WWW(url);
         yield return timeRequest;
-        // Convert.ToSingle uses the current culture, so the server reply must use the local
-        // decimal format. A failed request gives empty text and throws here.
-        timeToReset = Time.realtimeSinceStartup + Convert.ToSingle(timeRequest.text);
+        // The server writes a dot decimal, whatever the player's culture. A failed request gives
+        // empty text and throws here.
+        timeToReset = Time.realtimeSinceStartup + Convert.ToSingle(timeRequest.text, CultureInfo.InvariantCulture);
     }
     
     public static IEnumerator GetScores(DifficultyLevel difficulty, bool addInputField = false) {
@@ -262,7 +263,7 @@ public class HighScoreScript : MonoBehaviour {
             for (int i = 0; i < items.Length; i++) {
                 string[] nameAndTime = stringItems[i].Split(',');
                 if(nameAndTime.Length > 1) {
-                    items[i] = new HighScoreItem(nameAndTime[0], Convert.ToSingle(nameAndTime[1]));
+                    items[i] = new HighScoreItem(nameAndTime[0], Convert.ToSingle(nameAndTime[1], CultureInfo.InvariantCulture));
                 } else {
                     items[i] = new HighScoreItem("-1", -1); // the "no time" highscore item thingy
                 }
@@ -281,8 +282,8 @@ public class HighScoreScript : MonoBehaviour {
         string postRequest = serverURL;
         WWWForm form = new WWWForm();
         form.AddField("Name", name);
-        // The float is written with the current culture's format.
-        form.AddField("Time", timePassed.ToString());
+        // The float is written with a dot decimal, as the server reads it.
+        form.AddField("Time", timePassed.ToString(CultureInfo.InvariantCulture));
         form.AddField("Difficulty", ((int)difficultyLevel).ToString());
         WWW www = new WWW(postRequest, form);
         yield return www;

@@ -14,6 +14,7 @@ namespace Game.Tests.Jobs
     {
         readonly ServiceServer server;
         readonly System.Collections.Concurrent.ConcurrentQueue<string> serverLog = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        readonly System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 
         public ServiceJobsTests()
         {
@@ -36,6 +37,7 @@ namespace Game.Tests.Jobs
 
         public void Dispose()
         {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
             server.Stop();
             ResetServices();
             Host.Program.ServerAddress = "127.0.0.1";
@@ -174,13 +176,15 @@ namespace Game.Tests.Jobs
             finally { UnityEngine.Engine.IsEditor = false; }
         }
 
+        // On a system whose decimal separator is a comma: the server's dot decimals are read, and sent, as such.
         [Fact]
         public void J27_HighScoresAreListedInOrderAndTheSubmittedTimeAppears()
         {
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             Game.Difficulty.GameDifficulty.gameDifficulty = Game.Difficulty.DifficultyLevel.Story;
             GameRun.Start("StartScreen");
-            Post("Slow", "90", 1);
-            Post("Fast", "30", 1);
+            Post("Slow", "90.5", 1);
+            Post("Fast", "30.25", 1);
             Post("Other", "20", 2);
             // Settings: Story -> Medium; then the first level is won.
             GameRun.Script("0.2 click -6 -4\n0.3 press DifficultyRight\n" + playFirstLevel + "6 type winwinwin");
@@ -189,6 +193,9 @@ namespace Game.Tests.Jobs
             GameRun.Script("1 press HighScoresButton");
             Assert.True(Until(() => GameObject.Find("HighScoreName")));
             Assert.Equal(new[] { "1. ", "2. Fast", "3. Slow" }, Rows());
+            Transform slow = GameObject.Find("HighScoreContents").transform.Cast<Transform>()
+                .Single(r => r.Find("Name") && r.Find("Name").GetComponent<UnityEngine.UI.Text>().text == "Slow");
+            Assert.Equal(LevelManager.XSecondsAndYMinutes(90.5f), slow.Find("Time").GetComponent<UnityEngine.UI.Text>().text);
 
             GameRun.Script("0.1 enter HighScoreName Me\n0.2 press SubmitScore");
             Assert.True(Until(() => server.ScoresOf(1).Length == 3));
